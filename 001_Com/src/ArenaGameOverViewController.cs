@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class ArenaGameOverViewController : GameOverViewController
+{
+    public UIViewController resultViewController;
+
+    protected override void OnViewReady()
+    {
+        base.OnViewReady();
+
+        // If the revival view is already Ready, the result is shown now. Otherwise it waits for
+        // the revival decision.
+        if (revivalViewController.viewState == ViewState.Ready)
+        {
+            ShowResult();
+        }
+    }
+
+    protected override void OnRevivalViewClosed()
+    {
+        base.OnRevivalViewClosed();
+
+        bool isRevived = revivalViewController.decision;
+        // A declined revival leads to the result; a revived player sees no result.
+        if (!isRevived)
+        {
+            ShowResult();
+        }
+    }
+
+    void ShowResult()
+    {
+        resultViewController.Show();
+        // This view closes once the result view is shown.
+        Close();
+    }
+}

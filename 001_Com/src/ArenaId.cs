@@ -1,0 +1,6 @@
+/// <summary>
+/// Arena map identifiers.
+/// </summary>
+public enum ArenaId {
+    HexZone
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kinds of arena floor tiles.
+/// </summary>
+public enum ArenaPlatformType {
+    Normal,
+    Trap
+}

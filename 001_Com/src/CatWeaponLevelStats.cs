@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+public class CatWeaponLevelStats : LevelStats {
+    public CatScratch scratchPrefab;
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class DashPawsGadget : DashGadget
+{
+	protected override void OnDashStarted ()
+	{
+		// Counted before the base dash logic runs, so the count rises even if the base class cuts
+		// the dash short.
+		GameDataManager.gameData.gameStatistics.usageCount_PawSprint += 1;
+
+		base.OnDashStarted ();
+	}
+}

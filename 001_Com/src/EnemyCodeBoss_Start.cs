@@ -1,0 +1,28 @@
+using UnityEngine;
+using Prime31.StateKit;
+
+/// <summary>
+/// Waits five seconds, or until hurt, before detection; the Invoke still fires even if hurt
+/// triggered Detect first.
+/// </summary>
+public class EnemyCodeBoss_Start : SKState<EnemyCodeBoss>
+{
+    public override void begin ()
+    {
+        base.begin();
+        _context.Invoke("ChangeStateDetect", 5f);
+    }
+
+    public override void end ()
+    {
+        base.end();
+    }
+
+    public override void update (float deltaTime)
+    {
+        if (_context.isHurt)
+        {
+            _context.ChangeStateDetect();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// How an enemy enters the level.
+/// </summary>
+public enum EnemySpawnMethod {
+    Default,
+    Dropdown
+}

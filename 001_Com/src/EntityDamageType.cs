@@ -1,0 +1,7 @@
+/// <summary>
+/// Damage weight of a hit.
+/// </summary>
+public enum EntityDamageType {
+    Light,
+    Heavy
+}

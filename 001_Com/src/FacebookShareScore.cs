@@ -1,0 +1,60 @@
+using Facebook.Unity;
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Shares a score either through the SDK feed dialog or by opening the web feed dialog in a
+/// browser.
+/// </summary>
+public class FacebookShareScore : MonoBehaviour
+{
+    public string AppID;
+    public string Link;
+    public string Picture;
+    public string Name;
+    public string Caption;
+    public string Description;
+    public bool useFacebookSdkFeedShare;
+
+    private string GetFormattedCaption(int score, int level)
+    {
+        // Caption and Description are format strings where {0} is the score and {1} the level,
+        // e.g. "Scored {0} on level {1}".
+        return string.Format(Caption, score, level);
+    }
+
+    private string GetFormattedDescription(int score, int level)
+    {
+        return string.Format(Description, score, level);
+    }
+
+    public void ShareScoreOnFB(int score, int level)
+    {
+        if (useFacebookSdkFeedShare)
+        {
+            // When the SDK is not initialized the share silently does nothing.
+            if (FB.IsInitialized)
+            {
+                FB.FeedShare(
+                    string.Empty,
+                    new Uri(Link),
+                    Name,
+                    GetFormattedCaption(score, level),
+                    GetFormattedDescription(score, level),
+                    new Uri(Picture),
+                    string.Empty);
+            }
+        }
+        else
+        {
+            // Only spaces are escaped; Link and Picture are inserted as they are.
+            string url = $"https://www.facebook.com/dialog/feed?app_id={AppID}&link={Link}&picture={Picture}&name={ReplaceSpace(Name)}&caption={ReplaceSpace(GetFormattedCaption(score, level))}&description={ReplaceSpace(GetFormattedDescription(score, level))}&redirect_uri=https://facebook.com/";
+            Application.OpenURL(url);
+        }
+    }
+
+    private string ReplaceSpace(string val)
+    {
+        return val.Replace(" ", "%20");
+    }
+}

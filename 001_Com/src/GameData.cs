@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Serialization;
+
+[Serializable]
+public class GameData {
+    public const string CurrencyName = "Cron";
+    public const string CurrencyUnit = "CR";
+
+    public const int MaxCurrency = 999999;
+    public const int MaxPremiumCurrency = 999999;
+
+    public List<CharacterId> debutCharacters = new List<CharacterId>();
+
+    public List<PlayerStatsData> playerStatsDataList = new List<PlayerStatsData>();
+
+    public List<GadgetStatsData> gadgetStatsDataList = new List<GadgetStatsData>();
+
+    public List<LevelRecord> levelRecords = new List<LevelRecord>();
+
+    private int _currency;
+    public int currency {
+        get {
+            return _currency;
+        }
+        set {
+            _currency = Mathf.Clamp(value, 0, MaxCurrency);
+        }
+    }
+    
+    public string formattedCurrencyWithUnit {
+        get {
+            return GetFormattedCurrencyWithUnit(currency);
+        }
+    }
+    private int _premiumCurrency;
+    public int premiumCurrency {
+        get {
+            return _premiumCurrency;
+        }
+        set {
+            _premiumCurrency = Mathf.Clamp(value, 0, MaxPremiumCurrency);
+        }
+    }
+
+    private Dictionary<int, LevelRecord> _levelRecordsLookup;
+    private Dictionary<int, LevelRecord> levelRecordsLookup {
+        get {
+            if (_levelRecordsLookup == null) {
+                _levelRecordsLookup = new Dictionary<int, LevelRecord>();
+                if (levelRecords != null) {
+                    foreach (LevelRecord record in levelRecords) {
+                        _levelRecordsLookup.Add(record.level, record);
+                    }
+                }
+            }
+            return _levelRecordsLookup;
+        }
+    }
+
+    public static string GetFormattedCurrencyWithUnit(int currency) {
+        return string.Format("{0} {1}", currency, CurrencyUnit);
+    }
+
+    public PlayerStatsData GetPlayerStatsData(CharacterId playerId) {
+        for (int i = 0; i < playerStatsDataList.Count; i++) {
+            if (playerStatsDataList[i].playerId == playerId) {
+                return playerStatsDataList[i];
+            }
+        }
+        return null;
+    }
+
+    public GadgetStatsData GetGadgetStatsData(GadgetId gadgetId) {
+        for (int i = 0; i < gadgetStatsDataList.Count; i++) {
+            if (gadgetStatsDataList[i].gadgetId == gadgetId) {
+                return gadgetStatsDataList[i];
+            }
+        }
+        return null;
+    }
+
+    public bool IsGadgetUnlocked(GadgetId gadgetId) {
+	    for (int i = 0; i < gadgetStatsDataList.Count; i++) {
+	        if(gadgetStatsDataList[i].gadgetId == gadgetId) {
+                return true;
+            }
+        }
+        return false;  
+    }
+
+    public void UnlockGadget(GadgetId gadgetId) {
+        if (gadgetId == GadgetId.NONE) {
+            return;
+        }
+
+        if (IsGadgetUnlocked(gadgetId)) {
+            return;
+        }
+
+        gadgetStatsDataList.Add(new GadgetStatsData(gadgetId));
+    }
+
+    public LevelRecord GetLevelRecord(int level) {
+        LevelRecord record = null;
+        levelRecordsLookup.TryGetValue(level, out record);
+        return record;
+    }
+
+    public LevelRecord SetLevelRecord(int level, int stars, int score) {	
+        LevelRecord record = GetLevelRecord(level);
+        if (record == null) {
+            record = new LevelRecord (level, stars, score);
+            levelRecords.Add (record);
+            levelRecordsLookup.Add(level, record);
+        } else {
+            if (stars > record.stars) {
+                record.stars = stars;
+            }
+            if (score > record.score) {
+                record.score = score;
+            }
+        }
+
+        return record;
+    }
+
+    public bool IsLevelCompleted(int level) {
+        return levelRecordsLookup.ContainsKey(level);
+    }
+
+    public void ClearAllLevelRecords() {
+        levelRecords.Clear();
+        levelRecordsLookup.Clear();
+    }
+
+    public void UnlockAllLevels() {
+        int levelTotal = LevelInfoManager.GetLevelTotal();
+        for (int level = 1; level <= levelTotal; level++) {
+            SetLevelRecord(level, 3, 0);
+        }
+    }
+
+    public LevelRecord GetLastCompletedLevelRecord() {
+        if (levelRecords == null || levelRecords.Count == 0) {
+            return null;
+        }
+        return levelRecords.OrderBy(i => i.level).Last();
+    }
+
+    public int GetCompletedGameLevelStarsTotal() {
+        int starTotal = 0;
+        foreach (LevelRecord record in levelRecords) {
+            starTotal += record.stars;
+        }
+        return starTotal;
+    }
+
+    public void AddDebutCharacter(CharacterId characterId) {
+        if (!debutCharacters.Contains(characterId)) {
+            debutCharacters.Add(characterId);
+        }
+    }
+
+    public bool IsCharacterDebuted(CharacterId characterId) {
+        return debutCharacters.Contains(characterId);
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Play mode a score belongs to.
+/// </summary>
+public enum GameMode {
+    StoryMode,
+    ArenaMode,
+    Custom
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Offset added where the object is spawned.
+/// </summary>
+public interface ISpawnable {
+
+    Vector3 spawnPositionOffset { get; set; }
+
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class ItemDescription {
+    public string name;
+    public string description;
+}

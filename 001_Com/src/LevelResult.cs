@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class LevelResult {
+    public int stars = 0;
+    public int score;
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Kinds of local notifications.
+/// </summary>
+public enum NotificationId {
+    Default,
+    DailyReward,
+    NewMission
+}

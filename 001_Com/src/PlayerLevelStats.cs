@@ -1,0 +1,76 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class PlayerLevelStats
+{
+	public const int BaseLevel = 1;
+	public const int LevelMax = 9999;
+
+	public const int BaseExp = 10;
+
+	public const float LevelCurveExponent = 2;
+
+	private int _level = 1;
+	public int level {
+		get {
+			return _level;
+		}
+		set {
+			_level = Mathf.Clamp(value, 1, LevelMax);
+		}
+	}
+
+	/// <summary>
+	/// Starts at BaseExp, which equals GetExpToLevel(1), so a new player sits at 0% progress toward
+	/// level 2.
+	/// </summary>
+	private int _exp = BaseExp;
+	public int exp {
+		get {
+			return _exp;
+		}
+		set {
+			_exp = value;
+		}
+	}
+
+	public int GetExpToLevel(int targetLevel)
+	{
+		// Total exp is 10 × level². Level 2 needs 40 and level 3 needs 90.
+		return Mathf.RoundToInt(BaseExp * Mathf.Pow(targetLevel, LevelCurveExponent));
+	}
+
+	public float GetExpProgressToNextLevel()
+	{
+		int expToNextLevel = GetExpToLevel (level + 1);
+		int expToCurrentLevel = GetExpToLevel (level);
+		// With level 2 and exp 65, progress is (65 − 40) / (90 − 40) = 0.5.
+		float expProgress = (float)(exp - expToCurrentLevel) / (float)(expToNextLevel - expToCurrentLevel);
+		return expProgress;
+	}
+
+	public bool IncreaseExp(int expGained)
+	{
+		int previousLevel = level;
+
+		exp += expGained;
+		// Only checked once, so a large gain can push the level past LevelMax, where the setter
+		// clamps it and the loop keeps running.
+		if (level < LevelMax) {
+			while (exp >= GetExpToLevel (level + 1)) {
+				level += 1;
+			}
+		}
+
+		// Returns true when level increased.
+		bool levelUp = level > previousLevel;
+		return levelUp;
+	}
+
+	public void SetLevel(int level)
+	{
+		this.level = level;
+		this.exp = GetExpToLevel (this.level);
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What a reward grants.
+/// </summary>
+public enum RewardType {
+    Currency,
+    ConsumableItem,
+    Equipment
+}

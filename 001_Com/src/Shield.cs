@@ -1,0 +1,22 @@
+using UnityEngine;
+
+//blocks projectiles like bullets, grenades are pushed away in the forward direction of the shield.
+public class Shield : MonoBehaviour {
+    public float deflectForce = 10f;
+
+    protected virtual void OnTriggerEnter(Collider otherCollider) {
+        Entity otherEntity = otherCollider.GetComponent<Entity>();
+        if (otherEntity != null) {
+            if (otherEntity is Projectile) {
+                otherEntity.Kill(true);
+            }
+            //grenade case for objects that are not a projectile that can be moved by objects
+            else if (otherEntity is Grenade) {
+                Rigidbody otherRigidbody = otherEntity.GetComponent<Rigidbody>();
+                //ignore its current velocity before throwing
+                otherRigidbody.velocity = Vector2.zero;
+                otherRigidbody.AddForce(transform.forward * deflectForce, ForceMode.Impulse);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Where a status effect sits on its entity.
+/// </summary>
+public enum StatusEffectPositionAnchor {
+    Top,
+    Center,
+    Bottom
+}

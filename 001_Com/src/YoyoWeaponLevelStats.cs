@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+public class YoyoWeaponLevelStats : LevelStats {
+    public YoyoBall yoyoBallPrefab;
+}
