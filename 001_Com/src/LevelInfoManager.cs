@@ -47,6 +47,19 @@ public static class LevelInfoManager
 		return SceneManager.sceneCountInBuildSettings - LevelInfoManager.LevelSceneIndexOffset - 1;
 	}
 	
+	/// <summary>
+	/// A level is in the build when its scene index is within the build settings.
+	/// </summary>
+	public static bool IsLevelEnabledInBuild (int level)
+	{
+		return GetLevelSceneIndex(level) < SceneManager.sceneCountInBuildSettings;
+	}
+
+	public static string GetLevelSceneName (int level)
+	{
+		return ProjectConstants.Scenes.AllScenes[GetLevelSceneIndex(level)];
+	}
+
 	public static int GetCurrentLevel ()
 	{
 		// Returns zero or negative when the active scene is not a level scene.

@@ -7,5 +7,6 @@ public enum LevelSceneLoadState {
     EnabledInBuild,
     BundleLoaded,
     BundleNotLoaded,
-    BundleOutdated
+    BundleOutdated,
+    SceneLoaded
 }
