@@ -440,7 +440,7 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject copy = CloneHierarchy(source, map);
             foreach (var pair in map)
-                if (pair.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)pair.Value, map);
+                if (pair.Key is Component sc && !(sc is Transform)) CopyFields(sc, pair.Value, map, 0);
             copy.name = source.name + "(Clone)";
             copy.transform.SetParent(parent, false);
             if (parent == null) copy.sceneData = Engine.ActiveSceneData;
@@ -460,7 +460,7 @@ namespace UnityEngine
             foreach (var c in source.components)
             {
                 if (c is Transform) continue;
-                var cc = (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(c.GetType());
+                var cc = (Component)Activator.CreateInstance(c.GetType(), true);
                 copy.AddClonedComponent(cc);
                 map[c] = cc;
             }
@@ -473,35 +473,45 @@ namespace UnityEngine
             return copy;
         }
 
-        static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+        // Unity copies what it serializes: the engine's own state, and of the game's classes the
+        // public fields (not [NonSerialized], not readonly) and [SerializeField] ones.
+        static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth)
         {
-            for (Type t = from.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
+            for (Type t = from.GetType(); t != typeof(Component) && t != typeof(object) && t != null; t = t.BaseType)
             {
+                if (t == typeof(MonoBehaviour)) continue;
+                bool engineType = t.Assembly == typeof(Object).Assembly;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (t == typeof(MonoBehaviour) && f.Name == "coroutines") { f.SetValue(to, new List<Coroutine>()); continue; }
-                    if (t == typeof(MonoBehaviour) && f.FieldType == typeof(bool)) continue;
-                    object v = f.GetValue(from);
-                    if (typeof(Delegate).IsAssignableFrom(f.FieldType)) v = null;
-                    f.SetValue(to, Remap(v, map));
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    bool serialized = engineType || (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)));
+                    if (serialized) f.SetValue(to, Remap(f.GetValue(from), map, depth));
                 }
             }
         }
 
-        static object Remap(object v, Dictionary<Object, Object> map)
+        static object Remap(object v, Dictionary<Object, Object> map, int depth)
         {
+            if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
             if (v is Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
-            if (v is Array a && !a.GetType().GetElementType().IsPrimitive)
+            if (depth > 10) return v;
+            if (v is Array a)
             {
                 var copy = (Array)a.Clone();
-                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
+                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map, depth + 1), i);
                 return copy;
             }
             if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
             {
                 var copy = (IList)Activator.CreateInstance(v.GetType());
-                foreach (var item in list) copy.Add(Remap(item, map));
+                foreach (var item in list) copy.Add(Remap(item, map, depth + 1));
+                return copy;
+            }
+            if (v.GetType().IsClass && v.GetType().IsSerializable && v.GetType().Assembly != typeof(Object).Assembly)
+            {
+                object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(v.GetType());
+                CopyFields(v, copy, map, depth + 1);
                 return copy;
             }
             return v;
