@@ -92,7 +92,7 @@ public class GameData {
     }
 
     public void UnlockGadget(GadgetId gadgetId) {
-        if (gadgetId == GadgetId.NONE) {
+        if (gadgetId == GadgetId.Undefined) {
             return;
         }
 

@@ -157,6 +157,9 @@ public static class LocalizationManager {
 	/// <param name="key">Key.</param>
 	/// <param name="language">Language.</param>
 	public static string Localize (string key, string language) {
+		if (string.IsNullOrEmpty(key))
+			return null;
+
 		// Falls through to return the key itself when the language or key is missing, so an absent
 		// entry shows as its key.
 		if (HasLanguage(language)) {
