@@ -20,6 +20,27 @@ public class GameData {
 
     public List<LevelRecord> levelRecords = new List<LevelRecord>();
 
+    public List<EnemyId> debutEnemies = new List<EnemyId>();
+
+    public GameStatistics gameStatistics = new GameStatistics();
+
+    public PlayerLevelStats playerLevelStats = new PlayerLevelStats();
+
+    public List<AchievementId> claimedAchievementRewards = new List<AchievementId>();
+
+    public List<MissionRecord> MissionRecords = new List<MissionRecord>();
+    public int missionToken;
+    public DateTime missionTokenRefillEndTime;
+
+    public DateTime lastDailyRewardClaimTime;
+
+    public bool noAds;
+
+    /// <summary>
+    /// Seconds the game has run, added up by GameDataManager every frame.
+    /// </summary>
+    public float totalPlayTime;
+
     private int _currency;
     public int currency {
         get {
@@ -58,6 +79,14 @@ public class GameData {
             }
             return _levelRecordsLookup;
         }
+    }
+
+    public void AddCurrency(int amount) {
+        currency += amount;
+    }
+
+    public void SubstractCurrency(int amount) {
+        currency -= amount;
     }
 
     public static string GetFormattedCurrencyWithUnit(int currency) {
@@ -150,6 +179,18 @@ public class GameData {
         return levelRecords.OrderBy(i => i.level).Last();
     }
 
+    public int GetCompletedLevelCount() {
+        return levelRecords.Count;
+    }
+
+    public int GetCompletedGameLevelScoreTotal() {
+        int scoreTotal = 0;
+        foreach (LevelRecord record in levelRecords) {
+            scoreTotal += record.score;
+        }
+        return scoreTotal;
+    }
+
     public int GetCompletedGameLevelStarsTotal() {
         int starTotal = 0;
         foreach (LevelRecord record in levelRecords) {
@@ -166,5 +207,46 @@ public class GameData {
 
     public bool IsCharacterDebuted(CharacterId characterId) {
         return debutCharacters.Contains(characterId);
+    }
+
+    public bool IsEnemyDebuted(EnemyId enemyId) {
+        return debutEnemies.Contains(enemyId);
+    }
+
+    public bool IsAchievementRewardClaimed(AchievementId achievementId) {
+        return claimedAchievementRewards.Contains(achievementId);
+    }
+
+    public void ClaimAchievementReward(AchievementId achievementId) {
+        if (!claimedAchievementRewards.Contains(achievementId)) {
+            claimedAchievementRewards.Add(achievementId);
+        }
+    }
+
+    /// <summary>
+    /// One daily reward per calendar day, counted from the last claim.
+    /// </summary>
+    public bool CanClaimDailyReward() {
+        return DateTime.Now.Date > lastDailyRewardClaimTime.Date;
+    }
+
+    public MissionRecord GetMissionRecord(string id) {
+        return MissionRecords.Find(record => record.id == id);
+    }
+
+    public void AddMissionRecord(MissionRecord record) {
+        MissionRecords.Add(record);
+    }
+
+    public void RemoveMissionRecord(MissionRecord record) {
+        MissionRecords.Remove(record);
+    }
+
+    public void ConsumeMissionToken() {
+        missionToken--;
+    }
+
+    public bool HasCompletedMission() {
+        return MissionRecords.Exists(record => record.isCompleted);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 
@@ -15,6 +16,9 @@ public class GameDataManager : Singleton<GameDataManager> {
 
     public static GameData gameData { get; private set; }
 
+    public static event Action GameDataSavedEvent;
+    public static event Action GameDataDeletedEvent;
+
     private GameData previewGameData { get; set; }
 
     void Awake() {
@@ -26,6 +30,10 @@ public class GameDataManager : Singleton<GameDataManager> {
 
         Load();
         previewGameData = gameData;
+    }
+
+    void Update() {
+        gameData.totalPlayTime += Time.unscaledDeltaTime;
     }
 
     void OnApplicationQuit() {
@@ -65,6 +73,17 @@ public class GameDataManager : Singleton<GameDataManager> {
         } else {
             DataSerializer.SerializeXmlToFile<GameData>(gameData, GameDataFilePath);
         }
+        if (GameDataSavedEvent != null) {
+            GameDataSavedEvent();
+        }
+    }
+
+    /// <summary>
+    /// Takes the given data, e.g. from the cloud, as the player's and saves it.
+    /// </summary>
+    public static void LoadGameData(GameData data) {
+        gameData = data;
+        Save();
     }
 
     public static void Delete() {
@@ -73,6 +92,9 @@ public class GameDataManager : Singleton<GameDataManager> {
         }
         PlayerPrefs.DeleteAll();
         Debug.Log("Deleted game data.");
+        if (GameDataDeletedEvent != null) {
+            GameDataDeletedEvent();
+        }
     }
 
     public static void Reset() {

@@ -11,6 +11,7 @@ public static class GameSettings {
         MusicVolume,
         SoundVolume,
         Language,
+        EnableCloudSync,
     }
 
     //Declare default value for each game setting field here.
@@ -26,6 +27,7 @@ public static class GameSettings {
             {Field.MusicVolume, 0.2f},
             {Field.SoundVolume, 1f},
             {Field.Language, LocalizationManager.DefaultLanguage},
+            {Field.EnableCloudSync, false},
         };
     }
 }

@@ -18,6 +18,8 @@ public static class PlayerInfoManager
 	private const string PlayerPrefabPrefix = "Player";
 	private const string PlayerPrefabDirectoryInResources = "Players/Prefabs";
 	
+	private const string PlayerModelDirectoryInResources = "Players/Models";
+	
 	private static List<PlayerInfo> playerInfoList;
 	private static Dictionary<CharacterId, PlayerInfo> playerInfoLookup;
 	
@@ -81,6 +83,15 @@ public static class PlayerInfoManager
 	public static GameObject LoadPlayerPrefab (CharacterId playerId)
 	{
 		var prefabPath = string.Format("{0}/{1}{2}", PlayerPrefabDirectoryInResources, PlayerPrefabPrefix, playerId.ToString());
+		return Resources.Load<GameObject>(prefabPath);
+	}
+	
+	/// <summary>
+	/// A costume's model by name, e.g. "Players/Models/AliDefault"; null when absent.
+	/// </summary>
+	public static GameObject LoadPlayerModelPrefab (string modelName)
+	{
+		var prefabPath = string.Format("{0}/{1}", PlayerModelDirectoryInResources, modelName);
 		return Resources.Load<GameObject>(prefabPath);
 	}
 }
