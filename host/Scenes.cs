@@ -18,6 +18,8 @@ public static class Scenes
 	static void BuildPreloading()
 	{
 		new GameObject("GameBundleManager").AddComponent<GameBundleManager>();
+		new GameObject("GameDataManager").AddComponent<GameDataManager>();
+		new GameObject("LocalizationSettings").AddComponent<LocalizationSettingsInitializer>();
 
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);
