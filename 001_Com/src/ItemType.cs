@@ -5,4 +5,5 @@ public enum ItemType {
     Consumable,
     Equipment,
     KeyItem,
+    InGameItem,
 }
