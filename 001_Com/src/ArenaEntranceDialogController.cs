@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using Utilities;
 
 /// <summary>
 /// Confirms arena entry, showing the fee and charging it when the player starts.

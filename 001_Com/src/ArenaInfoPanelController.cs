@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using Utilities;
 
 /// <summary>
 /// Each property setter also refreshes its UI element, so assigning a value is enough to update the

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Utilities;
 
 /// <summary>
 /// Posts the local arena score once, then fetches the ranking. Both steps wait for a Facebook login

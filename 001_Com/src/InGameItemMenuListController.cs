@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using UnityEngine.Store;
 using UnityEngine.Events;
 
-using Utilities;
 
 public class InGameItemMenuListController : MonoBehaviour
 {
