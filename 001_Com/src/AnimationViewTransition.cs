@@ -9,20 +9,24 @@ public class AnimationViewTransition : ViewTransition
 
 	public override IEnumerator TransitioningViewReady()
 	{
-		// Waits until the Animation stops playing anything. This does not set isTransitioning.
+		// Waits until the Animation stops playing anything.
+		isTransitioning = true;
 		viewAnimation.Play(viewReadyClip.name);
 		while(viewAnimation.isPlaying)
 		{
 			yield return null;
 		}
+		isTransitioning = false;
 	}
 
 	public override IEnumerator TransitioningViewClosed ()
 	{
+		isTransitioning = true;
 		viewAnimation.Play(viewClosedClip.name);
 		while(viewAnimation.isPlaying)
 		{
 			yield return null;
 		}
+		isTransitioning = false;
 	}
 }

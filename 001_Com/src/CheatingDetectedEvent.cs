@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using Kino;
+using ViewState = ViewController.ViewState;
 
 public class CheatingDetectedEvent : GameEventObject
 {

@@ -27,7 +27,7 @@ public class CountdownTimer : ViewController
 	void Update()
 	{
 		// Only count down while the view is shown
-		if (viewState != ViewState.Shown)
+		if (viewState != ViewState.Ready)
 			return;
 
 		if (!started) return;

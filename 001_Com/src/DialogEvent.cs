@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using ViewState = ViewController.ViewState;
 
 public class DialogEvent : GameEventObject {
     public string dialogInfoName;

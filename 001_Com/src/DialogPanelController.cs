@@ -27,7 +27,7 @@ public class DialogPanelController : UIViewController
 
 	void Update()
 	{
-		if (viewState == ViewState.Shown)
+		if (viewState == ViewState.Ready)
 		{
 			if (autoProceed)
 			{

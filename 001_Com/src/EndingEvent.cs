@@ -1,6 +1,7 @@
 using System.Collections;
 using DG.Tweening;
 using UnityEngine;
+using ViewState = ViewController.ViewState;
 
 //plays the ending of the game
 public class EndingEvent : GameEventObject {

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using ViewState = ViewController.ViewState;
 
 /// <summary>
 /// Final escape event

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
+using ViewState = ViewController.ViewState;
 
 /// <summary>
 /// Ending cutscene for the festive level. It freezes play, moves the camera into an orthographic
@@ -151,7 +152,7 @@ public class HariRayaLevelEndingEvent : GameEventObject
     {
         endingPanelController.Show();
 
-        while (endingPanelController.viewState != ViewState.Showing)
+        while (endingPanelController.viewState != ViewState.Transitioning)
         {
             yield return null;
         }

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine.SceneManagement;
+using ViewState = ViewController.ViewState;
 
 /// <summary>
 /// Base event for all level intro games event

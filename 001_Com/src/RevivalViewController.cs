@@ -27,7 +27,7 @@ public class RevivalViewController : UIViewController {
 	/// paused with timeScale 0.
 	/// </summary>
 	private void Update() {
-		if(viewState != ViewState.IDLE) {
+		if(viewState != ViewState.Ready) {
 			return;
 		}
 		
@@ -64,7 +64,7 @@ public class RevivalViewController : UIViewController {
 	/// cost twice.
 	/// </summary>
 	public void MakeDecision(bool decision) {
-		if(viewState != ViewState.IDLE) {
+		if(viewState != ViewState.Ready) {
 			return;
 		}
 		

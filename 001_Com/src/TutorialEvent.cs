@@ -1,4 +1,5 @@
 using System.Collections;
+using ViewState = ViewController.ViewState;
 
 /// <summary>
 /// Base event for all tutorial scene game event

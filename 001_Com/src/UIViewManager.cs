@@ -65,7 +65,7 @@ public class UIViewManager : Singleton<UIViewManager> {
 		}
 		
 		currentViewController.Close();
-		viewControllerStacks.Remove(currentViewController);
+		viewControllerStacks.RemoveAt(viewControllerStacks.Count - 1);
 		
 		previousViewController.Show();
 	}

@@ -144,6 +144,7 @@ namespace UnityEngine
             SceneChanged = null;
             Engine.ResetSceneLoadedEvent();
             PlayerPrefs.Reload();
+            Input.Clear();
         }
 
         internal static void RaiseSceneChanged(string name) { SceneChanged?.Invoke(name); }

@@ -1,0 +1,119 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Small builders for the tests: objects are built as a scene loads them (components added and their
+/// public fields set while inactive, then woken), and frames are counted until something happens.
+/// </summary>
+static class SceneKit
+{
+	public static GameObject Build(string name, Action<GameObject> setup, Transform parent = null)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.SetParent(parent, false);
+		setup(go);
+		go.SetActive(true);
+		return go;
+	}
+
+	public static T Add<T>(this GameObject go, Action<T> set = null) where T : Component
+	{
+		var component = go.AddComponent<T>();
+		set?.Invoke(component);
+		return component;
+	}
+
+	public static GameObject Child(Transform parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		return go;
+	}
+
+	/// <summary>Runs frames until the condition holds; returns how many ran (fails past the bound).</summary>
+	public static int FramesUntil(Func<bool> condition, int maxFrames = 100)
+	{
+		int frames = 0;
+		while (!condition())
+		{
+			if (frames++ == maxFrames) throw new Exception("the condition did not hold within " + maxFrames + " frames");
+			EngineHost.RunFrame();
+		}
+		return frames;
+	}
+
+	/// <summary>A view shown and closed by one kind of transition, and how its view looks at rest.</summary>
+	public sealed class View
+	{
+		public UIViewController controller;
+		public Transform view;
+		public Func<bool> isOpen, isClosed;
+		public ViewController.ViewState state { get { return controller.viewState; } }
+	}
+
+	public static View BuildView(string kind, float duration = 0.5f)
+	{
+		var v = new View();
+		Build(kind + "Panel", go =>
+		{
+			v.view = Child(go.transform, "View").transform;
+			v.view.gameObject.SetActive(false);
+			switch (kind)
+			{
+				case "FadeCanvas":
+					var group = go.Add<CanvasGroup>();
+					go.Add<DoFadeCanvasTransition>(t => t.fadeTarget = group);
+					v.isOpen = () => group.alpha == 1f;
+					v.isClosed = () => group.alpha == 0f;
+					break;
+				case "FadeImage":
+					var image = v.view.gameObject.Add<Image>(i => i.color = new Color(1f, 0f, 0f, 1f));
+					go.Add<DoFadeViewTransition>(t => t.fadeTarget = image);
+					v.isOpen = () => image.color == new Color(1f, 0f, 0f, 1f);
+					v.isClosed = () => image.color.a == 0f;
+					break;
+				case "Rotate":
+					go.Add<DoRotateViewTransition>(t => { t.viewReadyAnglesOffset = new Vector3(0f, 0f, 90f); t.viewClosedAnglesOffset = new Vector3(0f, 0f, -90f); });
+					v.isOpen = () => Quaternion.Angle(v.view.localRotation, Quaternion.identity) < 0.01f;
+					v.isClosed = () => Quaternion.Angle(v.view.localRotation, Quaternion.Euler(0f, 0f, -90f)) < 0.01f;
+					break;
+				case "Scale":
+					v.view.localScale = new Vector3(2f, 2f, 2f);
+					go.Add<DoScaleViewTransition>();
+					v.isOpen = () => v.view.localScale == new Vector3(2f, 2f, 2f);
+					v.isClosed = () => v.view.localScale == Vector3.zero;
+					break;
+				case "Slide":
+					v.view.localPosition = new Vector3(10f, 20f, 0f);
+					go.Add<DoSlideViewTransition>(t => { t.viewReadyPositionOffset = new Vector3(0f, -500f, 0f); t.viewClosedPositionOffset = new Vector3(500f, 0f, 0f); });
+					v.isOpen = () => v.view.localPosition == new Vector3(10f, 20f, 0f);
+					v.isClosed = () => v.view.localPosition == new Vector3(510f, 20f, 0f);
+					break;
+				case "Animation":
+					var animation = go.Add<Animation>();
+					var open = new AnimationClip { name = "Open", length = duration };
+					var close = new AnimationClip { name = "Close", length = duration };
+					animation.AddClip(open, open.name);
+					animation.AddClip(close, close.name);
+					go.Add<AnimationViewTransition>(t => { t.viewAnimation = animation; t.viewReadyClip = open; t.viewClosedClip = close; });
+					v.isOpen = v.isClosed = () => !animation.isPlaying;
+					break;
+				case "Animator":
+					var animator = go.Add<Animator>();
+					animator.SetStateLength("Open", duration);
+					animator.SetStateLength("Close", duration);
+					go.Add<AnimatorViewTransition>(t => { t.animator = animator; t.readyStateName = "Open"; t.closeStateName = "Close"; });
+					v.isOpen = v.isClosed = () => animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f;
+					break;
+			}
+			foreach (var t in go.GetComponents<DoTweenViewTransition>())
+			{
+				t.transitionReadyDuration = t.transitionClosedDuration = duration;
+			}
+			v.controller = go.Add<UIViewController>(c => c.view = v.view);
+		});
+		return v;
+	}
+}
