@@ -39,6 +39,7 @@ public class ItemListViewController : MonoBehaviour {
 		}
 
 		if (Input.GetMouseButtonDown(0)) {
+			clickedListItem = null;
 			RaycastHit hitInfo;
 			Ray ray = renderCamera.ScreenPointToRay(Input.mousePosition);
 

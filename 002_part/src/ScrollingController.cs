@@ -278,11 +278,11 @@ public class ScrollingController : MonoBehaviour {
 		// example, a delta of 0.2 over 0.02 s with a multiplier of 1 gives 10 units/s.
 		Vector3 momentum = (inertiaMultiplier * dragPositionDelta) / (Time.time - previousDragTime);
 
-		if (scrollAmount.x < scrollAmountXMin && scrollAmount.x > scrollAmountXMax) {
+		if (scrollAmount.x < scrollAmountXMin || scrollAmount.x > scrollAmountXMax) {
 			momentum.x = 0.0f;
 		}
 
-		if (scrollAmount.y < scrollAmountYMin && scrollAmount.y > scrollAmountYMax) {
+		if (scrollAmount.y < scrollAmountYMin || scrollAmount.y > scrollAmountYMax) {
 			momentum.y = 0.0f;
 		}
 

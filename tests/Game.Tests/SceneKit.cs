@@ -116,4 +116,75 @@ static class SceneKit
 		});
 		return v;
 	}
+
+	/// <summary>The main camera: orthographic, 5 units half-height, at z = -10 looking along +z, so the
+	/// screen's centre (640, 360) is the world origin and a world unit is 72 pixels.</summary>
+	public static Camera BuildCamera()
+	{
+		var go = new GameObject("Main Camera") { tag = "MainCamera" };
+		go.transform.position = new Vector3(0f, 0f, -10f);
+		var camera = go.AddComponent<Camera>();
+		camera.orthographic = true;
+		return camera;
+	}
+
+	public static Vector3 ScreenPoint(float worldX, float worldY) { return new Vector3(640f + worldX * 72f, 360f + worldY * 72f, 0f); }
+
+	/// <summary>A list as a scene holds it: items with a ListItem and a box collider, a content area
+	/// collider behind them that the scrolling controller (dragged the natural way) reads, and the
+	/// view controller that takes taps.</summary>
+	public sealed class ListScene<T> where T : ItemList
+	{
+		public T list;
+		public ScrollingController scrolling;
+		public ItemListViewController viewer;
+		public ListItem[] items;
+	}
+
+	public static ListScene<T> BuildList<T>(int count, Vector2 itemSize, Vector2 areaSize, Action<T> set = null) where T : ItemList
+	{
+		BuildCamera();
+		var l = new ListScene<T>();
+		l.items = new ListItem[count];
+		for (int i = 0; i < count; i++)
+		{
+			var item = new GameObject("Item " + i);
+			l.items[i] = item.Add<ListItem>(li => li.size = itemSize);
+			item.Add<BoxCollider>(b => b.size = new Vector3(itemSize.x, itemSize.y, 1f));
+		}
+		Build("List", go =>
+		{
+			var container = Child(go.transform, "Items").transform;
+			var area = Child(go.transform, "ContentArea").Add<BoxCollider>(b => b.size = new Vector3(areaSize.x, areaSize.y, 1f));
+			area.transform.localPosition = new Vector3(0f, 0f, 1f);
+			l.scrolling = go.Add<ScrollingController>(s => { s.scrollArea = area; s.reverseDragDirection = true; });
+			l.list = go.Add<T>(list =>
+			{
+				list.itemsContainer = container;
+				list.contentAreaCollider = area;
+				list.scrollingController = l.scrolling;
+				list.items = new System.Collections.Generic.List<Transform>();
+				foreach (var item in l.items) list.items.Add(item.transform);
+				set?.Invoke(list);
+			});
+			l.viewer = go.Add<ItemListViewController>(v => v.itemList = l.list);
+		});
+		return l;
+	}
+
+	public static void Touch(TouchPhase phase, float worldX, float worldY)
+	{
+		Input.SetTouches(new Touch { fingerId = 1, phase = phase, position = ScreenPoint(worldX, worldY) });
+		EngineHost.RunFrame();
+	}
+
+	/// <summary>A mouse press and release at a world point, a frame each, with a frame held between.</summary>
+	public static void Tap(float worldX, float worldY)
+	{
+		Input.mousePosition = ScreenPoint(worldX, worldY);
+		Input.PressMouseButton(0);
+		EngineHost.RunFrames(2);
+		Input.ReleaseMouseButton(0);
+		EngineHost.RunFrame();
+	}
 }

@@ -1,0 +1,5 @@
+public enum ListItemsOrientation
+{
+    Horizontal,
+    Vertical
+}
