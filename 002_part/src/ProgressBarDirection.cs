@@ -1,0 +1,5 @@
+public enum ProgressBarDirection
+{
+    Horizontal,
+    Vertical
+}
