@@ -70,6 +70,7 @@ public class ViewTransitionTests : IDisposable
 		v.controller.Show();
 		v.controller.Close();
 		v.controller.Close();
+		v.controller.Show();
 		FramesUntil(() => v.state == ViewState.Closed);
 		Assert.Equal(new[] { "showing", "ready", "closing", "closed" }, events);
 	}
