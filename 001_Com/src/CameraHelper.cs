@@ -1,14 +1,15 @@
 using UnityEngine;
 
-public static class CameraHelper
-{
+public static class CameraHelper {
 	/// <summary>
-	/// The camera on the first active object with the tag, or fallback when there is none.
+	/// The first enabled camera whose GameObject has the tag, or fallback when there is none.
 	/// </summary>
-	public static Camera FindCameraByTag(string tag, Camera fallback = null)
-	{
-		GameObject cameraObject = GameObject.FindWithTag(tag);
-		Camera camera = cameraObject != null ? cameraObject.GetComponent<Camera>() : null;
-		return camera != null ? camera : fallback;
+	public static Camera FindCameraByTag (string tag, Camera fallback = null) {
+		foreach (Camera camera in Camera.allCameras) {
+			if (camera.CompareTag(tag)) {
+				return camera;
+			}
+		}
+		return fallback;
 	}
 }

@@ -1,52 +1,52 @@
 using UnityEngine;
 
-public static class MathHelper
-{
-	/// <summary>
-	/// Maps value from inMin..inMax onto outMin..outMax on the same line, unclamped: 0.5 from 0..1
-	/// onto 10..20 gives 15.
-	/// </summary>
-	public static float Map(float value, float inMin, float inMax, float outMin, float outMax)
-	{
+/// <summary>
+/// Mapping between ranges, and wrapping into a range whose ends meet (as for a looping list): a
+/// wrapped value lies in [min, max), and an empty range (min == max) gives min.
+/// </summary>
+public static class MathHelper {
+	public static float Map (float value, float inMin, float inMax, float outMin, float outMax) {
 		return outMin + (value - inMin) * (outMax - outMin) / (inMax - inMin);
 	}
 
-	/// <summary>
-	/// Wraps value into [min, max): 7 in 0..5 gives 2 and -1 gives 4. A range of zero gives min.
-	/// </summary>
-	public static float Wrap(float value, float min, float max)
-	{
+	public static float Wrap (float value, float min, float max) {
 		float range = max - min;
-		if (range == 0f)
-			return min;
-		return value - range * Mathf.Floor((value - min) / range);
+		if (range <= 0f) return min;
+
+		float offset = (value - min) % range;
+		if (offset < 0f) offset += range;
+		return min + offset;
 	}
 
-	public static int Wrap(int value, int min, int max)
-	{
+	public static int Wrap (int value, int min, int max) {
 		int range = max - min;
-		if (range == 0)
-			return min;
+		if (range <= 0) return min;
+
 		int offset = (value - min) % range;
-		return (offset < 0 ? offset + range : offset) + min;
+		if (offset < 0) offset += range;
+		return min + offset;
 	}
 
 	/// <summary>
-	/// Moves from toward to by t along the shorter way around the wrap, e.g. from 290 to -290 in
-	/// -300..300 goes 20 across the seam.
+	/// Interpolates by t (clamped to 0..1) the shorter way round, across the seam if that is shorter.
 	/// </summary>
-	public static float WrapLerp(float from, float to, float min, float max, float t)
-	{
+	public static float WrapLerp (float from, float to, float min, float max, float t) {
 		float range = max - min;
-		float difference = Wrap(to - from, -range / 2f, range / 2f);
-		return Wrap(from + difference * t, min, max);
+		float delta = to - from;
+		if (range > 0f) {
+			delta = Wrap(delta, -range / 2f, range / 2f);
+		}
+		return Wrap(from + delta * Mathf.Clamp01(t), min, max);
 	}
 
 	/// <summary>
-	/// The non-negative distance between a and b the shorter way around the wrap.
+	/// The distance between a and b the shorter way round; never negative.
 	/// </summary>
-	public static float GetWrapDistance(float a, float b, float min, float max)
-	{
-		return Mathf.Abs(Wrap(b - a, -(max - min) / 2f, (max - min) / 2f));
+	public static float GetWrapDistance (float a, float b, float min, float max) {
+		float range = max - min;
+		if (range <= 0f) return Mathf.Abs(a - b);
+
+		float distance = Wrap(Mathf.Abs(a - b), 0f, range);
+		return Mathf.Min(distance, range - distance);
 	}
 }
