@@ -149,12 +149,7 @@ public class ItemListTests : IDisposable
 		Assert.False(l.items[0].isPressed);
 		Input.ReleaseMouseButton(0);
 		EngineHost.RunFrame();
-		Input.PressMouseButton(0);
-		EngineHost.RunFrame();
-		Input.mousePosition = ScreenPoint(0f, 0f);
-		EngineHost.RunFrame();
-		Input.ReleaseMouseButton(0);
-		EngineHost.RunFrame();
+		PressAndReleaseElsewhere(0f, 3f, 0f, 0f);
 		Assert.False(l.items[0].isSelected);
 		Assert.Empty(selections);
 

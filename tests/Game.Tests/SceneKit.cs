@@ -187,4 +187,16 @@ static class SceneKit
 		Input.ReleaseMouseButton(0);
 		EngineHost.RunFrame();
 	}
+
+	/// <summary>A mouse press at one world point and its release at another, a frame each.</summary>
+	public static void PressAndReleaseElsewhere(float fromX, float fromY, float toX, float toY)
+	{
+		Input.mousePosition = ScreenPoint(fromX, fromY);
+		Input.PressMouseButton(0);
+		EngineHost.RunFrame();
+		Input.mousePosition = ScreenPoint(toX, toY);
+		EngineHost.RunFrame();
+		Input.ReleaseMouseButton(0);
+		EngineHost.RunFrame();
+	}
 }

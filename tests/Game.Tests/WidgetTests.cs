@@ -144,13 +144,7 @@ public class WidgetTests : IDisposable
 		Assert.Equal(new[] { "down", "toggle", "held", "up" }, events);
 		Assert.True(button.transform.localScale.x < 1.02f);
 
-		Input.mousePosition = ScreenPoint(3f, 0f);
-		Input.PressMouseButton(0);
-		EngineHost.RunFrame();
-		Input.mousePosition = ScreenPoint(0f, 0f);
-		EngineHost.RunFrame();
-		Input.ReleaseMouseButton(0);
-		EngineHost.RunFrame();
+		PressAndReleaseElsewhere(3f, 0f, 0f, 0f);
 		Assert.True(button.isSelected);
 		Assert.Equal(4, events.Count);
 	}
