@@ -49,42 +49,47 @@ public static class Scenes
 		splash.SetActive(true);
 	}
 
-	static void BuildMessageBox(Transform parent)
+	/// <summary>
+	/// A view controller with its hidden view, its fields set before it wakes up, as in a scene.
+	/// </summary>
+	static void BuildView<T>(Transform parent, string name, Action<T, Transform> setup) where T : ViewController
 	{
-		var root = Child(parent, "MessageBox");
+		var root = Child(parent, name);
 		root.SetActive(false);
-		var box = root.AddComponent<MessageBox>();
+		var controller = root.AddComponent<T>();
 		var view = Child(root.transform, "View");
 		view.SetActive(false);
-		box.view = view.transform;
-		box.textMessage = Child(view.transform, "TextMessage").AddComponent<Text>();
-		box.buttonsOk = ButtonGroup(view.transform, "ButtonsOk", ("ButtonOk", box.SelectOk));
-		box.buttonsYesNo = ButtonGroup(view.transform, "ButtonsYesNo", ("ButtonYes", box.SelectYes), ("ButtonNo", box.SelectNo));
-		box.buttonsConfirm = ButtonGroup(view.transform, "ButtonsConfirm", ("ButtonConfirm", box.SelectConfirm));
+		controller.view = view.transform;
+		setup(controller, view.transform);
 		root.SetActive(true);
+	}
+
+	static void BuildMessageBox(Transform parent)
+	{
+		BuildView<MessageBox>(parent, "MessageBox", (box, view) => {
+			box.textMessage = Child(view, "TextMessage").AddComponent<Text>();
+			box.buttonsOk = ButtonGroup(view, "ButtonsOk", ("ButtonOk", box.SelectOk));
+			box.buttonsYesNo = ButtonGroup(view, "ButtonsYesNo", ("ButtonYes", box.SelectYes), ("ButtonNo", box.SelectNo));
+			box.buttonsConfirm = ButtonGroup(view, "ButtonsConfirm", ("ButtonConfirm", box.SelectConfirm));
+		});
 	}
 
 	static void BuildAssetBundleDownloadPanel(Transform parent)
 	{
-		var root = Child(parent, "AssetBundleDownloadPanel");
-		root.SetActive(false);
-		var panel = root.AddComponent<AssetBundleDownloadPanelController>();
-		var view = Child(root.transform, "View");
-		view.SetActive(false);
-		panel.view = view.transform;
-		panel.downloadPromptPanel = Child(view.transform, "DownloadPrompt");
-		panel.downloadUnavailablePanel = Child(view.transform, "DownloadUnavailable");
-		panel.downloadingPanel = Child(view.transform, "Downloading");
-		panel.downloadFailedPanel = Child(view.transform, "DownloadFailed");
-		panel.downloadCompletedPanel = Child(view.transform, "DownloadCompleted");
-		panel.downloadCancelledPanel = Child(view.transform, "DownloadCancelled");
-		panel.textPromptMessage = Child(panel.downloadPromptPanel.transform, "TextPrompt").AddComponent<Text>();
-		panel.textCurrentDownloadBundle = Child(panel.downloadingPanel.transform, "TextBundle").AddComponent<Text>();
-		var meter = Child(panel.downloadingPanel.transform, "ProgressMeter");
-		panel.downloadProgressMeter = meter.AddComponent<ProgressMeter>();
-		panel.downloadProgressMeter.textProgress = Child(meter.transform, "TextProgress").AddComponent<Text>();
-		panel.downloadProgressMeter.progressMeter = Child(meter.transform, "Meter").AddComponent<ValueMeter>();
-		root.SetActive(true);
+		BuildView<AssetBundleDownloadPanelController>(parent, "AssetBundleDownloadPanel", (panel, view) => {
+			panel.downloadPromptPanel = Child(view, "DownloadPrompt");
+			panel.downloadUnavailablePanel = Child(view, "DownloadUnavailable");
+			panel.downloadingPanel = Child(view, "Downloading");
+			panel.downloadFailedPanel = Child(view, "DownloadFailed");
+			panel.downloadCompletedPanel = Child(view, "DownloadCompleted");
+			panel.downloadCancelledPanel = Child(view, "DownloadCancelled");
+			panel.textPromptMessage = Child(panel.downloadPromptPanel.transform, "TextPrompt").AddComponent<Text>();
+			panel.textCurrentDownloadBundle = Child(panel.downloadingPanel.transform, "TextBundle").AddComponent<Text>();
+			var meter = Child(panel.downloadingPanel.transform, "ProgressMeter");
+			panel.downloadProgressMeter = meter.AddComponent<ProgressMeter>();
+			panel.downloadProgressMeter.textProgress = Child(meter.transform, "TextProgress").AddComponent<Text>();
+			panel.downloadProgressMeter.progressMeter = Child(meter.transform, "Meter").AddComponent<ValueMeter>();
+		});
 	}
 
 	static GameObject ButtonGroup(Transform parent, string name, params (string name, Action onClick)[] buttons)
