@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.UI;
 
 /// <summary>
@@ -13,6 +15,183 @@ public static class Scenes
 		EngineHost.buildScenes.AddRange(ProjectConstants.Scenes.AllScenes);
 		EngineHost.sceneBuilders[Program.FirstScene] = BuildPreloading;
 		EngineHost.sceneBuilders["Splash"] = BuildSplash;
+		EngineHost.sceneBuilders["Title"] = BuildTitle;
+		EngineHost.sceneBuilders["LevelSelection"] = BuildLevelSelection;
+		EngineHost.sceneBuilders["OpeningMovie"] = () => new GameObject("OpeningMovie").AddComponent<OpeningMovieSceneController>();
+		for (int level = 1; level <= LevelInfoManager.GetLevelTotal(); level++)
+		{
+			EngineHost.sceneBuilders[ProjectConstants.Scenes.AllScenes[LevelInfoManager.GetLevelSceneIndex(level)]] = LevelScene.Build;
+		}
+	}
+
+	public const int ArenaTargetLevel = 5;
+
+	/// <summary>
+	/// The title: the game modes (story, and the arena that its target level unlocks), the story
+	/// mode's view that opens level selection, the settings' language choice and the debug panel.
+	/// </summary>
+	static void BuildTitle()
+	{
+		var canvas = new GameObject("Canvas");
+		BuildMessageBox(canvas.transform);
+		var cronPanel = BuildPlayerCronPanel(canvas.transform);
+
+		var storyView = BuildGameModeView(canvas.transform, GameMode.StoryMode, view => {
+			var play = Child(view, "ButtonPlay").AddComponent<LoadLevelOnClick>();
+			LocalizedText(play.transform, "TITLE_PLAY");
+			play.gameObject.AddComponent<Button>().onClick.AddListener(() => play.LoadLevel(ProjectConstants.Scenes.AllScenes.ToList().IndexOf("LevelSelection")));
+		});
+		var arenaView = BuildGameModeView(canvas.transform, GameMode.ArenaMode, view => { });
+
+		BuildView<GameModesPanelController>(canvas.transform, "GameModesPanel", (panel, view) => {
+			panel.isViewReadyInitially = true;
+			view.gameObject.SetActive(true);
+			panel.cronPanelController = cronPanel;
+			panel.gameModeViews = new[] { storyView, arenaView };
+			var story = ScriptableObject.CreateInstance<GameModeData>();
+			GameModeButton(view, "ButtonStoryMode", story);
+			var arena = ScriptableObject.CreateInstance<GameModeData_ArenaMode>();
+			arena.gameMode = GameMode.ArenaMode;
+			arena.targetLevelToUnlock = ArenaTargetLevel;
+			arena.lockMessage = "Clear level " + ArenaTargetLevel + " to unlock the arena.";
+			GameModeButton(view, "ButtonArenaMode", arena);
+		});
+
+		BuildView<UIViewController>(canvas.transform, "SettingsPanel", (settings, view) => {
+			var languages = view.gameObject.AddComponent<LanguageSelectionPanelController>();
+			LocalizedText(Child(view, "TextLanguage").transform, "LANGUAGE_SELECT");
+			foreach (var language in new[] { "English", "Malay" })
+			{
+				var selector = Child(view, "Button" + language).AddComponent<LanguageSelector>();
+				selector.language = language;
+				selector.gameObject.AddComponent<Button>().onClick.AddListener(() => languages.SelectLangauge(selector));
+			}
+			Child(view, "ButtonClose").AddComponent<Button>().onClick.AddListener(settings.Close);
+			var open = Child(canvas.transform, "ButtonSettings");
+			LocalizedText(open.transform, "TITLE_SETTINGS");
+			open.AddComponent<Button>().onClick.AddListener(settings.Show);
+		});
+
+		var debug = Child(canvas.transform, "DebugPanel").AddComponent<DebugPanelController>();
+		Child(debug.transform, "ButtonReset").AddComponent<Button>().onClick.AddListener(debug.Reset);
+		Child(debug.transform, "ButtonUnlock").AddComponent<Button>().onClick.AddListener(debug.Unlock);
+	}
+
+	static GameModeViewController BuildGameModeView(Transform parent, GameMode gameMode, Action<Transform> setup)
+	{
+		return BuildView<GameModeViewController>(parent, gameMode + "View", (controller, view) => {
+			controller.gameMode = gameMode;
+			setup(view);
+			Child(view, "ButtonBack").AddComponent<Button>().onClick.AddListener(controller.Back);
+		});
+	}
+
+	static void GameModeButton(Transform parent, string name, GameModeData data)
+	{
+		var go = Child(parent, name);
+		go.SetActive(false);
+		var button = go.AddComponent<GameModeButton>();
+		button.gameModeData = data;
+		button.labelLock = Child(go.transform, "LabelLock");
+		button.onClick.AddListener(button.OnClick);
+		go.SetActive(true);
+	}
+
+	public static PlayerCronPanelController BuildPlayerCronPanel(Transform parent)
+	{
+		return BuildView<PlayerCronPanelController>(parent, "PlayerCronPanel", (panel, view) => {
+			panel.textCronCount = Child(view, "TextCronCount").AddComponent<Text>();
+		});
+	}
+
+	static void LocalizedText(Transform parent, string key)
+	{
+		var text = Child(parent, "Text");
+		text.SetActive(false);
+		text.AddComponent<Text>();
+		text.AddComponent<UITextLocalizer>().key = key;
+		text.SetActive(true);
+	}
+
+	/// <summary>
+	/// Level selection: the level list in pages with its items' locks and stars, the level info panel
+	/// that starts a level, and the controller that loads level scenes.
+	/// </summary>
+	static void BuildLevelSelection()
+	{
+		new GameObject("GameEventManager").AddComponent<GameEventManager>();
+		if (Singleton<LevelSceneLoadController>.instance == null)
+		{
+			var loader = Inactive("LevelSceneLoadController");
+			var controller = loader.AddComponent<LevelSceneLoadController>();
+			controller.assetBundleDownloadPanelControllerPrefab = BuildAssetBundleDownloadPanel(Prefab(holder => { }).transform);
+			controller.promptManageBundleMessage = "This level is not downloaded. Go to the game update?";
+			controller.promptDownloadBundleMessageFormat = "This level needs a download ({0}). Download now?";
+			controller.promptDownloadNewUpdateMessageFormat = "An update of this level is available ({0}). Download now?";
+			loader.SetActive(true);
+		}
+
+		var canvas = new GameObject("Canvas");
+		BuildMessageBox(canvas.transform);
+
+		var infoPanel = BuildView<LevelInfoPanelController>(canvas.transform, "LevelInfoPanel", (panel, view) => {
+			panel.textLevel = Child(view, "TextLevel").AddComponent<Text>();
+			panel.descriptionPanelScroller = Child(view, "Description").AddComponent<ScrollRect>();
+			Child(view, "ButtonStart").AddComponent<Button>().onClick.AddListener(panel.StartLevel);
+			Child(view, "ButtonClose").AddComponent<Button>().onClick.AddListener(panel.Close);
+		});
+
+		var selection = Inactive("LevelSelectionPanel", canvas.transform);
+		var list = selection.AddComponent<LevelListController>();
+		list.listItemPrefab = Prefab(item => {
+			item.name = "Level";
+			var listItem = item.AddComponent<LevelListItem>();
+			listItem.textLevel = Child(item.transform, "TextLevel").AddComponent<Text>();
+			listItem.selectionIndicator = Child(item.transform, "Selection");
+			listItem.lockIndicator = Child(item.transform, "Lock");
+			listItem.stars = new[] { 1, 2, 3 }.Select(i => Child(item.transform, "Star" + i).AddComponent<Image>()).ToArray();
+			listItem.starSprite_Filled = BlankSprite("StarFilled");
+			listItem.starSprite_Empty = BlankSprite("StarEmpty");
+		}).GetComponent<LevelListItem>();
+		list.listItemPagePrefab = Prefab(page => page.name = "Page").transform;
+		list.pageBulletPrefab = Prefab(bullet => bullet.name = "PageBullet").transform;
+		list.scroller = Child(selection.transform, "Scroller").AddComponent<UnityEngine.UI.Extensions.HorizontalScrollSnap>();
+		list.listItemPageContainer = Child(list.scroller.transform, "Pages").transform;
+		list.pageBulletContainer = Child(selection.transform, "PageBullets").transform;
+		Child(selection.transform, "ButtonPreviousPage").AddComponent<Button>().onClick.AddListener(() => list.scroller.GoToScreen(list.scroller.CurrentPage - 1));
+		Child(selection.transform, "ButtonNextPage").AddComponent<Button>().onClick.AddListener(() => list.scroller.GoToScreen(list.scroller.CurrentPage + 1));
+		var controllerOfPanel = selection.AddComponent<LevelSelectionPanelController>();
+		controllerOfPanel.levelListController = list;
+		controllerOfPanel.levelInfoPanelController = infoPanel;
+		var back = Child(selection.transform, "ButtonBack").AddComponent<LoadLevelOnClick>();
+		back.gameObject.AddComponent<Button>().onClick.AddListener(() => back.LoadLevel(ProjectConstants.Scenes.AllScenes.ToList().IndexOf("Title")));
+		selection.SetActive(true);
+	}
+
+	/// <summary>
+	/// A prefab as the editor keeps it: an object out of the scenes, kept across scene changes, that
+	/// Instantiate copies.
+	/// </summary>
+	public static GameObject Prefab(Action<GameObject> setup)
+	{
+		if (prefabHolder == null)
+		{
+			prefabHolder = Inactive("Prefabs");
+			Object.DontDestroyOnLoad(prefabHolder);
+		}
+		var prefab = Child(prefabHolder.transform, "Prefab");
+		setup(prefab);
+		return prefab;
+	}
+
+	static GameObject prefabHolder;
+
+	static GameObject Inactive(string name, Transform parent = null)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.SetParent(parent, false);
+		return go;
 	}
 
 	static void BuildPreloading()
@@ -45,14 +224,14 @@ public static class Scenes
 			new SplashImageInfo { sprite = BlankSprite("Logo") },
 			new SplashImageInfo { sprite = BlankSprite("Title") },
 		};
-		controller.nextSceneName = Program.SplashNextScene;
+		controller.nextSceneName = "Title";
 		splash.SetActive(true);
 	}
 
 	/// <summary>
 	/// A view controller with its hidden view, its fields set before it wakes up, as in a scene.
 	/// </summary>
-	static void BuildView<T>(Transform parent, string name, Action<T, Transform> setup) where T : ViewController
+	public static T BuildView<T>(Transform parent, string name, Action<T, Transform> setup) where T : ViewController
 	{
 		var root = Child(parent, name);
 		root.SetActive(false);
@@ -62,11 +241,12 @@ public static class Scenes
 		controller.view = view.transform;
 		setup(controller, view.transform);
 		root.SetActive(true);
+		return controller;
 	}
 
-	static void BuildMessageBox(Transform parent)
+	public static MessageBox BuildMessageBox(Transform parent)
 	{
-		BuildView<MessageBox>(parent, "MessageBox", (box, view) => {
+		return BuildView<MessageBox>(parent, "MessageBox", (box, view) => {
 			box.textMessage = Child(view, "TextMessage").AddComponent<Text>();
 			box.buttonsOk = ButtonGroup(view, "ButtonsOk", ("ButtonOk", box.SelectOk));
 			box.buttonsYesNo = ButtonGroup(view, "ButtonsYesNo", ("ButtonYes", box.SelectYes), ("ButtonNo", box.SelectNo));
@@ -74,9 +254,9 @@ public static class Scenes
 		});
 	}
 
-	static void BuildAssetBundleDownloadPanel(Transform parent)
+	public static AssetBundleDownloadPanelController BuildAssetBundleDownloadPanel(Transform parent)
 	{
-		BuildView<AssetBundleDownloadPanelController>(parent, "AssetBundleDownloadPanel", (panel, view) => {
+		return BuildView<AssetBundleDownloadPanelController>(parent, "AssetBundleDownloadPanel", (panel, view) => {
 			panel.downloadPromptPanel = Child(view, "DownloadPrompt");
 			panel.downloadUnavailablePanel = Child(view, "DownloadUnavailable");
 			panel.downloadingPanel = Child(view, "Downloading");
@@ -92,7 +272,7 @@ public static class Scenes
 		});
 	}
 
-	static GameObject ButtonGroup(Transform parent, string name, params (string name, Action onClick)[] buttons)
+	public static GameObject ButtonGroup(Transform parent, string name, params (string name, Action onClick)[] buttons)
 	{
 		var group = Child(parent, name);
 		foreach (var (buttonName, onClick) in buttons)
@@ -103,14 +283,14 @@ public static class Scenes
 		return group;
 	}
 
-	static Sprite BlankSprite(string name)
+	public static Sprite BlankSprite(string name)
 	{
 		var sprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
 		sprite.name = name;
 		return sprite;
 	}
 
-	static GameObject Child(Transform parent, string name)
+	public static GameObject Child(Transform parent, string name)
 	{
 		var child = new GameObject(name);
 		child.transform.SetParent(parent, false);

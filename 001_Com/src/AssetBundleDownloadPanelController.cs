@@ -7,6 +7,7 @@ using System;
 /// </summary>
 public class AssetBundleDownloadPanelController : UIViewSingleton<AssetBundleDownloadPanelController> {
     public enum State {
+        None,
         DownloadPrompt,
         DownloadUnavailable,
         Downloading,

@@ -9,6 +9,7 @@ using UnityEngine.Purchasing;
 /// </summary>
 public class CustomAnalyticsManager
 {
+    private const string LevelStartedEvent = "Level Started";
     private const string LevelCompletedEvent = "Level Completed";
     private const string LevelFailedEvent = "Level Failed";
     private const string LevelQuitEvent = "Level Quit";
@@ -54,6 +55,13 @@ public class CustomAnalyticsManager
         Dictionary<string, object> eventParameters = new Dictionary<string, object>();
         eventParameters.Add("level", level);
         Analytics.CustomEvent(LevelReviveEvent, eventParameters);
+    }
+
+    public static void SendLevelStartedEvent(int level)
+    {
+        Dictionary<string, object> eventParameters = new Dictionary<string, object>();
+        eventParameters.Add("level", level);
+        Analytics.CustomEvent(LevelStartedEvent, eventParameters);
     }
 
     /// <summary>

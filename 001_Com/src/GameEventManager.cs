@@ -57,7 +57,7 @@ public class GameEventManager : Singleton<GameEventManager>
 	/// <returns>The event.</returns>
 	/// <param name="eventName">Event name.</param>
 	/// <param name="eventObjectInitialization">Used to initialize the event object</param>
-	public GameEventObject PlayEvent(string eventName, System.Action<GameEventObject> eventObjectInitialization, bool playImmediatelyAfterCurrentEvent = false)
+	public GameEventObject PlayEvent(string eventName, System.Action<GameEventObject> eventObjectInitialization = null, bool playImmediatelyAfterCurrentEvent = false)
 	{
 		GameEventObject gameEvent = CreateGameEventObject(eventName);
 		if(gameEvent == null)

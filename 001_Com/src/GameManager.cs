@@ -100,7 +100,7 @@ public class GameManager : Singleton<GameManager>
         private set;
     }
 
-    public int currentRevivalCost
+    public virtual int currentRevivalCost
     {
         get
         {
@@ -119,6 +119,19 @@ public class GameManager : Singleton<GameManager>
     {
         get;
         private set;
+    }
+
+    /// <summary>
+    /// Wall-clock seconds from Start to the win; includes pauses and ready screens after revives.
+    /// </summary>
+    public float levelClearTime
+    {
+        get { return levelCompletedTime - levelStartTime; }
+    }
+
+    public float levelPlayTime
+    {
+        get { return Time.unscaledTime - levelStartTime; }
     }
 
     public bool isPaused
@@ -201,7 +214,7 @@ public class GameManager : Singleton<GameManager>
         GenericGameEventPlayer.PlayLevelIntroEvent(SkipIntroDialog, SceneManager.GetActiveScene().name);
     }
 
-    public void StartGame()
+    public virtual void StartGame()
     {
         gameState = GameState.Started;
         if (GameStartedEvent != null)
@@ -210,7 +223,7 @@ public class GameManager : Singleton<GameManager>
         }
     }
 
-    public void WinGame(bool showGameWinView = true)
+    public virtual void WinGame(bool showGameWinView = true)
     {
         // Only a started game can end; a later win or loss call is ignored.
         if (gameState != GameState.Started)
@@ -225,12 +238,9 @@ public class GameManager : Singleton<GameManager>
         {
             GameUIManager.instance.gameWinView.Show();
         }
-
-        // Play time is wall-clock since Start and includes pauses and ready screens after revives.
-        CustomAnalyticsManager.SendLevelCompletedEvent(LevelInfoManager.GetCurrentLevel(), levelCompletedTime - levelStartTime, revivalCount);
     }
 
-    public void GameOver()
+    public virtual void GameOver()
     {
         if (gameState != GameState.Started)
         {
@@ -239,8 +249,6 @@ public class GameManager : Singleton<GameManager>
 
         gameState = GameState.GameOver;
         GameUIManager.instance.gameLoseView.Show();
-
-        CustomAnalyticsManager.SendLevelFailedEvent(LevelInfoManager.GetCurrentLevel(), Time.unscaledTime - levelStartTime, revivalCount);
     }
 
     /// <summary>
@@ -251,7 +259,7 @@ public class GameManager : Singleton<GameManager>
         GameDataManager.gameData.currency -= currentRevivalCost;
     }
 
-    public void RevivePlayersAndContinueGame()
+    public virtual void RevivePlayersAndContinueGame()
     {
         // Incrementing first makes this revive count against the 3-star rule and the score.
         revivalCount++;
@@ -267,8 +275,6 @@ public class GameManager : Singleton<GameManager>
         {
             GameReContinuedEvent();
         }
-
-        CustomAnalyticsManager.SendLevelReviveEvent(LevelInfoManager.GetCurrentLevel());
     }
 
     public void RegisterCronBlock(int value)
@@ -295,7 +301,7 @@ public class GameManager : Singleton<GameManager>
     /// Stars: 3 needs at least 90% of cron block value with no revive, 2 needs 50%; with no
     /// registered blocks a clear always gives 1.
     /// </summary>
-    public LevelResult CalculateLevelResult()
+    public virtual LevelResult CalculateLevelResult()
     {
         int stars = 1;
         if (totalCronBlockValue > 0)
@@ -322,33 +328,14 @@ public class GameManager : Singleton<GameManager>
     }
 
     /// <summary>
-    /// Example: 50 crons and 3 kills give 800; with clearTime 60 and 70 s used, time score is 6000
-    /// - 2000 = 4000, so 4800 before penalties.
+    /// Example: 50 crons and 3 kills give 800 before penalties; a mode may add a time score.
     /// </summary>
-    int CalculateScore()
+    public virtual int CalculateScore()
     {
         int totalScore = 0;
 
         totalScore += collectedCronCount * CronScore;
         totalScore += enemyKillCount * EnemyScore;
-
-        int currentLevel = LevelInfoManager.GetCurrentLevel();
-        LevelResultBenchmark levelResultBenchmark = LevelInfoManager.GetLevelResultBenchmark(currentLevel);
-        if (levelResultBenchmark != null)
-        {
-            float timeScore = levelResultBenchmark.clearTime * TimeScorePerSecond;
-            float usedTime = levelCompletedTime - levelStartTime;
-            if (usedTime > levelResultBenchmark.clearTime)
-            {
-                timeScore -= TimeOutPenaltyPerSecond * (usedTime - levelResultBenchmark.clearTime);
-            }
-
-            // A negative time score adds nothing rather than lowering the total.
-            if (timeScore > 0)
-            {
-                totalScore += Mathf.RoundToInt(timeScore);
-            }
-        }
 
         totalScore -= revivalCount * RevivalPenalty;
         // Each point of damage taken costs 1000.
@@ -362,7 +349,7 @@ public class GameManager : Singleton<GameManager>
     /// Only newly reached star tiers pay; going from 1 to 3 stars gives 300 + 200 = 500, and
     /// replays at the same stars give 0.
     /// </summary>
-    public int CalculateReward(LevelResult result)
+    public virtual int CalculateReward(LevelResult result)
     {
         int currentLevel = LevelInfoManager.GetCurrentLevel();
         LevelRecord levelRecord = GameDataManager.gameData.GetLevelRecord(currentLevel);

@@ -10,7 +10,7 @@ public class GameUIManager : Singleton<GameUIManager>
 
     public UIViewController pauseMenu;
     public UIViewController gameReadyView;
-    public UIViewController gameWinView;
+    public GameWinViewController gameWinView;
     public UIViewController gameLoseView;
 
     public CronPanelController cronPanelController;
@@ -31,6 +31,14 @@ public class GameUIManager : Singleton<GameUIManager>
     public void ToggleHUDInteractability(bool interactable)
     {
         hudCanvasGroup.interactable = interactable;
+    }
+
+    /// <summary>
+    /// Puts a view made at run time on the HUD canvas, keeping its local layout.
+    /// </summary>
+    public void AddToCanvas(Transform view)
+    {
+        view.SetParent(hudCanvasGroup.transform, false);
     }
 
     private void OnGameStateChanged(GameState gameState)

@@ -41,11 +41,18 @@ public class LevelInfoPanelController : UIViewController {
 			GameSceneManager.GoToScene("OpeningMovie");
 		}
 		else {
-			var sceneIndex = LevelInfoManager.GetLevelSceneIndex(selectedLevel);
-			// The level's scene index must be a valid index into AllScenes.
-			var sceneName = ProjectConstants.Scenes.AllScenes[sceneIndex];
-			GameSceneManager.GoToScene(sceneName);
-			LevelListController.lastSelectedLevel = selectedLevel;
+			// The level's scene loads once it is in the build or its bundle is ready.
+			Singleton<LevelSceneLoadController>.instance.LevelSceneReadyToLoadEvent += OnLevelSceneReadyToLoad;
+			Singleton<LevelSceneLoadController>.instance.ProcessLevelSceneLoad(selectedLevel);
 		}
+	}
+
+	private void OnLevelSceneReadyToLoad() {
+		Singleton<LevelSceneLoadController>.instance.LevelSceneReadyToLoadEvent -= OnLevelSceneReadyToLoad;
+		var sceneIndex = LevelInfoManager.GetLevelSceneIndex(selectedLevel);
+		// The level's scene index must be a valid index into AllScenes.
+		var sceneName = ProjectConstants.Scenes.AllScenes[sceneIndex];
+		GameSceneManager.GoToScene(sceneName);
+		LevelListController.lastSelectedLevel = selectedLevel;
 	}
 }

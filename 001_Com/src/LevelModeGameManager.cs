@@ -52,7 +52,7 @@ public class LevelModeGameManager : GameManager
 		CustomAnalyticsManager.SendLevelReviveEvent(LevelInfoManager.GetCurrentLevel());
 	}
 
-	public LevelResult CalculateLevelResult()
+	public override LevelResult CalculateLevelResult()
 	{
 		int stars = 1;
 		// A level with no block value always gets 1 star, which also avoids dividing by zero.
@@ -97,7 +97,7 @@ public class LevelModeGameManager : GameManager
 		return score;
 	}
 
-	public int CalculateReward(LevelResult result)
+	public override int CalculateReward(LevelResult result)
 	{
 		int currentLevel = LevelInfoManager.GetCurrentLevel();
 

@@ -99,9 +99,12 @@ public class LevelResultViewController : UIViewController
             // Cloned because the stored record may be the same object that SetLevelRecord updates.
             previousLevelRecord = previousLevelRecord.Clone(); 
         }
+        // The reward for newly reached stars compares with the record before it is updated.
+        int starReward = Singleton<GameManager>.instance.CalculateReward(levelResult);
         GameDataManager.gameData.SetLevelRecord(level, levelResult.stars, levelResult.score);
-        levelCollectedCronCount = Singleton<GameManager>.instance.collectedCronCount;
-        // Currency is credited once per activation, before any animation runs.
+        levelCollectedCronCount = Singleton<GameManager>.instance.collectedCronCount + starReward;
+        // Currency (the crons and the star reward) is credited once per activation, before any
+        // animation runs.
         GameDataManager.gameData.currency += levelCollectedCronCount;
 
         // Everything starts hidden; each tween shows its element as it starts.

@@ -55,6 +55,9 @@ public class PlayerEntity : Entity
         startRotation = transform.rotation;
 
         ApplySavedStats();
+
+        // Joins the scene's characters, ordered by character id.
+        Singleton<PlayerCharactersManager>.instance.AddPlayer(this, (int)characterId);
     }
 
 
@@ -119,8 +122,7 @@ public class PlayerEntity : Entity
 
         if (hp < prevHp)
         {
-            // The recorded amount is hp - prevHp, which is negative.
-            Singleton<GameManager>.instance.RecordPlayerDamageTotal(hp - prevHp);
+            Singleton<GameManager>.instance.RecordPlayerDamageTotal(prevHp - hp);
         }
     }
 

@@ -1,11 +1,41 @@
 // Stand-in for the UnityEngine.UI.Extensions classes the game's own Extensions files and subclasses
-// name: a horizontal scroll snap (a component to derive from) and the VR input module's statics,
-// which hand the cursor's enter, exit and submit on to the object's pointer handlers and buttons.
+// name: a horizontal scroll snap (a component to derive from, that keeps which of its pages is
+// shown) and the VR input module's statics, which hand the cursor's enter, exit and submit on to the
+// object's pointer handlers and buttons.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI.Extensions
 {
-    public class HorizontalScrollSnap : MonoBehaviour { }
+    /// <summary>
+    /// Its pages (screens) are the children of its container: the content of a ScrollRect on its
+    /// object, else its first child. CurrentPage is the page shown, 0 at first.
+    /// </summary>
+    public class HorizontalScrollSnap : MonoBehaviour
+    {
+        public int CurrentPage { get; private set; }
+
+        Transform Container
+        {
+            get
+            {
+                var scrollRect = GetComponent<ScrollRect>();
+                if (scrollRect != null && scrollRect.content != null) return scrollRect.content;
+                return transform.childCount > 0 ? transform.GetChild(0) : null;
+            }
+        }
+
+        /// <summary>Shows that page at once (a ScrollRect's horizontal position goes to it); an index
+        /// outside the pages is ignored.</summary>
+        public void GoToScreen(int screenIndex)
+        {
+            Transform container = Container;
+            int pages = container != null ? container.childCount : 0;
+            if (screenIndex < 0 || screenIndex >= pages) return;
+            CurrentPage = screenIndex;
+            var scrollRect = GetComponent<ScrollRect>();
+            if (scrollRect != null) scrollRect.horizontalNormalizedPosition = pages > 1 ? (float)screenIndex / (pages - 1) : 0f;
+        }
+    }
 
     public class VRInputModule : MonoBehaviour
     {

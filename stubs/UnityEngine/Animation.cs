@@ -1,5 +1,8 @@
 // Stand-in for UnityEngine's animation components: Animation plays its clips by name and Animator
-// plays states, both in scaled time; nothing is posed or blended. A clip plays once for its length.
+// plays states (in scaled time, or unscaled with AnimatorUpdateMode.UnscaledTime); nothing is posed
+// or blended: a cross-fade switches at once. A clip plays once for its length. The Animator keeps
+// its parameters and layer weights as set (GetBool and GetLayerWeight read them back); no state
+// machine runs on them.
 // Entry for tests and the host (not part of Unity's API): Animator.SetStateLength(name, seconds)
 // gives a state of the scene's controller its length; a state without one is an empty state of 1 s.
 using System.Collections.Generic;
@@ -56,9 +59,14 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
     }
 
+    public enum AnimatorUpdateMode { Normal = 0, UnscaledTime = 2 }
+
     public class Animator : Behaviour
     {
         readonly Dictionary<int, float> lengths = new Dictionary<int, float>();
+        readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+        AnimatorUpdateMode _updateMode;
         int stateHash;
         float stateStart;
 
@@ -74,13 +82,30 @@ namespace UnityEngine
 
         public void SetStateLength(string stateName, float seconds) { lengths[StringToHash(stateName)] = seconds; }
 
-        public void Play(int stateNameHash) { stateHash = stateNameHash; stateStart = Time.time; }
+        /// <summary>The clock the states run on; a change keeps the time already spent in the state.</summary>
+        public AnimatorUpdateMode updateMode
+        {
+            get { return _updateMode; }
+            set { float elapsed = Now - stateStart; _updateMode = value; stateStart = Now - elapsed; }
+        }
+        float Now { get { return _updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTime : Time.time; } }
+
+        public void Play(int stateNameHash) { stateHash = stateNameHash; stateStart = Now; }
+        /// <summary>As Play: the state starts at once.</summary>
+        public void CrossFade(int stateNameHash, float transitionDuration) { Play(stateNameHash); }
+
+        public void SetBool(int id, bool value) { bools[id] = value; }
+        public bool GetBool(int id) { return bools.TryGetValue(id, out var v) && v; }
+
+        /// <summary>Layer 0 weighs 1, the others 0, until set.</summary>
+        public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
+        public float GetLayerWeight(int layerIndex) { return layerWeights.TryGetValue(layerIndex, out var w) ? w : layerIndex == 0 ? 1f : 0f; }
 
         /// <summary>normalizedTime: the time in the current state over its length (past 1 once it has played through).</summary>
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             float length = lengths.TryGetValue(stateHash, out var l) ? l : 1f;
-            float elapsed = Time.time - stateStart;
+            float elapsed = Now - stateStart;
             return new AnimatorStateInfo { normalizedTime = length > 0f ? elapsed / length : 1f };
         }
     }

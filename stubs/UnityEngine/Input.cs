@@ -6,13 +6,23 @@
 //                                                report it during the next frame run, GetMouseButton
 //                                                from the press until the release
 //   Input.SetTouches(t...)                       the touches every frame reports until set again
-//   Input.PressKey(k)                            GetKeyDown reports it during the next frame run
+//   Input.PressKey(k)                            a tap: GetKeyDown and GetKey report it during the
+//                                                next frame run, GetKeyUp during the one after
+//   Input.HoldKey(k), ReleaseKey(k)              the key goes down or up; GetKeyDown/Up report it
+//                                                during the next frame run, GetKey from the press
+//                                                until the release
 // EngineHost.Reset clears all of it.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { U = 117 }
+    public enum KeyCode
+    {
+        Space = 32, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, A = 97, D = 100, S = 115, U = 117, W = 119,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276
+    }
 
     public struct Touch
     {
@@ -26,8 +36,8 @@ namespace UnityEngine
         static readonly bool[] held = new bool[3];
         static readonly int[] downFrame = { -1, -1, -1 }, upFrame = { -1, -1, -1 };
         static Touch[] currentTouches = new Touch[0];
-        static KeyCode pressedKey;
-        static int keyFrame = -1;
+        // per key: the frame it goes down, the frame it goes up (-1: none), and whether it stays held
+        static readonly Dictionary<KeyCode, (int down, int up, bool held)> keys = new Dictionary<KeyCode, (int, int, bool)>();
 
         public static Vector3 mousePosition { get; set; }
         public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
@@ -36,18 +46,31 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return held[button]; }
         public static bool GetMouseButtonDown(int button) { return downFrame[button] == Time.frameCount; }
         public static bool GetMouseButtonUp(int button) { return upFrame[button] == Time.frameCount; }
-        public static bool GetKeyDown(KeyCode key) { return keyFrame == Time.frameCount && pressedKey == key; }
+        public static bool GetKeyDown(KeyCode key) { return keys.TryGetValue(key, out var k) && k.down == Time.frameCount; }
+        public static bool GetKeyUp(KeyCode key) { return keys.TryGetValue(key, out var k) && k.up == Time.frameCount; }
+        /// <summary>From the frame it goes down until the frame it goes up.</summary>
+        public static bool GetKey(KeyCode key)
+        {
+            if (!keys.TryGetValue(key, out var k) || k.down < 0 || Time.frameCount < k.down) return false;
+            return k.held || (k.up >= 0 && Time.frameCount < k.up);
+        }
 
         public static void PressMouseButton(int button) { held[button] = true; downFrame[button] = Time.frameCount + 1; }
         public static void ReleaseMouseButton(int button) { held[button] = false; upFrame[button] = Time.frameCount + 1; }
         public static void SetTouches(params Touch[] touches) { currentTouches = touches ?? new Touch[0]; }
-        public static void PressKey(KeyCode key) { pressedKey = key; keyFrame = Time.frameCount + 1; }
+        public static void PressKey(KeyCode key) { keys[key] = (Time.frameCount + 1, Time.frameCount + 2, false); }
+        public static void HoldKey(KeyCode key) { keys[key] = (Time.frameCount + 1, -1, true); }
+        public static void ReleaseKey(KeyCode key)
+        {
+            int down = keys.TryGetValue(key, out var k) ? k.down : -1;
+            keys[key] = (down, Time.frameCount + 1, false);
+        }
 
         internal static void Clear()
         {
             for (int i = 0; i < held.Length; i++) { held[i] = false; downFrame[i] = upFrame[i] = -1; }
             currentTouches = new Touch[0];
-            keyFrame = -1;
+            keys.Clear();
             mousePosition = Vector3.zero;
         }
     }

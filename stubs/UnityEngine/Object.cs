@@ -179,13 +179,14 @@ namespace UnityEngine
         bool _activeSelf = true;
 
         public GameObject() : this("New Game Object") { }
+        /// <summary>With RectTransform among the components, that is its transform (as in Unity).</summary>
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
             sceneData = Engine.ActiveSceneData;
             Engine.Register(this);
-            AddComponentInternal(typeof(Transform), false);
-            foreach (var t in components) AddComponent(t);
+            AddComponentInternal(components.Contains(typeof(RectTransform)) ? typeof(RectTransform) : typeof(Transform), false);
+            foreach (var t in components) if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
         }
         internal GameObject(string name, Type transformType)
         {

@@ -1,46 +1,62 @@
-// Stand-in for UnityEngine's physics queries: colliders keep their bounds, and raycasts find only
-// the colliders the code made (a BoxCollider is its box turned into world-aligned bounds; a ray hits
-// where it enters them). Nothing is simulated.
+// Stand-in for UnityEngine's physics: colliders keep their bounds, and queries (raycasts, sphere
+// casts, overlaps) find only the colliders the code made (a box or a capsule is turned into
+// world-aligned bounds; a ray hits where it enters them, with the normal of the face it enters).
+// Like Unity's, a query skips the colliders it starts inside of, and QueryTriggerInteraction.Ignore
+// skips triggers. Nothing is simulated: a Rigidbody keeps its values (no gravity, no motion).
+// A CharacterController moves its transform by Move and stops at the other solid colliders (see
+// Move). Trigger messages: once per frame (EngineHost's frame, after FixedUpdate) the overlapping
+// pairs are compared with the previous frame's (see TriggerTracker).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
+    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+
+    [Flags]
+    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
         public Vector3 point { get; internal set; }
+        public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         /// <summary>A hit where the ray enters the bounds (or starts inside them), within maxDistance.</summary>
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
-            Bounds b = bounds;
-            float enter = 0f, exit = float.PositiveInfinity;
-            for (int axis = 0; axis < 3; axis++)
-            {
-                float o = ray.origin[axis], d = ray.direction[axis], lo = b.min[axis], hi = b.max[axis];
-                if (Math.Abs(d) < 1e-8f)
-                {
-                    if (o < lo || o > hi) return false;
-                    continue;
-                }
-                float t1 = (lo - o) / d, t2 = (hi - o) / d;
-                enter = Math.Max(enter, Math.Min(t1, t2));
-                exit = Math.Min(exit, Math.Max(t1, t2));
-                if (enter > exit) return false;
-            }
+            if (!Physics.RayBox(bounds, ray.origin, ray.direction, out float enter, out Vector3 normal, out bool inside)) return false;
             if (enter > maxDistance) return false;
-            hitInfo = new RaycastHit { collider = this, point = ray.GetPoint(enter), distance = enter };
+            hitInfo = new RaycastHit { collider = this, point = ray.GetPoint(enter), normal = inside ? -ray.direction : normal, distance = enter };
             return true;
+        }
+
+        /// <summary>Live for queries and triggers: enabled, not destroyed, on an active object.</summary>
+        internal bool Live { get { return enabled && !destroyed && gameObject != null && gameObject.activeInHierarchy; } }
+
+        /// <summary>Unity's attached rigidbody: one on the collider's object or a parent.</summary>
+        internal Rigidbody Body { get { return GetComponentInParent<Rigidbody>(); } }
+
+        internal static Bounds BoxBounds(Transform t, Vector3 center, Vector3 size)
+        {
+            var b = new Bounds(t.TransformPoint(center), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+            {
+                var corner = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
+                b.Encapsulate(t.TransformPoint(center + Vector3.Scale(corner, size)));
+            }
+            return b;
         }
     }
 
@@ -49,39 +65,302 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
+        public override Bounds bounds { get { return BoxBounds(transform, center, size); } }
+    }
+
+    /// <summary>A capsule along the object's y axis; its bounds are those of the box around it.</summary>
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+
+        public override Bounds bounds
+        {
+            get { return BoxBounds(transform, center, new Vector3(2f * radius, Mathf.Max(height, 2f * radius), 2f * radius)); }
+        }
+    }
+
+    /// <summary>
+    /// A capsule that stays upright whatever the object's rotation (its bounds do not turn with it).
+    /// Move(motion) moves the transform by the motion, axis by axis (up, then x, then z, then down),
+    /// each cut short where the bounds would enter an enabled, non-trigger collider of an active
+    /// object other than its own object and its children; bounds that overlap such a collider when
+    /// Move starts are first pushed out of it the shortest way. Returns where it was blocked
+    /// (Sides, Above, Below); isGrounded is whether this Move was blocked below (or pushed up).
+    /// A disabled controller or an inactive object does not move.
+    /// </summary>
+    public class CharacterController : Collider
+    {
+        const float Contact = 1e-4f;
+
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        public bool isGrounded { get; private set; }
+
         public override Bounds bounds
         {
             get
             {
-                var b = new Bounds(transform.TransformPoint(center), Vector3.zero);
-                for (int i = 0; i < 8; i++)
-                {
-                    var corner = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
-                    b.Encapsulate(transform.TransformPoint(center + Vector3.Scale(corner, size)));
-                }
-                return b;
+                Vector3 s = transform.lossyScale;
+                float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.z));
+                float h = Mathf.Max(height * Mathf.Abs(s.y), 2f * r);
+                return new Bounds(transform.position + Vector3.Scale(center, s), new Vector3(2f * r, h, 2f * r));
             }
         }
+
+        public CollisionFlags Move(Vector3 motion)
+        {
+            if (!Live) return CollisionFlags.None;
+            var flags = CollisionFlags.None;
+            Bounds start = bounds, b = start;
+            List<Bounds> solids = Object.FindObjectsOfType<Collider>()
+                .Where(c => c.Live && !c.isTrigger && !c.transform.IsChildOf(transform))
+                .Select(c => c.bounds).ToList();
+
+            for (int pass = 0; pass < 4; pass++)
+            {
+                bool pushed = false;
+                foreach (var o in solids)
+                {
+                    if (!Overlap(b, o, -1)) continue;
+                    flags |= PushOut(ref b, o);
+                    pushed = true;
+                }
+                if (!pushed) break;
+            }
+
+            if (motion.y > 0f) flags |= Sweep(ref b, solids, 1, motion.y);
+            flags |= Sweep(ref b, solids, 0, motion.x);
+            flags |= Sweep(ref b, solids, 2, motion.z);
+            if (motion.y < 0f) flags |= Sweep(ref b, solids, 1, motion.y);
+
+            transform.position += b.center - start.center;
+            isGrounded = (flags & CollisionFlags.Below) != 0;
+            return flags;
+        }
+
+        /// <summary>Overlapping by more than a touch on every axis other than skipAxis.</summary>
+        static bool Overlap(Bounds a, Bounds o, int skipAxis)
+        {
+            Vector3 alo = a.min, ahi = a.max, olo = o.min, ohi = o.max;
+            for (int k = 0; k < 3; k++)
+                if (k != skipAxis && (alo[k] >= ohi[k] - Contact || ahi[k] <= olo[k] + Contact)) return false;
+            return true;
+        }
+
+        static CollisionFlags PushOut(ref Bounds b, Bounds o)
+        {
+            Vector3 lo = b.min, hi = b.max, olo = o.min, ohi = o.max;
+            int axis = 1; float best = float.PositiveInfinity, sign = 1f;
+            for (int k = 0; k < 3; k++)
+            {
+                float up = ohi[k] - lo[k], down = hi[k] - olo[k];
+                if (up < best) { best = up; axis = k; sign = 1f; }
+                if (down < best) { best = down; axis = k; sign = -1f; }
+            }
+            Vector3 shift = Vector3.zero;
+            shift[axis] = sign * best;
+            b.center += shift;
+            if (axis != 1) return CollisionFlags.Sides;
+            return sign > 0f ? CollisionFlags.Below : CollisionFlags.Above;
+        }
+
+        static CollisionFlags Sweep(ref Bounds b, List<Bounds> solids, int axis, float distance)
+        {
+            if (distance == 0f) return CollisionFlags.None;
+            float allowed = distance;
+            bool blocked = false;
+            foreach (var o in solids)
+            {
+                if (!Overlap(b, o, axis)) continue;
+                if (distance > 0f && o.min[axis] >= b.max[axis] - Contact)
+                {
+                    float gap = Mathf.Max(0f, o.min[axis] - b.max[axis]);
+                    if (gap < allowed) { allowed = gap; blocked = true; }
+                }
+                else if (distance < 0f && o.max[axis] <= b.min[axis] + Contact)
+                {
+                    float gap = Mathf.Min(0f, o.max[axis] - b.min[axis]);
+                    if (gap > allowed) { allowed = gap; blocked = true; }
+                }
+            }
+            Vector3 shift = Vector3.zero;
+            shift[axis] = allowed;
+            b.center += shift;
+            if (!blocked) return CollisionFlags.None;
+            if (axis != 1) return CollisionFlags.Sides;
+            return distance < 0f ? CollisionFlags.Below : CollisionFlags.Above;
+        }
+    }
+
+    /// <summary>Keeps its values; nothing moves it (no gravity, no simulation).</summary>
+    public class Rigidbody : Component
+    {
+        public bool isKinematic { get; set; }
+        public Vector3 velocity { get; set; }
+
+        /// <summary>The change one physics step of the force would make to a body of mass 1's velocity.</summary>
+        public void AddForce(Vector3 force) { velocity += force * Time.fixedDeltaTime; }
     }
 
     public static class Physics
     {
+        public static Vector3 gravity { get { return new Vector3(0f, -9.81f, 0f); } }
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, -1); }
 
         /// <summary>The nearest hit among the enabled colliders of active objects on the mask's layers.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
+            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            return Cast(origin, 0f, direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+        }
+
+        /// <summary>A sphere swept along the direction; it finds what a ray finds in the bounds grown by the radius.</summary>
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            return Cast(origin, radius, direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+        }
+
+        /// <summary>The colliders whose bounds come within the radius of the position.</summary>
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+        {
+            return Candidates(layerMask, QueryTriggerInteraction.UseGlobal)
+                .Where(c => (ClosestPoint(c.bounds, position) - position).sqrMagnitude <= radius * radius).ToArray();
+        }
+
+        static IEnumerable<Collider> Candidates(int layerMask, QueryTriggerInteraction triggers)
+        {
+            return Object.FindObjectsOfType<Collider>().Where(c => c.Live && (layerMask & (1 << c.gameObject.layer)) != 0
+                && !(c.isTrigger && triggers == QueryTriggerInteraction.Ignore));
+        }
+
+        /// <summary>A ray (radius 0) or a sphere: the nearest collider it enters, skipping those it starts in.</summary>
+        static bool Cast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction triggers)
+        {
             hitInfo = new RaycastHit();
+            Vector3 dir = direction.normalized;
+            if (dir == Vector3.zero) return false;
             bool found = false;
-            foreach (var collider in Object.FindObjectsOfType<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0))
+            foreach (var collider in Candidates(layerMask, triggers))
             {
-                if (collider.Raycast(ray, out var hit, maxDistance) && (!found || hit.distance < hitInfo.distance))
-                {
-                    hitInfo = hit;
-                    found = true;
-                }
+                Bounds box = collider.bounds, grown = box;
+                grown.Expand(2f * radius);
+                if (!RayBox(grown, origin, dir, out float enter, out Vector3 normal, out bool inside) || inside || enter > maxDistance) continue;
+                if (found && enter >= hitInfo.distance) continue;
+                Vector3 center = origin + dir * enter;
+                hitInfo = new RaycastHit { collider = collider, distance = enter, normal = normal, point = radius > 0f ? ClosestPoint(box, center) : center };
+                found = true;
             }
             return found;
+        }
+
+        /// <summary>Where a ray enters the box (distance along a unit direction) and the normal of the
+        /// face it enters; inside when it starts within the box (enter is then 0).</summary>
+        internal static bool RayBox(Bounds b, Vector3 origin, Vector3 direction, out float enter, out Vector3 normal, out bool inside)
+        {
+            enter = 0f; normal = Vector3.zero; inside = false;
+            float exit = float.PositiveInfinity;
+            int enterAxis = -1;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                float o = origin[axis], d = direction[axis], lo = b.min[axis], hi = b.max[axis];
+                if (Math.Abs(d) < 1e-8f)
+                {
+                    if (o < lo || o > hi) return false;
+                    continue;
+                }
+                float t1 = (lo - o) / d, t2 = (hi - o) / d;
+                float near = Math.Min(t1, t2);
+                if (near > enter) { enter = near; enterAxis = axis; }
+                exit = Math.Min(exit, Math.Max(t1, t2));
+                if (enter > exit) return false;
+            }
+            if (enterAxis < 0) { inside = true; return true; }
+            normal[enterAxis] = direction[enterAxis] > 0f ? -1f : 1f;
+            return true;
+        }
+
+        static Vector3 ClosestPoint(Bounds b, Vector3 p)
+        {
+            Vector3 lo = b.min, hi = b.max;
+            return new Vector3(Mathf.Clamp(p.x, lo.x, hi.x), Mathf.Clamp(p.y, lo.y, hi.y), Mathf.Clamp(p.z, lo.z, hi.z));
+        }
+    }
+
+    /// <summary>
+    /// The trigger messages, once per frame: the pairs of live colliders (enabled, on active objects)
+    /// whose bounds overlap, where at least one is a trigger and at least one has a body (a
+    /// Rigidbody on its object or a parent, or it is a CharacterController). A pair new since the
+    /// last frame gets OnTriggerEnter, a kept one OnTriggerStay, one that no longer overlaps
+    /// OnTriggerExit; a pair that ends because a collider was disabled, deactivated or destroyed
+    /// gets no message, as in Unity. Each message goes by name, with the other collider, to the
+    /// MonoBehaviours (enabled or not) of the collider's object and of its Rigidbody's object.
+    /// Colliders of one object, or of an object and its children, do not trigger each other.
+    /// </summary>
+    internal static class TriggerTracker
+    {
+        static HashSet<(Collider, Collider)> previous = new HashSet<(Collider, Collider)>();
+
+        internal static void Reset() { previous = new HashSet<(Collider, Collider)>(); }
+
+        internal static void Step()
+        {
+            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.Live).ToList();
+            var boundsOf = colliders.ToDictionary(c => c, c => c.bounds);
+            var current = new HashSet<(Collider, Collider)>();
+            foreach (var a in colliders)
+            {
+                if (!HasBody(a)) continue;
+                foreach (var b in colliders)
+                {
+                    if (a == b || !(a.isTrigger || b.isTrigger)) continue;
+                    if (a.transform.IsChildOf(b.transform) || b.transform.IsChildOf(a.transform)) continue;
+                    if (!boundsOf[a].Intersects(boundsOf[b])) continue;
+                    current.Add(Key(a, b));
+                }
+            }
+
+            var enter = current.Where(p => !previous.Contains(p)).ToList();
+            var stay = current.Where(p => previous.Contains(p)).ToList();
+            var exit = previous.Where(p => !current.Contains(p) && p.Item1.Live && p.Item2.Live).ToList();
+            previous = current;
+            foreach (var p in enter) Send("OnTriggerEnter", p);
+            foreach (var p in stay) Send("OnTriggerStay", p);
+            foreach (var p in exit) Send("OnTriggerExit", p);
+        }
+
+        static bool HasBody(Collider c) { return c is CharacterController || c.Body != null; }
+
+        static (Collider, Collider) Key(Collider a, Collider b)
+        {
+            return a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
+        }
+
+        static void Send(string message, (Collider, Collider) pair)
+        {
+            Deliver(pair.Item1, message, pair.Item2);
+            Deliver(pair.Item2, message, pair.Item1);
+        }
+
+        static void Deliver(Collider receiver, string message, Collider other)
+        {
+            if (receiver.destroyed) return;
+            var targets = new List<GameObject> { receiver.gameObject };
+            Rigidbody body = receiver.Body;
+            if (body != null && body.gameObject != receiver.gameObject) targets.Add(body.gameObject);
+            foreach (var go in targets)
+            {
+                if (go.destroyed || !go.activeInHierarchy) continue;
+                foreach (var c in go.components.ToArray())
+                    if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken && go.activeInHierarchy) Engine.CallMessage(mb, message, other);
+            }
         }
     }
 }

@@ -1,16 +1,24 @@
 // Stand-in for more of UnityEngine's rendering: a camera's projection between screen, viewport and
 // world points (from its transform, orthographic size or field of view, and pixel rect; the camera
-// looks along its forward axis), and Mesh, MeshFilter and ParticleSystem as holders that keep their
+// looks along its forward axis), RectTransformUtility's screen point to a rect's local point, GL's
+// state (kept, nothing drawn), and Mesh, MeshFilter and ParticleSystem as holders that keep their
 // values. Nothing is drawn and no particle is emitted.
 namespace UnityEngine
 {
     /// <summary>The Camera's projection calls (Camera is declared in Components.cs).</summary>
     public static class CameraProjection
     {
-        static Vector3 ScreenToViewportPoint(Camera camera, Vector3 position)
+        /// <summary>Through the camera's pixel rect: its corners are (0, 0) and (1, 1); z is kept.</summary>
+        public static Vector3 ScreenToViewportPoint(this Camera camera, Vector3 position)
         {
             Rect r = camera.pixelRect;
             return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
+        }
+
+        public static Vector3 ViewportToScreenPoint(this Camera camera, Vector3 position)
+        {
+            Rect r = camera.pixelRect;
+            return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
         }
 
         /// <summary>z is the distance in front of the camera.</summary>
@@ -37,6 +45,33 @@ namespace UnityEngine
             viewport.z = 1f;
             return new Ray(origin, camera.orthographic ? camera.transform.forward : ViewportToWorldPoint(camera, viewport) - origin);
         }
+    }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>
+        /// Where the screen point falls on the rect's plane, in the rect's local space: along the
+        /// camera's ray through the point, or, without a camera (an overlay canvas, whose world
+        /// units are screen pixels), straight along z from (x, y). False when the ray misses the plane.
+        /// </summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = Vector2.zero;
+            Ray ray = cam != null ? cam.ScreenPointToRay(screenPoint) : new Ray(new Vector3(screenPoint.x, screenPoint.y, rect.position.z - 100f), Vector3.forward);
+            Vector3 normal = rect.rotation * Vector3.forward;
+            float along = Vector3.Dot(ray.direction, normal);
+            if (Mathf.Abs(along) < 1e-6f) return false;
+            float distance = Vector3.Dot(rect.position - ray.origin, normal) / along;
+            if (distance < 0f) return false;
+            localPoint = rect.InverseTransformPoint(ray.GetPoint(distance));
+            return true;
+        }
+    }
+
+    /// <summary>The low-level graphics state the code sets; it is kept, nothing is drawn.</summary>
+    public static class GL
+    {
+        public static bool invertCulling { get; set; }
     }
 
     public sealed class Mesh : Object

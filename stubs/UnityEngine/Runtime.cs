@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine's runtime services: Debug (to the console), Application, PlayerPrefs (a
 // file under persistentDataPath), Resources (files under the output's Resources folder; prefabs that
 // the host registers), TextAsset, placeholder art assets, JsonUtility (System.Text.Json), WWW and
-// WWWForm (HttpClient; the game server's host is pointed at GAME_SERVER_URL), Caching, Screen, Input.
+// WWWForm (HttpClient; the game server's host is pointed at GAME_SERVER_URL), Caching, Screen, Input,
+// Handheld (a full-screen movie plays nothing and returns at once).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -300,6 +301,18 @@ namespace UnityEngine
         public static long spaceFree { get { try { return new DriveInfo(Application.persistentDataPath).AvailableFreeSpace; } catch { return 0L; } } }
         public static bool IsVersionCached(string url, int version) { return File.Exists(Path.Combine(folder, url + "_" + version)); }
         public static bool ClearCache() { if (Directory.Exists(folder)) Directory.Delete(folder, true); return true; }
+    }
+
+    public enum FullScreenMovieControlMode { CancelOnInput = 2 }
+
+    public static class Handheld
+    {
+        /// <summary>Nothing is shown: the call returns at once, as if the movie had been played to its end.</summary>
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode)
+        {
+            Debug.Log("Handheld.PlayFullScreenMovie: " + path);
+            return true;
+        }
     }
 
     public static class Screen

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the objects the player can interact with (pushables, grabbables, terminals, portals).
+/// PlayerActionController finds it on the colliders entering its interaction trigger and picks the
+/// handler whose targetType is the object's class name, or its base class's name.
+/// </summary>
+public class InteractableObject : MonoBehaviour
+{
+}

@@ -1,0 +1,309 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using UnityEngine.UI;
+
+/// <summary>
+/// What every level scene holds, plainly and art blank: the level's game manager and events, the
+/// camera, the HUD with its views and the virtual pad, the characters at the start point, and a
+/// course along x: a floor from the start to the goal with crons, cron blocks and a checkpoint on
+/// the way, and a dead zone below the floor's left edge.
+/// </summary>
+public static class LevelScene
+{
+	public static readonly CharacterId[] Characters = { CharacterId.Ali, CharacterId.Bakar, CharacterId.Comot };
+	public const float FloorStart = -6f, GoalX = 24f, CheckpointX = 12f;
+	public static readonly float[] CronXs = { 3f, 4f, 5f, 6f, 7f };
+	public static readonly float[] CronBlockXs = { 9f, 15f, 18f };
+	public const int CronBlockValue = 5;
+
+	public static void Build()
+	{
+		var gameObject = Inactive("GameManager");
+		var gameManager = gameObject.AddComponent<LevelModeGameManager>();
+		gameManager.revivalCostUpgradeInfo = new UpgradeInfo { baseCost = 100, levelCoefficient = 50, levelExponent = 1, nearestRoundNumber = 50 };
+		gameObject.AddComponent<BackgroundMusicController>().musicClip = new AudioClip { name = "LevelMusic", length = 60 };
+		gameObject.AddComponent<GameEventManager>();
+		gameObject.AddComponent<GameInput>();
+		gameObject.AddComponent<LockOnController>().lockOnIndicator = Scenes.Child(gameObject.transform, "LockOnIndicator").transform;
+		gameObject.AddComponent<PlayerCharactersManager>();
+		gameObject.SetActive(true);
+
+		var cameraObject = Inactive("MainCamera");
+		cameraObject.tag = "MainCamera";
+		var camera = cameraObject.AddComponent<Camera>();
+		cameraObject.AddComponent<TimeScaleController>();
+		cameraObject.AddComponent<MainCameraController>();
+		cameraObject.transform.position = new Vector3(0f, 2f, -10f);
+		cameraObject.SetActive(true);
+
+		var canvas = BuildHud(camera);
+		BuildCourse();
+		foreach (var character in Characters) BuildCharacter(character, canvas);
+	}
+
+	static Transform BuildHud(Camera camera)
+	{
+		var canvasObject = Inactive("Canvas");
+		canvasObject.AddComponent<Canvas>().worldCamera = camera;
+		var hud = canvasObject.AddComponent<CanvasGroup>();
+		var ui = canvasObject.AddComponent<GameUIManager>();
+		ui.hudCanvasGroup = hud;
+		var canvas = canvasObject.transform;
+		Scenes.BuildMessageBox(canvas);
+
+		ui.playerCronPanel = Scenes.BuildPlayerCronPanel(canvas);
+		ui.cronPanelController = Scenes.Child(canvas, "CronPanel").AddComponent<CronPanelController>();
+		ui.cronPanelController.textCronCount = Scenes.Child(ui.cronPanelController.transform, "TextCronCount").AddComponent<Text>();
+		ui.cronPanelController.textCronCountTweenCurve = AnimationCurve.Linear(0, 0, 1, 1);
+
+		var pause = Scenes.Child(canvas, "ButtonPause").AddComponent<ButtonPauseMenu>();
+		pause.gameObject.AddComponent<Button>().onClick.AddListener(pause.ShowMenu);
+		ui.pauseMenu = Scenes.BuildView<PauseMenuController>(canvas, "PauseMenu", (menu, view) => {
+			menu.textLevelObjective = Text(view, "TextLevelObjective", "Reach the goal.");
+			Scenes.ButtonGroup(view, "Buttons", ("ButtonContinue", menu.Continue), ("ButtonRetry", menu.Retry), ("ButtonQuit", menu.Quit));
+		});
+		ui.gameReadyView = Scenes.BuildView<UIViewController>(canvas, "GameReadyView", (ready, view) => {
+			ready.autoClose = true;
+			Text(view, "TextReady", "Ready?");
+		});
+
+		var result = Scenes.BuildView<LevelResultViewController>(canvas, "LevelResultView", (view, root) => {
+			view.textLevel = Text(root, "TextLevel", "");
+			view.stars = new[] { 1, 2, 3 }.Select(i => Text(Scenes.Child(root, "Star" + i).transform, "Text", "*").transform.parent.gameObject.AddComponent<Image>()).ToArray();
+			view.starTweenCurve = AnimationCurve.Linear(0, 0, 1, 1);
+			view.scorePanel = Scenes.Child(root, "ScorePanel").transform;
+			view.textScore = Text(view.scorePanel, "TextScore", "");
+			view.labelNewHighscore = Text(view.scorePanel, "LabelNewHighscore", "New highscore!").transform;
+			view.cronPanel = Scenes.Child(root, "CronPanel").transform;
+			view.textCollectedCronCount = Text(view.cronPanel, "TextCollectedCronCount", "");
+			view.scoreCountAudio = root.gameObject.AddComponent<AudioSource>();
+			Scenes.ButtonGroup(root, "Buttons", ("ButtonReplay", view.Replay), ("ButtonContinue", view.Continue), ("ButtonQuit", view.Quit));
+		});
+		ui.gameWinView = Scenes.BuildView<GameWinViewController>(canvas, "GameWinView", (win, view) => {
+			win.levelResultViewController = result;
+			win.music = new AudioClip { name = "WinJingle", length = 2 };
+			win.backgroundMusic = new AudioClip { name = "ResultMusic", length = 60 };
+			Text(view, "TextWin", "Mission completed!");
+		});
+
+		var revival = Scenes.BuildView<RevivalViewController>(canvas, "RevivalView", (view, root) => {
+			view.decisionTimerDuration = 5f;
+			view.textRevivalCost = Text(root, "TextRevivalCost", "");
+			view.timer = Scenes.Child(root, "Timer").AddComponent<Slider>();
+			Scenes.ButtonGroup(root, "Buttons", ("ButtonRevive", () => view.MakeDecision(true)), ("ButtonGiveUp", () => view.MakeDecision(false)));
+		});
+		ui.gameLoseView = Scenes.BuildView<GameOverViewController>(canvas, "GameOverView", (over, view) => {
+			over.revivalViewController = revival;
+			over.music = new AudioClip { name = "GameOverMusic", length = 3 };
+			Text(view, "TextGameOver", "Game over");
+			over.buttons = Scenes.ButtonGroup(view, "Buttons", ("ButtonRetry", over.Retry), ("ButtonQuit", over.Quit));
+		});
+
+		var players = Inactive("PlayerPanel", canvas).AddComponent<PlayerPanelController>();
+		players.content = Scenes.Child(players.transform, "Content");
+		players.playerStatsPanelPositioner = Characters.Select(c => Scenes.Child(players.transform, "Positioner" + c).transform).ToArray();
+		players.playerStatsPanelPrefab = Scenes.Prefab(prefab => {
+			prefab.name = "PlayerStats";
+			var stats = prefab.AddComponent<PlayerStatsPanelController>();
+			stats.button = prefab.AddComponent<Button>();
+			stats.iconPlayer = Scenes.Child(prefab.transform, "Icon").AddComponent<Image>();
+			stats.hpMeter = Scenes.Child(prefab.transform, "HP").AddComponent<ValueMeter>();
+			stats.sliderEnergy = Scenes.Child(prefab.transform, "Energy").AddComponent<EnergySlider>();
+			stats.sliderEnergy.slider = stats.sliderEnergy.gameObject.AddComponent<Slider>();
+			stats.sliderEnergy.energyInsufficientIndicator = Scenes.Child(stats.sliderEnergy.transform, "Insufficient").AddComponent<Image>();
+		}).GetComponent<PlayerStatsPanelController>();
+		players.gameObject.SetActive(true);
+
+		BuildVirtualPad(canvas);
+		canvasObject.SetActive(true);
+		return canvas;
+	}
+
+	/// <summary>The pad: a joystick on the screen's left half, the action button and three gadget buttons.</summary>
+	static void BuildVirtualPad(Transform canvas)
+	{
+		var padObject = Inactive("VirtualPad", canvas);
+		var pad = padObject.AddComponent<VirtualPadController>();
+		pad.content = Scenes.Child(padObject.transform, "Content");
+		var joystickObject = new GameObject("Joystick", typeof(RectTransform));
+		joystickObject.transform.SetParent(pad.content.transform, false);
+		pad.movementJoystick = joystickObject.AddComponent<VirtualJoystick>();
+		pad.movementJoystick.canvas = canvas.GetComponent<Canvas>();
+		pad.movementJoystick.origin = Scenes.Child(joystickObject.transform, "Origin").transform;
+		pad.movementJoystick.thumb = Scenes.Child(joystickObject.transform, "Thumb").transform;
+		pad.movementJoystick.boundsInViewport = new Rect(0f, 0f, 0.5f, 1f);
+
+		var primary = Scenes.Child(pad.content.transform, "ButtonAction").AddComponent<PrimaryActionButton>();
+		primary.imageIcon = Scenes.Child(primary.transform, "Icon").AddComponent<Image>();
+		primary.interactionIcon = Scenes.Child(primary.transform, "InteractionIcon").AddComponent<Image>();
+		pad.primaryActionButton = primary;
+		pad.gadgetButtons = new[] { 0, 1, 2 }.Select(i => {
+			var gadget = Scenes.Child(pad.content.transform, "ButtonGadget" + (i + 1)).AddComponent<GadgetButton>();
+			gadget.gadgetIndex = i;
+			gadget.imageIcon = Scenes.Child(gadget.transform, "Icon").AddComponent<Image>();
+			return gadget;
+		}).ToArray();
+		pad.buttons = new VirtualButton[] { primary }.Concat(pad.gadgetButtons).ToArray();
+		for (int i = 0; i < pad.buttons.Length; i++)
+		{
+			pad.buttons[i].buttonName = "Action" + (i + 1);
+			pad.buttons[i].button = pad.buttons[i].gameObject.AddComponent<Button>();
+		}
+		pad.gadgetMenuButton = Scenes.Child(pad.content.transform, "ButtonGadgetMenu");
+		padObject.SetActive(true);
+	}
+
+	/// <summary>The course: the floor, crons and cron blocks along it, a checkpoint, the goal and a dead zone.</summary>
+	static void BuildCourse()
+	{
+		var floor = new GameObject("Floor");
+		var floorBox = floor.AddComponent<BoxCollider>();
+		floorBox.size = new Vector3(GoalX + 4f - FloorStart, 1f, 8f);
+		floor.transform.position = new Vector3((GoalX + 4f + FloorStart) / 2f, -0.5f, 0f);
+
+		foreach (float x in CronXs)
+		{
+			var cron = Trigger("Cron", new Vector3(x, 0.5f, 0f), Vector3.one * 0.5f).AddComponent<Cron>();
+			cron.autoDestroy = false;
+			cron.gameObject.SetActive(true);
+		}
+		foreach (float x in CronBlockXs)
+		{
+			var blockObject = Trigger("CronBlock", new Vector3(x, 0.5f, 0f), Vector3.one * 0.8f);
+			var block = blockObject.AddComponent<CronBlock>();
+			block.autoDestroy = false;
+			block.value = CronBlockValue;
+			block.rendererVisibilityEventRelay = blockObject.AddComponent<VisibilityEventRelay>();
+			block.rotator = blockObject.AddComponent<AutoRotate>();
+			block.effects = Scenes.Child(blockObject.transform, "Effects");
+			blockObject.SetActive(true);
+		}
+
+		var checkpoint = Trigger("Checkpoint", new Vector3(CheckpointX, 1f, 0f), new Vector3(1f, 2f, 4f)).AddComponent<Checkpoint>();
+		checkpoint.spawnPoint = Scenes.Child(checkpoint.transform, "SpawnPoint").transform;
+		checkpoint.gameObject.SetActive(true);
+
+		Trigger("Goal", new Vector3(GoalX, 1f, 0f), new Vector3(1f, 2f, 4f)).AddComponent<LevelGoalTrigger>().gameObject.SetActive(true);
+		Trigger("DeadZone", new Vector3(0f, -10f, 0f), new Vector3(200f, 2f, 20f)).AddComponent<DeadTrigger>().gameObject.SetActive(true);
+	}
+
+	/// <summary>A character as the level's prefab holds it, at the start point.</summary>
+	static void BuildCharacter(CharacterId character, Transform canvas)
+	{
+		var go = Inactive(character.ToString());
+		go.transform.position = new Vector3(0f, 0f, ((int)character - 1) * 1.2f);
+		var player = go.AddComponent<PlayerEntity>();
+		player.characterId = character;
+		player.destroyOnKilled = false;
+		var mover = go.AddComponent<CharacterController>();
+		mover.center = new Vector3(0f, 0.8f, 0f);
+		mover.radius = 0.3f;
+		mover.height = 1.6f;
+		player.mainCollider = mover;
+		player.statusEffectController = go.AddComponent<StatusEffectController>();
+		player.statusEffectController.owner = player;
+		go.AddComponent<TimeScaleController>();
+
+		var movement = go.AddComponent<PlayerCharacterController>();
+		var actions = go.AddComponent<PlayerActionController>();
+		var animator = go.AddComponent<PlayerAnimatorController>();
+		animator.animator = go.AddComponent<Animator>();
+		player.playerCharacterController = movement;
+		player.playerActionController = actions;
+		player.playerAnimatorController = animator;
+
+		movement.mover = mover;
+		movement.attachedRigidbody = go.AddComponent<Rigidbody>();
+		movement.attachedRigidbody.isKinematic = true;
+		movement.physicsCollider = go.AddComponent<CapsuleCollider>();
+		movement.physicsCollider.enabled = false;
+		movement.playerActionController = actions;
+		movement.playerAnimatorController = animator;
+		movement.groundCheckOrigin = Scenes.Child(go.transform, "GroundCheckOrigin").transform;
+		movement.groundCheckOrigin.localPosition = new Vector3(0f, 0.05f, 0f);
+
+		actions.playerEntity = player;
+		actions.playerCharacterController = movement;
+		actions.interactionTrigger = Trigger("InteractionTrigger", Vector3.zero, Vector3.one).AddComponent<CollisionMessageRelay>();
+		actions.interactionTrigger.transform.SetParent(go.transform, false);
+		actions.interactionTrigger.gameObject.SetActive(true);
+		actions.interactableObjectHandlers = new InteractableObjectHandler[0];
+		actions.interactionIconController = Scenes.Child(go.transform, "InteractionIcon").AddComponent<InteractionIconController>();
+		actions.gadgetContainer = Scenes.Child(go.transform, "Gadgets").transform;
+		go.SetActive(true);
+	}
+
+	/// <summary>
+	/// The virtual pad's commands, in a level: "left N" or "right N" drag the joystick for N frames,
+	/// "attack" taps the action button, "gadget N" the Nth gadget button, "switch" the next
+	/// character's stats panel. False for any other line.
+	/// </summary>
+	public static bool Command(string command, int count, Func<bool> frame)
+	{
+		var pad = Singleton<VirtualPadController>.instance;
+		if (pad == null) return false;
+		switch (command)
+		{
+			case "left":
+			case "right":
+				var start = new Vector2(Screen.width * 0.25f, Screen.height * 0.5f);
+				var held = start + new Vector2((command == "left" ? -3f : 3f) * UnitConverter.ScreenPixelsPerCm, 0f);
+				Input.SetTouches(new Touch { fingerId = 1, position = start, phase = TouchPhase.Began });
+				bool running = frame();
+				for (int i = 0; i < count && running; i++)
+				{
+					Input.SetTouches(new Touch { fingerId = 1, position = held, phase = TouchPhase.Moved });
+					running = frame();
+				}
+				Input.SetTouches(new Touch { fingerId = 1, position = held, phase = TouchPhase.Ended });
+				if (running) frame();
+				Input.SetTouches();
+				return true;
+			case "attack":
+				return Tap(pad.primaryActionButton, frame);
+			case "gadget":
+				return Tap(pad.gadgetButtons[Mathf.Clamp(count, 1, pad.gadgetButtons.Length) - 1], frame);
+			case "switch":
+				var manager = Singleton<PlayerCharactersManager>.instance;
+				var next = manager.players[(manager.players.IndexOf(manager.selectedPlayer) + 1) % manager.players.Count];
+				var panel = Object.FindObjectsOfType<PlayerStatsPanelController>().FirstOrDefault(p => p.playerEntity == next);
+				if (panel != null) panel.button.OnPointerClick(null);
+				return true;
+		}
+		return false;
+	}
+
+	static bool Tap(VirtualButton button, Func<bool> frame)
+	{
+		button.OnPointerDown();
+		if (frame()) button.OnPointerUp();
+		return true;
+	}
+
+	static GameObject Trigger(string name, Vector3 position, Vector3 size)
+	{
+		var go = Inactive(name);
+		go.transform.position = position;
+		var box = go.AddComponent<BoxCollider>();
+		box.size = size;
+		box.isTrigger = true;
+		return go;
+	}
+
+	static Text Text(Transform parent, string name, string text)
+	{
+		var label = Scenes.Child(parent, name).AddComponent<Text>();
+		label.text = text;
+		return label;
+	}
+
+	static GameObject Inactive(string name, Transform parent = null)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.SetParent(parent, false);
+		return go;
+	}
+}
