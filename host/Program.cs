@@ -38,24 +38,24 @@ public static class Program
 	/// </summary>
 	public static void Run(TextReader input, TextWriter output, int maxFrames)
 	{
-		Program.output = output;
 		readyViews.Clear();
 		describedScreen = null;
+		EngineHost.SceneChanged -= OnSceneChanged;
 		EngineHost.SceneChanged += OnSceneChanged;
+		Program.output = output;
 		EngineHost.Start(FirstScene);
-		try
+		Continue(input, maxFrames);
+	}
+
+	/// <summary>Goes on from where the game waits, with more typed lines.</summary>
+	public static void Continue(TextReader input, int maxFrames)
+	{
+		while (Settle(input, maxFrames))
 		{
-			while (Settle(input, maxFrames))
-			{
-				string line = input.ReadLine();
-				if (line == null) break;
-				output.WriteLine("> " + line);
-				Execute(line.Trim(), input, maxFrames);
-			}
-		}
-		finally
-		{
-			EngineHost.SceneChanged -= OnSceneChanged;
+			string line = input.ReadLine();
+			if (line == null) break;
+			output.WriteLine("> " + line);
+			Execute(line.Trim(), input, maxFrames);
 		}
 	}
 

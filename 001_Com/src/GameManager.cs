@@ -328,7 +328,8 @@ public class GameManager : Singleton<GameManager>
     }
 
     /// <summary>
-    /// Example: 50 crons and 3 kills give 800 before penalties; a mode may add a time score.
+    /// Example: 50 crons and 3 kills give 800; with clearTime 60 and 70 s used, time score is 6000
+    /// - 2000 = 4000, so 4800 before penalties.
     /// </summary>
     public virtual int CalculateScore()
     {
@@ -336,6 +337,24 @@ public class GameManager : Singleton<GameManager>
 
         totalScore += collectedCronCount * CronScore;
         totalScore += enemyKillCount * EnemyScore;
+
+        int currentLevel = LevelInfoManager.GetCurrentLevel();
+        LevelResultBenchmark levelResultBenchmark = LevelInfoManager.GetLevelResultBenchmark(currentLevel);
+        if (levelResultBenchmark != null)
+        {
+            float timeScore = levelResultBenchmark.clearTime * TimeScorePerSecond;
+            float usedTime = levelCompletedTime - levelStartTime;
+            if (usedTime > levelResultBenchmark.clearTime)
+            {
+                timeScore -= TimeOutPenaltyPerSecond * (usedTime - levelResultBenchmark.clearTime);
+            }
+
+            // A negative time score adds nothing rather than lowering the total.
+            if (timeScore > 0)
+            {
+                totalScore += Mathf.RoundToInt(timeScore);
+            }
+        }
 
         totalScore -= revivalCount * RevivalPenalty;
         // Each point of damage taken costs 1000.

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Level mode adds per-level revival cost, a time bonus on the score, star ratings from collected
+/// Level mode adds per-level revival cost, star ratings from collected
 /// blocks, and one-time star rewards.
 /// </summary>
 public class LevelModeGameManager : GameManager
@@ -75,28 +75,6 @@ public class LevelModeGameManager : GameManager
 		};
 	}
 		
-	public override int CalculateScore()
-	{
-		int score = base.CalculateScore ();
-
-		int currentLevel = LevelInfoManager.GetCurrentLevel();
-		LevelResultBenchmark levelResultBenchmark = LevelInfoManager.GetLevelResultBenchmark(currentLevel);
-		if (levelResultBenchmark != null) {
-			// The bonus is benchmark time × 100, minus 200 for each second over. With a 60 s
-			// benchmark and a 70 s clear, that is 6000 − 2000 = 4000. It is dropped once it
-			// reaches zero or below.
-			float timeScore = levelResultBenchmark.clearTime * timeScorePerSecond;
-			if (levelClearTime > levelResultBenchmark.clearTime) {
-				timeScore -= timeOutPenaltyPerSecond * (levelClearTime - levelResultBenchmark.clearTime);
-			}
-			if (timeScore > 0) {
-				score += Mathf.RoundToInt(timeScore);
-			}
-		}
-
-		return score;
-	}
-
 	public override int CalculateReward(LevelResult result)
 	{
 		int currentLevel = LevelInfoManager.GetCurrentLevel();

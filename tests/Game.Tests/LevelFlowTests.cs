@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The game played from its start through the host, with typed lines, from a fresh data folder: the
+/// game modes, level selection, a level from ready to win or game over, the result and its rewards,
+/// pause, retry and quit, revival, the debug panel and the language.
+/// </summary>
+[Collection("Engine")]
+public class LevelFlowTests : IDisposable
+{
+	readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	StringWriter output;
+
+	static readonly string[] ToLevel1 = { "ButtonStoryMode", "ButtonPlay", "Level 1", "ButtonStart" };
+
+	public LevelFlowTests()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
+	}
+
+	public void Dispose()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+		EngineHost.Reset();
+	}
+
+	/// <summary>
+	/// A start of the host (the server down, its retry prompt declined), then the typed lines; what
+	/// it printed. What a new process would not keep is cleared first.
+	/// </summary>
+	string Play(params string[] lines)
+	{
+		EngineHost.Reset();
+		Application.persistentDataPath = dataFolder;
+		typeof(GameModesPanelController).GetField("selectedGameMode", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		LevelListController.lastSelectedLevel = null;
+		Scenes.Register();
+		output = new StringWriter();
+		Program.Run(new StringReader("n\n" + string.Join("\n", lines) + "\n"), output, 3000);
+		return output.ToString();
+	}
+
+	/// <summary>More typed lines, going on from where the game waits; what they printed.</summary>
+	string Type(params string[] lines)
+	{
+		int start = output.ToString().Length;
+		Program.Continue(new StringReader(string.Join("\n", lines) + "\n"), 3000);
+		return output.ToString().Substring(start);
+	}
+
+	static string[] Lines(params string[][] parts)
+	{
+		return parts.SelectMany(p => p).ToArray();
+	}
+
+	[Fact]
+	public void TitleShowsTheModesALockedModeSaysWhyAndTheStoryOpensLevelSelection()
+	{
+		string printed = Play("ButtonArenaMode", "", "ButtonStoryMode", "ButtonPlay", "ButtonNextPage");
+
+		Assert.Contains("[screen] Title: 0 | Settings [ButtonStoryMode, ButtonArenaMode,", printed);
+		Assert.Contains("[message] Clear level 5 to unlock the arena. (press Enter)", printed);
+		Assert.Contains("[screen] LevelSelection:  [ButtonPreviousPage, ButtonNextPage, ButtonBack, Level 1] page 1 levels: 1 0*, 2 locked, 3 locked", printed);
+		Assert.Contains("page 2 levels: 13 locked", printed);
+	}
+
+	[Fact]
+	public void ClearingLevel1PaysItsCronsAndTheStarRewardOnceAndOpensLevel2AfterARestart()
+	{
+		string printed = Play(Lines(ToLevel1, new[] { "right 200", "wait 60", "ButtonQuit" }));
+
+		Assert.True(printed.IndexOf("[scene] OpeningMovie") < printed.IndexOf("[scene] NavTut1"));
+		Assert.Contains("[view] LevelResultView", printed);
+		LevelRecord record = GameDataManager.gameData.GetLevelRecord(1);
+		Assert.Equal(3, record.stars);
+		// 20 crons, no kills, cleared well within the 60 s benchmark, no damage.
+		Assert.Equal(20 * 10 + 60 * 100, record.score);
+		Assert.Equal(20 + 300 + 200 + 100, GameDataManager.gameData.currency);
+		Assert.Contains("page 1 levels: 1 3*, 2 0*, 3 locked", printed);
+
+		printed = Play(Lines(ToLevel1, new[] { "right 200", "wait 60", "ButtonQuit" }));
+
+		Assert.Contains("page 1 levels: 1 3*, 2 0*, 3 locked", printed.Substring(0, printed.IndexOf("> Level 1")));
+		Assert.Equal(620 + 20, GameDataManager.gameData.currency);
+	}
+
+	[Fact]
+	public void DamageTakenLowersTheScoreAndTheTimeBonusCountsOnce()
+	{
+		Play(Lines(ToLevel1, new[] { "wait 45" }));
+		PlayerEntity ali = Singleton<PlayerCharactersManager>.instance.GetPlayer(CharacterId.Ali);
+		ali.ApplyDamage(1, ali.transform.position, null, true, 0f);
+
+		Type("right 200", "wait 60");
+
+		Assert.Equal(20 * 10 + 60 * 100 - 1000, GameDataManager.gameData.GetLevelRecord(1).score);
+	}
+
+	[Fact]
+	public void PauseStopsScaledTimeResumeRestartsItRetryReloadsAndQuitReturnsToLevelSelection()
+	{
+		string printed = Play(Lines(ToLevel1, new[] { "wait 45", "ButtonPause" }));
+		Assert.Contains("[view] PauseMenu: Reach the goal. [ButtonContinue, ButtonRetry, ButtonQuit]", printed);
+		Assert.Equal(0f, Time.timeScale);
+
+		Type("ButtonContinue");
+		Assert.Equal(1f, Time.timeScale);
+
+		printed = Type("ButtonPause", "ButtonRetry");
+		Assert.Contains("[scene] NavTut1", printed);
+		Assert.Equal(1f, Time.timeScale);
+
+		printed = Type("wait 45", "ButtonPause", "ButtonQuit");
+		Assert.Contains("[scene] LevelSelection", printed);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void FallingIntoTheDeadZoneOffersARevivalForItsCostOnceAndWithoutCronsOnlyRetryAndQuit()
+	{
+		string printed = Play(Lines(new[] { "ButtonUnlock" }, ToLevel1, new[] { "left 100" }));
+		Assert.Contains("[view] RevivalView: 150 CR [ButtonRevive, ButtonGiveUp]", printed);
+
+		printed = Type("ButtonRevive", "wait 60");
+		Assert.Equal(99999 - 150, GameDataManager.gameData.currency);
+		Assert.Equal(GameState.Started, Singleton<GameManager>.instance.gameState);
+		Assert.True(Singleton<PlayerCharactersManager>.instance.GetPlayer(CharacterId.Ali).gameObject.activeSelf);
+
+		// A revived clear gets at most 2 stars, and the revival costs 5000 points.
+		Type("right 200", "wait 60");
+		LevelResult result = Singleton<GameManager>.instance.CalculateLevelResult();
+		Assert.Equal(2, result.stars);
+		Assert.Equal(20 * 10 + 60 * 100 - 5000, result.score);
+
+		printed = Play(Lines(new[] { "ButtonReset" }, ToLevel1, new[] { "left 100" }));
+		Assert.Contains("[view] GameOverView: Game over [ButtonRetry, ButtonQuit]", printed);
+		Assert.DoesNotContain("RevivalView", printed);
+	}
+
+	[Fact]
+	public void TheDebugPanelsUnlockOpensEveryLevelAndItsResetBringsBackTheDefaultSave()
+	{
+		string printed = Play("ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "ButtonNextPage", "ButtonNextPage", "ButtonNextPage", "ButtonNextPage");
+		Assert.Contains("page 5 levels: 49 3*, 50 3*", printed);
+
+		printed = Type("ButtonBack", "ButtonReset", "ButtonPlay");
+		Assert.Equal(0, GameDataManager.gameData.currency);
+		Assert.Contains("page 1 levels: 1 0*, 2 locked", printed);
+	}
+
+	[Fact]
+	public void AChosenLanguageChangesTheTextsShownAndIsKeptForTheNextStart()
+	{
+		string printed = Play("ButtonSettings", "ButtonMalay");
+		Assert.Contains("[screen] Title: 0 | Tetapan [ButtonStoryMode", printed);
+
+		printed = Play("ButtonStoryMode");
+		Assert.Contains("[view] StoryModeView: Main [ButtonPlay, ButtonBack]", printed);
+	}
+}
