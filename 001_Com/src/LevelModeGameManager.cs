@@ -33,6 +33,10 @@ public class LevelModeGameManager : GameManager
 
 	public override void WinGame (bool showGameWinView = true)
 	{
+		// Only a started game ends, so each end is sent once.
+		if (gameState != GameState.Started) {
+			return;
+		}
 		base.WinGame (showGameWinView);
 
 		CustomAnalyticsManager.SendLevelCompletedEvent(LevelInfoManager.GetCurrentLevel(), levelClearTime, revivalCount);
@@ -40,6 +44,9 @@ public class LevelModeGameManager : GameManager
 
 	public override void GameOver()
 	{
+		if (gameState != GameState.Started) {
+			return;
+		}
 		base.GameOver ();
 
 		CustomAnalyticsManager.SendLevelFailedEvent(LevelInfoManager.GetCurrentLevel(), levelPlayTime, revivalCount);

@@ -27,6 +27,7 @@ public class LevelFlowTests : IDisposable
 	{
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 		EngineHost.Reset();
+		LocalizationManager.Initialize();
 	}
 
 	/// <summary>

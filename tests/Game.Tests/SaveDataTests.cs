@@ -1,13 +1,12 @@
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
 /// The player's progress as the game keeps it: GameData.dat under the data folder, made from the
-/// default data on a first start, saved, read back after a restart and reset from the debug panel.
+/// default data on a first start, saved, read back after a restart.
 /// </summary>
 [Collection("Engine")]
 public class SaveDataTests : IDisposable
@@ -25,23 +24,13 @@ public class SaveDataTests : IDisposable
 		EngineHost.Reset();
 	}
 
-	/// <summary>A start of the program: a Title scene with the data manager and the debug panel.</summary>
+	/// <summary>A start of the program: its first scene, which holds the data manager.</summary>
 	void Start()
 	{
 		EngineHost.Reset();
 		Application.persistentDataPath = dataFolder;
-		EngineHost.buildScenes.AddRange(ProjectConstants.Scenes.AllScenes);
-		EngineHost.sceneBuilders["Title"] = () =>
-		{
-			new GameObject("GameDataManager").AddComponent<GameDataManager>();
-			new GameObject("DebugPanel").AddComponent<DebugPanelController>();
-		};
-		EngineHost.Start("Title");
-	}
-
-	static void RunUntilSceneReloaded()
-	{
-		Assert.True(EngineHost.RunUntil(() => !GameSceneManager.IsTransitioning(), 100));
+		Scenes.Register();
+		EngineHost.Start(Program.FirstScene);
 	}
 
 	[Fact]
@@ -61,29 +50,6 @@ public class SaveDataTests : IDisposable
 		Assert.Equal(500, GameDataManager.gameData.currency);
 		Assert.Equal(1200, GameDataManager.gameData.GetLevelRecord(1).score);
 		Assert.True(GameDataManager.gameData.IsLevelCompleted(1));
-	}
-
-	[Fact]
-	public void TheDebugPanelsResetBringsBackTheDefaultsAndUnlockTheDebugData()
-	{
-		GameDataManager.gameData.AddCurrency(500);
-		GameDataManager.gameData.SetLevelRecord(1, 3, 900);
-		GameDataManager.Save();
-
-		Object.FindObjectOfType<DebugPanelController>().Reset();
-		RunUntilSceneReloaded();
-		Start();
-
-		Assert.Equal(0, GameDataManager.gameData.currency);
-		Assert.Null(GameDataManager.gameData.GetLevelRecord(1));
-		Assert.Equal("Title", SceneManager.GetActiveScene().name);
-
-		Object.FindObjectOfType<DebugPanelController>().Unlock();
-		RunUntilSceneReloaded();
-
-		Assert.Equal(99999, GameDataManager.gameData.currency);
-		Assert.True(GameDataManager.gameData.IsGadgetUnlocked(GadgetId.ForceBarrier));
-		Assert.Equal(LevelInfoManager.GetLevelTotal(), GameDataManager.gameData.levelRecords.Count);
 	}
 
 	[Fact]

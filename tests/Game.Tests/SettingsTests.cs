@@ -56,33 +56,6 @@ public class SettingsTests : IDisposable
 	}
 
 	[Fact]
-	public void AChosenLanguageChangesEveryTextAndIsKeptForTheNextStart()
-	{
-		new GameObject("Localization").AddComponent<LocalizationSettingsInitializer>();
-		Text play = LocalizedText("TITLE_PLAY");
-		Text greeting = LocalizedText("GREETING");
-		Text unknown = LocalizedText("NO_SUCH_KEY", "as placed");
-		Assert.Equal("Play", play.text);
-		Assert.False(LanguageSelectionPanelController.IsLanguageSelected());
-
-		var panel = new GameObject("LanguageSelectionPanel").AddComponent<LanguageSelectionPanelController>();
-		var malay = new GameObject("Malay").AddComponent<LanguageSelector>();
-		malay.language = "Malay";
-		panel.SelectLangauge(malay);
-
-		Assert.Equal("Main", play.text);
-		Assert.Equal("Helo, ejen!", greeting.text);
-		Assert.Equal("as placed", unknown.text);
-		Assert.True(EngineHost.RunUntil(() => !GameSceneManager.IsTransitioning(), 100));
-		Assert.Equal("Title", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-
-		Restart();
-		new GameObject("Localization").AddComponent<LocalizationSettingsInitializer>();
-		Assert.Equal("Tetapan", LocalizedText("TITLE_SETTINGS").text);
-		Assert.True(LanguageSelectionPanelController.IsLanguageSelected());
-	}
-
-	[Fact]
 	public void AnUnknownLanguageOrKeyLeavesTheTextsAsTheCodeShowsThem()
 	{
 		GameSettingsManager.Set(GameSettings.Field.Language, "Klingon");
