@@ -27,11 +27,14 @@ public static class Scenes
 	public const int ArenaTargetLevel = 5;
 
 	/// <summary>
-	/// The title: the game modes (story, and the arena that its target level unlocks), the story
-	/// mode's view that opens level selection, the settings' language choice and the debug panel.
+	/// The title: the events played at the start, the game modes (story, and the arena that its
+	/// target level unlocks), the story mode's view that opens level selection, the settings'
+	/// language choice and the debug panel.
 	/// </summary>
 	static void BuildTitle()
 	{
+		new GameObject("GameEventManager").AddComponent<GameEventManager>();
+		new GameObject("InitialGameEvents").AddComponent<InitialGameEventsController>();
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);
 		var cronPanel = BuildPlayerCronPanel(canvas.transform);

@@ -24,6 +24,10 @@ public class GameData {
 
     public GameStatistics gameStatistics = new GameStatistics();
 
+    public PlayerInventory playerInventory = new PlayerInventory();
+
+    public PlayerEquipments playerEquipments = new PlayerEquipments();
+
     public PlayerLevelStats playerLevelStats = new PlayerLevelStats();
 
     public List<AchievementId> claimedAchievementRewards = new List<AchievementId>();
@@ -40,6 +44,22 @@ public class GameData {
     /// Seconds the game has run, added up by GameDataManager every frame.
     /// </summary>
     public float totalPlayTime;
+
+    /// <summary>
+    /// A new game starts with the default inventory and equipment; the XML of the default game
+    /// data may still replace them.
+    /// </summary>
+    public GameData() {
+        DefaultInventoryInfo defaultInventoryInfo = ItemDataManager.LoadDefaultInventoryInfo();
+        if (defaultInventoryInfo != null) {
+            if (defaultInventoryInfo.defaultInventoryEntries != null) {
+                playerInventory.entries = defaultInventoryInfo.defaultInventoryEntries;
+            }
+            if (defaultInventoryInfo.defaultPlayerEquipments != null) {
+                playerEquipments = defaultInventoryInfo.defaultPlayerEquipments;
+            }
+        }
+    }
 
     private int _currency;
     public int currency {

@@ -20,7 +20,7 @@ public class InitialGameEventsController : MonoBehaviour
 
             // Proceed store event
             if (GameEventManager.IsEventPlayedBefore("ProceedStoreEvent") == false &&
-                GameDataManager.gameData.LevelRecords.Count > 0)
+                GameDataManager.gameData.levelRecords.Count > 0)
             {
                 Singleton<GameEventManager>.instance.PlayEvent("ProceedStoreEvent", null, false);
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Xml.Serialization;
 
 /// <summary>
 /// Per-character equipment sets plus one set shared by all characters.
@@ -23,6 +24,7 @@ public class PlayerEquipments {
         }
     }
 
+    [XmlIgnore]
     public EquipmentSet sharedEquipmentSets {
         get {
             if(_sharedEquipmentSets == null) {
