@@ -58,7 +58,7 @@ public class GameOverViewController : UIViewController
         }
     }
 
-    private void OnRevivalViewClosed()
+    protected virtual void OnRevivalViewClosed()
     {
         var decision = revivalViewController.decision;
         if (decision)
