@@ -13,7 +13,8 @@ public class BakarAttackAnimationStateMachine : StateMachineBehaviour
         // Clearing the flag on entry means a further hit needs a fresh ContinueNextHit call during
         // this state.
         animator.SetBool(PlayerAnimatorController_Bakar.AnimParam_ContinueNextHit, false);
-        PlayerAnimatorController_Bakar animatorController = animator.GetComponent<PlayerAnimatorController_Bakar>();
+        // The Animator sits on the model, a child of the object with the controller.
+        PlayerAnimatorController_Bakar animatorController = animator.GetComponentInParent<PlayerAnimatorController_Bakar>();
         animatorController.currentHitCount = hitCount;
         animatorController.PlayAttackSound(hitCount);
     }

@@ -43,6 +43,7 @@ public class DashGadget : Gadget {
         }
         playerCharacterController.StartDash();
         if (playerCharacterController.isDashing) {
+            OnDashStarted();
             ownerEntity.energy -= stats.energyCost;
             if (dashEffect != null) {
                 dashEffect.Play();
@@ -52,6 +53,9 @@ public class DashGadget : Gadget {
                 ToggleDamageTrigger(true);
             }
         }
+    }
+
+    protected virtual void OnDashStarted() {
     }
 
     public override void OnActionButtonPressed() {

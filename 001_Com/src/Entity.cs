@@ -23,6 +23,9 @@ public class Entity : MonoBehaviour
     public bool invulnerable = false;
     public LayerMask invulnerableObjectLayers = 0;
     public StatusEffectController statusEffectController;
+    public float attackMultiplier = 1f;
+    public float defenseMultiplier = 1f;
+    public float speedMultiplier = 1f;
 
     /// <summary>
     /// AddForce scales every force by this, so callers pass small values.
@@ -131,11 +134,17 @@ public class Entity : MonoBehaviour
             return;
         }
 
+        if (attacker != null)
+        {
+            // The attacker's boost scales the hit before this entity's defense.
+            damage = Mathf.RoundToInt(damage * attacker.attackMultiplier);
+        }
+
         if (!breakDefense)
         {
-            // Example: damage 3 against defense 5 becomes -2 and is dropped; breakDefense skips
-            // this reduction.
-            damage -= defense;
+            // Example: damage 3 against defense 5 becomes -2 and is dropped; a defense boost
+            // divides the hit first. breakDefense skips this reduction.
+            damage = Mathf.RoundToInt(damage / defenseMultiplier) - defense;
         }
 
         if (damage <= 0)

@@ -15,7 +15,7 @@ public abstract class Gadget : MonoBehaviour
     public abstract void OnActionButtonUp();
     public abstract void Cancel();
 
-    void Awake()
+    protected virtual void Awake()
     {
         // Assign levels based on previous upgrades
         ApplySavedStats();

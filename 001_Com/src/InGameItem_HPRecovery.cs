@@ -30,8 +30,8 @@ public class InGameItem_HPRecovery : InGameItemObject {
 			else if(recoveryAmountType == AmountType.Percent) {
 				addedHP = Mathf.RoundToInt(player.hpMax * recoveryAmount);
 			}
-			// No cap against hpMax is applied here.
-			player.hp += addedHP;
+			// Healing stops at hpMax.
+			player.hp = Mathf.Min(player.hp + addedHP, player.hpMax);
 			if(itemEffectPrefab != null) {
 				ObjectPool.Spawn(itemEffectPrefab, player.transform.position);
 			}

@@ -7,4 +7,18 @@ using UnityEngine;
 /// </summary>
 public class InteractableObject : MonoBehaviour
 {
+	/// <summary>
+	/// Asked by the handler's CanInteract; by default anyone may interact.
+	/// </summary>
+	public virtual bool CanInteract(InteractableObjectHandler handler)
+	{
+		return true;
+	}
+
+	/// <summary>
+	/// Forwarded by the handler when the interaction button goes down.
+	/// </summary>
+	public virtual void OnInteractionButtonDown()
+	{
+	}
 }

@@ -41,11 +41,11 @@ public class InteractableObjectHandler : MonoBehaviour
 	public bool isInteracting { get; private set; }
 
 	/// <summary>
-	/// The object must exist and be active in the scene.
+	/// The object must exist, be active in the scene and accept this handler.
 	/// </summary>
 	public virtual bool CanInteract(InteractableObject target)
 	{
-		return target != null && target.gameObject.activeInHierarchy;
+		return target != null && target.gameObject.activeInHierarchy && target.CanInteract(this);
 	}
 
 	public virtual void StartInteraction(InteractableObject target)
@@ -78,8 +78,12 @@ public class InteractableObjectHandler : MonoBehaviour
 		isInteracting = false;
 	}
 
+	/// <summary>
+	/// By default the press goes to the object (GenericInterctableObject's subclasses act on it).
+	/// </summary>
 	public virtual void OnInteractionButtonDown()
 	{
+		target.OnInteractionButtonDown();
 	}
 
 	public virtual void OnInteractionButtonPressed()

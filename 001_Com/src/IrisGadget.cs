@@ -13,7 +13,8 @@ public class IrisGadget : Gadget {
     public float slowDownTimeScale = 0.3f;
     public float minActivationEnergy = 2f;
 
-    void Awake() {
+    protected override void Awake() {
+        base.Awake();
         instance = this;
     }
 

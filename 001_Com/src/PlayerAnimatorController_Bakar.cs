@@ -63,6 +63,14 @@ public class PlayerAnimatorController_Bakar : PlayerAnimatorController
         playerCharacterController.AddForce(directionalForce);
     }
 
+    /// <summary>
+    /// Raised by the power smash clip's animation event at its impact. The hit itself comes from the
+    /// glove's hit boxes, so nothing more is needed here.
+    /// </summary>
+    public void UnleashPowerSmash()
+    {
+    }
+
     public void PlayAttackSound(int hitCount)
     {
         // Hit counts start at 1, so hit 1 plays attackSounds[0]; out-of-range or missing arrays

@@ -296,6 +296,8 @@ public class PlayerCharacterController : MonoBehaviour
         if (canMove)
         {
             float effectiveAccel = isGrounded ? planarAccel : planarAccel * planarAccelMultiplierInAir;
+            // A speed boost scales the push, and so the top speed that drag allows.
+            effectiveAccel *= playerActionController.playerEntity.speedMultiplier;
 
             if (isPushingOrPullingObject)
             {

@@ -17,6 +17,15 @@ public class RendererFlasher : ObjectFlasher {
         renderers = target.GetComponentsInChildren<Renderer>(true);
     }
 
+    public void ClearRenderers() {
+        renderers = new Renderer[0];
+    }
+
+    public void AddRenderer(Renderer renderer) {
+        System.Array.Resize(ref renderers, renderers == null ? 1 : renderers.Length + 1);
+        renderers[renderers.Length - 1] = renderer;
+    }
+
     public override void Flash(float duration) {
         if(renderers == null || renderers.Length == 0)
             return;

@@ -13,13 +13,22 @@ public class StatusEffectController : MonoBehaviour {
 
 	protected List<StatusEffect> effects = new List<StatusEffect>();
 
-	public void Add<T>(float duration) where T : StatusEffect
+	/// <summary>
+	/// Without a duration the effect prefab's own duration is used. An effect of the same type
+	/// already running is restarted instead of stacked, so a boost's saved original value is kept.
+	/// </summary>
+	public void Add<T>(float? duration = null) where T : StatusEffect
 	{
+		StatusEffect runningEffect = effects.Find(effect => effect is T);
+		if (runningEffect != null) {
+			runningEffect.ReActivate();
+			return;
+		}
+
 		var statusEffect = CreateStatusEffect<T>();
 		if (statusEffect != null) {
-			// There is no duplicate check, so effects of the same type can stack.
 			effects.Add(statusEffect);
-			statusEffect.Initialize(this, duration);
+			statusEffect.Initialize(this, duration ?? statusEffect.duration);
 
 			if (EffectAddedEvent != null)
 				EffectAddedEvent(statusEffect);

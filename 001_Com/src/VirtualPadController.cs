@@ -12,6 +12,7 @@ public class VirtualPadController : Singleton<VirtualPadController> {
 	public GadgetButton[] gadgetButtons;
 	public PrimaryActionButton primaryActionButton;
 	public GameObject gadgetMenuButton;
+	public GameObject itemMenuButton;
 	
 	private Dictionary<string, VirtualButton> buttonLookup = new Dictionary<string, VirtualButton>();
 	
@@ -92,5 +93,9 @@ public class VirtualPadController : Singleton<VirtualPadController> {
 	
 	public void ToggleGadgetMenuButton(bool active) {
 		gadgetMenuButton.SetActive(active);
+	}
+
+	public void ToggleItemMenuButton(bool active) {
+		itemMenuButton.SetActive(active);
 	}
 }

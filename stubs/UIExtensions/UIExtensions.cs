@@ -1,7 +1,8 @@
 // Stand-in for the UnityEngine.UI.Extensions classes the game's own Extensions files and subclasses
 // name: a horizontal scroll snap (a component to derive from, that keeps which of its pages is
-// shown) and the VR input module's statics, which hand the cursor's enter, exit and submit on to the
-// object's pointer handlers and buttons.
+// shown), the VR input module's statics, which hand the cursor's enter, exit and submit on to the
+// object's pointer handlers and buttons, and a UI line renderer that keeps its points (nothing is
+// drawn).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI.Extensions
@@ -56,5 +57,12 @@ namespace UnityEngine.UI.Extensions
         {
             foreach (var button in obj.GetComponents<Button>()) button.OnPointerClick(new PointerEventData { position = cursorPosition });
         }
+    }
+
+    /// <summary>A graphic that draws a line through its points; Points returns the array it holds,
+    /// so elements set through it are kept.</summary>
+    public class UILineRenderer : MaskableGraphic
+    {
+        public Vector2[] Points { get; set; } = new Vector2[0];
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player loop: MonoBehaviour messages, coroutines and their yield
 // instructions, Invoke, destruction at the end of the frame, scenes (SceneManager) and Time; each
-// frame that time runs, it also has Physics.cs's TriggerTracker send the trigger messages.
+// frame that time runs, it also has Physics.cs's ContactTracker send the trigger and collision
+// messages, and each frame it runs the Animators' update (Animation.cs).
 // EngineHost is the one entry a host uses: register scene builders and prefabs, run frames.
 using System;
 using System.Collections;
@@ -115,9 +116,9 @@ namespace UnityEngine
             Engine.LoadSceneNow(sceneName ?? buildScenes[0]);
         }
 
-        /// <summary>One frame: time advances by a step, then Start, FixedUpdate and the trigger messages
-        /// (when time runs), Update, coroutines, LateUpdate, end of frame, destruction and a pending
-        /// scene load.</summary>
+        /// <summary>One frame: time advances by a step, then Start, FixedUpdate and the trigger and
+        /// collision messages (when time runs), Update, coroutines, the Animators' update, LateUpdate,
+        /// end of frame, destruction and a pending scene load.</summary>
         public static void RunFrame() { RunFrame(frameTime); }
         public static void RunFrame(float step) { Engine.Frame(step); }
         public static void RunFrames(int count) { for (int i = 0; i < count; i++) Engine.Frame(frameTime); }
@@ -142,7 +143,7 @@ namespace UnityEngine
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Engine.levelLoadTime = 0f;
-            TriggerTracker.Reset();
+            ContactTracker.Reset();
             sceneBuilders.Clear(); buildScenes.Clear(); prefabs.Clear();
             SceneChanged = null;
             Engine.ResetSceneLoadedEvent();
@@ -397,11 +398,12 @@ namespace UnityEngine
             {
                 foreach (var mb in LiveBehaviours().Where(b => b.enabled && b.started).ToList()) if (!mb.destroyed) CallMessage(mb, "FixedUpdate");
                 RunCoroutines("fixed");
-                TriggerTracker.Step();
+                ContactTracker.Step();
             }
             foreach (var mb in LiveBehaviours().Where(b => b.enabled && b.started).ToList()) if (!mb.destroyed && mb.isActiveAndEnabled) CallMessage(mb, "Update");
             RunInvokes();
             RunCoroutines("update");
+            Animator.UpdateAll();
             foreach (var mb in LiveBehaviours().Where(b => b.enabled && b.started).ToList()) if (!mb.destroyed && mb.isActiveAndEnabled) CallMessage(mb, "LateUpdate");
             RunCoroutines("end");
 

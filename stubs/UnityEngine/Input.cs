@@ -11,6 +11,8 @@
 //   Input.HoldKey(k), ReleaseKey(k)              the key goes down or up; GetKeyDown/Up report it
 //                                                during the next frame run, GetKey from the press
 //                                                until the release
+//   Input.SetAxis(name, v)                       the value GetAxis(name) reports until set again
+//                                                (0 for an axis never set)
 // EngineHost.Reset clears all of it.
 using System.Collections.Generic;
 
@@ -21,13 +23,15 @@ namespace UnityEngine
     public enum KeyCode
     {
         Space = 32, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, A = 97, D = 100, S = 115, U = 117, W = 119,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, LeftControl = 306
     }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
+        /// <summary>How far the touch moved since the last frame, as set.</summary>
+        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -38,6 +42,7 @@ namespace UnityEngine
         static Touch[] currentTouches = new Touch[0];
         // per key: the frame it goes down, the frame it goes up (-1: none), and whether it stays held
         static readonly Dictionary<KeyCode, (int down, int up, bool held)> keys = new Dictionary<KeyCode, (int, int, bool)>();
+        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; set; }
         public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
@@ -46,6 +51,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return held[button]; }
         public static bool GetMouseButtonDown(int button) { return downFrame[button] == Time.frameCount; }
         public static bool GetMouseButtonUp(int button) { return upFrame[button] == Time.frameCount; }
+        public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
         public static bool GetKeyDown(KeyCode key) { return keys.TryGetValue(key, out var k) && k.down == Time.frameCount; }
         public static bool GetKeyUp(KeyCode key) { return keys.TryGetValue(key, out var k) && k.up == Time.frameCount; }
         /// <summary>From the frame it goes down until the frame it goes up.</summary>
@@ -57,6 +63,7 @@ namespace UnityEngine
 
         public static void PressMouseButton(int button) { held[button] = true; downFrame[button] = Time.frameCount + 1; }
         public static void ReleaseMouseButton(int button) { held[button] = false; upFrame[button] = Time.frameCount + 1; }
+        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
         public static void SetTouches(params Touch[] touches) { currentTouches = touches ?? new Touch[0]; }
         public static void PressKey(KeyCode key) { keys[key] = (Time.frameCount + 1, Time.frameCount + 2, false); }
         public static void HoldKey(KeyCode key) { keys[key] = (Time.frameCount + 1, -1, true); }
@@ -71,6 +78,7 @@ namespace UnityEngine
             for (int i = 0; i < held.Length; i++) { held[i] = false; downFrame[i] = upFrame[i] = -1; }
             currentTouches = new Touch[0];
             keys.Clear();
+            axes.Clear();
             mousePosition = Vector3.zero;
         }
     }

@@ -474,8 +474,9 @@ namespace UnityEngine
             return copy;
         }
 
-        // Unity copies what it serializes: the engine's own state, and of the game's classes the
-        // public fields (not [NonSerialized], not readonly) and [SerializeField] ones.
+        // Unity copies what it serializes: the engine's own state (less its [NonSerialized] runtime
+        // state, which a copy starts afresh), and of the game's classes the public fields (not
+        // [NonSerialized], not readonly) and [SerializeField] ones.
         static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth)
         {
             for (Type t = from.GetType(); t != typeof(Component) && t != typeof(object) && t != null; t = t.BaseType)
@@ -485,7 +486,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    bool serialized = engineType || (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)));
+                    bool serialized = engineType ? !f.IsNotSerialized : !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
                     if (serialized) f.SetValue(to, Remap(f.GetValue(from), map, depth));
                 }
             }

@@ -2,10 +2,12 @@
 // casts, overlaps) find only the colliders the code made (a box or a capsule is turned into
 // world-aligned bounds; a ray hits where it enters them, with the normal of the face it enters).
 // Like Unity's, a query skips the colliders it starts inside of, and QueryTriggerInteraction.Ignore
-// skips triggers. Nothing is simulated: a Rigidbody keeps its values (no gravity, no motion).
+// skips triggers. Nothing is simulated: a Rigidbody keeps its values (no gravity, no motion;
+// AddForce changes its velocity as on a body of mass 1).
 // A CharacterController moves its transform by Move and stops at the other solid colliders (see
-// Move). Trigger messages: once per frame (EngineHost's frame, after FixedUpdate) the overlapping
-// pairs are compared with the previous frame's (see TriggerTracker).
+// Move). Trigger and collision messages (a Collision holds the other collider and one contact
+// point): once per frame (EngineHost's frame, after FixedUpdate) the overlapping or touching pairs
+// are compared with the previous frame's (see ContactTracker).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -195,6 +197,8 @@ namespace UnityEngine
         }
     }
 
+    public enum ForceMode { Force = 0, Impulse = 1 }
+
     /// <summary>Keeps its values; nothing moves it (no gravity, no simulation).</summary>
     public class Rigidbody : Component
     {
@@ -202,7 +206,29 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
 
         /// <summary>The change one physics step of the force would make to a body of mass 1's velocity.</summary>
-        public void AddForce(Vector3 force) { velocity += force * Time.fixedDeltaTime; }
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        /// <summary>Force: as AddForce(force); Impulse: the whole change at once (velocity += force, mass 1).</summary>
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            velocity += mode == ForceMode.Impulse ? force : force * Time.fixedDeltaTime;
+        }
+    }
+
+    /// <summary>One point where two colliders touch; the normal points from the other collider toward
+    /// the one that receives the message.</summary>
+    public struct ContactPoint
+    {
+        public Vector3 point { get; internal set; }
+        public Vector3 normal { get; internal set; }
+    }
+
+    /// <summary>What a collision message carries: the other collider and where they touch.</summary>
+    public class Collision
+    {
+        internal Collision(Collider other, ContactPoint contact) { collider = other; contacts = new[] { contact }; }
+        public Collider collider { get; }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public ContactPoint[] contacts { get; }
     }
 
     public static class Physics
@@ -231,7 +257,12 @@ namespace UnityEngine
         /// <summary>The colliders whose bounds come within the radius of the position.</summary>
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
-            return Candidates(layerMask, QueryTriggerInteraction.UseGlobal)
+            return OverlapSphere(position, radius, layerMask, QueryTriggerInteraction.UseGlobal);
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            return Candidates(layerMask, queryTriggerInteraction)
                 .Where(c => (ClosestPoint(c.bounds, position) - position).sqrMagnitude <= radius * radius).ToArray();
         }
 
@@ -295,61 +326,116 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The trigger messages, once per frame: the pairs of live colliders (enabled, on active objects)
-    /// whose bounds overlap, where at least one is a trigger and at least one has a body (a
-    /// Rigidbody on its object or a parent, or it is a CharacterController). A pair new since the
-    /// last frame gets OnTriggerEnter, a kept one OnTriggerStay, one that no longer overlaps
-    /// OnTriggerExit; a pair that ends because a collider was disabled, deactivated or destroyed
-    /// gets no message, as in Unity. Each message goes by name, with the other collider, to the
-    /// MonoBehaviours (enabled or not) of the collider's object and of its Rigidbody's object.
-    /// Colliders of one object, or of an object and its children, do not trigger each other.
+    /// The trigger and collision messages, once per frame, among the live colliders (enabled, on
+    /// active objects), for the pairs where at least one has a body (a Rigidbody on its object or a
+    /// parent, or it is a CharacterController):
+    /// - triggers: the pairs whose bounds overlap where at least one is a trigger;
+    /// - collisions: the pairs of non-trigger colliders whose bounds touch (overlap, or come within
+    ///   Unity's default contact offset, 0.01, on every axis).
+    /// A pair new since the last frame gets OnTriggerEnter / OnCollisionEnter, a kept one
+    /// OnTriggerStay / OnCollisionStay, one that no longer overlaps or touches OnTriggerExit /
+    /// OnCollisionExit; a pair that ends because a collider was disabled, deactivated or destroyed
+    /// gets no message. Each message goes by name to the MonoBehaviours (enabled or not) of the
+    /// collider's object and of its Rigidbody's object: a trigger message with the other collider,
+    /// a collision message with a Collision (the other collider, and one contact point: the middle
+    /// of where the bounds meet, its normal along the axis on which they overlap least). Colliders
+    /// of one object, or of an object and its children, do not meet each other, nor do two
+    /// non-trigger colliders of one Rigidbody.
     /// </summary>
-    internal static class TriggerTracker
+    internal static class ContactTracker
     {
-        static HashSet<(Collider, Collider)> previous = new HashSet<(Collider, Collider)>();
+        const float ContactOffset = 0.01f;
+        static HashSet<(Collider, Collider)> previousTriggers = new HashSet<(Collider, Collider)>();
+        static HashSet<(Collider, Collider)> previousCollisions = new HashSet<(Collider, Collider)>();
 
-        internal static void Reset() { previous = new HashSet<(Collider, Collider)>(); }
+        internal static void Reset()
+        {
+            previousTriggers = new HashSet<(Collider, Collider)>();
+            previousCollisions = new HashSet<(Collider, Collider)>();
+        }
 
         internal static void Step()
         {
             var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.Live).ToList();
             var boundsOf = colliders.ToDictionary(c => c, c => c.bounds);
-            var current = new HashSet<(Collider, Collider)>();
+            var triggers = new HashSet<(Collider, Collider)>();
+            var collisions = new HashSet<(Collider, Collider)>();
             foreach (var a in colliders)
             {
                 if (!HasBody(a)) continue;
                 foreach (var b in colliders)
                 {
-                    if (a == b || !(a.isTrigger || b.isTrigger)) continue;
+                    if (a == b) continue;
                     if (a.transform.IsChildOf(b.transform) || b.transform.IsChildOf(a.transform)) continue;
-                    if (!boundsOf[a].Intersects(boundsOf[b])) continue;
-                    current.Add(Key(a, b));
+                    if (a.isTrigger || b.isTrigger)
+                    {
+                        if (boundsOf[a].Intersects(boundsOf[b])) triggers.Add(Key(a, b));
+                    }
+                    else if ((a.Body == null || a.Body != b.Body) && Touch(boundsOf[a], boundsOf[b]))
+                        collisions.Add(Key(a, b));
                 }
             }
 
-            var enter = current.Where(p => !previous.Contains(p)).ToList();
-            var stay = current.Where(p => previous.Contains(p)).ToList();
-            var exit = previous.Where(p => !current.Contains(p) && p.Item1.Live && p.Item2.Live).ToList();
+            var triggerEvents = Compare(ref previousTriggers, triggers, "OnTrigger");
+            var collisionEvents = Compare(ref previousCollisions, collisions, "OnCollision");
+            foreach (var e in triggerEvents) SendTrigger(e.message, e.pair);
+            foreach (var e in collisionEvents) SendCollision(e.message, e.pair, boundsOf);
+        }
+
+        /// <summary>Enter, Stay and Exit for the pairs, in that order; current becomes previous.</summary>
+        static List<(string message, (Collider, Collider) pair)> Compare(ref HashSet<(Collider, Collider)> previous, HashSet<(Collider, Collider)> current, string prefix)
+        {
+            var before = previous;
+            var events = current.Where(p => !before.Contains(p)).Select(p => (prefix + "Enter", p))
+                .Concat(current.Where(p => before.Contains(p)).Select(p => (prefix + "Stay", p)))
+                .Concat(before.Where(p => !current.Contains(p) && p.Item1.Live && p.Item2.Live).Select(p => (prefix + "Exit", p)))
+                .ToList();
             previous = current;
-            foreach (var p in enter) Send("OnTriggerEnter", p);
-            foreach (var p in stay) Send("OnTriggerStay", p);
-            foreach (var p in exit) Send("OnTriggerExit", p);
+            return events;
         }
 
         static bool HasBody(Collider c) { return c is CharacterController || c.Body != null; }
+
+        static bool Touch(Bounds a, Bounds b)
+        {
+            Vector3 alo = a.min, ahi = a.max, blo = b.min, bhi = b.max;
+            for (int k = 0; k < 3; k++)
+                if (alo[k] > bhi[k] + ContactOffset || ahi[k] < blo[k] - ContactOffset) return false;
+            return true;
+        }
 
         static (Collider, Collider) Key(Collider a, Collider b)
         {
             return a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
         }
 
-        static void Send(string message, (Collider, Collider) pair)
+        static void SendTrigger(string message, (Collider, Collider) pair)
         {
             Deliver(pair.Item1, message, pair.Item2);
             Deliver(pair.Item2, message, pair.Item1);
         }
 
-        static void Deliver(Collider receiver, string message, Collider other)
+        static void SendCollision(string message, (Collider, Collider) pair, Dictionary<Collider, Bounds> boundsOf)
+        {
+            Bounds a = boundsOf[pair.Item1], b = boundsOf[pair.Item2];
+            Deliver(pair.Item1, message, new Collision(pair.Item2, Contact(a, b)));
+            Deliver(pair.Item2, message, new Collision(pair.Item1, Contact(b, a)));
+        }
+
+        /// <summary>Where the receiver's bounds meet the other's, the normal toward the receiver.</summary>
+        static ContactPoint Contact(Bounds receiver, Bounds other)
+        {
+            Vector3 lo = Vector3.Max(receiver.min, other.min), hi = Vector3.Min(receiver.max, other.max);
+            int axis = 0;
+            float least = float.PositiveInfinity;
+            for (int k = 0; k < 3; k++)
+                if (hi[k] - lo[k] < least) { least = hi[k] - lo[k]; axis = k; }
+            Vector3 normal = Vector3.zero;
+            normal[axis] = receiver.center[axis] >= other.center[axis] ? 1f : -1f;
+            return new ContactPoint { point = (lo + hi) * 0.5f, normal = normal };
+        }
+
+        static void Deliver(Collider receiver, string message, object argument)
         {
             if (receiver.destroyed) return;
             var targets = new List<GameObject> { receiver.gameObject };
@@ -359,7 +445,7 @@ namespace UnityEngine
             {
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 foreach (var c in go.components.ToArray())
-                    if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken && go.activeInHierarchy) Engine.CallMessage(mb, message, other);
+                    if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken && go.activeInHierarchy) Engine.CallMessage(mb, message, argument);
             }
         }
     }

@@ -1,8 +1,10 @@
 // Stand-in for more of UnityEngine's rendering: a camera's projection between screen, viewport and
 // world points (from its transform, orthographic size or field of view, and pixel rect; the camera
-// looks along its forward axis), RectTransformUtility's screen point to a rect's local point, GL's
-// state (kept, nothing drawn), and Mesh, MeshFilter and ParticleSystem as holders that keep their
-// values. Nothing is drawn and no particle is emitted.
+// looks along its forward axis), RectTransformUtility's screen point to a rect's local or world
+// point, GL's state (kept, nothing drawn), Gizmos (draw nothing), and Mesh, MeshFilter,
+// LineRenderer, TrailRenderer and ParticleSystem as holders that keep their values (a line its
+// points, a particle system whether it plays and the particles set on it). Nothing is drawn and no
+// particle is emitted.
 namespace UnityEngine
 {
     /// <summary>The Camera's projection calls (Camera is declared in Components.cs).</summary>
@@ -56,14 +58,22 @@ namespace UnityEngine
         /// </summary>
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
-            localPoint = Vector2.zero;
+            bool hit = ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out Vector3 worldPoint);
+            localPoint = hit ? (Vector2)rect.InverseTransformPoint(worldPoint) : Vector2.zero;
+            return hit;
+        }
+
+        /// <summary>As ScreenPointToLocalPointInRectangle, the point on the rect's plane in world space.</summary>
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            worldPoint = Vector3.zero;
             Ray ray = cam != null ? cam.ScreenPointToRay(screenPoint) : new Ray(new Vector3(screenPoint.x, screenPoint.y, rect.position.z - 100f), Vector3.forward);
             Vector3 normal = rect.rotation * Vector3.forward;
             float along = Vector3.Dot(ray.direction, normal);
             if (Mathf.Abs(along) < 1e-6f) return false;
             float distance = Vector3.Dot(rect.position - ray.origin, normal) / along;
             if (distance < 0f) return false;
-            localPoint = rect.InverseTransformPoint(ray.GetPoint(distance));
+            worldPoint = ray.GetPoint(distance);
             return true;
         }
     }
@@ -72,6 +82,12 @@ namespace UnityEngine
     public static class GL
     {
         public static bool invertCulling { get; set; }
+    }
+
+    /// <summary>Editor drawing: nothing is drawn.</summary>
+    public static class Gizmos
+    {
+        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
     public sealed class Mesh : Object
@@ -95,8 +111,54 @@ namespace UnityEngine
         public Mesh sharedMesh { get; set; }
     }
 
+    /// <summary>Keeps its points: SetVertexCount resizes them (keeping the first ones, new ones at the
+    /// origin), SetPosition sets one.</summary>
+    public class LineRenderer : Renderer
+    {
+        Vector3[] positions = new Vector3[0];
+
+        public void SetVertexCount(int count) { System.Array.Resize(ref positions, Mathf.Max(0, count)); }
+        public void SetPosition(int index, Vector3 position)
+        {
+            if (index < 0 || index >= positions.Length)
+            {
+                Debug.LogError("LineRenderer.SetPosition: index " + index + " out of bounds (" + positions.Length + " points)");
+                return;
+            }
+            positions[index] = position;
+        }
+    }
+
+    /// <summary>No trail is drawn; Clear empties the (always empty) trail.</summary>
+    public class TrailRenderer : Renderer
+    {
+        public void Clear() { }
+    }
+
+    /// <summary>
+    /// Emits nothing. isPlaying is true from Play until Stop (a system plays on, as a looping one
+    /// does); SetParticles keeps a copy of the first size particles given (none for null).
+    /// </summary>
     public sealed class ParticleSystem : Component
     {
+        Particle[] particles = new Particle[0];
+
         public float duration { get; set; } = 5f;
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void SetParticles(Particle[] particles, int size)
+        {
+            int count = particles == null ? 0 : Mathf.Clamp(size, 0, particles.Length);
+            this.particles = new Particle[count];
+            if (count > 0) System.Array.Copy(particles, this.particles, count);
+        }
+
+        public struct Particle
+        {
+            public Vector3 position { get; set; }
+            public float startSize { get; set; }
+            public Color32 startColor { get; set; }
+        }
     }
 }
