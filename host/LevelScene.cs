@@ -1,22 +1,24 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using Object = UnityEngine.Object;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// What every level scene holds, plainly and art blank: the level's game manager and events, the
 /// camera, the HUD with its views and the virtual pad, the characters at the start point, and a
 /// course along x: a floor from the start to the goal with crons, cron blocks and a checkpoint on
-/// the way, and a dead zone below the floor's left edge.
+/// the way and a step up before the goal, a target beside the start, and a dead zone below the
+/// floor's left edge.
 /// </summary>
-public static class LevelScene
+public static partial class LevelScene
 {
 	public static readonly CharacterId[] Characters = { CharacterId.Ali, CharacterId.Bakar, CharacterId.Comot };
 	public const float FloorStart = -6f, GoalX = 24f, CheckpointX = 12f;
 	public static readonly float[] CronXs = { 3f, 4f, 5f, 6f, 7f };
 	public static readonly float[] CronBlockXs = { 9f, 15f, 18f };
 	public const int CronBlockValue = 5;
+	public const float StepX = 20f, StepHeight = 0.5f;
 
 	public static void Build()
 	{
@@ -38,9 +40,10 @@ public static class LevelScene
 		cameraObject.transform.position = new Vector3(0f, 2f, -10f);
 		cameraObject.SetActive(true);
 
-		var canvas = BuildHud(camera);
+		BuildHud(camera);
 		BuildCourse();
-		foreach (var character in Characters) BuildCharacter(character, canvas);
+		BuildTarget();
+		foreach (var character in Characters) BuildCharacter(character);
 	}
 
 	static Transform BuildHud(Camera camera)
@@ -152,7 +155,52 @@ public static class LevelScene
 			pad.buttons[i].button = pad.buttons[i].gameObject.AddComponent<Button>();
 		}
 		pad.gadgetMenuButton = Scenes.Child(pad.content.transform, "ButtonGadgetMenu");
+		pad.itemMenuButton = Scenes.Child(pad.content.transform, "ButtonItemMenu");
 		padObject.SetActive(true);
+
+		var gadgetMenu = Scenes.BuildView<GadgetMenuController>(canvas, "GadgetMenu", (menu, view) => {
+			menu.panel = (RectTransform)new GameObject("Panel", typeof(RectTransform)).transform;
+			menu.panel.SetParent(view, false);
+			menu.gadgetMenuButton = pad.gadgetMenuButton;
+			menu.menuItemContainer = Scenes.Child(view, "Items").transform;
+			menu.menuItemPrefab = Scenes.Prefab(prefab => {
+				prefab.name = "GadgetMenuItem";
+				var item = prefab.AddComponent<GadgetMenuItem>();
+				item.imageIcon = Scenes.Child(prefab.transform, "Icon").AddComponent<Image>();
+				item.selectionIndicator = Scenes.Child(prefab.transform, "Selection");
+				item.equippedIndicator = Scenes.Child(prefab.transform, "Equipped");
+				item.lockIndicator = Scenes.Child(prefab.transform, "Lock");
+			}).GetComponent<GadgetMenuItem>();
+			var dragIcon = Scenes.Child(view, "DragIcon");
+			dragIcon.SetActive(false);
+			menu.gadgetMenuDragIcon = dragIcon.AddComponent<GadgetMenuDragIcon>();
+			menu.gadgetMenuDragIcon.imageIcon = Scenes.Child(dragIcon.transform, "Icon").AddComponent<Image>();
+			menu.gadgetSlots = new[] { 0, 1, 2 }.Select(i => {
+				var slot = Scenes.Child(view, "GadgetSlot" + (i + 1)).AddComponent<GadgetSlot>();
+				slot.gadgetIndex = i;
+				slot.imageIcon = Scenes.Child(slot.transform, "Icon").AddComponent<Image>();
+				return slot;
+			}).ToArray();
+			Scenes.Child(view, "ButtonClose").AddComponent<Button>().onClick.AddListener(menu.Close);
+		});
+		pad.gadgetMenuButton.AddComponent<Button>().onClick.AddListener(gadgetMenu.Show);
+
+		var itemMenu = Scenes.BuildView<InGameItemMenuController>(canvas, "ItemMenu", (menu, view) => {
+			var list = Scenes.Child(view, "ItemList").AddComponent<InGameItemMenuListController>();
+			list.scroller = list.gameObject.AddComponent<ScrollRect>();
+			list.itemContainer = Scenes.Child(list.transform, "Items").transform;
+			list.listItemPrefab = Scenes.Prefab(prefab => {
+				prefab.name = "Item";
+				var item = prefab.AddComponent<InGameItemMenuListItem>();
+				item.textName = Text(prefab.transform, "TextName", "");
+				item.textInventoryQuantity = Text(prefab.transform, "TextQuantity", "");
+				item.icon = Scenes.Child(prefab.transform, "Icon").AddComponent<Image>();
+				item.glow = Scenes.Child(prefab.transform, "Glow").AddComponent<Image>();
+			}).GetComponent<InGameItemMenuListItem>();
+			menu.itemListController = list;
+			Scenes.Child(view, "ButtonClose").AddComponent<Button>().onClick.AddListener(menu.Close);
+		});
+		pad.itemMenuButton.AddComponent<Button>().onClick.AddListener(itemMenu.Show);
 	}
 
 	/// <summary>The course: the floor, crons and cron blocks along it, a checkpoint, the goal and a dead zone.</summary>
@@ -162,6 +210,12 @@ public static class LevelScene
 		var floorBox = floor.AddComponent<BoxCollider>();
 		floorBox.size = new Vector3(GoalX + 4f - FloorStart, 1f, 8f);
 		floor.transform.position = new Vector3((GoalX + 4f + FloorStart) / 2f, -0.5f, 0f);
+
+		// A step up before the goal, that the characters hop onto.
+		var step = new GameObject("Step");
+		var stepBox = step.AddComponent<BoxCollider>();
+		stepBox.size = new Vector3(GoalX + 4f - StepX, StepHeight, 8f);
+		step.transform.position = new Vector3((GoalX + 4f + StepX) / 2f, StepHeight / 2f, 0f);
 
 		foreach (float x in CronXs)
 		{
@@ -187,52 +241,6 @@ public static class LevelScene
 
 		Trigger("Goal", new Vector3(GoalX, 1f, 0f), new Vector3(1f, 2f, 4f)).AddComponent<LevelGoalTrigger>().gameObject.SetActive(true);
 		Trigger("DeadZone", new Vector3(0f, -10f, 0f), new Vector3(200f, 2f, 20f)).AddComponent<DeadTrigger>().gameObject.SetActive(true);
-	}
-
-	/// <summary>A character as the level's prefab holds it, at the start point.</summary>
-	static void BuildCharacter(CharacterId character, Transform canvas)
-	{
-		var go = Inactive(character.ToString());
-		go.transform.position = new Vector3(0f, 0f, ((int)character - 1) * 1.2f);
-		var player = go.AddComponent<PlayerEntity>();
-		player.characterId = character;
-		player.destroyOnKilled = false;
-		var mover = go.AddComponent<CharacterController>();
-		mover.center = new Vector3(0f, 0.8f, 0f);
-		mover.radius = 0.3f;
-		mover.height = 1.6f;
-		player.mainCollider = mover;
-		player.statusEffectController = go.AddComponent<StatusEffectController>();
-		player.statusEffectController.owner = player;
-		go.AddComponent<TimeScaleController>();
-
-		var movement = go.AddComponent<PlayerCharacterController>();
-		var actions = go.AddComponent<PlayerActionController>();
-		var animator = go.AddComponent<PlayerAnimatorController>();
-		animator.animator = go.AddComponent<Animator>();
-		player.playerCharacterController = movement;
-		player.playerActionController = actions;
-		player.playerAnimatorController = animator;
-
-		movement.mover = mover;
-		movement.attachedRigidbody = go.AddComponent<Rigidbody>();
-		movement.attachedRigidbody.isKinematic = true;
-		movement.physicsCollider = go.AddComponent<CapsuleCollider>();
-		movement.physicsCollider.enabled = false;
-		movement.playerActionController = actions;
-		movement.playerAnimatorController = animator;
-		movement.groundCheckOrigin = Scenes.Child(go.transform, "GroundCheckOrigin").transform;
-		movement.groundCheckOrigin.localPosition = new Vector3(0f, 0.05f, 0f);
-
-		actions.playerEntity = player;
-		actions.playerCharacterController = movement;
-		actions.interactionTrigger = Trigger("InteractionTrigger", Vector3.zero, Vector3.one).AddComponent<CollisionMessageRelay>();
-		actions.interactionTrigger.transform.SetParent(go.transform, false);
-		actions.interactionTrigger.gameObject.SetActive(true);
-		actions.interactableObjectHandlers = new InteractableObjectHandler[0];
-		actions.interactionIconController = Scenes.Child(go.transform, "InteractionIcon").AddComponent<InteractionIconController>();
-		actions.gadgetContainer = Scenes.Child(go.transform, "Gadgets").transform;
-		go.SetActive(true);
 	}
 
 	/// <summary>

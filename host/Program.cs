@@ -29,6 +29,7 @@ public static class Program
 	{
 		Scenes.Register();
 		Run(Console.In, Console.Out, 3000);
+		EngineHost.Quit();
 		return 0;
 	}
 
@@ -135,8 +136,13 @@ public static class Program
 		var levels = scroller == null ? new string[0] : scroller.GetComponentsInChildren<LevelListItem>()
 			.Where(item => item.transform.parent.GetSiblingIndex() == scroller.CurrentPage).Select(item => item.level
 			+ (item.isLocked ? " locked" : " " + item.stars.Count(star => star.sprite == item.starSprite_Filled) + "*"));
+		var gadgets = (root != null ? root.GetComponentsInChildren<GadgetMenuItem>() : new GadgetMenuItem[0]).Where(g => g.gameObject.activeInHierarchy)
+			.Select(g => g.gadgetId + (g.isLocked ? " locked" : g.isEquipped ? " equipped" : ""));
+		var slots = (root != null ? root.GetComponentsInChildren<GadgetSlot>() : new GadgetSlot[0])
+			.Select(slot => slot.name + " " + Singleton<PlayerCharactersManager>.instance.selectedPlayer.playerActionController.GetEquippedGadget(slot.gadgetIndex)?.gadgetId);
 		return ": " + string.Join(" | ", texts) + " [" + string.Join(", ", buttons) + "]"
-			+ (levels.Any() ? " page " + (scroller.CurrentPage + 1) + " levels: " + string.Join(", ", levels) : "");
+			+ (levels.Any() ? " page " + (scroller.CurrentPage + 1) + " levels: " + string.Join(", ", levels) : "")
+			+ (gadgets.Any() ? " gadgets: " + string.Join(", ", gadgets) + "; " + string.Join(", ", slots) : "");
 	}
 
 	/// <summary>
@@ -161,6 +167,23 @@ public static class Program
 		}).ToList();
 	}
 
+	/// <summary>A drag of a gadget in the gadget menu, by its id, dropped on a slot, by its name.</summary>
+	static void Drag(string gadget, string slotName)
+	{
+		var item = Object.FindObjectsOfType<GadgetMenuItem>().FirstOrDefault(g => g.gadgetId.ToString() == gadget);
+		var slot = Object.FindObjectsOfType<GadgetSlot>().FirstOrDefault(s => s.name == slotName);
+		if (item == null || slot == null)
+		{
+			output.WriteLine("[host] no gadget '" + gadget + "' or slot '" + slotName + "' shown");
+			return;
+		}
+		var pointer = new UnityEngine.EventSystems.PointerEventData { pointerDrag = item.gameObject };
+		item.OnBeginDrag(pointer);
+		item.OnDrag(pointer);
+		slot.OnDrop(pointer);
+		item.OnEndDrag(pointer);
+	}
+
 	static void Execute(string line, TextReader input, int maxFrames)
 	{
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -169,6 +192,7 @@ public static class Program
 
 		if (words[0] == "wait") { for (int i = 0; i < count; i++) if (!Frame(input)) return; return; }
 		if (words[0] == "screen") { output.WriteLine("[screen] " + SceneName() + Describe(null)); return; }
+		if (words[0] == "drag" && words.Length == 3) { Drag(words[1], words[2]); return; }
 		if (LevelScene.Command(words[0], count, () => Frame(input))) return;
 
 		var match = ActiveButtons(null).FirstOrDefault(b => string.Equals(b.label, line, StringComparison.OrdinalIgnoreCase));

@@ -18,6 +18,7 @@ public static class Scenes
 		EngineHost.sceneBuilders["Title"] = BuildTitle;
 		EngineHost.sceneBuilders["LevelSelection"] = BuildLevelSelection;
 		EngineHost.sceneBuilders["OpeningMovie"] = () => new GameObject("OpeningMovie").AddComponent<OpeningMovieSceneController>();
+		LevelScene.RegisterPrefabs();
 		for (int level = 1; level <= LevelInfoManager.GetLevelTotal(); level++)
 		{
 			EngineHost.sceneBuilders[ProjectConstants.Scenes.AllScenes[LevelInfoManager.GetLevelSceneIndex(level)]] = LevelScene.Build;

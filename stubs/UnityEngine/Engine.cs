@@ -129,6 +129,13 @@ namespace UnityEngine
             return condition();
         }
 
+        /// <summary>The player quits: OnApplicationQuit reaches every active object's scripts.</summary>
+        public static void Quit()
+        {
+            foreach (var go in Engine.gameObjects.ToArray())
+                if (go.activeInHierarchy) go.SendMessage("OnApplicationQuit");
+        }
+
         /// <summary>Destroys every object and forgets all state, as a fresh start of the player.</summary>
         public static void Reset()
         {

@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,54 +7,8 @@ using Xunit;
 /// pause, retry and quit, revival, the debug panel and the language.
 /// </summary>
 [Collection("Engine")]
-public class LevelFlowTests : IDisposable
+public class LevelFlowTests : HostTest
 {
-	readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-	StringWriter output;
-
-	static readonly string[] ToLevel1 = { "ButtonStoryMode", "ButtonPlay", "Level 1", "ButtonStart" };
-
-	public LevelFlowTests()
-	{
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
-	}
-
-	public void Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-		EngineHost.Reset();
-		LocalizationManager.Initialize();
-	}
-
-	/// <summary>
-	/// A start of the host (the server down, its retry prompt declined), then the typed lines; what
-	/// it printed. What a new process would not keep is cleared first.
-	/// </summary>
-	string Play(params string[] lines)
-	{
-		EngineHost.Reset();
-		Application.persistentDataPath = dataFolder;
-		typeof(GameModesPanelController).GetField("selectedGameMode", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		LevelListController.lastSelectedLevel = null;
-		Scenes.Register();
-		output = new StringWriter();
-		Program.Run(new StringReader("n\n" + string.Join("\n", lines) + "\n"), output, 3000);
-		return output.ToString();
-	}
-
-	/// <summary>More typed lines, going on from where the game waits; what they printed.</summary>
-	string Type(params string[] lines)
-	{
-		int start = output.ToString().Length;
-		Program.Continue(new StringReader(string.Join("\n", lines) + "\n"), 3000);
-		return output.ToString().Substring(start);
-	}
-
-	static string[] Lines(params string[][] parts)
-	{
-		return parts.SelectMany(p => p).ToArray();
-	}
-
 	[Fact]
 	public void TitleShowsTheModesALockedModeSaysWhyAndTheStoryOpensLevelSelection()
 	{

@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The game played through the host with typed lines, from a fresh data folder, with the game
+/// server down (its retry prompt declined).
+/// </summary>
+public abstract class HostTest : IDisposable
+{
+	readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	StringWriter output;
+
+	protected static readonly string[] ToLevel1 = { "ButtonStoryMode", "ButtonPlay", "Level 1", "ButtonStart" };
+
+	protected HostTest()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
+	}
+
+	public void Dispose()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+		EngineHost.Reset();
+		LocalizationManager.Initialize();
+	}
+
+	/// <summary>
+	/// A start of the host (after the previous one quit), then the typed lines; what it printed. What
+	/// a new process would not keep is cleared first.
+	/// </summary>
+	protected string Play(params string[] lines)
+	{
+		EngineHost.Quit();
+		EngineHost.Reset();
+		Application.persistentDataPath = dataFolder;
+		typeof(GameModesPanelController).GetField("selectedGameMode", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		LevelListController.lastSelectedLevel = null;
+		Scenes.Register();
+		output = new StringWriter();
+		Program.Run(new StringReader("n\n" + string.Join("\n", lines) + "\n"), output, 3000);
+		return output.ToString();
+	}
+
+	/// <summary>More typed lines, going on from where the game waits; what they printed.</summary>
+	protected string Type(params string[] lines)
+	{
+		int start = output.ToString().Length;
+		Program.Continue(new StringReader(string.Join("\n", lines) + "\n"), 3000);
+		return output.ToString().Substring(start);
+	}
+
+	protected static string[] Lines(params string[][] parts)
+	{
+		return parts.SelectMany(p => p).ToArray();
+	}
+}

@@ -1,0 +1,116 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The characters in level 1, played through the host's virtual pad: moving and hopping, each
+/// weapon, switching, dying and respawning, the gadgets and the gadget menu, the item menu and the
+/// status effects.
+/// </summary>
+[Collection("Engine")]
+public class PlayerTests : HostTest
+{
+	static PlayerEntity Player(CharacterId id)
+	{
+		return Singleton<PlayerCharactersManager>.instance.GetPlayer(id);
+	}
+
+	static Entity Target()
+	{
+		return GameObject.Find("Target").GetComponent<Entity>();
+	}
+
+	[Fact]
+	public void TheJoystickMovesTheActiveCharacterWhichHopsOntoTheStepAndLands()
+	{
+		Play(Lines(ToLevel1, new[] { "wait 45", "right 30" }));
+		PlayerEntity ali = Player(CharacterId.Ali);
+		Assert.InRange(ali.transform.position.x, 2f, 6f);
+		Assert.Equal(0f, Player(CharacterId.Bakar).transform.position.x);
+
+		Type("right 90");
+		Assert.InRange(ali.transform.position.x, LevelScene.StepX, LevelScene.GoalX);
+		Assert.Equal(LevelScene.StepHeight, ali.transform.position.y, 2);
+		Assert.True(ali.playerCharacterController.isGrounded);
+	}
+
+	[Fact]
+	public void EachWeaponHitsTheTargetAtItsSavedLevel()
+	{
+		Play(Lines(new[] { "ButtonUnlock" }, ToLevel1, new[] { "wait 45" }));
+		GameDataManager.gameData.GetPlayerStatsData(CharacterId.Ali).weaponLevel = 2;
+		Type("ButtonPause", "ButtonRetry", "wait 45", "attack", "wait 30");
+		Assert.Equal(10 - LevelScene.WeaponDamage[1], Target().hp);
+
+		Type("switch", "attack", "wait 5", "attack", "wait 5", "attack", "wait 30");
+		Assert.Same(Player(CharacterId.Bakar).transform, Singleton<MainCameraController>.instance.target);
+		Assert.Equal(10 - LevelScene.WeaponDamage[1] - 3 * LevelScene.WeaponDamage[0], Target().hp);
+
+		Type("switch", "left 3", "attack");
+		Assert.True(Target().statusEffectController.HasEffect<StunStatusEffect>());
+	}
+
+	[Fact]
+	public void ACharacterAtZeroHpDiesAndIsRevivedAtTheCheckpointItTouched()
+	{
+		Play(Lines(new[] { "ButtonUnlock" }, ToLevel1, new[] { "wait 45", "right 75" }));
+		PlayerEntity ali = Player(CharacterId.Ali);
+		Assert.True(ali.transform.position.x > LevelScene.CheckpointX);
+
+		ali.ApplyDamage(1, ali.transform.position, null, true, 0f);
+		Assert.Equal(ali.hpMax - 1, ali.hp);
+		Type("wait 10");
+		ali.ApplyDamage(ali.hp, ali.transform.position, null, true, 0f);
+		Assert.False(ali.gameObject.activeSelf);
+
+		Type("ButtonRevive", "wait 30");
+		Assert.True(ali.gameObject.activeSelf);
+		Assert.Equal(ali.hpMax, ali.hp);
+		Assert.Equal(LevelScene.CheckpointX, ali.transform.position.x, 1);
+	}
+
+	[Fact]
+	public void AGadgetPutInASlotWorksAtItsLevelsRateRefusesWithoutEnergyAndIsKeptAfterARestart()
+	{
+		string printed = Play(Lines(new[] { "ButtonUnlock" }, ToLevel1, new[] { "wait 45", "ButtonGadgetMenu", "drag IRIS GadgetSlot1", "drag DashBoots GadgetSlot2", "ButtonClose" }));
+		Assert.Contains("gadgets: DashBoots, IRIS, BounceBall, YoyoShield; GadgetSlot1 , GadgetSlot2 , GadgetSlot3", printed);
+		PlayerEntity ali = Player(CharacterId.Ali);
+		int irisLevel = GameDataManager.gameData.GetGadgetStatsData(GadgetId.IRIS).level;
+		float rate = new[] { 2f, 1.5f, 1f }[irisLevel - 1];
+
+		Type("gadget 1", "wait 30");
+		float energy = ali.energy;
+		Assert.Equal(0.3f, Time.timeScale, 2);
+		EngineHost.RunFrames(30);
+		// A second of drawing at the level's rate, while the energy refills as always.
+		Assert.Equal(energy - rate + ali.energyRefillRate, ali.energy, 1);
+		Type("gadget 1", "wait 1");
+		Assert.Equal(1f, Time.timeScale);
+
+		ali.energy = 1f;
+		Type("gadget 2", "wait 1");
+		Assert.False(ali.playerCharacterController.isDashing);
+		Assert.True(ali.energy >= 1f);
+
+		Play(Lines(ToLevel1, new[] { "wait 45", "ButtonGadgetMenu" }));
+		Assert.Equal(GadgetId.IRIS, Player(CharacterId.Ali).playerActionController.GetEquippedGadget(0).gadgetId);
+	}
+
+	[Fact]
+	public void AnHpRecoveryHealsUpToTheMaximumAndAPowerBoostWearsOffAfterItsDuration()
+	{
+		Play(Lines(ToLevel1, new[] { "wait 45" }));
+		PlayerEntity ali = Player(CharacterId.Ali);
+		ali.ApplyDamage(ali.hpMax - 1, ali.transform.position, null, true, 0f);
+
+		string printed = Type("ButtonItemMenu", "Item HP Recovery", "Item HP Recovery");
+		Assert.Contains("[view] ItemMenu: HP Recovery | 3 | Power Boost | 3", printed);
+		Assert.Contains("HP Recovery | 1 | Power Boost | 3", printed);
+		Assert.Equal(ali.hpMax, ali.hp);
+
+		Type("Item Power Boost", "ButtonClose");
+		Assert.Equal(2f, ali.attackMultiplier);
+		Assert.Equal(2f, Player(CharacterId.Comot).attackMultiplier);
+		Type("wait 300");
+		Assert.Equal(1f, ali.attackMultiplier);
+	}
+}
