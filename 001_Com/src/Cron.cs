@@ -19,6 +19,14 @@ public class Cron : Entity
         originalScale = transform.localScale;
     }
 
+    /// <summary>
+    /// Taken again from the pool (LootManager), a collected cron is whole again.
+    /// </summary>
+    void OnEnable()
+    {
+        ResetStats();
+    }
+
     protected virtual void Update()
     {
         elapsedTime += Time.deltaTime;

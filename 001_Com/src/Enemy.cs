@@ -5,6 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Enemy : Entity, IHitable
 {
+    public EnemyId enemyId;
     /// <summary>
     /// Set false by the drop zone while an enemy descends so it cannot be hit mid-air.
     /// </summary>

@@ -155,10 +155,10 @@ public class EnemyCodeDroid : GenericEnemy {
 			animationController.StartHurt();
 		
 		// When hurt during Alert, restart the inspection at the attacker-chosen target position.
-		if (this.stateMachine.currentState is EnemyCodeDroid_Alert)
+		if (this.stateMachine.currentState is EnemyCodeDroid_Alert && this.currentTarget != null)
 		{
 			var alertState = (EnemyCodeDroid_Alert)this.stateMachine.currentState;
-			// Uses currentTarget, which is not necessarily the attacker, and assumes it is set.
+			// Uses currentTarget (a player attacker has just become it); with none the inspection goes on.
 			alertState.inspectPosition = this.currentTarget.transform.position;
 			alertState.begin();
 			

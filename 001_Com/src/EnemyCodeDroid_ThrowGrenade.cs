@@ -41,6 +41,8 @@ public class EnemyCodeDroid_ThrowGrenade : SKState<EnemyCodeDroid>
         _context.HurtEvent -= OnHurt;
         _context.animationController.ThrowOutGrenadeAnimationEvent -= OnThrowOutGrenade;
         _context.animationController.ThrowGrenadeAnimationCompletedEvent -= OnThrowGrenadeAnimationCompleted;
+
+        if (waitForHurtEndCoroutine != null) { _context.StopCoroutine(waitForHurtEndCoroutine); }
     }
 
     public override void update(float deltaTime)

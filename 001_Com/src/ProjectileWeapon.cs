@@ -11,7 +11,7 @@ public class ProjectileWeapon : MonoBehaviour
 	public bool autoFire;
 	public float firingInterval = 0.5f;
 
-	public float lastFiringTime { get; private set; }
+	public float lastFiringTime { get; protected set; }
 
 	protected virtual void Update()
 	{
@@ -29,7 +29,7 @@ public class ProjectileWeapon : MonoBehaviour
 		Fire(direction);
 	}
 
-	public void Fire(Vector3 direction)
+	public virtual void Fire(Vector3 direction)
 	{
 		lastFiringTime = Time.time;
 

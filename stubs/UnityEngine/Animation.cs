@@ -115,6 +115,7 @@ namespace UnityEngine
         readonly Controller controller = new Controller();
         // The runtime state is not copied by Instantiate: a copy starts with the controller's defaults.
         [NonSerialized] readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        [NonSerialized] readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         [NonSerialized] readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
         [NonSerialized] readonly Dictionary<int, Layer> layers = new Dictionary<int, Layer>();
         AnimatorUpdateMode _updateMode;
@@ -173,6 +174,9 @@ namespace UnityEngine
         }
         /// <summary>As Play: nothing is blended.</summary>
         public void CrossFade(int stateNameHash, float transitionDuration) { Play(stateNameHash); }
+        public void CrossFade(int stateNameHash, float transitionDuration, int layer) { Play(stateNameHash, layer, float.NegativeInfinity); }
+        public void SetFloat(int id, float value) { floats[id] = value; }
+        public float GetFloat(int id) { return floats.TryGetValue(id, out var v) ? v : 0f; }
 
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetBool(int id, bool value) { bools[id] = value; }

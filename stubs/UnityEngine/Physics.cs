@@ -205,6 +205,12 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public Vector3 velocity { get; set; }
 
+        /// <summary>A body sleeps while it has no velocity; nothing is simulated, so waking changes nothing.</summary>
+        public bool IsSleeping() { return velocity == Vector3.zero; }
+        public void WakeUp() { }
+        /// <summary>Moves the body's object to the position (no sweep: colliders are not met on the way).</summary>
+        public void MovePosition(Vector3 position) { transform.position = position; }
+
         /// <summary>The change one physics step of the force would make to a body of mass 1's velocity.</summary>
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         /// <summary>Force: as AddForce(force); Impulse: the whole change at once (velocity += force, mass 1).</summary>
@@ -249,6 +255,11 @@ namespace UnityEngine
         }
 
         /// <summary>A sphere swept along the direction; it finds what a ray finds in the bounds grown by the radius.</summary>
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            return Cast(origin, radius, direction, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
+        }
+
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
             return Cast(origin, radius, direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);

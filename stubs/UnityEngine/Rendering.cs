@@ -87,7 +87,10 @@ namespace UnityEngine
     /// <summary>Editor drawing: nothing is drawn.</summary>
     public static class Gizmos
     {
+        public static Color color { get; set; }
         public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 
     public sealed class Mesh : Object
@@ -117,6 +120,9 @@ namespace UnityEngine
     {
         Vector3[] positions = new Vector3[0];
 
+        public float startWidth { get; private set; }
+        public float endWidth { get; private set; }
+        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public void SetVertexCount(int count) { System.Array.Resize(ref positions, Mathf.Max(0, count)); }
         public void SetPosition(int index, Vector3 position)
         {
@@ -146,7 +152,9 @@ namespace UnityEngine
         public float duration { get; set; } = 5f;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
+        public void Play(bool withChildren) { Play(); }
         public void Stop() { isPlaying = false; }
+        public void Stop(bool withChildren) { Stop(); }
         public void SetParticles(Particle[] particles, int size)
         {
             int count = particles == null ? 0 : Mathf.Clamp(size, 0, particles.Length);
