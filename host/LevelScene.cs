@@ -44,6 +44,7 @@ public static partial class LevelScene
 		BuildCourse();
 		BuildTarget();
 		foreach (var character in Characters) BuildCharacter(character);
+		BuildEnemies();
 	}
 
 	static Transform BuildHud(Camera camera)

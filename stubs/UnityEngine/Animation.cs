@@ -3,7 +3,8 @@
 // StateMachineBehaviours put on them as they are entered, stay current and are left; nothing is
 // posed or blended: a cross-fade switches at once. A clip plays once for its length. The Animator
 // keeps its parameters and layer weights as set (GetBool and GetLayerWeight read them back). Play and
-// CrossFade switch the state at once (GetCurrentAnimatorStateInfo reports it); the behaviours hear
+// CrossFade switch the state at once (GetCurrentAnimatorStateInfo reports it), except that the state
+// already current carries on unless a normalizedTime is given (which restarts it); the behaviours hear
 // of it at the Animator's next update (once a frame, after Update, where Unity calls them), which
 // also takes the transitions below. A state is left only by a Play or by such a transition.
 // Entry for tests and the host (not part of Unity's API), standing for the scene's controller asset:
@@ -162,11 +163,13 @@ namespace UnityEngine
 
         public void Play(string stateName) { Play(StringToHash(stateName)); }
         public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
-        /// <summary>Layer -1 is the base layer; a normalizedTime starts the state that far into it.</summary>
+        /// <summary>Layer -1 is the base layer; a normalizedTime starts the state that far into it (the
+        /// default, negative infinity, starts it at 0, or leaves the layer's current state playing on).</summary>
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
             if (layer < 0) layer = 0;
             Layer l = LayerAt(layer);
+            if (float.IsNegativeInfinity(normalizedTime) && l.hash == stateNameHash) return;
             if (!l.unheard) { l.unheard = true; l.left = Info(l); }
             l.hash = stateNameHash;
             l.start = Now - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime) * LengthOf(stateNameHash);

@@ -2,8 +2,9 @@
 // casts, overlaps) find only the colliders the code made (a box or a capsule is turned into
 // world-aligned bounds; a ray hits where it enters them, with the normal of the face it enters).
 // Like Unity's, a query skips the colliders it starts inside of, and QueryTriggerInteraction.Ignore
-// skips triggers. Nothing is simulated: a Rigidbody keeps its values (no gravity, no motion;
-// AddForce changes its velocity as on a body of mass 1).
+// skips triggers. A non-kinematic Rigidbody falls and flies by its velocity, stopping at solid
+// colliders (see Rigidbody.Simulate; AddForce changes its velocity as on a body of mass 1); nothing
+// else is simulated (no rotation, friction or bounce).
 // A CharacterController moves its transform by Move and stops at the other solid colliders (see
 // Move). Trigger and collision messages (a Collision holds the other collider and one contact
 // point): once per frame (EngineHost's frame, after FixedUpdate) the overlapping or touching pairs
@@ -169,7 +170,7 @@ namespace UnityEngine
             return sign > 0f ? CollisionFlags.Below : CollisionFlags.Above;
         }
 
-        static CollisionFlags Sweep(ref Bounds b, List<Bounds> solids, int axis, float distance)
+        internal static CollisionFlags Sweep(ref Bounds b, List<Bounds> solids, int axis, float distance)
         {
             if (distance == 0f) return CollisionFlags.None;
             float allowed = distance;
@@ -199,13 +200,43 @@ namespace UnityEngine
 
     public enum ForceMode { Force = 0, Impulse = 1 }
 
-    /// <summary>Keeps its values; nothing moves it (no gravity, no simulation).</summary>
+    /// <summary>A kinematic body keeps its values and stays where it is put; a non-kinematic one moves
+    /// at each FixedUpdate step (see Simulate).</summary>
     public class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
         public Vector3 velocity { get; set; }
 
-        /// <summary>A body sleeps while it has no velocity; nothing is simulated, so waking changes nothing.</summary>
+        /// <summary>
+        /// One physics step, after FixedUpdate, for the non-kinematic bodies on active objects: the
+        /// velocity gains Physics.gravity over the step, then the body's object moves by it, axis by axis
+        /// (y, then x, then z, as CharacterController.Sweep does with the bounds of the body's live,
+        /// non-trigger colliders), each cut short where it meets another live non-trigger collider, whose
+        /// velocity on that axis is then cleared (the body rests against it). A body without such
+        /// colliders moves freely.
+        /// </summary>
+        internal static void Simulate(float step)
+        {
+            var solids = Object.FindObjectsOfType<Collider>().Where(c => c.Live && !c.isTrigger).ToList();
+            foreach (var body in Object.FindObjectsOfType<Rigidbody>())
+            {
+                if (body.isKinematic || body.destroyed) continue;
+                body.velocity += Physics.gravity * step;
+                Vector3 motion = body.velocity * step, velocity = body.velocity;
+                var own = solids.Where(c => c.Body == body).ToList();
+                if (own.Count == 0) { body.transform.position += motion; continue; }
+                Bounds start = own[0].bounds;
+                foreach (var c in own) start.Encapsulate(c.bounds);
+                Bounds b = start;
+                List<Bounds> others = solids.Where(c => c.Body != body).Select(c => c.bounds).ToList();
+                foreach (int axis in new[] { 1, 0, 2 })
+                    if (CharacterController.Sweep(ref b, others, axis, motion[axis]) != CollisionFlags.None) velocity[axis] = 0f;
+                body.transform.position += b.center - start.center;
+                body.velocity = velocity;
+            }
+        }
+
+        /// <summary>A body sleeps while it has no velocity; waking changes nothing.</summary>
         public bool IsSleeping() { return velocity == Vector3.zero; }
         public void WakeUp() { }
         /// <summary>Moves the body's object to the position (no sweep: colliders are not met on the way).</summary>

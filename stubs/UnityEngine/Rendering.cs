@@ -114,11 +114,11 @@ namespace UnityEngine
         public Mesh sharedMesh { get; set; }
     }
 
-    /// <summary>Keeps its points: SetVertexCount resizes them (keeping the first ones, new ones at the
-    /// origin), SetPosition sets one.</summary>
+    /// <summary>Keeps its points, two at the origin to start with: SetVertexCount resizes them (keeping
+    /// the first ones, new ones at the origin), SetPosition sets one.</summary>
     public class LineRenderer : Renderer
     {
-        Vector3[] positions = new Vector3[0];
+        Vector3[] positions = new Vector3[2];
 
         public float startWidth { get; private set; }
         public float endWidth { get; private set; }
