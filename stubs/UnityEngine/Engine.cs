@@ -1,7 +1,8 @@
 // Stand-in for the Unity player loop: MonoBehaviour messages, coroutines and their yield
 // instructions, Invoke, destruction at the end of the frame, scenes (SceneManager) and Time; each
-// frame that time runs, it also has Physics.cs's ContactTracker send the trigger and collision
-// messages, and each frame it runs the Animators' update (Animation.cs).
+// frame that time runs, it also moves the jointed bodies (Joints.cs) and has Physics.cs's
+// ContactTracker send the trigger and collision messages, and each frame it runs the Animators'
+// update (Animation.cs).
 // EngineHost is the one entry a host uses: register scene builders and prefabs, run frames.
 using System;
 using System.Collections;
@@ -116,9 +117,9 @@ namespace UnityEngine
             Engine.LoadSceneNow(sceneName ?? buildScenes[0]);
         }
 
-        /// <summary>One frame: time advances by a step, then Start, FixedUpdate and the trigger and
-        /// collision messages (when time runs), Update, coroutines, the Animators' update, LateUpdate,
-        /// end of frame, destruction and a pending scene load.</summary>
+        /// <summary>One frame: time advances by a step, then Start, FixedUpdate, the jointed bodies'
+        /// motion and the trigger and collision messages (when time runs), Update, coroutines, the
+        /// Animators' update, LateUpdate, end of frame, destruction and a pending scene load.</summary>
         public static void RunFrame() { RunFrame(frameTime); }
         public static void RunFrame(float step) { Engine.Frame(step); }
         public static void RunFrames(int count) { for (int i = 0; i < count; i++) Engine.Frame(frameTime); }
@@ -405,6 +406,7 @@ namespace UnityEngine
             {
                 foreach (var mb in LiveBehaviours().Where(b => b.enabled && b.started).ToList()) if (!mb.destroyed) CallMessage(mb, "FixedUpdate");
                 RunCoroutines("fixed");
+                BodyMotion.Step(Time.deltaTime);
                 ContactTracker.Step();
             }
             foreach (var mb in LiveBehaviours().Where(b => b.enabled && b.started).ToList()) if (!mb.destroyed && mb.isActiveAndEnabled) CallMessage(mb, "Update");

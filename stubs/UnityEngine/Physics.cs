@@ -1,9 +1,10 @@
 // Stand-in for UnityEngine's physics: colliders keep their bounds, and queries (raycasts, sphere
-// casts, overlaps) find only the colliders the code made (a box or a capsule is turned into
+// and box casts, overlaps) find only the colliders the code made (a box or a capsule is turned into
 // world-aligned bounds; a ray hits where it enters them, with the normal of the face it enters).
 // Like Unity's, a query skips the colliders it starts inside of, and QueryTriggerInteraction.Ignore
-// skips triggers. Nothing is simulated: a Rigidbody keeps its values (no gravity, no motion;
-// AddForce changes its velocity as on a body of mass 1).
+// skips triggers. Nothing is simulated: a Rigidbody keeps its values (no gravity, no motion but a
+// ConfigurableJoint's, see Joints.cs; AddForce changes its velocity as on a body of mass 1).
+// Physics.IgnoreCollision keeps two colliders from meeting.
 // A CharacterController moves its transform by Move and stops at the other solid colliders (see
 // Move). Trigger and collision messages (a Collision holds the other collider and one contact
 // point): once per frame (EngineHost's frame, after FixedUpdate) the overlapping or touching pairs
@@ -199,15 +200,23 @@ namespace UnityEngine
 
     public enum ForceMode { Force = 0, Impulse = 1 }
 
-    /// <summary>Keeps its values; nothing moves it (no gravity, no simulation).</summary>
+    /// <summary>Keeps its values; nothing moves it (no gravity, no simulation) but a ConfigurableJoint
+    /// (Joints.cs), which moves the body it holds along its axis.</summary>
     public class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
         public Vector3 velocity { get; set; }
+        /// <summary>Axes on which a joint's motion does not move the body.</summary>
+        public RigidbodyConstraints constraints { get; set; }
 
-        /// <summary>A body sleeps while it has no velocity; nothing is simulated, so waking changes nothing.</summary>
-        public bool IsSleeping() { return velocity == Vector3.zero; }
-        public void WakeUp() { }
+        internal bool awake, wokenInStep;
+
+        /// <summary>
+        /// A body sleeps while it has no velocity, unless WakeUp or AddForce woke it: it then stays
+        /// awake until the end of a physics step in which it was not woken again and had no velocity.
+        /// </summary>
+        public bool IsSleeping() { return !awake && velocity == Vector3.zero; }
+        public void WakeUp() { awake = wokenInStep = true; }
         /// <summary>Moves the body's object to the position (no sweep: colliders are not met on the way).</summary>
         public void MovePosition(Vector3 position) { transform.position = position; }
 
@@ -217,6 +226,7 @@ namespace UnityEngine
         public void AddForce(Vector3 force, ForceMode mode)
         {
             velocity += mode == ForceMode.Impulse ? force : force * Time.fixedDeltaTime;
+            WakeUp();
         }
     }
 
@@ -240,6 +250,18 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity { get { return new Vector3(0f, -9.81f, 0f); } }
+
+        static readonly HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>();
+
+        /// <summary>The two colliders no longer touch each other: no collision or trigger message
+        /// between them, and a joint's body is not stopped by the other.</summary>
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
+        {
+            var pair = ContactTracker.Key(collider1, collider2);
+            if (ignore) ignoredPairs.Add(pair); else ignoredPairs.Remove(pair);
+        }
+        internal static bool IsIgnored(Collider a, Collider b) { return ignoredPairs.Contains(ContactTracker.Key(a, b)); }
+        internal static void ResetIgnored() { ignoredPairs.Clear(); }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, -1); }
 
@@ -265,6 +287,13 @@ namespace UnityEngine
             return Cast(origin, radius, direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
         }
 
+        /// <summary>A box (world-aligned; the orientation is not used) swept along the direction: it finds
+        /// what a ray from its center finds in the bounds grown by its half extents.</summary>
+        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo, Quaternion orientation, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            return Cast(center, halfExtents, direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+        }
+
         /// <summary>The colliders whose bounds come within the radius of the position.</summary>
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
@@ -286,6 +315,12 @@ namespace UnityEngine
         /// <summary>A ray (radius 0) or a sphere: the nearest collider it enters, skipping those it starts in.</summary>
         static bool Cast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction triggers)
         {
+            return Cast(origin, new Vector3(radius, radius, radius), direction, out hitInfo, maxDistance, layerMask, triggers);
+        }
+
+        /// <summary>A ray, a sphere (its radius on every axis) or a box: the nearest collider it enters.</summary>
+        static bool Cast(Vector3 origin, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction triggers)
+        {
             hitInfo = new RaycastHit();
             Vector3 dir = direction.normalized;
             if (dir == Vector3.zero) return false;
@@ -293,11 +328,11 @@ namespace UnityEngine
             foreach (var collider in Candidates(layerMask, triggers))
             {
                 Bounds box = collider.bounds, grown = box;
-                grown.Expand(2f * radius);
+                grown.Expand(2f * halfExtents);
                 if (!RayBox(grown, origin, dir, out float enter, out Vector3 normal, out bool inside) || inside || enter > maxDistance) continue;
                 if (found && enter >= hitInfo.distance) continue;
                 Vector3 center = origin + dir * enter;
-                hitInfo = new RaycastHit { collider = collider, distance = enter, normal = normal, point = radius > 0f ? ClosestPoint(box, center) : center };
+                hitInfo = new RaycastHit { collider = collider, distance = enter, normal = normal, point = halfExtents != Vector3.zero ? ClosestPoint(box, center) : center };
                 found = true;
             }
             return found;
@@ -351,7 +386,7 @@ namespace UnityEngine
     /// a collision message with a Collision (the other collider, and one contact point: the middle
     /// of where the bounds meet, its normal along the axis on which they overlap least). Colliders
     /// of one object, or of an object and its children, do not meet each other, nor do two
-    /// non-trigger colliders of one Rigidbody.
+    /// non-trigger colliders of one Rigidbody, nor two that Physics.IgnoreCollision keeps apart.
     /// </summary>
     internal static class ContactTracker
     {
@@ -363,6 +398,7 @@ namespace UnityEngine
         {
             previousTriggers = new HashSet<(Collider, Collider)>();
             previousCollisions = new HashSet<(Collider, Collider)>();
+            Physics.ResetIgnored();
         }
 
         internal static void Step()
@@ -378,6 +414,7 @@ namespace UnityEngine
                 {
                     if (a == b) continue;
                     if (a.transform.IsChildOf(b.transform) || b.transform.IsChildOf(a.transform)) continue;
+                    if (Physics.IsIgnored(a, b)) continue;
                     if (a.isTrigger || b.isTrigger)
                     {
                         if (boundsOf[a].Intersects(boundsOf[b])) triggers.Add(Key(a, b));
@@ -415,7 +452,7 @@ namespace UnityEngine
             return true;
         }
 
-        static (Collider, Collider) Key(Collider a, Collider b)
+        internal static (Collider, Collider) Key(Collider a, Collider b)
         {
             return a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
         }

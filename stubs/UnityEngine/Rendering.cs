@@ -111,14 +111,31 @@ namespace UnityEngine
 
     public sealed class MeshFilter : Component
     {
+        Mesh _mesh;
         public Mesh sharedMesh { get; set; }
+        /// <summary>This filter's own mesh: on first use a copy of the shared mesh (an empty mesh
+        /// without one), which then becomes the shared mesh too.</summary>
+        public Mesh mesh
+        {
+            get
+            {
+                if (_mesh == null)
+                {
+                    _mesh = new Mesh { name = sharedMesh != null ? sharedMesh.name + " Instance" : "" };
+                    if (sharedMesh != null) { _mesh.vertices = sharedMesh.vertices; _mesh.normals = sharedMesh.normals; _mesh.colors = sharedMesh.colors; _mesh.uv = sharedMesh.uv; }
+                    sharedMesh = _mesh;
+                }
+                return _mesh;
+            }
+            set { _mesh = value; sharedMesh = value; }
+        }
     }
 
-    /// <summary>Keeps its points: SetVertexCount resizes them (keeping the first ones, new ones at the
-    /// origin), SetPosition sets one.</summary>
+    /// <summary>Keeps its points, two at first as in Unity ((0, 0, 0) and (0, 0, 1)): SetVertexCount
+    /// resizes them (keeping the first ones, new ones at the origin), SetPosition sets one.</summary>
     public class LineRenderer : Renderer
     {
-        Vector3[] positions = new Vector3[0];
+        Vector3[] positions = { Vector3.zero, Vector3.forward };
 
         public float startWidth { get; private set; }
         public float endWidth { get; private set; }
@@ -143,7 +160,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Emits nothing. isPlaying is true from Play until Stop (a system plays on, as a looping one
-    /// does); SetParticles keeps a copy of the first size particles given (none for null).
+    /// does); SetParticles keeps a copy of the first size particles given (none for null), Clear
+    /// removes them.
     /// </summary>
     public sealed class ParticleSystem : Component
     {
@@ -155,6 +173,8 @@ namespace UnityEngine
         public void Play(bool withChildren) { Play(); }
         public void Stop() { isPlaying = false; }
         public void Stop(bool withChildren) { Stop(); }
+        /// <summary>Removes the particles set on it.</summary>
+        public void Clear() { particles = new Particle[0]; }
         public void SetParticles(Particle[] particles, int size)
         {
             int count = particles == null ? 0 : Mathf.Clamp(size, 0, particles.Length);
