@@ -18,7 +18,7 @@ public class ElectricFloor : MonoBehaviour {
       return;
     }
 
-    entity.ApplyDamage(damage, transform.position);
+    entity.ApplyDamage(damage, transform.position, null);
     Vector3 damageForceDir = (entity.transform.position - transform.position).normalized * damageForce;
     // Push is horizontal only; an entity exactly at the floor's centre gets a zero push.
     damageForceDir.y = 0;

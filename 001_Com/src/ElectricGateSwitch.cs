@@ -9,7 +9,7 @@ public class ElectricGateSwitch : Switch {
 
   private IHitable hitableSwitchTrigger;
 
-  private void Start() {
+  private void Awake() {
     // Hits arrive through the relay on the child trigger object.
     switchTrigger.GetComponent<CollisionMessageRelay>().TriggerEnterEvent += (sender, otherCollider) => OnTriggerEnter(otherCollider);
     hitableSwitchTrigger = switchTrigger.GetComponent<IHitable>();

@@ -15,9 +15,8 @@ public class GenericDoor : Door {
     get { return base.isOpened; }
     set {
       // Opening a closed door with playDoorOpenEvent set only plays the door-open event with this
-      // door as target; the state is not changed here.
-      if (playDoorOpenEvent && !isOpened && value) {
-        PlayDoorOpenEvent();
+      // door as target; the state is not changed here, unless the event cannot be played.
+      if (playDoorOpenEvent && !isOpened && value && PlayDoorOpenEvent()) {
       } else {
         base.isOpened = value;
         PlayDoorAnimation();
@@ -48,8 +47,8 @@ public class GenericDoor : Door {
     }
   }
 
-  private void PlayDoorOpenEvent() {
-    Singleton<GameEventManager>.instance.PlayEvent(DoorOpenEventName, eventObject => ((GenericDoorOpenEvent)eventObject).target = this);
+  private bool PlayDoorOpenEvent() {
+    return Singleton<GameEventManager>.instance.PlayEvent(DoorOpenEventName, eventObject => ((GenericDoorOpenEvent)eventObject).target = this) != null;
   }
 
 }

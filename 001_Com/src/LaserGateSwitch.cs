@@ -9,7 +9,7 @@ public class LaserGateSwitch : Switch {
 
   private IHitable hitableSwitchTrigger;
 
-  private void Start() {
+  private void Awake() {
     switchTrigger.GetComponent<CollisionMessageRelay>().TriggerEnterEvent += (sender, otherCollider) => OnTriggerEnter(otherCollider);
     hitableSwitchTrigger = switchTrigger.GetComponent<IHitable>();
   }

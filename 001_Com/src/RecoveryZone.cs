@@ -50,7 +50,8 @@ public class RecoveryZone : MonoBehaviour {
 		float playerHPRecoveryAmount = playerHPRecoveryAmountLookup[playerEntity];
 		playerHPRecoveryAmount += hpRecoverRate * Time.deltaTime;
 		// Only whole points are applied; e.g. rate 1 at 0.02 s adds a point about every 50 steps.
-		playerEntity.hp += (int)playerHPRecoveryAmount;
+		// Healing stops at hpMax.
+		playerEntity.hp = Mathf.Min(playerEntity.hp + (int)playerHPRecoveryAmount, playerEntity.hpMax);
 		playerHPRecoveryAmount -= (int)playerHPRecoveryAmount;
 		playerHPRecoveryAmountLookup[playerEntity] = playerHPRecoveryAmount;
 	}
