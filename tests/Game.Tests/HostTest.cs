@@ -35,6 +35,8 @@ public abstract class HostTest : IDisposable
 	{
 		EngineHost.Quit();
 		EngineHost.Reset();
+		// The game's random choices (an enemy's attack, where loot lands) the same in every run.
+		UnityEngine.Random.InitState(1);
 		Application.persistentDataPath = dataFolder;
 		typeof(GameModesPanelController).GetField("selectedGameMode", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		LevelListController.lastSelectedLevel = null;

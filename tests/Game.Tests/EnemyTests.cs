@@ -1,0 +1,102 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The enemies in the host's level scenes: the droid patrolling, seeing and shooting a player, its
+/// kill dropping crons and counting for the score; enemies brought in by an activation trigger and
+/// by waves; the turret's laser; the killer drones of a drop zone.
+/// </summary>
+[Collection("Engine")]
+public class EnemyTests : HostTest
+{
+	static string[] ToLevel(int level)
+	{
+		return new[] { "ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "Level " + level, "ButtonStart", "wait 45" };
+	}
+
+	static PlayerEntity Player(CharacterId id)
+	{
+		return Singleton<PlayerCharactersManager>.instance.GetPlayer(id);
+	}
+
+	static T Find<T>() where T : Object
+	{
+		return Object.FindObjectOfType<T>();
+	}
+
+	[Fact]
+	public void TheDroidPatrolsShootsAPlayerItSeesAndWhenKilledDropsCronsAndCountsForTheScore()
+	{
+		Play(ToLevel(1));
+		var droid = Find<EnemyCodeDroid>();
+		float startX = droid.transform.position.x;
+		Type("wait 60");
+		Assert.NotEqual(startX, droid.transform.position.x, 1);
+		Assert.InRange(droid.transform.position.x, LevelScene.DroidWaypoints[0].x - 1f, LevelScene.DroidWaypoints[1].x + 1f);
+
+		PlayerEntity bakar = Player(CharacterId.Bakar);
+		Type("switch", "right 170", "wait 150");
+		Assert.True(bakar.hp < bakar.hpMax || !bakar.gameObject.activeSelf);
+
+		int score = Singleton<GameManager>.instance.CalculateScore();
+		droid.ApplyDamage(droid.hp, droid.transform.position, bakar, true, 0f);
+		Type("wait 10");
+		Assert.True(droid.isDestroyed);
+		Assert.Equal(score + 100, Singleton<GameManager>.instance.CalculateScore());
+		Assert.Contains(Object.FindObjectsOfType<Cron>(), cron => Vector3.Distance(cron.transform.position, droid.transform.position) < 5f);
+	}
+
+	[Fact]
+	public void AnActivationTriggerBringsItsDronesInAndTheyShootThePlayer()
+	{
+		Play(ToLevel(LevelScene.WalkingDroneLevel));
+		var drones = Find<EnemyActivationTrigger>().enemies;
+		Assert.Equal(2, drones.Length);
+		Assert.All(drones, d => Assert.False(d.activeInHierarchy));
+
+		PlayerEntity ali = Player(CharacterId.Ali);
+		Type("right 30", "right 35", "wait 30");
+		Assert.All(drones, d => Assert.True(d.activeInHierarchy));
+		Assert.True(ali.hp < ali.hpMax || !ali.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheSecondWaveComesWhenTheFirstIsClearedAndClearingItShowsItsReward()
+	{
+		Play(ToLevel(LevelScene.FlyingDroneLevel));
+		var spawner = Find<EnemyWavesSpawner>();
+		var waves = spawner.waves.Cast<EnemyActivationWave>().ToArray();
+		Type("right 45", "wait 30");
+		Assert.True(waves[0].enemies.All(e => e.gameObject.activeInHierarchy));
+		Assert.True(waves[1].enemies.All(e => !e.gameObject.activeInHierarchy));
+
+		foreach (var enemy in waves[0].enemies) enemy.Kill();
+		Type("wait 60");
+		Assert.True(waves[1].enemies.All(e => e.gameObject.activeInHierarchy));
+
+		foreach (var enemy in waves[1].enemies) enemy.Kill();
+		Type("wait 120");
+		Assert.All(spawner.objectsToActivateOnCleared, o => Assert.True(o.activeInHierarchy));
+	}
+
+	[Fact]
+	public void TheTurretLocksOnAndItsLaserHurtsThePlayer()
+	{
+		Play(ToLevel(LevelScene.TurretLevel));
+		PlayerEntity ali = Player(CharacterId.Ali);
+		Type("right 45");
+		Assert.True(Find<EnemyCodeTurret>().stateMachine.currentState is EnemyCodeTurret_LockOnTarget);
+		Assert.True(ali.hp < ali.hpMax);
+	}
+
+	[Fact]
+	public void TheDropZoneDropsKillerDronesThatExplodeNextToThePlayer()
+	{
+		Play(ToLevel(LevelScene.KillerDroneLevel));
+		PlayerEntity ali = Player(CharacterId.Ali);
+		Type("right 45", "wait 200");
+		Assert.True(ali.hp < ali.hpMax || !ali.gameObject.activeSelf);
+		Assert.True(GameObject.Find("WarningLights").activeInHierarchy);
+	}
+}
