@@ -2,8 +2,10 @@ using UnityEngine;
 
 public class DialogEventTrigger : GameEventTrigger
 {
-    [System.NonSerialized]
-    public readonly string eventName = "DialogEvent";
+    void Awake()
+    {
+        eventName = "DialogEvent";
+    }
 
     public string dialogInfoName;
 

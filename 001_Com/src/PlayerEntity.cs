@@ -21,6 +21,8 @@ public class PlayerEntity : Entity
 
     // debug
     public bool gMMode;
+    // Any damage kills (set when cheating is detected).
+    public bool oneHitDeath { get; set; }
     private bool isProcessingHurt;
 
 
@@ -117,6 +119,8 @@ public class PlayerEntity : Entity
             return;
 
         int prevHp = hp;
+        if (oneHitDeath)
+            damage = Mathf.Max(damage, hp);
 
         base.ApplyDamage(damage, hitPosition, attacker, breakDefense, hurtDuration);
 

@@ -22,7 +22,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        Space = 32, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, A = 97, D = 100, S = 115, U = 117, O = 111, W = 119,
+        Space = 32, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, A = 97, D = 100, L = 108, S = 115, U = 117, O = 111, W = 119,
         UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, LeftControl = 306
     }
 
