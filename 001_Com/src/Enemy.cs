@@ -17,6 +17,7 @@ public class Enemy : Entity, IHitable
 
         // Every kill of an Enemy or subclass counts toward the game manager's total.
         Singleton<GameManager>.instance.IncreaseEnemyKillCount();
+        Messenger.Broadcast<Enemy>(GameMessages.EnemyDestroyedByPlayer, this);
     }
 
     public bool canHit

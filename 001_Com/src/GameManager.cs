@@ -233,6 +233,7 @@ public class GameManager : Singleton<GameManager>
 
         gameState = GameState.Completed;
         levelCompletedTime = Time.unscaledTime;
+        Messenger.Broadcast(GameMessages.LevelCompleted);
 
         if (showGameWinView)
         {
@@ -263,6 +264,8 @@ public class GameManager : Singleton<GameManager>
     {
         // Incrementing first makes this revive count against the 3-star rule and the score.
         revivalCount++;
+        GameDataManager.gameData.gameStatistics.playerRevivalCount++;
+        Messenger.Broadcast(GameMessages.PlayerRevived);
 
         PlayerCharactersManager.instance.ReviveDeadPlayers();
         StartCoroutine(WaitForReady(false));

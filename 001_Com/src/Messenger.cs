@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Game-wide message bus: listeners register a Callback under a message name (the names are in
-/// GameMessages) and Broadcast calls every listener of that name that takes no argument.
+/// GameMessages) and Broadcast calls every listener of that name that takes the same arguments.
 /// Listeners are added again on each scene load by their owners and never removed, so the bus
 /// forgets all of them once a new scene is active: a listener only hears messages broadcast in the
 /// scene it was added in.
@@ -46,6 +46,25 @@ public static class Messenger
 			Callback callback = listener as Callback;
 			if (callback != null)
 				callback();
+		}
+	}
+
+	/// <summary>
+	/// Calls every listener of that name that takes one argument of type T.
+	/// </summary>
+	public static void Broadcast<T>(string eventType, T arg1)
+	{
+		DropListenersOfUnloadedScene();
+
+		List<Delegate> listeners;
+		if (!eventTable.TryGetValue(eventType, out listeners))
+			return;
+
+		foreach (Delegate listener in listeners.ToArray())
+		{
+			Callback<T> callback = listener as Callback<T>;
+			if (callback != null)
+				callback(arg1);
 		}
 	}
 

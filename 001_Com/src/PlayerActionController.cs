@@ -473,6 +473,7 @@ public class PlayerActionController : MonoBehaviour
         else if (equippedWeapon != null)
         {
             equippedWeapon.OnActionButtonDown();
+            Messenger.Broadcast<Entity>(GameMessages.UseWeapon, playerEntity);
         }
     }
 
@@ -549,6 +550,7 @@ public class PlayerActionController : MonoBehaviour
         }
         
         gadget.OnActionButtonDown();
+        Messenger.Broadcast<GadgetId>(GameMessages.UseGadget, gadget.gadgetId);
     }
 
     private void OnSecondaryActionButtonPressed(int gadgetIndex)
