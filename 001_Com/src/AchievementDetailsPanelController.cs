@@ -115,6 +115,7 @@ public class AchievementDetailsPanelController : MonoBehaviour
 
         // The claim is recorded before the panel shows, so a second tap fails CanClaimReward.
         GameDataManager.gameData.ClaimAchievementReward(achievementData.id);
+        RewardManager.GiveReward(achievementData.reward);
 
         // The handler is subscribed for each claim and removes itself, so each claim refreshes the
         // panel once.
