@@ -62,6 +62,10 @@ public class BounceBall : Projectile {
 
     protected override void OnHitTarget(Entity otherEntity) {
         base.OnHitTarget(otherEntity);
+        if(otherEntity is Enemy && otherEntity.isDestroyed) {
+            GameDataManager.gameData.gameStatistics.destroyedEnemyCount_YoyoBounce += 1;
+            Messenger.Broadcast(GameMessages.DestroyEnemyWithYoyoBounce);
+        }
         Kill(true);
     }
 }

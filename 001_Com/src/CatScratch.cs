@@ -14,8 +14,11 @@ public class CatScratch : MonoBehaviour {
             otherEntity.Hurt(null, otherEntity.transform.position);
 
             // A running stun is not renewed or stacked.
-            if(!otherEntity.statusEffectController.HasEffect<StunStatusEffect>())
+            if(!otherEntity.statusEffectController.HasEffect<StunStatusEffect>()) {
                 otherEntity.statusEffectController.Add<StunStatusEffect>(stunDuration);
+                GameDataManager.gameData.gameStatistics.stunnedEnemyCount_PawStrike += 1;
+                Messenger.Broadcast(GameMessages.StunEnemyWithPawStrike);
+            }
 
             // Pushes along the scratch's own facing, which CatWeapon sets to the player's
             // rotation.

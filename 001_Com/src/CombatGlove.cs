@@ -70,7 +70,12 @@ public class CombatGlove : PlayerWeapon {
         CombatGloveLevelStats stats = LevelStatsUtility.GetCurrentStats(statsList, level);
 
         int damage = Mathf.RoundToInt(hitbox.damage * stats.damageMultiplier);
+        bool wasDestroyed = target.isDestroyed;
         target.ApplyDamage(damage, target.transform.position, ownerEntity, hitbox.breakDefense, hitbox.hurtDuration);
+        if(!wasDestroyed && target.isDestroyed && target is Enemy) {
+            GameDataManager.gameData.gameStatistics.destroyedEnemyCount_BakarPunch += 1;
+            Messenger.Broadcast(GameMessages.DestroyEnemyWithBakarPunch);
+        }
 
         // Knockback only when the damage left the target hurt.
         if(target.isHurt) {

@@ -59,6 +59,8 @@ public class UpgradeItem_Gadget : UpgradeItem
 		var stats = GameDataManager.gameData.GetGadgetStatsData(gadgetId);
 		// No limit or currency check here; callers are expected to use CanUpgrade and deduct cost.
 		stats.level++;
+		GameDataManager.gameData.gameStatistics.upgradeCount++;
+		Messenger.Broadcast<UpgradeItem>(GameMessages.NewUpgrade, this);
 	}
 	
 	public override void Downgrade ()

@@ -58,6 +58,8 @@ public class UpgradeItem_HP : UpgradeItem
 		var stats = GameDataManager.gameData.GetPlayerStatsData(playerId);
 		// No limit check here; CanUpgrade guards it.
 		stats.hpMax++;
+		GameDataManager.gameData.gameStatistics.upgradeCount++;
+		Messenger.Broadcast<UpgradeItem>(GameMessages.NewUpgrade, this);
 	}
 	
 	public override void Downgrade ()

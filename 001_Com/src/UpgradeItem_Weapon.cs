@@ -58,6 +58,8 @@ public class UpgradeItem_Weapon : UpgradeItem
 	{
 		var stats = GameDataManager.gameData.GetPlayerStatsData(playerId);
 		stats.weaponLevel++;
+		GameDataManager.gameData.gameStatistics.upgradeCount++;
+		Messenger.Broadcast<UpgradeItem>(GameMessages.NewUpgrade, this);
 	}
 	
 	public override void Downgrade ()

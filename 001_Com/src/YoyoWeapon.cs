@@ -49,6 +49,7 @@ public class YoyoWeapon : PlayerWeapon {
 
     public void Throw(Transform target) {
         lastThrownTime = Time.unscaledTime;
+        GameDataManager.gameData.gameStatistics.usageCount_YoyoBlast += 1;
 
         Vector3 targetPosition = new Vector3();
         if(target != null) {
