@@ -8,9 +8,9 @@ public class ArenaGameOverViewController : GameOverViewController
     {
         base.OnViewReady();
 
-        // If the revival view is already Ready, the result is shown now. Otherwise it waits for
-        // the revival decision.
-        if (revivalViewController.viewState == ViewState.Ready)
+        // If no revival was offered, the revival view stays Closed and the result is shown now.
+        // Otherwise it waits for the revival decision.
+        if (revivalViewController.viewState == ViewState.Closed)
         {
             ShowResult();
         }

@@ -33,6 +33,8 @@ public class GameData {
     public List<AchievementId> claimedAchievementRewards = new List<AchievementId>();
 
     public List<MissionRecord> MissionRecords = new List<MissionRecord>();
+
+    public List<ArenaRecord> arenaRecords = new List<ArenaRecord>();
     public int missionToken;
     public DateTime missionTokenRefillEndTime;
 
@@ -248,6 +250,34 @@ public class GameData {
     /// </summary>
     public bool CanClaimDailyReward() {
         return DateTime.Now.Date > lastDailyRewardClaimTime.Date;
+    }
+
+    public ArenaRecord GetArenaRecord(ArenaId arenaId) {
+        return arenaRecords.Find(record => record.arenaId == arenaId);
+    }
+
+    /// <summary>
+    /// Keeps the run only when it beats the record's score; the run's character and player level
+    /// come from the arena entered and the player's level stats.
+    /// </summary>
+    public ArenaRecord SetArenaRecord(ArenaId arenaId, int clearedRound, float timeUsed, int score) {
+        ArenaRecord record = GetArenaRecord(arenaId);
+        if (record == null) {
+            record = new ArenaRecord();
+            record.arenaId = arenaId;
+            arenaRecords.Add(record);
+        } else if (score <= record.score) {
+            return record;
+        }
+
+        record.clearedRound = clearedRound;
+        record.timeUsed = timeUsed;
+        record.score = score;
+        if (ArenaLevelDataManager.instance != null) {
+            record.characterId = ArenaLevelDataManager.instance.characterId;
+        }
+        record.playerLevel = playerLevelStats.level;
+        return record;
     }
 
     public MissionRecord GetMissionRecord(string id) {

@@ -21,7 +21,7 @@ public class RayaGreenPacket : Entity
     protected void Collect()
     {
         // Raising the count also refreshes the HUD through RayaLevelManager's setter.
-        Kill(null, true);
+        Kill(true);
         RayaLevelManager.instance.collectedGreenPacketCount++;
     }
 

@@ -75,6 +75,11 @@ namespace UnityEngine
 
     public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
+    public sealed class LensFlare : Behaviour
+    {
+        public float brightness { get; set; } = 1f;
+    }
+
     public sealed class Camera : Behaviour
     {
         public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); } }
