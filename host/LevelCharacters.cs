@@ -57,7 +57,7 @@ public static partial class LevelScene
 		actions.interactionTrigger = Trigger("InteractionTrigger", Vector3.zero, Vector3.one).AddComponent<CollisionMessageRelay>();
 		actions.interactionTrigger.transform.SetParent(go.transform, false);
 		actions.interactionTrigger.gameObject.SetActive(true);
-		actions.interactableObjectHandlers = new InteractableObjectHandler[0];
+		actions.interactableObjectHandlers = InteractionHandlers(player, animator.animator);
 		actions.interactionIconController = Scenes.Child(go.transform, "InteractionIcon").AddComponent<InteractionIconController>();
 		actions.gadgetContainer = Scenes.Child(go.transform, "Gadgets").transform;
 

@@ -45,6 +45,7 @@ public static partial class LevelScene
 		BuildTarget();
 		foreach (var character in Characters) BuildCharacter(character);
 		BuildEnemies();
+		BuildLevelObjects();
 	}
 
 	static Transform BuildHud(Camera camera)
@@ -245,7 +246,7 @@ public static partial class LevelScene
 	}
 
 	/// <summary>
-	/// The virtual pad's commands, in a level: "left N" or "right N" drag the joystick for N frames,
+	/// The virtual pad's commands, in a level: "left N" or "right N" drag the joystick for N frames
 	/// "attack" taps the action button, "gadget N" the Nth gadget button, "switch" the next
 	/// character's stats panel. False for any other line.
 	/// </summary>

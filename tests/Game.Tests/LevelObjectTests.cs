@@ -1,0 +1,83 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The level objects in the host's level scenes, played with typed lines: a floor switch opening a
+/// door, a shot switch opening a laser gate, crushing walls, a guarded door and a breakable crate.
+/// </summary>
+[Collection("Engine")]
+public class LevelObjectTests : HostTest
+{
+	static string[] ToLevel(int level)
+	{
+		return new[] { "ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "ButtonNextPage", "Level " + level, "ButtonStart", "wait 45" };
+	}
+
+	static PlayerEntity Player(CharacterId id)
+	{
+		return Singleton<PlayerCharactersManager>.instance.GetPlayer(id);
+	}
+
+	static T Named<T>(string name) where T : Component
+	{
+		return Object.FindObjectsOfType<T>().First(c => c.name == name);
+	}
+
+	[Fact]
+	public void BakarOnTheFloorSwitchOpensTheDoorAcrossAlisRowAndLeavingClosesIt()
+	{
+		Play(ToLevel(LevelScene.DoorLevel));
+		var door = Named<GenericDoor>("SwitchDoor");
+		Assert.False(door.isOpened);
+
+		Type("switch", "right 15", "wait 60");
+		Assert.True(door.isOpened);
+		Type("right 30", "wait 30");
+		Assert.False(door.isOpened);
+	}
+
+	[Fact]
+	public void AliShootingTheSwitchOpensTheLaserGate()
+	{
+		Play(ToLevel(LevelScene.LaserLevel));
+		var gateSwitch = Object.FindObjectOfType<LaserGateSwitch>();
+		Assert.False(gateSwitch.isOn);
+
+		Type("right 3", "attack", "wait 30");
+		Assert.True(gateSwitch.isOn);
+		Assert.True(Object.FindObjectOfType<LaserGate>().isOpened);
+	}
+
+	[Fact]
+	public void TheCrushingWallsCrushAPlayerStoppingBetweenThemWhoRespawnsWithADamage()
+	{
+		Play(ToLevel(LevelScene.CrusherLevel));
+		PlayerEntity ali = Player(CharacterId.Ali);
+		Type("right 41", "wait 60");
+		Assert.Equal(ali.hpMax - 1, ali.hp);
+		Assert.True(ali.transform.position.x < 6f);
+	}
+
+	[Fact]
+	public void TheGuardedDoorOpensOnlyWhenBothGuardsAreDestroyed()
+	{
+		Play(ToLevel(LevelScene.TerminalLevel));
+		var keeper = Object.FindObjectOfType<EnemyDoorKeeper>();
+		keeper.enemies[0].Kill();
+		Type("wait 10");
+		Assert.False(keeper.door.isOpened);
+		keeper.enemies[1].Kill();
+		Type("wait 10");
+		Assert.True(keeper.door.isOpened);
+	}
+
+	[Fact]
+	public void AlisYoyoBreaksTheNearestCrate()
+	{
+		Play(ToLevel(LevelScene.CrateLevel));
+		var crates = Object.FindObjectsOfType<BreakableEntity>();
+		Type("right 25", "attack", "wait 20", "attack", "wait 20");
+		Assert.Contains(crates, crate => crate.isDestroyed);
+	}
+}
