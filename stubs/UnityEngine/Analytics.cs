@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Analytics and the purchase event that analytics reads from
-// UnityEngine.Purchasing: plain, nothing is sent; each event is written to the log.
+// Stand-in for UnityEngine.Analytics: plain, nothing is sent; each event is written to the log.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -21,30 +20,5 @@ namespace UnityEngine.Analytics
             Debug.Log("[analytics] transaction " + productId + " " + amount + " " + currency);
             return AnalyticsResult.Ok;
         }
-    }
-}
-
-namespace UnityEngine.Purchasing
-{
-    public class ProductDefinition
-    {
-        public string id { get; set; }
-    }
-
-    public class ProductMetadata
-    {
-        public decimal localizedPrice { get; set; }
-        public string isoCurrencyCode { get; set; }
-    }
-
-    public class Product
-    {
-        public ProductDefinition definition { get; set; }
-        public ProductMetadata metadata { get; set; }
-    }
-
-    public class PurchaseEventArgs
-    {
-        public Product purchasedProduct { get; set; }
     }
 }
