@@ -273,6 +273,14 @@ public static partial class LevelScene
 				return true;
 			case "attack":
 				return Tap(pad.primaryActionButton, frame);
+			case "press":
+				pad.primaryActionButton.OnPointerDown();
+				frame();
+				return true;
+			case "release":
+				pad.primaryActionButton.OnPointerUp();
+				frame();
+				return true;
 			case "gadget":
 				return Tap(pad.gadgetButtons[Mathf.Clamp(count, 1, pad.gadgetButtons.Length) - 1], frame);
 			case "switch":

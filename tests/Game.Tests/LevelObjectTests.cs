@@ -4,7 +4,8 @@ using Xunit;
 
 /// <summary>
 /// The level objects in the host's level scenes, played with typed lines: a floor switch opening a
-/// door, a shot switch opening a laser gate, crushing walls, a guarded door and a breakable crate.
+/// door, a shot switch opening a laser gate, crushing walls, a pushed box, a guarded door and a
+/// breakable crate.
 /// </summary>
 [Collection("Engine")]
 public class LevelObjectTests : HostTest
@@ -57,6 +58,17 @@ public class LevelObjectTests : HostTest
 		Type("right 41", "wait 60");
 		Assert.Equal(ali.hpMax - 1, ali.hp);
 		Assert.True(ali.transform.position.x < 6f);
+	}
+
+	[Fact]
+	public void BakarHoldingTheActionButtonPushesTheBox()
+	{
+		Play(ToLevel(LevelScene.PushCarryLevel));
+		var box = Object.FindObjectOfType<PushableObject>();
+		float start = box.transform.position.x;
+		Type("switch", "right 20", "press", "wait 20", "right 40", "release");
+		Assert.True(box.transform.position.x > start + 2f);
+		Assert.True(box.attachedRigidbody.isKinematic);
 	}
 
 	[Fact]
