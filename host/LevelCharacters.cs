@@ -17,7 +17,7 @@ public static partial class LevelScene
 
 	static void BuildCharacter(CharacterId character)
 	{
-		var go = Inactive(character.ToString());
+		var go = Scenes.Inactive(character.ToString());
 		go.transform.position = new Vector3(0f, 0f, ((int)character - 1) * 1.2f);
 		var player = go.AddComponent<PlayerEntity>();
 		player.characterId = character;
@@ -148,7 +148,7 @@ public static partial class LevelScene
 	/// </summary>
 	static void BuildTarget()
 	{
-		var go = Inactive("Target");
+		var go = Scenes.Inactive("Target");
 		go.transform.position = new Vector3(TargetX, 0f, 1.8f);
 		var target = go.AddComponent<Entity>();
 		target.entityTag = EntityTag.Enemy;
@@ -204,6 +204,7 @@ public static partial class LevelScene
 			item.recoveryAmountType = InGameItem_HPRecovery.AmountType.Absolute;
 			item.recoveryAmount = 2;
 		});
+		Prefab(DoorOpenEventPrefab, go => go.AddComponent<GenericDoorOpenEvent>());
 		Prefab("Items/Objects/InGameItem_PowerBoost", go => go.AddComponent<InGameItem_PowerBoost>().powerBoostType = PowerBoostType.AttackBoost);
 	}
 

@@ -31,7 +31,7 @@ public static partial class LevelScene
 	static void BuildEnemies()
 	{
 		if (bulletPrefab == null) BuildEnemyPrefabs();
-		var loot = Inactive("LootManager");
+		var loot = Scenes.Inactive("LootManager");
 		var lootManager = loot.AddComponent<LootManager>();
 		lootManager.cronPrefabs = cronPrefabs;
 		// Crons weigh 1 here, so a small push pops them up beside the enemy.
@@ -221,14 +221,14 @@ public static partial class LevelScene
 		areaBox.size = new Vector3(DroidAreaEnd - DroidAreaStart, StepHeight, 8f);
 		area.transform.position = new Vector3((DroidAreaStart + DroidAreaEnd) / 2f, StepHeight / 2f, 0f);
 
-		var pathObject = Inactive("DroidPatrolPath");
+		var pathObject = Scenes.Inactive("DroidPatrolPath");
 		var path = pathObject.AddComponent<WaypointPath>();
 		path.closed = false;
 		for (int i = 0; i < DroidWaypoints.Length; i++) Scenes.Child(pathObject.transform, "Waypoint" + (i + 1)).transform.position = DroidWaypoints[i];
 		pathObject.SetActive(true);
 
 		Vector3 start = (DroidWaypoints[0] + DroidWaypoints[1]) / 2f;
-		var droid = Enemy<EnemyCodeDroid>(Inactive("CodeDroid"), "CodeDroid", EnemyId.CodeDroid, start, -90f, new Vector3(0.8f, 1.6f, 0.8f), 9f, 3f, 6, 3);
+		var droid = Enemy<EnemyCodeDroid>(Scenes.Inactive("CodeDroid"), "CodeDroid", EnemyId.CodeDroid, start, -90f, new Vector3(0.8f, 1.6f, 0.8f), 9f, 3f, 6, 3);
 		droid.walkSpeed = 2f;
 		droid.walkAccel = 10f;
 		droid.runSpeed = 4f;
@@ -325,7 +325,7 @@ public static partial class LevelScene
 	static void BuildWalkingDrones()
 	{
 		var drones = new[] { new Vector3(14f, 0f, -2f), new Vector3(15f, 0f, 3f) }
-			.Select(p => Drone<EnemyCodeDrone>(Inactive("CodeDrone"), EnemyId.CodeDrone, p, -90f, true).gameObject).ToArray();
+			.Select(p => Drone<EnemyCodeDrone>(Scenes.Inactive("CodeDrone"), EnemyId.CodeDrone, p, -90f, true).gameObject).ToArray();
 		foreach (var drone in drones) drone.SetActive(true);
 		var trigger = Trigger("EnemyActivationTrigger", new Vector3(6f, 1.5f, 0f), new Vector3(1f, 3f, 8f));
 		trigger.layer = IgnoreRaycastLayer;
@@ -363,7 +363,7 @@ public static partial class LevelScene
 		Enemy[] Wave(params Vector3[] positions)
 		{
 			return positions.Select(p => {
-				var drone = Drone<EnemyCodeDroneAir>(Inactive("CodeDroneAir"), EnemyId.CodeDroneAir, p, -90f, true);
+				var drone = Drone<EnemyCodeDroneAir>(Scenes.Inactive("CodeDroneAir"), EnemyId.CodeDroneAir, p, -90f, true);
 				drone.gameObject.SetActive(true);
 				return (Enemy)drone;
 			}).ToArray();
@@ -393,7 +393,7 @@ public static partial class LevelScene
 	/// with two guns and a laser.</summary>
 	static void BuildTurret()
 	{
-		var turret = Enemy<EnemyCodeTurret>(Inactive("CodeTurret"), "CodeTurret", EnemyId.CodeTwinLaserTurret, new Vector3(10f, 0f, -2.6f), -90f, new Vector3(1f, 1.6f, 1f), 14f, 3f, 8, 5);
+		var turret = Enemy<EnemyCodeTurret>(Scenes.Inactive("CodeTurret"), "CodeTurret", EnemyId.CodeTwinLaserTurret, new Vector3(10f, 0f, -2.6f), -90f, new Vector3(1f, 1.6f, 1f), 14f, 3f, 8, 5);
 		turret.firingDistance = 8f;
 		turret.firingInterval = 0.5f;
 		turret.freezeRotationY = true;
@@ -413,7 +413,7 @@ public static partial class LevelScene
 	/// <summary>Level 7: the code boss beside the course at x 11, with four lasers around it.</summary>
 	static void BuildBoss()
 	{
-		var boss = Enemy<EnemyCodeBoss>(Inactive("CodeBoss"), "CodeBoss", EnemyId.Undefined, new Vector3(11f, 0f, -2.4f), -90f, new Vector3(1.6f, 2.4f, 1.6f), 16f, 3f, 30, 20);
+		var boss = Enemy<EnemyCodeBoss>(Scenes.Inactive("CodeBoss"), "CodeBoss", EnemyId.Undefined, new Vector3(11f, 0f, -2.4f), -90f, new Vector3(1.6f, 2.4f, 1.6f), 16f, 3f, 30, 20);
 		boss.objLasers = Scenes.Child(boss.transform, "Lasers");
 		boss.objLasers.transform.localPosition = new Vector3(0f, 1.2f, 0f);
 		boss.lasers = new[] { 0f, 90f, 180f, 270f }.Select(yaw => LaserWeapon(boss.objLasers.transform, "LaserWeapon", Quaternion.Euler(0f, yaw, 0f) * new Vector3(0f, 0f, 1f), yaw, 8f)).ToArray();
@@ -424,7 +424,7 @@ public static partial class LevelScene
 	/// and then fires four guns as it spins; only defence-breaking hits hurt it while it spins.</summary>
 	static void BuildSpinner()
 	{
-		var spinner = Enemy<EnemyCodeSpinner>(Inactive("CodeSpinner"), "CodeSpinner", EnemyId.CodeSpinnerGun, new Vector3(10f, 0f, -2f), -90f, new Vector3(1f, 1f, 1f), 12f, 3f, 6, 3);
+		var spinner = Enemy<EnemyCodeSpinner>(Scenes.Inactive("CodeSpinner"), "CodeSpinner", EnemyId.CodeSpinnerGun, new Vector3(10f, 0f, -2f), -90f, new Vector3(1f, 1f, 1f), 12f, 3f, 6, 3);
 		spinner.tiltTarget = Scenes.Child(spinner.transform, "Tilt").transform;
 		spinner.selfSpinningTarget = Scenes.Child(spinner.tiltTarget, "Spin").transform;
 		spinner.mainRenderer.transform.SetParent(spinner.selfSpinningTarget, false);

@@ -38,7 +38,6 @@ public static partial class LevelScene
 
 	static void BuildLevelObjects()
 	{
-		RegisterDoorOpenEvent();
 		switch (LevelInfoManager.GetCurrentLevel())
 		{
 			case DoorLevel: BuildDoorLevel(); break;
@@ -144,13 +143,6 @@ public static partial class LevelScene
 
 	// ---- the builders ----
 
-	/// <summary>The door-open camera event the game loads from Resources (GameEvents).</summary>
-	static void RegisterDoorOpenEvent()
-	{
-		if (EngineHost.prefabs.TryGetValue(DoorOpenEventPrefab, out var prefab) && prefab != null) return;
-		Prefab(DoorOpenEventPrefab, go => go.AddComponent<GenericDoorOpenEvent>());
-	}
-
 	/// <summary>
 	/// A door across one row, standing at its x: a solid panel, and an animator whose "Closed" and
 	/// "Opened" states follow isOpened; entering "Opened" turns the panel's collider off, leaving it
@@ -158,7 +150,7 @@ public static partial class LevelScene
 	/// </summary>
 	static GenericDoor BuildDoor(string name, Vector3 position, Switch[] switches, bool playDoorOpenEvent)
 	{
-		var go = Inactive(name);
+		var go = Scenes.Inactive(name);
 		go.transform.position = position;
 		var door = go.AddComponent<GenericDoor>();
 		door.switches = switches;
@@ -203,7 +195,7 @@ public static partial class LevelScene
 	/// </summary>
 	static FloorSwitch BuildFloorSwitch(string name, Vector3 position, Transform parent = null, float length = 1f)
 	{
-		var go = Inactive(name, parent);
+		var go = Scenes.Inactive(name, parent);
 		if (parent != null) go.transform.localPosition = position; else go.transform.position = position;
 		var floorSwitch = go.AddComponent<FloorSwitch>();
 		floorSwitch.switchRenderer = go.AddComponent<MeshRenderer>();
@@ -231,7 +223,7 @@ public static partial class LevelScene
 	/// </summary>
 	static T BuildShotSwitch<T>(string name, Vector3 position, Action<T, GameObject, Renderer, Material, Material> assign) where T : Switch
 	{
-		var go = Inactive(name);
+		var go = Scenes.Inactive(name);
 		go.transform.position = position;
 		var shotSwitch = go.AddComponent<T>();
 		var renderer = go.AddComponent<MeshRenderer>();
@@ -255,7 +247,7 @@ public static partial class LevelScene
 	/// </summary>
 	static Laser BuildLaser(Transform parent, string name, Vector3 start, Vector3 end)
 	{
-		var go = Inactive(name, parent);
+		var go = Scenes.Inactive(name, parent);
 		go.transform.position = start;
 		go.transform.rotation = Quaternion.LookRotation(end - start);
 		var laser = go.AddComponent<Laser>();
@@ -274,7 +266,7 @@ public static partial class LevelScene
 	/// <summary>A laser gate across one row: two lasers across it at body height, off while it is open.</summary>
 	static LaserGate BuildLaserGate(string name, Vector3 position, Switch[] switches)
 	{
-		var go = Inactive(name);
+		var go = Scenes.Inactive(name);
 		go.transform.position = position;
 		var gate = go.AddComponent<LaserGate>();
 		gate.switches = switches;
@@ -295,7 +287,7 @@ public static partial class LevelScene
 	/// it is open.</summary>
 	static LaserDoor BuildLaserDoor(string name, Vector3 position, Switch[] switches, bool playDoorOpenEvent, Action<LaserDoor> setup = null)
 	{
-		var go = Inactive(name);
+		var go = Scenes.Inactive(name);
 		go.transform.position = position;
 		var door = go.AddComponent<LaserDoor>();
 		door.switches = switches;
@@ -322,7 +314,7 @@ public static partial class LevelScene
 	/// </summary>
 	static ElectricGate BuildElectricGate(string name, Vector3 position, Switch[] switches)
 	{
-		var go = Inactive(name);
+		var go = Scenes.Inactive(name);
 		go.transform.position = position;
 		go.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
 		var gate = go.AddComponent<ElectricGate>();
@@ -369,7 +361,7 @@ public static partial class LevelScene
 	/// </summary>
 	static DoorTerminal BuildDoorTerminal(Vector3 position)
 	{
-		var go = Inactive("DoorTerminal");
+		var go = Scenes.Inactive("DoorTerminal");
 		go.transform.position = position;
 		Box(go, new Vector3(0f, 0.7f, 0f), new Vector3(0.6f, 1.4f, 0.8f));
 		go.AddComponent<MeshRenderer>();
@@ -387,7 +379,7 @@ public static partial class LevelScene
 	/// <summary>A switch that a character hacks by standing on it for the duration; it stays on.</summary>
 	static StayTriggerSwitch BuildStaySwitch(Vector3 position, float duration)
 	{
-		var go = Inactive("StayTriggerSwitch");
+		var go = Scenes.Inactive("StayTriggerSwitch");
 		go.transform.position = position;
 		go.AddComponent<MeshRenderer>();
 		var staySwitch = go.AddComponent<StayTriggerSwitch>();
@@ -406,12 +398,12 @@ public static partial class LevelScene
 	{
 		var door = BuildDoor("GuardedDoor", position, null, false);
 		var enemies = guards.Select(p => {
-			var drone = Drone<EnemyCodeDrone>(Inactive("CodeDrone"), EnemyId.CodeDrone, p, -90f, true);
+			var drone = Drone<EnemyCodeDrone>(Scenes.Inactive("CodeDrone"), EnemyId.CodeDrone, p, -90f, true);
 			drone.name = "GuardDrone";
 			drone.gameObject.SetActive(true);
 			return (Enemy)drone;
 		}).ToArray();
-		var go = Inactive("EnemyDoorKeeper");
+		var go = Scenes.Inactive("EnemyDoorKeeper");
 		go.transform.position = position;
 		var keeper = go.AddComponent<EnemyDoorKeeper>();
 		keeper.door = door;
@@ -425,7 +417,7 @@ public static partial class LevelScene
 	/// </summary>
 	static CrushingWallsPair BuildCrushingWalls(Vector3 position, int width, float gap)
 	{
-		var go = Inactive("CrushingWallsPair");
+		var go = Scenes.Inactive("CrushingWallsPair");
 		go.transform.position = position;
 		go.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
 		var pair = go.AddComponent<CrushingWallsPair>();
@@ -499,7 +491,7 @@ public static partial class LevelScene
 	/// </summary>
 	static ConveyorBelt BuildConveyorBelt(Vector3 position, int length, float speed)
 	{
-		var go = Inactive("ConveyorBelt");
+		var go = Scenes.Inactive("ConveyorBelt");
 		go.transform.position = position;
 		go.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 		var belt = go.AddComponent<ConveyorBelt>();
@@ -524,14 +516,14 @@ public static partial class LevelScene
 	/// </summary>
 	static MovingPlatform BuildMovingPlatform(string name, Vector3 from, Vector3 to, bool canMove)
 	{
-		var pathObject = Inactive(name + "Path");
+		var pathObject = Scenes.Inactive(name + "Path");
 		var path = pathObject.AddComponent<WaypointPath>();
 		path.closed = false;
 		Scenes.Child(pathObject.transform, "Waypoint1").transform.position = from;
 		Scenes.Child(pathObject.transform, "Waypoint2").transform.position = to;
 		pathObject.SetActive(true);
 
-		var go = Inactive(name);
+		var go = Scenes.Inactive(name);
 		go.transform.position = from;
 		Box(go, new Vector3(0f, -from.y / 2f, 0f), new Vector3(2f, from.y, RowWidth));
 		// Narrower than the top, so a character beside the platform is not taken for a rider.
@@ -553,7 +545,7 @@ public static partial class LevelScene
 		var platform = BuildMovingPlatform("SwitchedPlatform", from, to, false);
 		var floorSwitch = BuildFloorSwitch("PlatformSwitch", Vector3.zero, platform.transform, 1.8f);
 		platform.gameObject.SetActive(true);
-		var go = Inactive("PlatformSwitchController");
+		var go = Scenes.Inactive("PlatformSwitchController");
 		go.transform.position = from;
 		var controller = go.AddComponent<MovingPlatformSwitchController>();
 		controller.playDoorOpenEvent = false;
@@ -567,7 +559,7 @@ public static partial class LevelScene
 	/// later: a trigger over it, the solid platform (top at position's height) and its renderer.</summary>
 	static void BuildFloatingPlatform(Vector3 position, float length)
 	{
-		var go = Inactive("FloatingPlatform");
+		var go = Scenes.Inactive("FloatingPlatform");
 		go.transform.position = position;
 		Box(go, new Vector3(0f, 0.25f, 0f), new Vector3(length - 0.2f, 0.5f, RowWidth - 0.2f), true);
 		var floating = go.AddComponent<FloatingPlatform>();
@@ -587,7 +579,7 @@ public static partial class LevelScene
 	/// </summary>
 	static PushableObject BuildPushableBox(Vector3 position, float size)
 	{
-		var go = Inactive("PushableBox");
+		var go = Scenes.Inactive("PushableBox");
 		go.transform.position = position;
 		Box(go, new Vector3(0f, size / 2f, 0f), Vector3.one * size);
 		go.AddComponent<MeshRenderer>();
@@ -609,7 +601,7 @@ public static partial class LevelScene
 	/// held up, so it is not solid).</summary>
 	static GrabbableObject BuildGrabbable(Vector3 position)
 	{
-		var go = Inactive("GrabbableCrate");
+		var go = Scenes.Inactive("GrabbableCrate");
 		go.transform.position = position;
 		Box(go, new Vector3(0f, 0.3f, 0f), Vector3.one * 0.6f, true);
 		go.AddComponent<MeshRenderer>();
@@ -633,7 +625,7 @@ public static partial class LevelScene
 	/// <summary>An arrow over a place, shown while one of the target characters is selected.</summary>
 	static ArrowIndicator BuildArrowIndicator(Vector3 position, params CharacterId[] targets)
 	{
-		var go = Inactive("ArrowIndicator");
+		var go = Scenes.Inactive("ArrowIndicator");
 		go.transform.position = position;
 		var arrow = go.AddComponent<ArrowIndicator>();
 		arrow.animator = go.AddComponent<Animator>();
@@ -649,7 +641,7 @@ public static partial class LevelScene
 	/// on a kinematic body (so the weapons' triggers meet it), hitable.</summary>
 	static BreakableEntity BuildBreakableCrate(Vector3 position)
 	{
-		var go = Inactive("BreakableCrate");
+		var go = Scenes.Inactive("BreakableCrate");
 		go.transform.position = position;
 		var crate = go.AddComponent<BreakableEntity>();
 		crate.hpMax = 2;

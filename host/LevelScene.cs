@@ -22,7 +22,7 @@ public static partial class LevelScene
 
 	public static void Build()
 	{
-		var gameObject = Inactive("GameManager");
+		var gameObject = Scenes.Inactive("GameManager");
 		var gameManager = gameObject.AddComponent<LevelModeGameManager>();
 		gameManager.revivalCostUpgradeInfo = new UpgradeInfo { baseCost = 100, levelCoefficient = 50, levelExponent = 1, nearestRoundNumber = 50 };
 		gameObject.AddComponent<BackgroundMusicController>().musicClip = new AudioClip { name = "LevelMusic", length = 60 };
@@ -32,7 +32,7 @@ public static partial class LevelScene
 		gameObject.AddComponent<PlayerCharactersManager>();
 		gameObject.SetActive(true);
 
-		var cameraObject = Inactive("MainCamera");
+		var cameraObject = Scenes.Inactive("MainCamera");
 		cameraObject.tag = "MainCamera";
 		var camera = cameraObject.AddComponent<Camera>();
 		cameraObject.AddComponent<TimeScaleController>();
@@ -50,7 +50,7 @@ public static partial class LevelScene
 
 	static Transform BuildHud(Camera camera)
 	{
-		var canvasObject = Inactive("Canvas");
+		var canvasObject = Scenes.Inactive("Canvas");
 		canvasObject.AddComponent<Canvas>().worldCamera = camera;
 		var hud = canvasObject.AddComponent<CanvasGroup>();
 		var ui = canvasObject.AddComponent<GameUIManager>();
@@ -106,7 +106,7 @@ public static partial class LevelScene
 			over.buttons = Scenes.ButtonGroup(view, "Buttons", ("ButtonRetry", over.Retry), ("ButtonQuit", over.Quit));
 		});
 
-		var players = Inactive("PlayerPanel", canvas).AddComponent<PlayerPanelController>();
+		var players = Scenes.Inactive("PlayerPanel", canvas).AddComponent<PlayerPanelController>();
 		players.content = Scenes.Child(players.transform, "Content");
 		players.playerStatsPanelPositioner = Characters.Select(c => Scenes.Child(players.transform, "Positioner" + c).transform).ToArray();
 		players.playerStatsPanelPrefab = Scenes.Prefab(prefab => {
@@ -129,7 +129,7 @@ public static partial class LevelScene
 	/// <summary>The pad: a joystick on the screen's left half, the action button and three gadget buttons.</summary>
 	static void BuildVirtualPad(Transform canvas)
 	{
-		var padObject = Inactive("VirtualPad", canvas);
+		var padObject = Scenes.Inactive("VirtualPad", canvas);
 		var pad = padObject.AddComponent<VirtualPadController>();
 		pad.content = Scenes.Child(padObject.transform, "Content");
 		var joystickObject = new GameObject("Joystick", typeof(RectTransform));
@@ -302,11 +302,9 @@ public static partial class LevelScene
 
 	static GameObject Trigger(string name, Vector3 position, Vector3 size)
 	{
-		var go = Inactive(name);
+		var go = Scenes.Inactive(name);
 		go.transform.position = position;
-		var box = go.AddComponent<BoxCollider>();
-		box.size = size;
-		box.isTrigger = true;
+		Box(go, Vector3.zero, size, true);
 		return go;
 	}
 
@@ -315,13 +313,5 @@ public static partial class LevelScene
 		var label = Scenes.Child(parent, name).AddComponent<Text>();
 		label.text = text;
 		return label;
-	}
-
-	static GameObject Inactive(string name, Transform parent = null)
-	{
-		var go = new GameObject(name);
-		go.SetActive(false);
-		if (parent != null) go.transform.SetParent(parent, false);
-		return go;
 	}
 }

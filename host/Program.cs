@@ -56,7 +56,7 @@ public static class Program
 			string line = input.ReadLine();
 			if (line == null) break;
 			output.WriteLine("> " + line);
-			Execute(line.Trim(), input, maxFrames);
+			Execute(line.Trim(), input);
 		}
 	}
 
@@ -75,8 +75,7 @@ public static class Program
 		for (int frame = 0; frame < maxFrames && quiet < QuietFrames; frame++)
 		{
 			if (!Frame(input)) return false;
-			bool busy = GameSceneManager.IsTransitioning() || PassingScenes.Contains(SceneName())
-				|| Object.FindObjectsOfType<ViewController>().Any(v => v.viewState == ViewController.ViewState.Transitioning);
+			bool busy = GameSceneManager.IsTransitioning() || PassingScenes.Contains(SceneName()) || viewTransitioning;
 			quiet = busy ? 0 : quiet + 1;
 		}
 		string screen = "[screen] " + SceneName() + Describe(null);
@@ -88,14 +87,19 @@ public static class Program
 		return true;
 	}
 
+	/// <summary>Whether a view was in a transition after the last frame.</summary>
+	static bool viewTransitioning;
+
 	/// <summary>One frame, then what became ready is printed; a ready message box waits for its answer.</summary>
 	static bool Frame(TextReader input)
 	{
 		EngineHost.RunFrame();
 		// Downloads run on their own threads in real time.
 		System.Threading.Thread.Sleep(1);
+		viewTransitioning = false;
 		foreach (var view in Object.FindObjectsOfType<ViewController>())
 		{
+			viewTransitioning |= view.viewState == ViewController.ViewState.Transitioning;
 			if (view.viewState != ViewController.ViewState.Ready) { readyViews.Remove(view); continue; }
 			if (!readyViews.Add(view)) continue;
 			if (view is MessageBox box) { if (!Answer(box, input)) return false; }
@@ -184,7 +188,7 @@ public static class Program
 		item.OnEndDrag(pointer);
 	}
 
-	static void Execute(string line, TextReader input, int maxFrames)
+	static void Execute(string line, TextReader input)
 	{
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return;

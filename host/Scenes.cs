@@ -190,7 +190,7 @@ public static class Scenes
 
 	static GameObject prefabHolder;
 
-	static GameObject Inactive(string name, Transform parent = null)
+	public static GameObject Inactive(string name, Transform parent = null)
 	{
 		var go = new GameObject(name);
 		go.SetActive(false);

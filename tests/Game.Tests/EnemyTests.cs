@@ -10,16 +10,6 @@ using Xunit;
 [Collection("Engine")]
 public class EnemyTests : HostTest
 {
-	static string[] ToLevel(int level)
-	{
-		return new[] { "ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "Level " + level, "ButtonStart", "wait 45" };
-	}
-
-	static PlayerEntity Player(CharacterId id)
-	{
-		return Singleton<PlayerCharactersManager>.instance.GetPlayer(id);
-	}
-
 	static T Find<T>() where T : Object
 	{
 		return Object.FindObjectOfType<T>();

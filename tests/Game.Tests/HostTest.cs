@@ -54,6 +54,17 @@ public abstract class HostTest : IDisposable
 		return output.ToString().Substring(start);
 	}
 
+	/// <summary>The typed lines from a fresh start to the given level under way, with the debug save.</summary>
+	protected static string[] ToLevel(int level)
+	{
+		return new[] { "ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "Level " + level, "ButtonStart", "wait 45" };
+	}
+
+	protected static PlayerEntity Player(CharacterId id)
+	{
+		return Singleton<PlayerCharactersManager>.instance.GetPlayer(id);
+	}
+
 	protected static string[] Lines(params string[][] parts)
 	{
 		return parts.SelectMany(p => p).ToArray();

@@ -10,16 +10,6 @@ using Xunit;
 [Collection("Engine")]
 public class LevelObjectTests : HostTest
 {
-	static string[] ToLevel(int level)
-	{
-		return new[] { "ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "ButtonNextPage", "Level " + level, "ButtonStart", "wait 45" };
-	}
-
-	static PlayerEntity Player(CharacterId id)
-	{
-		return Singleton<PlayerCharactersManager>.instance.GetPlayer(id);
-	}
-
 	static T Named<T>(string name) where T : Component
 	{
 		return Object.FindObjectsOfType<T>().First(c => c.name == name);

@@ -9,11 +9,6 @@ using Xunit;
 [Collection("Engine")]
 public class PlayerTests : HostTest
 {
-	static PlayerEntity Player(CharacterId id)
-	{
-		return Singleton<PlayerCharactersManager>.instance.GetPlayer(id);
-	}
-
 	static Entity Target()
 	{
 		return GameObject.Find("Target").GetComponent<Entity>();
