@@ -220,11 +220,12 @@ namespace UnityEngine
         /// </summary>
         internal static void Simulate(float step)
         {
-            var solids = Object.FindObjectsOfType<Collider>().Where(c => c.Live && !c.isTrigger).ToList();
             var jointed = Object.FindObjectsOfType<ConfigurableJoint>().Select(j => j.connectedBody).ToList();
-            foreach (var body in Object.FindObjectsOfType<Rigidbody>())
+            var moving = Object.FindObjectsOfType<Rigidbody>().Where(body => !body.isKinematic && !body.destroyed && !jointed.Contains(body)).ToList();
+            if (moving.Count == 0) return;
+            var solids = Object.FindObjectsOfType<Collider>().Where(c => c.Live && !c.isTrigger).ToList();
+            foreach (var body in moving)
             {
-                if (body.isKinematic || body.destroyed || jointed.Contains(body)) continue;
                 body.velocity += Physics.gravity * step;
                 Vector3 motion = body.velocity * step, velocity = body.velocity;
                 var own = solids.Where(c => c.Body == body).ToList();
