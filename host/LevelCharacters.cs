@@ -205,6 +205,7 @@ public static partial class LevelScene
 			item.recoveryAmount = 2;
 		});
 		Prefab(DoorOpenEventPrefab, go => go.AddComponent<GenericDoorOpenEvent>());
+		RegisterStoryPrefabs();
 		Prefab("Items/Objects/InGameItem_PowerBoost", go => go.AddComponent<InGameItem_PowerBoost>().powerBoostType = PowerBoostType.AttackBoost);
 	}
 

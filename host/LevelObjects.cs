@@ -31,7 +31,7 @@ using UnityEngine;
 /// </summary>
 public static partial class LevelScene
 {
-	public const int DoorLevel = 9, LaserLevel = 10, TerminalLevel = 11, CrusherLevel = 12, PlatformLevel = 13, PushCarryLevel = 14, ZoneLevel = 15, CrateLevel = 16;
+	public const int DoorLevel = 9, LaserLevel = 10, TerminalLevel = 11, CrusherLevel = 12, PlatformLevel = 13, ZoneLevel = 14, PushCarryLevel = 15, CrateLevel = 16;
 	public const float AliRow = 0f, BakarRow = 1.2f, ComotRow = 2.4f, RowWidth = 1.2f;
 	public const string DoorOpenEventPrefab = "GameEvents/GenericDoorOpenEvent";
 	const float ObjectDamageForce = 10f;

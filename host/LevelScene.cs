@@ -122,6 +122,7 @@ public static partial class LevelScene
 		players.gameObject.SetActive(true);
 
 		BuildVirtualPad(canvas);
+		BuildStoryViews(ui, canvas);
 		canvasObject.SetActive(true);
 		return canvas;
 	}

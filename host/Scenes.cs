@@ -39,6 +39,7 @@ public static class Scenes
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);
 		var cronPanel = BuildPlayerCronPanel(canvas.transform);
+		LevelScene.BuildMissions(canvas.transform);
 
 		var storyView = BuildGameModeView(canvas.transform, GameMode.StoryMode, view => {
 			var play = Child(view, "ButtonPlay").AddComponent<LoadLevelOnClick>();

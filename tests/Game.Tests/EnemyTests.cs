@@ -26,7 +26,7 @@ public class EnemyTests : HostTest
 		Assert.InRange(droid.transform.position.x, LevelScene.DroidWaypoints[0].x - 1f, LevelScene.DroidWaypoints[1].x + 1f);
 
 		PlayerEntity bakar = Player(CharacterId.Bakar);
-		Type("switch", "right 170", "wait 150");
+		Type("switch", "right 170", "wait 140");
 		Assert.True(bakar.hp < bakar.hpMax || !bakar.gameObject.activeSelf);
 
 		int score = Singleton<GameManager>.instance.CalculateScore();

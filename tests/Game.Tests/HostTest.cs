@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -13,7 +14,13 @@ public abstract class HostTest : IDisposable
 	readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 	StringWriter output;
 
-	protected static readonly string[] ToLevel1 = { "ButtonStoryMode", "ButtonPlay", "Level 1", "ButtonStart" };
+	/// <summary>The level's intro, where it has one: its dialog skipped and its tutorial closed.</summary>
+	protected static readonly string[] SkipIntro = { "wait 45", "ButtonSkip", "ButtonClose" };
+
+	/// <summary>A level with neither an intro nor level objects: the course, the target and the droid.</summary>
+	protected const int PlainLevel = 17;
+
+	protected static readonly string[] ToLevel1 = { "ButtonStoryMode", "ButtonPlay", "Level 1", "ButtonStart", "wait 45", "ButtonSkip", "ButtonClose" };
 
 	protected HostTest()
 	{
@@ -34,6 +41,9 @@ public abstract class HostTest : IDisposable
 	protected string Play(params string[] lines)
 	{
 		EngineHost.Quit();
+		// The missions' and achievements' objects, kept in statics, are made again by a new process.
+		MissionManager.ClearMissionObjects();
+		RuntimeHelpers.RunClassConstructor(typeof(AchievementManager).TypeHandle);
 		EngineHost.Reset();
 		// The game's random choices (an enemy's attack, where loot lands) the same in every run.
 		UnityEngine.Random.InitState(1);
@@ -41,6 +51,10 @@ public abstract class HostTest : IDisposable
 		typeof(GameModesPanelController).GetField("selectedGameMode", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		LevelListController.lastSelectedLevel = null;
 		Scenes.Register();
+		var achievements = typeof(AchievementManager);
+		achievements.GetMethod("CreateAchievementObjects", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += achievements.GetMethod("OnSceneLoaded", BindingFlags.NonPublic | BindingFlags.Static)
+			.CreateDelegate<UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode>>();
 		output = new StringWriter();
 		Program.Run(new StringReader("n\n" + string.Join("\n", lines) + "\n"), output, 3000);
 		return output.ToString();
@@ -57,7 +71,7 @@ public abstract class HostTest : IDisposable
 	/// <summary>The typed lines from a fresh start to the given level under way, with the debug save.</summary>
 	protected static string[] ToLevel(int level)
 	{
-		return new[] { "ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "Level " + level, "ButtonStart", "wait 45" };
+		return new[] { "ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "Level " + level, "ButtonStart", "wait 45", "ButtonSkip", "ButtonClose" };
 	}
 
 	protected static PlayerEntity Player(CharacterId id)

@@ -31,7 +31,7 @@ public class PlayerTests : HostTest
 	[Fact]
 	public void EachWeaponHitsTheTargetAtItsSavedLevel()
 	{
-		Play(Lines(new[] { "ButtonUnlock" }, ToLevel1, new[] { "wait 45" }));
+		Play(ToLevel(PlainLevel));
 		GameDataManager.gameData.GetPlayerStatsData(CharacterId.Ali).weaponLevel = 2;
 		Type("ButtonPause", "ButtonRetry", "wait 45", "attack", "wait 30");
 		Assert.Equal(10 - LevelScene.WeaponDamage[1], Target().hp);
@@ -66,7 +66,7 @@ public class PlayerTests : HostTest
 	[Fact]
 	public void AGadgetPutInASlotWorksAtItsLevelsRateRefusesWithoutEnergyAndIsKeptAfterARestart()
 	{
-		string printed = Play(Lines(new[] { "ButtonUnlock" }, ToLevel1, new[] { "wait 45", "ButtonGadgetMenu", "drag IRIS GadgetSlot1", "drag DashBoots GadgetSlot2", "ButtonClose" }));
+		string printed = Play(Lines(ToLevel(PlainLevel), new[] { "ButtonGadgetMenu", "drag IRIS GadgetSlot1", "drag DashBoots GadgetSlot2", "ButtonClose" }));
 		Assert.Contains("gadgets: DashBoots, IRIS, BounceBall, YoyoShield; GadgetSlot1 , GadgetSlot2 , GadgetSlot3", printed);
 		PlayerEntity ali = Player(CharacterId.Ali);
 		int irisLevel = GameDataManager.gameData.GetGadgetStatsData(GadgetId.IRIS).level;

@@ -1,0 +1,107 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The story's part of the level scenes: the dialog and tutorial panels, the countdown timer the
+/// intros start and the achievement banner on the HUD; the game events, mission objects and
+/// achievement objects the game loads from Resources; the missions' manager in the title.
+/// </summary>
+public static partial class LevelScene
+{
+	/// <summary>The scenes whose LevelIntro_ class the game has.</summary>
+	public static readonly string[] IntroScenes = { "NavTut1", "NavTut2", "NavTut3", "CbtTut1", "GadgetLevel_DashBoots", "Level_1", "Level_2", "Level_3", "Level_5", "Sp_4", "Sp_5", "Level_37" };
+
+	/// <summary>The gadget each gadget achievement masters.</summary>
+	static readonly (AchievementId id, Type type, GadgetId gadget)[] Achievements = {
+		(AchievementId.Upgrade_First, typeof(Achievement_FirstUpgrade), GadgetId.Undefined),
+		(AchievementId.PlayerRevival_First, typeof(Achievement_PlayerRevival), GadgetId.Undefined),
+		(AchievementId.MasterYoyoBlast, typeof(Achievement_MasterYoyoBlast), GadgetId.Undefined),
+		(AchievementId.MasterPawStrike, typeof(Achievement_MasterPawStrike), GadgetId.Undefined),
+		(AchievementId.MasterBakarPunch, typeof(Achievement_MasterBakarPunch), GadgetId.Undefined),
+		(AchievementId.MasterAeroBoots, typeof(Achievement_MasterAeroBoots), GadgetId.DashBoots),
+		(AchievementId.MasterIRIS, typeof(Achievement_MasterIRIS), GadgetId.IRIS),
+		(AchievementId.MasterYoyoBounce, typeof(Achievement_MasterYoyoBounce), GadgetId.BounceBall),
+		(AchievementId.MasterYoyoShield, typeof(Achievement_MasterYoyoShield), GadgetId.YoyoShield),
+		(AchievementId.MasterPawSprint, typeof(Achievement_MasterPawSprint), GadgetId.DashPaws),
+		(AchievementId.MasterCamofur, typeof(Achievement_MasterCamofur), GadgetId.InvisibleFur),
+		(AchievementId.MasterArmorCharge, typeof(Achievement_MasterArmorCharge), GadgetId.DashGear),
+		(AchievementId.MasterPlasmaShield, typeof(Achievement_MasterPlasmaShield), GadgetId.ForceBarrier),
+	};
+
+	static void RegisterStoryPrefabs()
+	{
+		Prefab("GameEvents/DialogEvent", go => go.AddComponent<DialogEvent>());
+		Prefab("GameEvents/TutorialEvent", go => go.AddComponent<TutorialEvent>());
+		Prefab("GameEvents/Tutorial_GadgetMenu", go => go.AddComponent<Tutorial_GadgetMenu>().tutorialName = "Tutorial_GadgetMenu");
+		Prefab("GameEvents/GameOverEvent", go => go.AddComponent<GameOverEvent>());
+		Prefab("GameEvents/GameWinEvent", go => go.AddComponent<GameWinEvent>());
+		foreach (var scene in IntroScenes)
+		{
+			var type = typeof(LevelIntroEvent).Assembly.GetType("LevelIntro_" + scene);
+			Prefab("GameEvents/LevelIntro_" + scene, go => go.AddComponent(type));
+		}
+		Prefab("Mission/MissionObjects/" + nameof(Mission_DestroyEnemy), go => go.AddComponent<Mission_DestroyEnemy>());
+		Prefab("Mission/MissionObjects/" + nameof(Mission_CompleteLevelInTime), go => go.AddComponent<Mission_CompleteLevelInTime>());
+		foreach (var (id, type, gadget) in Achievements)
+		{
+			Prefab("Achievement/AchievementObjects/" + id, go => {
+				var achievement = go.AddComponent(type);
+				if (achievement is Achievement_Gadget gadgetAchievement) gadgetAchievement.gadgetId = gadget;
+			});
+		}
+	}
+
+	/// <summary>
+	/// The dialog panel (its page's text, ButtonNext to turn the page, ButtonSkip), the tutorial
+	/// panel (its image, ButtonClose), the countdown timer and the achievement banner.
+	/// </summary>
+	static void BuildStoryViews(GameUIManager ui, Transform canvas)
+	{
+		ui.dialogPanelController = Scenes.BuildView<DialogPanelController>(canvas, "DialogPanel", (dialog, view) => {
+			dialog.autoProceed = false;
+			dialog.iconCharacter = Scenes.Child(view, "IconCharacter").AddComponent<Image>();
+			dialog.dialogImage = Scenes.Child(view, "DialogImage").AddComponent<Image>();
+			dialog.dialogImage.gameObject.SetActive(false);
+			dialog.textSpeech = Text(view, "TextSpeech", "");
+			Scenes.ButtonGroup(view, "Buttons", ("ButtonNext", dialog.ProceedNextDialogSpeech), ("ButtonSkip", dialog.Skip));
+		});
+		ui.tutorialPanelController = Scenes.BuildView<TutorialPanelController>(canvas, "TutorialPanel", (tutorial, view) => {
+			tutorial.imageTutorial = Scenes.Child(view, "ImageTutorial").AddComponent<Image>();
+			Text(view, "TextTutorial", "Tutorial");
+			Scenes.Child(view, "ButtonClose").AddComponent<Button>().onClick.AddListener(tutorial.Close);
+		});
+		ui.countdownTimer = Scenes.BuildView<CountdownTimer>(canvas, "CountdownTimer", (timer, view) => {
+			timer.background = Scenes.Child(view, "Background").AddComponent<Image>();
+			timer.textTimer = Text(view, "TextTimer", "");
+		});
+		var banners = Scenes.Inactive("AchievementUI", canvas);
+		banners.AddComponent<AchievementUIManager>().achievementBannerController = Scenes.BuildView<AchievementBannerController>(banners.transform, "AchievementBanner", (banner, view) => {
+			banner.autoClose = true;
+			banner.autoCloseDelay = 3f;
+			banner.autoCloseDelayInRealtime = true;
+			banner.imageIcon = Scenes.Child(view, "Icon").AddComponent<Image>();
+			Text(view, "TextTitle", "Achievement unlocked");
+			banner.textName = Text(view, "TextName", "");
+		});
+		banners.SetActive(true);
+	}
+
+	/// <summary>
+	/// The missions' manager, kept from the title on, and the title's mark that a mission is
+	/// completed and its reward waits.
+	/// </summary>
+	public static void BuildMissions(Transform canvas)
+	{
+		var manager = Scenes.Inactive("MissionManager");
+		var missions = manager.AddComponent<MissionManager>();
+		missions.missionObjectContainer = manager.transform;
+		missions.shouldNotifyNewMission = true;
+		manager.SetActive(true);
+
+		var notification = Scenes.Inactive("IconNotificationMission", canvas);
+		notification.AddComponent<IconNotificationMission>().icon = Text(notification.transform, "IconMissionCompleted", "Mission completed!").gameObject;
+		notification.SetActive(true);
+	}
+}

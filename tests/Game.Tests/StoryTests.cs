@@ -1,0 +1,86 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The story played through the host: a level's intro with its dialog pages and tutorial, a
+/// mission from its slot to its reward, a gadget's achievement and its banner.
+/// </summary>
+[Collection("Engine")]
+public class StoryTests : HostTest
+{
+	const int Level_1 = 13;
+
+	[Fact]
+	public void Level_1sIntroPausesShowsItsDialogPagesThenHidesItsControlsAndResumes()
+	{
+		string printed = Play("ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "Level " + Level_1, "ButtonStart", "wait 45");
+		Assert.Contains("[scene] Level_1", printed);
+		Assert.Contains("[view] DialogPanel: The platforms here move. Time your steps. [ButtonNext, ButtonSkip]", printed);
+		Assert.True(Singleton<GameManager>.instance.isPaused);
+
+		printed = Type("ButtonNext");
+		Assert.Contains("No fighting this time, just get across. [", printed);
+		Assert.True(Singleton<GameManager>.instance.isPaused);
+
+		// The intro's end hides the controls, then its movement tutorial shows until closed.
+		printed = Type("ButtonNext");
+		Assert.Contains("[view] TutorialPanel: Tutorial [ButtonClose]", printed);
+		printed = Type("ButtonClose", "screen");
+		Assert.False(Singleton<GameManager>.instance.isPaused);
+		Assert.Contains("[screen] Level_1: 0 [ButtonPause, PlayerStats Ali, PlayerStats Bakar, PlayerStats Comot]", printed);
+	}
+
+	[Fact]
+	public void ADestroyDroidsMissionCompletesWhenTheyAreKilledPaysOnceAndItsSlotRefillsFromTheNextToken()
+	{
+		Play(ToLevel(PlainLevel));
+		var gameData = GameDataManager.gameData;
+		var record = gameData.GetMissionRecord("destroy_droids_1");
+		Assert.NotNull(record);
+		for (int kill = 0; kill < 3; kill++)
+		{
+			if (kill > 0) Type(Lines(new[] { "ButtonPause", "ButtonRetry" }, SkipIntro));
+			var droid = Object.FindObjectOfType<EnemyCodeDroid>();
+			droid.ApplyDamage(droid.hp, droid.transform.position, Player(CharacterId.Bakar), true, 0f);
+			Type("wait 10");
+		}
+		Assert.True(record.isCompleted);
+
+		string printed = Type("ButtonPause", "ButtonQuit", "ButtonBack");
+		Assert.Contains("Mission completed!", printed.Substring(printed.LastIndexOf("[scene] Title")));
+
+		// The missions' panel is not in the game; its claim button would call this.
+		int currency = gameData.currency, tokens = gameData.missionToken;
+		var mission = MissionManager.missionObjects.Single(m => m.missionRecord == record);
+		MissionManager.ClaimAndRemoveMission(mission);
+		Assert.Equal(currency + 100, gameData.currency);
+		Assert.Null(gameData.GetMissionRecord("destroy_droids_1"));
+		Assert.DoesNotContain(MissionManager.missionObjects, m => m.missionRecord == record);
+		int slotsTaken = gameData.MissionRecords.Count;
+
+		Play();
+		Assert.Equal(currency + 100, GameDataManager.gameData.currency);
+		// The other mission still holds its slot; the freed one takes the only mission left.
+		Assert.Equal(slotsTaken + 1, GameDataManager.gameData.MissionRecords.Count);
+		Assert.Equal(tokens - 1, GameDataManager.gameData.missionToken);
+		Assert.Equal(0, GameDataManager.gameData.GetMissionRecord("destroy_droids_1").progress);
+	}
+
+	[Fact]
+	public void UsingAGadgetAsOftenAsItsAchievementsTargetCompletesItWithABanner()
+	{
+		Play(Lines(ToLevel(PlainLevel), new[] { "ButtonGadgetMenu", "drag DashBoots GadgetSlot1", "ButtonClose" }));
+		var achievement = AchievementManager.GetAchievementObject(AchievementId.MasterAeroBoots);
+		// The boots used one dash short of the target before.
+		GameDataManager.gameData.gameStatistics.usageCount_AeroBoots = (int)achievement.achievementData.targetProgress - 1;
+		Assert.False(AchievementManager.IsAchievementCompleted(AchievementId.MasterAeroBoots));
+
+		string printed = Type("gadget 1");
+		Assert.True(AchievementManager.IsAchievementCompleted(AchievementId.MasterAeroBoots));
+		Assert.Contains("[view] AchievementBanner: Achievement unlocked | AERO BOOTS MASTER []", printed);
+
+		printed = Type("gadget 1", "wait 120");
+		Assert.DoesNotContain("AchievementBanner", printed);
+	}
+}
