@@ -46,6 +46,7 @@ public static partial class LevelScene
 		foreach (var character in Characters) BuildCharacter(character);
 		BuildEnemies();
 		BuildLevelObjects();
+		BuildFinalEscape();
 	}
 
 	static Transform BuildHud(Camera camera)

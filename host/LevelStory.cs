@@ -86,6 +86,72 @@ public static partial class LevelScene
 			banner.textName = Text(view, "TextName", "");
 		});
 		banners.SetActive(true);
+		ui.warningViewController = Scenes.BuildView<WarningViewController>(canvas, "WarningView", (warning, view) => {
+			warning.background = Scenes.Child(view, "Background").AddComponent<Image>();
+			Text(view, "TextWarning", "Hurry!");
+		});
+	}
+
+	public const float HackTerminalX = 0f, FinalEscapeTriggerX = 1.5f, EscapeCheckpointX = 8f, ComotWaitingX = 11f, RushDoorX = 16f,
+		BakarCatchUpX = 18f, BakarSpawnX = 17f, AliWaitingX = 19f, DestinationX = 22f;
+
+	/// <summary>
+	/// The last level's final escape and the game's ending: Bakar starts on the terminal he hacks
+	/// (x 0, his row); a trigger in Ali's row at x 1.5 starts the escape, whose stages are Ali's run
+	/// to a checkpoint at x 8, then carrying Comot (waiting at x 11) through the rush
+	/// corridor's door (x 16) to a checkpoint at x 18, then Bakar's run from x 17 to the destination
+	/// at x 22 in his row, which plays the ending: its view, its dialog, the result, thanks and the
+	/// closing splash.
+	/// </summary>
+	static void BuildFinalEscape()
+	{
+		if (LevelInfoManager.GetCurrentLevel() != LevelInfoManager.GetLevelTotal()) return;
+		var canvas = UnityEngine.Object.FindObjectOfType<GameUIManager>().transform;
+		// Ali carries Comot out.
+		UnityEngine.Object.FindObjectsOfType<PlayerEntity>().First(p => p.characterId == CharacterId.Comot).gameObject.AddComponent<GrabbableObject>();
+		var ending = Scenes.Inactive("EndingEvent").AddComponent<EndingEvent>();
+		ending.endingMusic = new AudioClip { name = "EndingMusic", length = 60 };
+		ending.endingViewController = Scenes.BuildView<EndingViewController>(canvas, "EndingView", (view, root) => {
+			Text(root, "TextEnding", "The end");
+			view.thanksPanel = Scenes.Inactive("ThanksPanel", root).AddComponent<CanvasGroup>();
+			Text(view.thanksPanel.transform, "TextThanks", "Thanks for playing!");
+			view.splashImagePanel = Scenes.Inactive("SplashImagePanel", root).AddComponent<CanvasGroup>();
+			view.splashImagePanel.gameObject.AddComponent<Image>().sprite = Scenes.BlankSprite("Splash");
+			Text(view.splashImagePanel.transform, "TextSplash", "Splash");
+		});
+		ending.gameObject.SetActive(true);
+
+		var escape = Scenes.Inactive("FinalEscapeEvent").AddComponent<FinalEscapeEvent>();
+		escape.endingEvent = ending;
+		escape.escapeMusic = new AudioClip { name = "EscapeMusic", length = 60 };
+		escape.backgroundMusicController = UnityEngine.Object.FindObjectOfType<BackgroundMusicController>();
+		escape.hackTerminal = BuildStaySwitch(new Vector3(HackTerminalX, 0f, BakarRow), 2f);
+		Transform Point(string name, float x, float z)
+		{
+			var point = Scenes.Child(escape.transform, name).transform;
+			point.position = new Vector3(x, 0f, z);
+			return point;
+		}
+		escape.escapeStartPointPart1_Ali = Point("EscapeStartAli1", FinalEscapeTriggerX + 0.5f, AliRow);
+		escape.escapeStartPointPart2_Ali = Point("EscapeStartAli2", EscapeCheckpointX, AliRow);
+		escape.escapeStartPointPart2_Comot = Point("EscapeStartComot2", ComotWaitingX, AliRow);
+		escape.bakarCatchUpSpawnPoint = Point("BakarCatchUpSpawn", BakarSpawnX, BakarRow);
+		escape.aliWaitingPoint = Point("AliWaiting", AliWaitingX, AliRow);
+		CollisionMessageRelay Checkpoint(string name, float x, float z)
+		{
+			return Zone<CollisionMessageRelay>(name, new Vector3(x, 0f, z), 1f);
+		}
+		escape.escapePart2CheckPoint = Checkpoint("EscapePart2Checkpoint", EscapeCheckpointX, AliRow);
+		escape.bakarCatchUpCheckpoint = Checkpoint("BakarCatchUpCheckpoint", BakarCatchUpX, AliRow);
+		escape.destinationCheckpoint = Checkpoint("Destination", DestinationX, BakarRow);
+		escape.rushCorridor = new GameObject("RushCorridor").transform;
+		BuildDoor("RushCorridorDoor", new Vector3(RushDoorX, 0f, AliRow), null, false).transform.SetParent(escape.rushCorridor, true);
+		escape.rushCorridorEntrance = BuildDoor("RushCorridorEntrance", new Vector3(6f, 0f, BakarRow), null, false);
+		escape.blockDoor = BuildDoor("BlockDoor", new Vector3(6f, 0f, ComotRow), null, false);
+		escape.gameObject.SetActive(true);
+
+		var trigger = Zone<GameEventTrigger>("FinalEscapeTrigger", new Vector3(FinalEscapeTriggerX, 0f, AliRow), 0.5f);
+		trigger.eventObject = escape;
 	}
 
 	/// <summary>

@@ -9,7 +9,7 @@ using Xunit;
 [Collection("Engine")]
 public class StoryTests : HostTest
 {
-	const int Level_1 = 13;
+	const int Level_1 = 13, LastLevel = 50;
 
 	[Fact]
 	public void Level_1sIntroPausesShowsItsDialogPagesThenHidesItsControlsAndResumes()
@@ -82,5 +82,30 @@ public class StoryTests : HostTest
 
 		printed = Type("gadget 1", "wait 120");
 		Assert.DoesNotContain("AchievementBanner", printed);
+	}
+
+	[Fact]
+	public void TheLastLevelsFinalEscapeRunsItsStagesAndTheEndingToItsView()
+	{
+		string printed = Play(Lines(ToLevel(LastLevel), new[] { "right 10" }));
+		Assert.Contains("[view] DialogPanel: I'm in. The doors are open, run!", printed);
+
+		printed = Type("ButtonSkip", "right 50");
+		Assert.Contains("[view] CountdownTimer: 00:30.00", printed);
+		Assert.Contains("[view] DialogPanel: Comot is hurt.", printed);
+
+		// Ali carries Comot through the corridor's door, which opens only then.
+		printed = Type("ButtonSkip", "right 15", "attack", "wait 30", "right 70");
+		Assert.Contains("[view] DialogPanel: Wait for me, I'm coming! [ButtonNext, ButtonSkip]", printed);
+
+		printed = Type("ButtonSkip", "right 50");
+		Assert.Contains("[view] EndingView: The end", printed);
+		Assert.Contains("[view] DialogPanel: We made it out. Together.", printed);
+		Assert.Equal(GameState.Completed, Singleton<GameManager>.instance.gameState);
+
+		printed = Type("ButtonSkip", "wait 60", "ButtonContinue");
+		Assert.Contains("[view] LevelResultView: 50 [ButtonReplay, ButtonContinue, ButtonQuit]", printed);
+		Assert.Contains("The end | Thanks for playing! [", printed);
+		Assert.Contains("The end | Splash [", Type("wait 100"));
 	}
 }
