@@ -99,7 +99,7 @@ public class MobileAdsManager : Singleton<MobileAdsManager> {
     }
 
     private MobileAdsController CreateMobileAdsController(MobileAdsProvider provider) {
-        if (provider == MobileAdsProvider.UnityAds) {
+        if (provider == MobileAdsProvider.Unity) {
             return new UnityAdsController();
         } else if (provider == MobileAdsProvider.Chartboost) {
             return new ChartboostAdsController();

@@ -1,7 +1,8 @@
 // Stand-in for MiniJSON (the small JSON reader the game's code uses): hands on to System.Text.Json.
-// So far only Deserialize, which PopUpMessageLoader calls: an object becomes a
+// Deserialize, which PopUpMessageLoader calls: an object becomes a
 // Dictionary<string, object>, an array a List<object>, a whole number a long, another number a
-// double, and strings, booleans and null stay themselves; text that is not JSON gives null.
+// double, and strings, booleans and null stay themselves; text that is not JSON gives null. Serialize
+// (WebResponse) writes such values back as compact JSON.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
@@ -10,6 +11,8 @@ namespace MiniJSON
 {
     public static class Json
     {
+        public static string Serialize(object obj) { return JsonSerializer.Serialize(obj); }
+
         public static object Deserialize(string json)
         {
             if (json == null) return null;

@@ -1,8 +1,8 @@
 // Stand-in for the UnityEngine.UI.Extensions classes the game's own Extensions files and subclasses
 // name: a horizontal scroll snap (a component to derive from, that keeps which of its pages is
 // shown), the VR input module's statics, which hand the cursor's enter, exit and submit on to the
-// object's pointer handlers and buttons, and a UI line renderer that keeps its points (nothing is
-// drawn).
+// object's pointer handlers and buttons, a UI line renderer that keeps its points (nothing is
+// drawn), and a scroll rect occlusion whose Init hides nothing (every item stays active).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI.Extensions
@@ -64,5 +64,10 @@ namespace UnityEngine.UI.Extensions
     public class UILineRenderer : MaskableGraphic
     {
         public Vector2[] Points { get; set; } = new Vector2[0];
+    }
+
+    public class UI_ScrollRectOcclusion : MonoBehaviour
+    {
+        public void Init() { }
     }
 }

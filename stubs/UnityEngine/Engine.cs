@@ -3,7 +3,7 @@
 // frame that time runs, it also moves the non-kinematic Rigidbodies and the jointed bodies
 // (Joints.cs) and has Physics.cs's
 // ContactTracker send the trigger and collision messages, and each frame it runs the Animators'
-// update (Animation.cs).
+// update (Animation.cs) and the plug-in callbacks queued for the next frame (`later`).
 // EngineHost is the one entry a host uses: register scene builders and prefabs, run frames.
 using System;
 using System.Collections;
@@ -146,6 +146,7 @@ namespace UnityEngine
             Engine.gameObjects.Clear();
             Engine.coroutines.Clear();
             Engine.invokes.Clear();
+            Engine.later.Clear();
             Engine.pendingDestroy.Clear();
             Engine.pendingScene = null;
             Engine.ActiveSceneData = new Engine.SceneData("", -1);
@@ -414,6 +415,7 @@ namespace UnityEngine
             }
             foreach (var mb in LiveBehaviours().Where(b => b.enabled && b.started).ToList()) if (!mb.destroyed && mb.isActiveAndEnabled) CallMessage(mb, "Update");
             RunInvokes();
+            for (int n = later.Count; n > 0; n--) later.Dequeue()();
             RunCoroutines("update");
             Animator.UpdateAll();
             foreach (var mb in LiveBehaviours().Where(b => b.enabled && b.started).ToList()) if (!mb.destroyed && mb.isActiveAndEnabled) CallMessage(mb, "LateUpdate");
@@ -433,6 +435,9 @@ namespace UnityEngine
                 if (op != null) { op.progress = 1f; op.isDone = true; }
             }
         }
+
+        /// <summary>Plug-in callbacks (an ad's result) that come in the next frame.</summary>
+        internal static readonly Queue<Action> later = new Queue<Action>();
 
         static void RunInvokes()
         {

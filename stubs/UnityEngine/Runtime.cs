@@ -2,7 +2,8 @@
 // file under persistentDataPath), Resources (files under the output's Resources folder; prefabs that
 // the host registers), TextAsset, placeholder art assets, JsonUtility (System.Text.Json), WWW and
 // WWWForm (HttpClient; the game server's host is pointed at GAME_SERVER_URL), Caching, Screen, Input,
-// Handheld (a full-screen movie plays nothing and returns at once).
+// Handheld (a full-screen movie plays nothing and returns at once), GUILayout (its buttons are never
+// drawn, so never pressed).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -313,6 +314,11 @@ namespace UnityEngine
             Debug.Log("Handheld.PlayFullScreenMovie: " + path);
             return true;
         }
+    }
+
+    public static class GUILayout
+    {
+        public static bool Button(string text) { return false; }
     }
 
     public static class Screen
