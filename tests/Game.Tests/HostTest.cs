@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 
 /// <summary>
@@ -58,6 +61,28 @@ public abstract class HostTest : IDisposable
 	protected static string[] ToLevel(int level)
 	{
 		return new[] { "ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "Level " + level, "ButtonStart", "wait 45" };
+	}
+
+	static readonly Lazy<string> server = new Lazy<string>(() =>
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		string port = ((IPEndPoint)probe.LocalEndpoint).Port.ToString();
+		probe.Stop();
+		MethodInfo main = Assembly.Load("GameServer").GetType("Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+		new Thread(() => main.Invoke(null, new object[] { new[] { port } })) { IsBackground = true }.Start();
+		for (int i = 0; i < 100; i++)
+		{
+			try { new TcpClient("127.0.0.1", int.Parse(port)).Dispose(); break; }
+			catch (SocketException) { Thread.Sleep(50); }
+		}
+		return "http://127.0.0.1:" + port;
+	});
+
+	/// <summary>The game server's stand-in up (started once in this process) for the next starts.</summary>
+	protected static void ServerUp()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Value);
 	}
 
 	protected static PlayerEntity Player(CharacterId id)
