@@ -155,10 +155,11 @@ public static partial class LevelScene
 	}
 
 	/// <summary>
-	/// The missions' manager, kept from the title on, and the title's mark that a mission is
-	/// completed and its reward waits.
+	/// The title's part: the missions' manager, kept from the title on, and the title's mark that a
+	/// mission is completed and its reward waits; the Facebook services' manager, unless one is kept
+	/// already, and ButtonAchievements, which opens the achievements screen (AchievementsPanel).
 	/// </summary>
-	public static void BuildMissions(Transform canvas)
+	public static void BuildTitleStory(Transform canvas)
 	{
 		var manager = Scenes.Inactive("MissionManager");
 		var missions = manager.AddComponent<MissionManager>();
@@ -169,5 +170,68 @@ public static partial class LevelScene
 		var notification = Scenes.Inactive("IconNotificationMission", canvas);
 		notification.AddComponent<IconNotificationMission>().icon = Text(notification.transform, "IconMissionCompleted", "Mission completed!").gameObject;
 		notification.SetActive(true);
+
+		if (Singleton<FacebookGameServicesManager>.instance == null) new GameObject("FacebookGameServicesManager").AddComponent<FacebookGameServicesManager>();
+		Scenes.Child(canvas, "ButtonAchievements").AddComponent<Button>().onClick.AddListener(() => BuildAchievementsPanel(canvas));
+		Scenes.BuildView<RewardPanelController>(canvas, "RewardPanel", (reward, view) => {
+			reward.panel = view;
+			reward.textReward = Text(view, "TextReward", "");
+			Scenes.Child(view, "ButtonOk").AddComponent<Button>().onClick.AddListener(reward.Close);
+		});
+	}
+
+	/// <summary>
+	/// The achievements screen, made anew each time it opens: the Facebook login (ButtonLogin), the
+	/// loading view, the list (each item a button labelled with its name, its description, its
+	/// progress or its completed or claimed mark; a hidden one shows "?"), the selected one's details
+	/// with ButtonClaim, and ButtonClose. The title's reward panel (ButtonOk) shows a reward claimed.
+	/// </summary>
+	static void BuildAchievementsPanel(Transform canvas)
+	{
+		var root = Scenes.Inactive("AchievementsPanel", canvas);
+		var panel = root.AddComponent<AchievementPanelController>();
+		panel.facebookLoginPanelController = Scenes.BuildView<FacebookLoginPanelController>(root.transform, "FacebookLoginPanel", (login, view) => {
+			Text(view, "TextLogin", "Log in with Facebook to see your achievements.");
+			login.loginButton = Scenes.Child(view, "ButtonLogin").AddComponent<Button>();
+		});
+		panel.loadingViewController = Scenes.BuildView<LoadingViewController>(root.transform, "LoadingView", (loading, view) => {
+			loading.textProgress = Text(view, "TextProgress", "");
+			loading.progressMeter = Scenes.Child(view, "Meter").AddComponent<ValueMeter>();
+			loading.loadingPanel = Text(view, "Loading", "Loading...").gameObject;
+			loading.completedPanel = Text(view, "Completed", "Done").gameObject;
+			loading.failedPanel = Text(view, "Failed", "Could not load the achievements.").gameObject;
+		});
+		var list = Scenes.Child(root.transform, "AchievementList").AddComponent<AchievementItemListController>();
+		list.scroller = list.gameObject.AddComponent<ScrollRect>();
+		list.itemContainer = Scenes.Child(list.transform, "Items").transform;
+		list.listItemPrefab = Scenes.Prefab(item => {
+			item.name = "AchievementListItem";
+			var listItem = item.AddComponent<AchievementListItem>();
+			listItem.canvasGroup = item.AddComponent<CanvasGroup>();
+			listItem.selectionHighlight = Scenes.Child(item.transform, "Selection").AddComponent<Image>();
+			listItem.normalContent = Scenes.Child(item.transform, "Normal");
+			listItem.textName = Text(listItem.normalContent.transform, "TextName", "");
+			listItem.textDescription = Text(listItem.normalContent.transform, "TextDescription", "");
+			listItem.textProgress = Text(listItem.normalContent.transform, "TextProgress", "");
+			listItem.iconCompleted = Text(listItem.normalContent.transform, "IconCompleted", "Completed").gameObject;
+			listItem.iconClaimed = Text(listItem.normalContent.transform, "IconClaimed", "Claimed").gameObject;
+			listItem.hiddenContent = Text(item.transform, "Hidden", "?").gameObject;
+		}).GetComponent<AchievementListItem>();
+		panel.achievementItemListController = list;
+		var details = Scenes.Inactive("AchievementDetails", root.transform).AddComponent<AchievementDetailsPanelController>();
+		details.textName = Text(details.transform, "TextName", "");
+		details.iconBadge = Scenes.Child(details.transform, "Badge").AddComponent<Image>();
+		details.iconBadgeGlow = Scenes.Child(details.transform, "BadgeGlow").AddComponent<Image>();
+		details.iconBadgeSpriteNormal = Scenes.BlankSprite("Badge");
+		details.iconBadgeSpriteCompleted = Scenes.BlankSprite("BadgeCompleted");
+		details.iconBadgeGlowTweenCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		details.buttonShare = Scenes.Child(details.transform, "ButtonShare").AddComponent<Button>();
+		details.buttonShare.onClick.AddListener(details.Share);
+		details.buttonClaim = Scenes.Child(details.transform, "ButtonClaim").AddComponent<Button>();
+		details.buttonClaim.onClick.AddListener(details.ClaimReward);
+		details.gameObject.SetActive(true);
+		panel.achievementDetailsPanelController = details;
+		Scenes.Child(root.transform, "ButtonClose").AddComponent<Button>().onClick.AddListener(() => UnityEngine.Object.Destroy(root));
+		root.SetActive(true);
 	}
 }

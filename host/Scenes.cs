@@ -39,7 +39,6 @@ public static class Scenes
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);
 		var cronPanel = BuildPlayerCronPanel(canvas.transform);
-		LevelScene.BuildMissions(canvas.transform);
 
 		var storyView = BuildGameModeView(canvas.transform, GameMode.StoryMode, view => {
 			var play = Child(view, "ButtonPlay").AddComponent<LoadLevelOnClick>();
@@ -80,6 +79,7 @@ public static class Scenes
 		var debug = Child(canvas.transform, "DebugPanel").AddComponent<DebugPanelController>();
 		Child(debug.transform, "ButtonReset").AddComponent<Button>().onClick.AddListener(debug.Reset);
 		Child(debug.transform, "ButtonUnlock").AddComponent<Button>().onClick.AddListener(debug.Unlock);
+		LevelScene.BuildTitleStory(canvas.transform);
 	}
 
 	static GameModeViewController BuildGameModeView(Transform parent, GameMode gameMode, Action<Transform> setup)

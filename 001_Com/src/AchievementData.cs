@@ -16,7 +16,6 @@ public class AchievementData
 	public float targetProgress = 1;
 	public Reward reward;
 
-	[XmlIgnore]
 	public string facebookId { get; set; }
 
 	public string formattedDescription {

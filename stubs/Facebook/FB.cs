@@ -3,7 +3,8 @@
 // names (default "Local Player"; the id is a number derived from the name), granting the permissions
 // asked for, as a user granting them would. The graph calls answer for that user: "/{id}" or "/me"
 // (id, name), "/{id}/picture" (a blank 128x128 picture) and "/me/achievements" (GET lists, POST adds
-// one, kept under {persistentDataPath}/Facebook/{id}/achievements.txt); any other call fails. The
+// one, kept under {persistentDataPath}/Facebook/{id}/achievements.txt), a tenth of a second later, as
+// a reply over the network would; any other call fails. The
 // friends' scores come from the game server, not from here. Shares and requests are only logged.
 using System;
 using System.Collections.Generic;
@@ -183,7 +184,15 @@ namespace Facebook.Unity
                 result.Error = "unsupported graph call";
             }
             if (result.Error != null) Debug.Log("[facebook] graph error: " + result.Error);
-            if (callback != null) callback(result);
+            if (callback != null) Later(ReplyFrames, () => callback(result));
+        }
+
+        /// <summary>The frames a graph call's reply takes, as over the network (a tenth of a second).</summary>
+        const int ReplyFrames = 3;
+
+        static void Later(int frames, Action action)
+        {
+            Engine.later.Enqueue(frames <= 1 ? action : () => Later(frames - 1, action));
         }
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null,

@@ -47,6 +47,7 @@ public abstract class HostTest : IDisposable
 		// The missions' and achievements' objects, kept in statics, are made again by a new process.
 		MissionManager.ClearMissionObjects();
 		RuntimeHelpers.RunClassConstructor(typeof(AchievementManager).TypeHandle);
+		Facebook.Unity.FB.LogOut();
 		EngineHost.Reset();
 		// The game's random choices (an enemy's attack, where loot lands) the same in every run.
 		UnityEngine.Random.InitState(1);

@@ -68,7 +68,7 @@ public class StoryTests : HostTest
 	}
 
 	[Fact]
-	public void UsingAGadgetAsOftenAsItsAchievementsTargetCompletesItWithABanner()
+	public void UsingAGadgetAsOftenAsItsAchievementsTargetCompletesItWithABannerAndItsRewardIsClaimedOnce()
 	{
 		Play(Lines(ToLevel(PlainLevel), new[] { "ButtonGadgetMenu", "drag DashBoots GadgetSlot1", "ButtonClose" }));
 		var achievement = AchievementManager.GetAchievementObject(AchievementId.MasterAeroBoots);
@@ -82,6 +82,17 @@ public class StoryTests : HostTest
 
 		printed = Type("gadget 1", "wait 120");
 		Assert.DoesNotContain("AchievementBanner", printed);
+
+		// The achievements screen, after the Facebook log-in, lists it as completed.
+		printed = Type("ButtonPause", "ButtonQuit", "ButtonBack", "ButtonAchievements", "ButtonLogin", "AchievementListItem Aero Boots Master");
+		Assert.Contains("Aero Boots Master | Dash with the Aero Boots 50 times. | Completed |", printed);
+		int currency = GameDataManager.gameData.currency;
+		printed = Type("ButtonClaim", "ButtonOk");
+		Assert.Contains("[view] RewardPanel: ", printed);
+		Assert.Contains("Aero Boots Master | Dash with the Aero Boots 50 times. | Claimed |", printed);
+		Assert.Equal(currency + 100, GameDataManager.gameData.currency);
+		Assert.Contains("[host] no active button 'ButtonClaim'", Type("ButtonClaim"));
+		Assert.Equal(currency + 100, GameDataManager.gameData.currency);
 	}
 
 	[Fact]
