@@ -4,16 +4,17 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The story's part of the level scenes: the dialog and tutorial panels, the countdown timer the
-/// intros start and the achievement banner on the HUD; the game events, mission objects and
-/// achievement objects the game loads from Resources; the missions' manager in the title.
+/// The story's part of the scenes: the dialog and tutorial panels, the countdown timer the intros
+/// start, the warning and the achievement banner on the levels' HUD; the game events, mission
+/// objects and achievement objects the game loads from Resources; the last level's final escape and
+/// ending; the missions' manager and the achievements screen in the title.
 /// </summary>
 public static partial class LevelScene
 {
 	/// <summary>The scenes whose LevelIntro_ class the game has.</summary>
 	public static readonly string[] IntroScenes = { "NavTut1", "NavTut2", "NavTut3", "CbtTut1", "GadgetLevel_DashBoots", "Level_1", "Level_2", "Level_3", "Level_5", "Sp_4", "Sp_5", "Level_37" };
 
-	/// <summary>The gadget each gadget achievement masters.</summary>
+	/// <summary>The achievements the game has a class for, with the gadget a gadget achievement masters.</summary>
 	static readonly (AchievementId id, Type type, GadgetId gadget)[] Achievements = {
 		(AchievementId.Upgrade_First, typeof(Achievement_FirstUpgrade), GadgetId.Undefined),
 		(AchievementId.PlayerRevival_First, typeof(Achievement_PlayerRevival), GadgetId.Undefined),

@@ -1,11 +1,10 @@
 using System;
-using System.Xml.Serialization;
 
 /// <summary>
 /// One achievement as listed in Resources/Achievement/Data/AchievementDataList: its name, its
 /// description (placeholder {0} is targetProgress), the progress that completes it and its reward,
-/// if any. facebookId is the achievement's id on Facebook, filled in by FacebookAchievementsAPIPanel
-/// and kept by AchievementManager.SaveAchievementDataList.
+/// if any. facebookId is the achievement's id on Facebook, as the list gives it or as
+/// FacebookAchievementsAPIPanel fills it in and AchievementManager.SaveAchievementDataList keeps it.
 /// </summary>
 [Serializable]
 public class AchievementData
