@@ -19,6 +19,7 @@ public static class Scenes
 		EngineHost.sceneBuilders["LevelSelection"] = BuildLevelSelection;
 		EngineHost.sceneBuilders["OpeningMovie"] = () => new GameObject("OpeningMovie").AddComponent<OpeningMovieSceneController>();
 		LevelScene.RegisterPrefabs();
+		Economy.RegisterPrefabs();
 		for (int level = 1; level <= LevelInfoManager.GetLevelTotal(); level++)
 		{
 			EngineHost.sceneBuilders[ProjectConstants.Scenes.AllScenes[LevelInfoManager.GetLevelSceneIndex(level)]] = LevelScene.Build;
@@ -39,6 +40,7 @@ public static class Scenes
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);
 		var cronPanel = BuildPlayerCronPanel(canvas.transform);
+		Economy.BuildDailyRewardPanel(canvas.transform);
 
 		var storyView = BuildGameModeView(canvas.transform, GameMode.StoryMode, view => {
 			var play = Child(view, "ButtonPlay").AddComponent<LoadLevelOnClick>();

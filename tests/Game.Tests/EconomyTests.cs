@@ -1,0 +1,83 @@
+using Xunit;
+
+/// <summary>
+/// The economy through the host: rewards granted and shown in the reward panel, the items in the
+/// level's item menu, and, through the calls the code offers where it has no screen (no store), the
+/// costumes' equipment and the HP upgrade.
+/// </summary>
+[Collection("Engine")]
+public class EconomyTests : HostTest
+{
+	static readonly Reward Crons = new Reward { type = RewardType.Currency, amount = 100 };
+	static readonly Reward HpRecovery = new Reward { type = RewardType.ConsumableItem, id = "InGameItem_HPRecovery", amount = 1 };
+	static readonly Reward Ninja = new Reward { type = RewardType.Equipment, id = "costume_ninja", amount = 1 };
+
+	static GameData Save => GameDataManager.gameData;
+
+	[Fact]
+	public void RewardsOfCronsAnItemAndACostumeAtALevelsEndReachTheSaveShowInTheRewardPanelAndTheItemInTheItemMenu()
+	{
+		Play(Lines(ToLevel1, new[] { "right 200", "wait 60" }));
+		int currency = Save.currency;
+
+		// As a level's ending event grants its reward: given, then shown.
+		string printed = "";
+		foreach (var reward in new[] { Crons, HpRecovery, Ninja })
+		{
+			RewardManager.GiveReward(reward);
+			RewardPanelController.instance.Show(reward);
+			printed += Type("wait 30", "ButtonOk");
+		}
+
+		Assert.Contains("[view] RewardPanel(Clone): 100 CR [ButtonOk]", printed);
+		Assert.Contains("[view] RewardPanel(Clone): HP Recovery x 1 [ButtonOk]", printed);
+		Assert.Contains("[view] RewardPanel(Clone): <size=30>Obtained</size> Ninja Costume [ButtonOk]", printed);
+
+		printed = Play(Lines(ToLevel1, new[] { "wait 45", "ButtonItemMenu" }));
+		Assert.Equal(currency + 100, Save.currency);
+		Assert.Equal(1, Save.playerInventory.GetItem("costume_ninja").quantity);
+		Assert.Contains("[view] ItemMenu: HP Recovery | 4 | Power Boost | 3", printed);
+	}
+
+	[Fact]
+	public void EquippingACostumeReplacesTheCharactersCostumeInTheSave()
+	{
+		Play();
+		var ninja = (EquipmentDefinition)ItemDataManager.LoadItemDefinition("costume_ninja");
+		Save.playerEquipments.GetCharacterEquipmentSet(CharacterId.Ali).Equip(ninja);
+		GameDataManager.Save();
+
+		Play();
+		var ali = Save.playerEquipments.GetCharacterEquipmentSet(CharacterId.Ali);
+		Assert.Equal(new[] { "costume_ninja" }, ali.equipments);
+		Assert.Equal("costume_ninja", ali.GetEquipment(EquipmentType.Costume));
+		Assert.False(Save.playerEquipments.IsEquip(CharacterId.Bakar, "costume_ninja"));
+	}
+
+	[Fact]
+	public void AnHpUpgradeTakesItsCostAndRaisesMaxHpByOneAndIsRefusedWithoutTheCronsOrAtItsLimit()
+	{
+		Play();
+		var hp = UpgradeItemInfoManager.LoadUpgradeItem_HP();
+		var stats = Save.GetPlayerStatsData(CharacterId.Ali);
+		int hpMax = stats.hpMax, cost = hp.upgradeCost;
+
+		Save.currency = cost - 1;
+		Assert.False(hp.CanUpgrade());
+
+		// What a store screen does with the upgrade (UpgradeItem_Gadget.Upgrade: callers check and pay).
+		Save.currency = cost + 10;
+		Assert.True(hp.CanUpgrade());
+		Save.SubstractCurrency(hp.upgradeCost);
+		hp.Upgrade();
+		GameDataManager.Save();
+
+		Play(Lines(ToLevel1, new[] { "wait 45" }));
+		Assert.Equal(10, Save.currency);
+		Assert.Equal(hpMax + 1, Player(CharacterId.Ali).hpMax);
+
+		Save.currency = GameData.MaxCurrency;
+		Save.GetPlayerStatsData(CharacterId.Ali).hpMax = hp.levelLimit;
+		Assert.False(hp.CanUpgrade());
+	}
+}
