@@ -40,9 +40,10 @@ public class EconomyTests : HostTest
 	}
 
 	[Fact]
-	public void EquippingACostumeReplacesTheCharactersCostumeInTheSave()
+	public void EquippingACostumeReplacesTheCharactersCostumeInTheSaveAndKeepsOneCopyFromSale()
 	{
 		Play();
+		Save.playerInventory.AddItem("costume_ninja", 2);
 		var ninja = (EquipmentDefinition)ItemDataManager.LoadItemDefinition("costume_ninja");
 		Save.playerEquipments.GetCharacterEquipmentSet(CharacterId.Ali).Equip(ninja);
 		GameDataManager.Save();
@@ -52,6 +53,8 @@ public class EconomyTests : HostTest
 		Assert.Equal(new[] { "costume_ninja" }, ali.equipments);
 		Assert.Equal("costume_ninja", ali.GetEquipment(EquipmentType.Costume));
 		Assert.False(Save.playerEquipments.IsEquip(CharacterId.Bakar, "costume_ninja"));
+		Assert.Equal(1, Save.playerInventory.GetDeletableQuantity("costume_ninja"));
+		Assert.Equal(0, Save.playerInventory.GetDeletableQuantity("costume_default"));
 	}
 
 	[Fact]
