@@ -4,13 +4,16 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The economy's screens as the game shows them: Title's daily reward panel (its three rewards, a
-/// button each), and the prefabs the game loads by path: the reward panel (UI/RewardPanel), which
-/// any scene opens when a reward is granted, and the daily reward event (GameEvents/DailyRewardEvent).
+/// button each), the Advertisement scene with its no-ads offer, the in-app purchases' and the ads'
+/// managers that Preloading keeps, and the prefabs the game loads by path: the reward panel
+/// (UI/RewardPanel), which any scene opens when a reward is granted, and the daily reward event
+/// (GameEvents/DailyRewardEvent).
 /// </summary>
 public static class Economy
 {
-	public static void RegisterPrefabs()
+	public static void Register()
 	{
+		EngineHost.sceneBuilders["Advertisement"] = BuildAdvertisement;
 		EngineHost.prefabs["GameEvents/DailyRewardEvent"] = Scenes.Prefab(go => {
 			go.name = "DailyRewardEvent";
 			go.AddComponent<DailyRewardEvent>();
@@ -25,6 +28,23 @@ public static class Economy
 			Scenes.Child(view.transform, "ButtonOk").AddComponent<Button>();
 			go.AddComponent<CloseOnClick>();
 		});
+	}
+
+	/// <summary>The managers kept from Preloading on: in-app purchases and ads (Unity Ads).</summary>
+	public static void BuildServices()
+	{
+		new GameObject("IAPManager").AddComponent<IAPManager>();
+		new GameObject("MobileAdsManager").AddComponent<MobileAdsManager>();
+	}
+
+	/// <summary>The scene between two scenes: an interstitial ad, then the no-ads offer in a message box.</summary>
+	static void BuildAdvertisement()
+	{
+		Scenes.BuildMessageBox(new GameObject("Canvas").transform);
+		var scene = new GameObject("AdvertisementScene").AddComponent<AdvertisementSceneController>();
+		scene.messageProcessingPurchase = "Processing the purchase...";
+		scene.messagePurchaseSucceeded = "The ads are removed. Thank you!";
+		scene.messagePurchaseFailed = "The purchase did not go through.";
 	}
 
 	public static void BuildDailyRewardPanel(Transform canvas)

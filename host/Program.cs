@@ -40,6 +40,7 @@ public static class Program
 	public static void Run(TextReader input, TextWriter output, int maxFrames)
 	{
 		readyViews.Clear();
+		answeredMessages.Clear();
 		describedScreen = null;
 		EngineHost.SceneChanged -= OnSceneChanged;
 		EngineHost.SceneChanged += OnSceneChanged;
@@ -101,7 +102,8 @@ public static class Program
 		{
 			viewTransitioning |= view.viewState == ViewController.ViewState.Transitioning;
 			if (view.viewState != ViewController.ViewState.Ready) { readyViews.Remove(view); continue; }
-			if (!readyViews.Add(view)) continue;
+			// An open message box whose message the game changed asks again.
+			if (!readyViews.Add(view) && !(view is MessageBox changed && changed.textMessage.text != answeredMessages[changed])) continue;
 			if (view is MessageBox box) { if (!Answer(box, input)) return false; }
 			else output.WriteLine("[view] " + view.name + Describe(view.view != null ? view.view : view.transform));
 		}
@@ -113,8 +115,11 @@ public static class Program
 		return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 	}
 
+	static readonly Dictionary<MessageBox, string> answeredMessages = new Dictionary<MessageBox, string>();
+
 	static bool Answer(MessageBox box, TextReader input)
 	{
+		answeredMessages[box] = box.textMessage.text;
 		bool yesNo = box.buttons == MessageBoxButtons.YesNo;
 		output.WriteLine("[message] " + box.textMessage.text + (yesNo ? " (y/n)" : " (press Enter)"));
 		string line = input.ReadLine();

@@ -19,7 +19,7 @@ public static class Scenes
 		EngineHost.sceneBuilders["LevelSelection"] = BuildLevelSelection;
 		EngineHost.sceneBuilders["OpeningMovie"] = () => new GameObject("OpeningMovie").AddComponent<OpeningMovieSceneController>();
 		LevelScene.RegisterPrefabs();
-		Economy.RegisterPrefabs();
+		Economy.Register();
 		for (int level = 1; level <= LevelInfoManager.GetLevelTotal(); level++)
 		{
 			EngineHost.sceneBuilders[ProjectConstants.Scenes.AllScenes[LevelInfoManager.GetLevelSceneIndex(level)]] = LevelScene.Build;
@@ -205,6 +205,7 @@ public static class Scenes
 		new GameObject("GameBundleManager").AddComponent<GameBundleManager>();
 		new GameObject("GameDataManager").AddComponent<GameDataManager>();
 		new GameObject("LocalizationSettings").AddComponent<LocalizationSettingsInitializer>();
+		Economy.BuildServices();
 
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);

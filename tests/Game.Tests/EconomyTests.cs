@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -15,7 +16,7 @@ public class EconomyTests : HostTest
 	static GameData Save => GameDataManager.gameData;
 
 	[Fact]
-	public void RewardsOfCronsAnItemAndACostumeAtALevelsEndReachTheSaveShowInTheRewardPanelAndTheItemInTheItemMenu()
+	public void RewardsOfCronsAnItemAndACostumeAtALevelsEndReachTheSaveAndTheRewardPanelShowsEach()
 	{
 		Play(Lines(ToLevel1, new[] { "right 200", "wait 60" }));
 		int currency = Save.currency;
@@ -33,10 +34,33 @@ public class EconomyTests : HostTest
 		Assert.Contains("[view] RewardPanel(Clone): HP Recovery x 1 [ButtonOk]", printed);
 		Assert.Contains("[view] RewardPanel(Clone): <size=30>Obtained</size> Ninja Costume [ButtonOk]", printed);
 
-		printed = Play(Lines(ToLevel1, new[] { "wait 45", "ButtonItemMenu" }));
+		Play();
 		Assert.Equal(currency + 100, Save.currency);
+		Assert.Equal(4, Save.playerInventory.GetItem("InGameItem_HPRecovery").quantity);
 		Assert.Equal(1, Save.playerInventory.GetItem("costume_ninja").quantity);
+	}
+
+	[Fact]
+	public void TheDailyRewardIsOfferedOnTheDaysFirstStartOnlyAndItsItemShowsInTheItemMenuWithItsCount()
+	{
+		Play();
+		// As after the start that played the game update event, the one start event before it.
+		PlayerPrefs.SetInt("ProceedGameUpdateEvent", 1);
+		PlayerPrefs.Save();
+
+		string printed = Play("ButtonReward2", "wait 30", "ButtonOk");
+		Assert.Contains("[view] DailyRewardPanel: 100 CR | HP Recovery x 1 | 200 CR [ButtonReward1, ButtonReward2, ButtonReward3]", printed);
+		Assert.Contains("[view] RewardPanel(Clone): HP Recovery x 1 [ButtonOk]", printed);
+
+		printed = Play(Lines(ToLevel1, new[] { "wait 45", "ButtonItemMenu" }));
+		Assert.DoesNotContain("DailyRewardPanel", printed);
 		Assert.Contains("[view] ItemMenu: HP Recovery | 4 | Power Boost | 3", printed);
+
+		// A player past level 5 (the debug save) is offered the later set (at start the store's
+		// event, which this code does not have, comes first once a level is cleared).
+		Play("ButtonUnlock");
+		Object.FindObjectOfType<DailyRewardPanelController>().Show();
+		Assert.Contains("[view] DailyRewardPanel: 300 CR | Power Boost x 1 | 500 CR", Type("wait 30"));
 	}
 
 	[Fact]
@@ -82,5 +106,43 @@ public class EconomyTests : HostTest
 		Save.currency = GameData.MaxCurrency;
 		Save.GetPlayerStatsData(CharacterId.Ali).hpMax = hp.levelLimit;
 		Assert.False(hp.CanUpgrade());
+	}
+
+	[Fact]
+	public void TheNoAdsPackBoughtUnpaidLeavesTheAdsOnAndOnlyAPaidOneRemovesThem()
+	{
+		Play();
+		int currency = Save.currency;
+		var log = new System.Text.StringBuilder();
+		System.Action<UnityEngine.LogType, string> logged = (type, line) => log.AppendLine(line);
+		UnityEngine.Debug.LogMessageReceived += logged;
+		try
+		{
+			// As the arena's result goes on to its next scene.
+			AdvertisementSceneController.GoToAdvertisementScene("LevelSelection");
+			string printed = Type("y", "");
+			Assert.Contains("[message] Remove the ads with No Ads for 0.99 USD? (y/n)", printed);
+			Assert.Contains("[message] The purchase did not go through. (press Enter)", printed);
+			Assert.Contains("[scene] LevelSelection", printed);
+			Assert.Contains("[ads] Unity Ads show video: watched to the end", log.ToString());
+			Assert.Contains("[billing] noads declined", log.ToString());
+			Assert.False(Save.noAds);
+			Assert.Equal(currency, Save.currency);
+
+			UnityEngine.Purchasing.Billing.paid = true;
+			AdvertisementSceneController.GoToAdvertisementScene("LevelSelection");
+			Assert.Contains("[message] The ads are removed. Thank you! (press Enter)", Type("y", ""));
+			Assert.True(Save.noAds);
+
+			log.Clear();
+			AdvertisementSceneController.GoToAdvertisementScene("Title");
+			Assert.Contains("[scene] Title", Type("wait 1"));
+			Assert.DoesNotContain("[ads]", log.ToString());
+		}
+		finally
+		{
+			UnityEngine.Purchasing.Billing.paid = false;
+			UnityEngine.Debug.LogMessageReceived -= logged;
+		}
 	}
 }
