@@ -38,6 +38,11 @@ public class EconomyTests : HostTest
 		Assert.Equal(currency + 100, Save.currency);
 		Assert.Equal(4, Save.playerInventory.GetItem("InGameItem_HPRecovery").quantity);
 		Assert.Equal(1, Save.playerInventory.GetItem("costume_ninja").quantity);
+
+		// An item is held up to its limit, and no more is on sale then.
+		Save.playerInventory.AddItem("InGameItem_HPRecovery", 200);
+		Assert.Equal(PlayerInventory.MaxItemQuantity, Save.playerInventory.GetItem("InGameItem_HPRecovery").quantity);
+		Assert.False(ItemDataManager.LoadItemDefinition("InGameItem_HPRecovery").isPurchasable);
 	}
 
 	[Fact]
