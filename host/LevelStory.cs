@@ -174,18 +174,13 @@ public static partial class LevelScene
 
 		if (Singleton<FacebookGameServicesManager>.instance == null) new GameObject("FacebookGameServicesManager").AddComponent<FacebookGameServicesManager>();
 		Scenes.Child(canvas, "ButtonAchievements").AddComponent<Button>().onClick.AddListener(() => BuildAchievementsPanel(canvas));
-		Scenes.BuildView<RewardPanelController>(canvas, "RewardPanel", (reward, view) => {
-			reward.panel = view;
-			reward.textReward = Text(view, "TextReward", "");
-			Scenes.Child(view, "ButtonOk").AddComponent<Button>().onClick.AddListener(reward.Close);
-		});
 	}
 
 	/// <summary>
 	/// The achievements screen, made anew each time it opens: the Facebook login (ButtonLogin), the
 	/// loading view, the list (each item a button labelled with its name, its description, its
 	/// progress or its completed or claimed mark; a hidden one shows "?"), the selected one's details
-	/// with ButtonClaim, and ButtonClose. The title's reward panel (ButtonOk) shows a reward claimed.
+	/// with ButtonClaim, and ButtonClose.
 	/// </summary>
 	static void BuildAchievementsPanel(Transform canvas)
 	{

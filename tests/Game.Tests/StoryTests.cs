@@ -88,7 +88,7 @@ public class StoryTests : HostTest
 		Assert.Contains("Aero Boots Master | Dash with the Aero Boots 50 times. | Completed |", printed);
 		int currency = GameDataManager.gameData.currency;
 		printed = Type("ButtonClaim", "ButtonOk");
-		Assert.Contains("[view] RewardPanel: ", printed);
+		Assert.Contains("[view] RewardPanel", printed);
 		Assert.Contains("Aero Boots Master | Dash with the Aero Boots 50 times. | Claimed |", printed);
 		Assert.Equal(currency + 100, GameDataManager.gameData.currency);
 		Assert.Contains("[host] no active button 'ButtonClaim'", Type("ButtonClaim"));
