@@ -30,15 +30,7 @@ public static partial class LevelScene
 
 	static void BuildEnemies()
 	{
-		if (bulletPrefab == null) BuildEnemyPrefabs();
-		var loot = Scenes.Inactive("LootManager");
-		var lootManager = loot.AddComponent<LootManager>();
-		lootManager.cronPrefabs = cronPrefabs;
-		// Crons weigh 1 here, so a small push pops them up beside the enemy.
-		lootManager.spawnForceMin = 2f;
-		lootManager.spawnForceMax = 4f;
-		loot.SetActive(true);
-
+		BuildLootManager();
 		BuildDroid();
 		switch (LevelInfoManager.GetCurrentLevel())
 		{
@@ -49,6 +41,19 @@ public static partial class LevelScene
 			case BossLevel: BuildBoss(); break;
 			case SpinnerLevel: BuildSpinner(); break;
 		}
+	}
+
+	/// <summary>The loot manager, dropping crons from the killed enemies (and the enemies' prefabs, made once).</summary>
+	static void BuildLootManager()
+	{
+		if (bulletPrefab == null) BuildEnemyPrefabs();
+		var loot = Scenes.Inactive("LootManager");
+		var lootManager = loot.AddComponent<LootManager>();
+		lootManager.cronPrefabs = cronPrefabs;
+		// Crons weigh 1 here, so a small push pops them up beside the enemy.
+		lootManager.spawnForceMin = 2f;
+		lootManager.spawnForceMax = 4f;
+		loot.SetActive(true);
 	}
 
 	/// <summary>What the enemies spawn, made once and kept across scenes (again after a reset).</summary>

@@ -19,6 +19,7 @@ public static class Scenes
 		EngineHost.sceneBuilders["LevelSelection"] = BuildLevelSelection;
 		EngineHost.sceneBuilders["OpeningMovie"] = () => new GameObject("OpeningMovie").AddComponent<OpeningMovieSceneController>();
 		LevelScene.RegisterPrefabs();
+		LevelScene.RegisterModeScenes();
 		for (int level = 1; level <= LevelInfoManager.GetLevelTotal(); level++)
 		{
 			EngineHost.sceneBuilders[ProjectConstants.Scenes.AllScenes[LevelInfoManager.GetLevelSceneIndex(level)]] = LevelScene.Build;
@@ -53,12 +54,13 @@ public static class Scenes
 			panel.cronPanelController = cronPanel;
 			panel.gameModeViews = new[] { storyView, arenaView };
 			var story = ScriptableObject.CreateInstance<GameModeData>();
-			GameModeButton(view, "ButtonStoryMode", story);
+			GameModeButton<GameModeButton>(view, "ButtonStoryMode", story);
 			var arena = ScriptableObject.CreateInstance<GameModeData_ArenaMode>();
 			arena.gameMode = GameMode.ArenaMode;
 			arena.targetLevelToUnlock = ArenaTargetLevel;
 			arena.lockMessage = "Clear level " + ArenaTargetLevel + " to unlock the arena.";
-			GameModeButton(view, "ButtonArenaMode", arena);
+			GameModeButton<GameModeButton>(view, "ButtonArenaMode", arena);
+			LevelScene.BuildHariRayaModeButton(view);
 		});
 
 		BuildView<UIViewController>(canvas.transform, "SettingsPanel", (settings, view) => {
@@ -90,11 +92,11 @@ public static class Scenes
 		});
 	}
 
-	static void GameModeButton(Transform parent, string name, GameModeData data)
+	public static void GameModeButton<T>(Transform parent, string name, GameModeData data) where T : GameModeButton
 	{
 		var go = Child(parent, name);
 		go.SetActive(false);
-		var button = go.AddComponent<GameModeButton>();
+		var button = go.AddComponent<T>();
 		button.gameModeData = data;
 		button.labelLock = Child(go.transform, "LabelLock");
 		button.onClick.AddListener(button.OnClick);
