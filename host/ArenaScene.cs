@@ -5,13 +5,15 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// The Arena scene, plainly and art blank: the arena mode's game manager, the level scenes' camera
-/// and HUD with the arena's game over and result views and the round intro panel, a square floor,
+/// and HUD with the arena's game over and result views and the round intro panel, a square floor with crons on it and a dead zone below,
 /// the character the entrance chose at its centre, and the round waves of walking drones that the
 /// arena level manager brings in round after round.
 /// </summary>
 public static partial class LevelScene
 {
 	public const float ArenaHalfSize = 8f;
+	/// <summary>Crons on the floor left of the centre, on the way to its edge.</summary>
+	public static readonly float[] ArenaCronXs = { -3f, -4f, -5f };
 	/// <summary>Where each round's drones stand: one in round 1, two in round 2.</summary>
 	public static readonly Vector3[][] ArenaRoundDrones = {
 		new[] { new Vector3(5f, 0f, 5f) },
@@ -35,6 +37,13 @@ public static partial class LevelScene
 		var floor = new GameObject("ArenaFloor");
 		floor.AddComponent<BoxCollider>().size = new Vector3(2f * ArenaHalfSize, 1f, 2f * ArenaHalfSize);
 		floor.transform.position = new Vector3(0f, -0.5f, 0f);
+		Trigger("DeadZone", new Vector3(0f, -10f, 0f), new Vector3(200f, 2f, 200f)).AddComponent<DeadTrigger>().gameObject.SetActive(true);
+		foreach (float x in ArenaCronXs)
+		{
+			var cron = Trigger("Cron", new Vector3(x, 0.5f, 0f), Vector3.one * 0.5f).AddComponent<Cron>();
+			cron.autoDestroy = false;
+			cron.gameObject.SetActive(true);
+		}
 
 		var character = ArenaLevelDataManager.instance != null ? ArenaLevelDataManager.instance.characterId : CharacterId.Ali;
 		BuildCharacter(character);
