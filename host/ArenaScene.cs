@@ -105,12 +105,132 @@ public static partial class LevelScene
 		});
 
 		var ui = canvas.GetComponent<GameUIManager>();
+		((PauseMenuController)ui.pauseMenu).textLevelObjective.text = "Clear as many rounds as you can.";
+		var entrance = BuildArenaEntranceDialog(canvas, ui.playerCronPanel);
+		var levelUp = Scenes.BuildView<UIViewController>(canvas, "LevelUpPanel", (panel, view) => {
+			panel.autoClose = true;
+			Text(view, "TextLevelUp", "Level up!");
+		});
+		var result = Scenes.BuildView<ArenaResultViewController>(canvas, "ArenaResultView", (view, root) => {
+			view.arenaEntranceDialogController = entrance;
+			view.levelUpPanelController = levelUp;
+			view.textClearedRound = Labelled(root, "Rounds");
+			view.textTimeUsed = Labelled(root, "Time");
+			view.textScore = Labelled(root, "Score");
+			view.textLevel = Labelled(root, "Level");
+			view.expBar = Scenes.Child(root, "ExpBar").AddComponent<Image>();
+			view.playerPortrait = Scenes.Child(root, "Portrait").AddComponent<Image>();
+			view.playerPortraitShadow = Scenes.Child(root, "PortraitShadow").AddComponent<Image>();
+			view.music = new AudioClip { name = "ArenaResultJingle", length = 2 };
+			view.backgroundMusic = new AudioClip { name = "ResultMusic", length = 60 };
+			var buttons = Scenes.ButtonGroup(root, "Buttons", ("ButtonReplay", view.Replay), ("ButtonQuit", view.Quit));
+			view.buttonReplay = buttons.transform.Find("ButtonReplay").GetComponent<Button>();
+		});
 		Object.Destroy(ui.gameLoseView.gameObject);
 		ui.gameLoseView = Scenes.BuildView<ArenaGameOverViewController>(canvas, "ArenaGameOverView", (over, view) => {
 			over.revivalViewController = Object.FindObjectOfType<RevivalViewController>();
 			over.music = new AudioClip { name = "GameOverMusic", length = 3 };
 			Text(view, "TextGameOver", "Game over");
 			over.buttons = Scenes.Child(view, "Buttons");
+			over.resultViewController = result;
+		});
+	}
+
+	/// <summary>
+	/// The Title's arena mode view: the arena (its name and preview), the character choice, the
+	/// arena's tabs (its record, its ranking) and the entrance dialog that takes the fee.
+	/// </summary>
+	public static GameModeViewController BuildArenaModeView(Transform canvas, PlayerCronPanelController cronPanel)
+	{
+		var entrance = BuildArenaEntranceDialog(canvas, cronPanel);
+		return Scenes.BuildView<ArenaModePanelController>(canvas, "ArenaModeView", (mode, view) => {
+			mode.gameMode = GameMode.ArenaMode;
+			mode.arenaEntranceDialogController = entrance;
+			mode.arenaSelectionPanelController = Scenes.Child(view, "ArenaSelection").AddComponent<ArenaSelectionPanelController>();
+			mode.arenaSelectionPanelController.textArenaName = Text(mode.arenaSelectionPanelController.transform, "TextArenaName", "");
+			mode.arenaSelectionPanelController.imageArenaPreview = Scenes.Child(mode.arenaSelectionPanelController.transform, "Preview").AddComponent<Image>();
+
+			var characters = Scenes.Child(view, "CharacterSelection").AddComponent<ArenaCharacterSelectionPanelController>();
+			characters.imageSelection = Scenes.Child(characters.transform, "Character").AddComponent<Image>();
+			characters.buttonPrevious = Scenes.Child(characters.transform, "ButtonPreviousCharacter").AddComponent<Button>();
+			characters.buttonPrevious.onClick.AddListener(characters.SelectPreviousCharacter);
+			characters.buttonNext = Scenes.Child(characters.transform, "ButtonNextCharacter").AddComponent<Button>();
+			characters.buttonNext.onClick.AddListener(characters.SelectNextCharacter);
+			mode.arenaCharacterSelectionPanelController = characters;
+
+			var menu = Scenes.Child(view, "ArenaMenu").AddComponent<ArenaMenuPanelController>();
+			menu.arenaInfoPanelController = Scenes.BuildView<ArenaInfoPanelController>(menu.transform, "ArenaInfoPanel", (info, root) => {
+				info.textClearedRound = Labelled(root, "Rounds");
+				info.textTimeUsed = Labelled(root, "Time");
+				info.textScore = Labelled(root, "Score");
+				info.textLevel = Labelled(root, "Level");
+				info.expBar = Scenes.Child(root, "ExpBar").AddComponent<Image>();
+			});
+			menu.arenaRankingPanelController = BuildArenaRankingPanel(menu.transform);
+			menu.viewControllers = new UIViewController[] { menu.arenaInfoPanelController, menu.arenaRankingPanelController };
+			var tabs = Scenes.Child(menu.transform, "Tabs").AddComponent<ToggleGroup>();
+			foreach (var target in menu.viewControllers)
+			{
+				var toggle = Scenes.Child(tabs.transform, "Toggle" + target.name.Replace("Arena", "").Replace("Panel", "")).AddComponent<Toggle>();
+				toggle.group = tabs;
+				toggle.gameObject.AddComponent<ArenaMenuToggleTag>().targetViewController = target;
+				toggle.onValueChanged.AddListener(on => menu.OnMenuToggle(toggle));
+				if (menu.initialSelectedToggle == null) menu.initialSelectedToggle = toggle;
+			}
+			mode.arenaMenuPanelController = menu;
+
+			Scenes.Child(view, "ButtonEnter").AddComponent<Button>().onClick.AddListener(mode.PromptEnterArena);
+			Scenes.Child(view, "ButtonBack").AddComponent<Button>().onClick.AddListener(mode.Back);
+		});
+	}
+
+	static ArenaEntranceDialogController BuildArenaEntranceDialog(Transform canvas, PlayerCronPanelController cronPanel)
+	{
+		return Scenes.BuildView<ArenaEntranceDialogController>(canvas, "ArenaEntranceDialog", (dialog, view) => {
+			dialog.playerCronPanelController = cronPanel;
+			dialog.textEntranceFee = Labelled(view, "EntranceFee");
+			dialog.buttonStart = Scenes.Child(view, "ButtonStart").AddComponent<Button>();
+			dialog.buttonStart.onClick.AddListener(dialog.EnterArena);
+			Scenes.Child(view, "ButtonClose").AddComponent<Button>().onClick.AddListener(dialog.Close);
+		});
+	}
+
+	/// <summary>A label and the text beside it that the code fills.</summary>
+	static Text Labelled(Transform parent, string label)
+	{
+		Text(parent, "Label" + label, label);
+		return Text(parent, "Text" + label, "");
+	}
+
+	/// <summary>The arena's ranking tab: the Facebook login it waits for, its loading view and the ranking list.</summary>
+	static ArenaRankingPanelController BuildArenaRankingPanel(Transform parent)
+	{
+		return Scenes.BuildView<ArenaRankingPanelController>(parent, "ArenaRankingPanel", (ranking, view) => {
+			ranking.facebookLoginPanelController = Scenes.BuildView<FacebookLoginPanelController>(view, "FacebookLoginPanel", (login, root) => {
+				login.loginButton = Scenes.Child(root, "ButtonLogin").AddComponent<Button>();
+			});
+			ranking.loadingViewController = Scenes.BuildView<LoadingViewController>(view, "LoadingView", (loading, root) => {
+				loading.loadingPanel = Scenes.Child(root, "Loading");
+				loading.completedPanel = Scenes.Child(root, "Completed");
+				loading.failedPanel = Scenes.Child(root, "Failed");
+				loading.textProgress = Text(loading.loadingPanel.transform, "TextProgress", "");
+				loading.progressMeter = Scenes.Child(loading.loadingPanel.transform, "ProgressMeter").AddComponent<ValueMeter>();
+			});
+			var list = Scenes.Child(view, "RankingList").AddComponent<RankingItemListController>();
+			list.scroller = list.gameObject.AddComponent<ScrollRect>();
+			list.itemContainer = Scenes.Child(list.transform, "Items").transform;
+			list.listItemPrefab = Scenes.Prefab(prefab => {
+				prefab.name = "RankingListItem";
+				var item = prefab.AddComponent<RankingListItem>();
+				item.textRank = Text(prefab.transform, "TextRank", "");
+				item.textName = Text(prefab.transform, "TextName", "");
+				item.textScore = Text(prefab.transform, "TextScore", "");
+				item.imagePicture = Scenes.Child(prefab.transform, "Picture").AddComponent<RawImage>();
+				item.topRankGradient = Scenes.Child(prefab.transform, "TopRankGradient").AddComponent<Image>();
+				item.currentUserScoreOutline = Scenes.Child(prefab.transform, "CurrentUserScoreOutline").AddComponent<Image>();
+				item.selectionHighlight = Scenes.Child(prefab.transform, "SelectionHighlight").AddComponent<Image>();
+			}).GetComponent<RankingListItem>();
+			ranking.rankingItemListController = list;
 		});
 	}
 }

@@ -43,6 +43,7 @@ public static partial class LevelScene
 		counter.textGreenPacketCount = Text(counter.transform, "TextGreenPacketCount", "");
 		counter.gameObject.SetActive(true);
 		var ui = canvas.GetComponent<GameUIManager>();
+		((PauseMenuController)ui.pauseMenu).textLevelObjective.text = "Collect the green packets.";
 		if (ui.dialogPanelController == null)
 		{
 			ui.dialogPanelController = Scenes.BuildView<DialogPanelController>(canvas, "DialogPanel", (dialog, view) => {

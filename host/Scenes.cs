@@ -46,7 +46,7 @@ public static class Scenes
 			LocalizedText(play.transform, "TITLE_PLAY");
 			play.gameObject.AddComponent<Button>().onClick.AddListener(() => play.LoadLevel(ProjectConstants.Scenes.AllScenes.ToList().IndexOf("LevelSelection")));
 		});
-		var arenaView = BuildGameModeView(canvas.transform, GameMode.ArenaMode, view => { });
+		var arenaView = LevelScene.BuildArenaModeView(canvas.transform, cronPanel);
 
 		BuildView<GameModesPanelController>(canvas.transform, "GameModesPanel", (panel, view) => {
 			panel.isViewReadyInitially = true;

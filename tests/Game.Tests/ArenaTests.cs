@@ -40,4 +40,61 @@ public class ArenaTests : HostTest
 		Assert.Contains("[view] RewardPanel: " + LevelScene.AlternativeGreenPacketReward + " CR", printed);
 		Assert.Equal(99999 + LevelScene.AlternativeGreenPacketReward, GameDataManager.gameData.currency);
 	}
+
+	static readonly string[] ToArena = { "ButtonUnlock", "ButtonArenaMode", "ButtonNextCharacter", "ButtonEnter", "ButtonStart", "wait 90" };
+
+	static void ClearRound(int round)
+	{
+		foreach (var enemy in ((EnemyActivationWave)Object.FindObjectOfType<ArenaLevelManager>().roundWaves[round - 1]).enemies) enemy.Kill();
+	}
+
+	[Fact]
+	public void TheArenaIsLockedBeforeItsLevelThenEnteringPaysTheFeeAndItsRoundsFollowOneAnother()
+	{
+		string printed = Play(Lines(new[] { "ButtonArenaMode", "" }, ToArena));
+		Assert.Contains("[message] Clear level 5 to unlock the arena.", printed);
+		Assert.Contains("[view] ArenaEntranceDialog: EntranceFee | 100 CR [ButtonStart, ButtonClose]", printed);
+		Assert.Contains("[scene] Arena", printed);
+		Assert.Contains("PlayerStats Bakar", printed);
+		Assert.Contains("[view] RoundIntroPanel: Round 1", printed);
+		Assert.Equal(99999 - 100, GameDataManager.gameData.currency);
+
+		ClearRound(1);
+		Assert.Contains("[view] RoundIntroPanel: Round 2", Type("wait 60"));
+	}
+
+	[Fact]
+	public void TheResultShowsTheRunKeepsOnlyABetterRecordPaysTheCronsAndRaisesTheLevelAtItsThreshold()
+	{
+		Play("ButtonUnlock");
+		var stats = GameDataManager.gameData.playerLevelStats;
+		stats.exp = stats.GetExpToLevel(2) - 5;
+		Type(ToArena.Skip(1).ToArray());
+		ClearRound(1);
+		// Bakar walks off the floor's left edge over its crons, and gives up the revival.
+		string printed = Type("wait 60", "left 120", "ButtonGiveUp", "wait 60");
+		// 3 crons, 1 kill and 1 round: 30 + 100 + 1000.
+		Assert.Matches(@"\[view\] ArenaResultView: Rounds \| 1 \| Time \| \d\d:\d\d \| Score \| 1130 \| Level \| 1", printed);
+		Assert.Contains("[view] LevelUpPanel: Level up!", printed);
+		Assert.Equal(2, stats.level);
+		Assert.Equal(99999 - 100 + 3, GameDataManager.gameData.currency);
+		var record = GameDataManager.gameData.GetArenaRecord(ArenaId.HexZone);
+		Assert.Equal((1, 1130, CharacterId.Bakar), (record.clearedRound, record.score, record.characterId));
+
+		printed = Type("ButtonReplay", "ButtonStart", "wait 90", "left 120", "ButtonGiveUp", "wait 60");
+		Assert.Contains("Rounds | 0 |", printed);
+		Assert.Equal(1130, GameDataManager.gameData.GetArenaRecord(ArenaId.HexZone).score);
+	}
+
+	[Fact]
+	public void WithFewerCronsThanTheFeeTheEntranceCannotStart()
+	{
+		Play("ButtonUnlock");
+		GameDataManager.gameData.currency = 99;
+		string printed = Type("ButtonArenaMode", "ButtonEnter", "ButtonStart");
+		Assert.Contains("[view] ArenaEntranceDialog: EntranceFee | 100 CR [ButtonClose]", printed);
+		Assert.Contains("[host] no active button 'ButtonStart'", printed);
+		Assert.DoesNotContain("[scene] Arena", printed);
+		Assert.Equal(99, GameDataManager.gameData.currency);
+	}
 }
