@@ -174,8 +174,10 @@ public static partial class LevelScene
 				var toggle = Scenes.Child(tabs.transform, "Toggle" + target.name.Replace("Arena", "").Replace("Panel", "")).AddComponent<Toggle>();
 				toggle.group = tabs;
 				toggle.gameObject.AddComponent<ArenaMenuToggleTag>().targetViewController = target;
-				toggle.onValueChanged.AddListener(on => menu.OnMenuToggle(toggle));
+				// The first tab (the record) is on.
 				if (menu.initialSelectedToggle == null) menu.initialSelectedToggle = toggle;
+				toggle.isOn = toggle == menu.initialSelectedToggle;
+				toggle.onValueChanged.AddListener(on => menu.OnMenuToggle(toggle));
 			}
 			mode.arenaMenuPanelController = menu;
 
