@@ -66,32 +66,6 @@ public static partial class LevelScene
 		rounds.SetActive(true);
 	}
 
-	/// <summary>The game manager of the kind the scene uses, with the scene's events, input, lock-on and players.</summary>
-	static T BuildGame<T>() where T : GameManager
-	{
-		var gameObject = Scenes.Inactive("GameManager");
-		var gameManager = gameObject.AddComponent<T>();
-		gameObject.AddComponent<BackgroundMusicController>().musicClip = new AudioClip { name = "LevelMusic", length = 60 };
-		gameObject.AddComponent<GameEventManager>();
-		gameObject.AddComponent<GameInput>();
-		gameObject.AddComponent<LockOnController>().lockOnIndicator = Scenes.Child(gameObject.transform, "LockOnIndicator").transform;
-		gameObject.AddComponent<PlayerCharactersManager>();
-		gameObject.SetActive(true);
-		return gameManager;
-	}
-
-	static Camera BuildCamera()
-	{
-		var cameraObject = Scenes.Inactive("MainCamera");
-		cameraObject.tag = "MainCamera";
-		var camera = cameraObject.AddComponent<Camera>();
-		cameraObject.AddComponent<TimeScaleController>();
-		cameraObject.AddComponent<MainCameraController>();
-		cameraObject.transform.position = new Vector3(0f, 2f, -10f);
-		cameraObject.SetActive(true);
-		return camera;
-	}
-
 	/// <summary>
 	/// The arena's views on the HUD: the round intro, and the arena game over in place of the
 	/// level's, offering the HUD's revival before the result.

@@ -35,6 +35,7 @@ public static partial class LevelScene
 	public static void BuildHariRayaLevel()
 	{
 		var gameManager = BuildGame<GameManager>();
+		// The scene is not a level's (it is out of the build list), so the revival's cost is flat.
 		gameManager.revivalCostUpgradeInfo = new UpgradeInfo { baseCost = 100, nearestRoundNumber = 50 };
 		var camera = BuildCamera();
 		var canvas = BuildHud(camera);
@@ -44,6 +45,7 @@ public static partial class LevelScene
 		counter.gameObject.SetActive(true);
 		var ui = canvas.GetComponent<GameUIManager>();
 		((PauseMenuController)ui.pauseMenu).textLevelObjective.text = "Collect the green packets.";
+		// The ending's dialog panel, unless the level HUD holds one.
 		if (ui.dialogPanelController == null)
 		{
 			ui.dialogPanelController = Scenes.BuildView<DialogPanelController>(canvas, "DialogPanel", (dialog, view) => {

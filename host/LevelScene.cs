@@ -22,16 +22,32 @@ public static partial class LevelScene
 
 	public static void Build()
 	{
-		var gameObject = Scenes.Inactive("GameManager");
-		var gameManager = gameObject.AddComponent<LevelModeGameManager>();
+		var gameManager = BuildGame<LevelModeGameManager>();
 		gameManager.revivalCostUpgradeInfo = new UpgradeInfo { baseCost = 100, levelCoefficient = 50, levelExponent = 1, nearestRoundNumber = 50 };
+		BuildHud(BuildCamera());
+		BuildCourse();
+		BuildTarget();
+		foreach (var character in Characters) BuildCharacter(character);
+		BuildEnemies();
+		BuildLevelObjects();
+	}
+
+	/// <summary>The game manager of the kind the scene uses, with the scene's events, input, lock-on and players.</summary>
+	static T BuildGame<T>() where T : GameManager
+	{
+		var gameObject = Scenes.Inactive("GameManager");
+		var gameManager = gameObject.AddComponent<T>();
 		gameObject.AddComponent<BackgroundMusicController>().musicClip = new AudioClip { name = "LevelMusic", length = 60 };
 		gameObject.AddComponent<GameEventManager>();
 		gameObject.AddComponent<GameInput>();
 		gameObject.AddComponent<LockOnController>().lockOnIndicator = Scenes.Child(gameObject.transform, "LockOnIndicator").transform;
 		gameObject.AddComponent<PlayerCharactersManager>();
 		gameObject.SetActive(true);
+		return gameManager;
+	}
 
+	static Camera BuildCamera()
+	{
 		var cameraObject = Scenes.Inactive("MainCamera");
 		cameraObject.tag = "MainCamera";
 		var camera = cameraObject.AddComponent<Camera>();
@@ -39,13 +55,7 @@ public static partial class LevelScene
 		cameraObject.AddComponent<MainCameraController>();
 		cameraObject.transform.position = new Vector3(0f, 2f, -10f);
 		cameraObject.SetActive(true);
-
-		BuildHud(camera);
-		BuildCourse();
-		BuildTarget();
-		foreach (var character in Characters) BuildCharacter(character);
-		BuildEnemies();
-		BuildLevelObjects();
+		return camera;
 	}
 
 	static Transform BuildHud(Camera camera)
