@@ -117,7 +117,10 @@ public static partial class LevelScene
 	public static GameModeViewController BuildArenaModeView(Transform canvas, PlayerCronPanelController cronPanel)
 	{
 		var entrance = BuildArenaEntranceDialog(canvas, cronPanel);
-		return Scenes.BuildView<ArenaModePanelController>(canvas, "ArenaModeView", (mode, view) => {
+		var arena = Scenes.BuildView<ArenaModePanelController>(canvas, "ArenaModeView", (mode, view) => {
+			// The panel is its own view, hidden until it shows: it starts then, with its tabs active.
+			view.gameObject.SetActive(true);
+			mode.view = mode.transform;
 			mode.gameMode = GameMode.ArenaMode;
 			mode.arenaEntranceDialogController = entrance;
 			mode.arenaSelectionPanelController = Scenes.Child(view, "ArenaSelection").AddComponent<ArenaSelectionPanelController>();
@@ -158,6 +161,8 @@ public static partial class LevelScene
 			Scenes.Child(view, "ButtonEnter").AddComponent<Button>().onClick.AddListener(mode.PromptEnterArena);
 			Scenes.Child(view, "ButtonBack").AddComponent<Button>().onClick.AddListener(mode.Back);
 		});
+		arena.gameObject.SetActive(false);
+		return arena;
 	}
 
 	static ArenaEntranceDialogController BuildArenaEntranceDialog(Transform canvas, PlayerCronPanelController cronPanel)

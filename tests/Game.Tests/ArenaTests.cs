@@ -64,7 +64,7 @@ public class ArenaTests : HostTest
 	}
 
 	[Fact]
-	public void TheResultShowsTheRunKeepsOnlyABetterRecordPaysTheCronsAndRaisesTheLevelAtItsThreshold()
+	public void TheResultShowsTheRunKeepsOnlyABetterRecordPaysTheCronsRaisesTheLevelAtItsThresholdAndTheTitleShowsTheRecord()
 	{
 		Play("ButtonUnlock");
 		var stats = GameDataManager.gameData.playerLevelStats;
@@ -84,6 +84,10 @@ public class ArenaTests : HostTest
 		printed = Type("ButtonReplay", "ButtonStart", "wait 90", "left 120", "ButtonGiveUp", "wait 60");
 		Assert.Contains("Rounds | 0 |", printed);
 		Assert.Equal(1130, GameDataManager.gameData.GetArenaRecord(ArenaId.HexZone).score);
+
+		// Back on the Title, the arena view shows the record.
+		printed = Type("ButtonQuit", "ButtonBack");
+		Assert.Matches(@"\[view\] ArenaInfoPanel: Rounds \| 1 \| Time \| \d\d:\d\d \| Score \| 1130 \| Level \| 2", printed);
 	}
 
 	[Fact]
