@@ -5,9 +5,10 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// The Arena scene, plainly and art blank: the arena mode's game manager, the level scenes' camera
-/// and HUD with the arena's game over and result views and the round intro panel, a square floor with crons on it and a dead zone below,
-/// the character the entrance chose at its centre, and the round waves of walking drones that the
-/// arena level manager brings in round after round.
+/// and HUD with the arena's game over and result views and the round intro panel, a square floor
+/// with crons on it and a dead zone below, the character the entrance chose at its centre, and the
+/// round waves of walking drones that the arena level manager brings in round after round; and the
+/// Title's arena view.
 /// </summary>
 public static partial class LevelScene
 {
@@ -52,11 +53,11 @@ public static partial class LevelScene
 		BuildLootManager();
 		var rounds = Scenes.Inactive("ArenaLevelManager");
 		var levelManager = rounds.AddComponent<ArenaLevelManager>();
+		// Each round's wave, kept inactive with its drones under it, that the rounds copy.
 		levelManager.roundWaves = ArenaRoundDrones.Select((positions, i) => {
-			var wave = Scenes.Child(rounds.transform, "Round" + (i + 1)).AddComponent<EnemyActivationWave>();
+			var wave = Scenes.Inactive("Round" + (i + 1), rounds.transform).AddComponent<EnemyActivationWave>();
 			wave.enemies = positions.Select(p => {
-				var drone = Drone<EnemyCodeDrone>(Scenes.Inactive("CodeDrone"), EnemyId.CodeDrone, p, 180f, true);
-				drone.gameObject.SetActive(true);
+				var drone = Drone<EnemyCodeDrone>(Scenes.Inactive("CodeDrone", wave.transform), EnemyId.CodeDrone, p, 180f, true);
 				return (Enemy)drone;
 			}).ToArray();
 			wave.spawnEffectPrefab = effectPrefab;

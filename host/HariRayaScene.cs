@@ -6,15 +6,15 @@ using UnityEngine.UI;
 /// <summary>
 /// The Hari Raya level, plainly and art blank: a game manager with the level scenes' camera, HUD and
 /// characters, the Raya level manager and its green packet counter, and a road along x with green
-/// packets to collect, LEDs that light as a character passes, and at its end the trigger of the
+/// packets to collect, LEDs across it that light as a character passes, and at its end the trigger of the
 /// ending event (the dialog, the camera turned orthographic over the road, the fog plane gone, the
 /// lens flare over the level, the ending panel, the reward and back to level selection).
 /// </summary>
 public static partial class LevelScene
 {
 	public const float RayaRoadEnd = 22f, RayaEndingX = 20f;
-	/// <summary>The green packets: two in Ali's row, one in Comot's.</summary>
-	public static readonly Vector3[] GreenPackets = { new Vector3(3f, 0.5f, 0f), new Vector3(6f, 0.5f, 0f), new Vector3(9f, 0.5f, 2.4f) };
+	/// <summary>The green packets, in Ali's row.</summary>
+	public static readonly Vector3[] GreenPackets = { new Vector3(3f, 0.5f, 0f), new Vector3(6f, 0.5f, 0f), new Vector3(9f, 0.5f, 0f) };
 	public static readonly float[] RayaLedXs = { 4.5f, 7.5f };
 	/// <summary>The rewards: the Raya costume for all the packets, crons for all again, or for not all.</summary>
 	public const string GreenPacketReward = "costume_raya";
@@ -78,7 +78,7 @@ public static partial class LevelScene
 		}
 		foreach (float x in RayaLedXs)
 		{
-			var ledObject = Trigger("RayaLED", new Vector3(x, 1f, 0f), new Vector3(0.5f, 2f, 1f));
+			var ledObject = Trigger("RayaLED", new Vector3(x, 1f, 0f), new Vector3(0.5f, 2f, 8f));
 			ledObject.transform.SetParent(level.transform, true);
 			var led = ledObject.AddComponent<RayaLED>();
 			led.lights = Scenes.Child(ledObject.transform, "Lights").AddComponent<MeshRenderer>();

@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Runs the rounds of the arena scene: when the game starts, round 1 is announced and its wave
-/// brought in; each cleared wave starts the next round. The waves are reused in turn, so the
-/// rounds go on until the game is over, and currentRoundIndex is then the number of rounds cleared.
+/// brought in; each cleared wave starts the next round. The round waves are kept inactive, their
+/// enemies under them, and each round brings in a fresh copy of one, in turn, so the rounds go on
+/// until the game is over, and currentRoundIndex is then the number of rounds cleared.
 /// </summary>
 public class ArenaLevelManager : Singleton<ArenaLevelManager>
 {
@@ -16,15 +17,10 @@ public class ArenaLevelManager : Singleton<ArenaLevelManager>
 	public int currentRoundIndex { get; private set; }
 
 	bool isStarted;
+	EnemyWave currentWave;
 
 	void Start()
 	{
-		foreach (var wave in roundWaves)
-		{
-			wave.Deactivate();
-			wave.WaveClearedEvent += OnWaveCleared;
-		}
-
 		GameManager.instance.GameStartedEvent += OnGameStarted;
 	}
 
@@ -45,7 +41,11 @@ public class ArenaLevelManager : Singleton<ArenaLevelManager>
 		if (roundIntroPanelController != null)
 			roundIntroPanelController.Show();
 
-		GetRoundWave(roundIndex).Activate();
+		// A copy, as the enemies of a cleared wave are gone.
+		currentWave = Instantiate(GetRoundWave(roundIndex), transform);
+		currentWave.WaveClearedEvent += OnWaveCleared;
+		currentWave.gameObject.SetActive(true);
+		currentWave.Activate();
 	}
 
 	void OnWaveCleared()
@@ -53,7 +53,7 @@ public class ArenaLevelManager : Singleton<ArenaLevelManager>
 		if (GameManager.instance.gameState != GameState.Started)
 			return;
 
-		GetRoundWave(currentRoundIndex).Deactivate();
+		Destroy(currentWave.gameObject);
 		StartRound(currentRoundIndex + 1);
 	}
 

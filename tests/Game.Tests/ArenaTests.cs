@@ -12,40 +12,42 @@ public class ArenaTests : HostTest
 	static readonly string[] ToHariRaya = { "ButtonUnlock", "ButtonHariRaya", "wait 45" };
 
 	[Fact]
-	public void TheHariRayaModeIsLockedBeforeItsLevelItsPacketsAreCountedAndItsEndingPaysAndGoesToLevelSelection()
+	public void TheHariRayaModeIsLockedBeforeItsLevelAndWithoutAllThePacketsItsEndingPaysCronsAndGoesToLevelSelection()
 	{
-		string printed = Play(Lines(new[] { "ButtonHariRaya", "" }, ToHariRaya, new[] { "right 100" }));
+		// Bakar walks his row, past the LEDs, beside the packets in Ali's.
+		string printed = Play(Lines(new[] { "ButtonHariRaya", "" }, ToHariRaya, new[] { "switch", "right 100" }));
 		Assert.Contains("[message] Clear level " + LevelScene.HariRayaTargetLevel + " to unlock the Hari Raya special.", printed);
 		Assert.Contains("[scene] HariRayaLevel", printed);
-		Assert.Contains("| 2/3 [", printed);
+		Assert.Contains("| 0/3 [", printed);
 		Assert.All(Object.FindObjectsOfType<RayaLED>(), led => Assert.True(led.isOn));
 
-		printed = Type("right 200", "wait 100");
+		printed = Type("right 150", "wait 100");
 		Assert.Contains("[view] RewardPanel: " + LevelScene.StandardReward + " CR", printed);
 		Assert.Contains("[scene] LevelSelection", printed);
 		Assert.Equal(99999 + LevelScene.StandardReward, GameDataManager.gameData.currency);
 	}
 
 	[Fact]
-	public void AllTheGreenPacketsGiveTheRayaCostumeOnceThenTheAlternativeReward()
+	public void CollectingThePacketsCountsThemAndAllOfThemGiveTheRayaCostumeOnceThenTheAlternativeReward()
 	{
-		// Ali takes the two packets in his row, Comot the one in his and reaches the ending.
-		string[] allPackets = { "right 100", "switch", "switch", "right 300", "wait 100" };
-		string printed = Play(Lines(ToHariRaya, allPackets));
+		string printed = Play(Lines(ToHariRaya, new[] { "right 100" }));
+		Assert.Contains("| 3/3 [", printed);
+		printed = Type("right 150", "wait 100");
 		Assert.Contains("[view] RewardPanel: <size=30>Obtained</size> Raya Costume", printed);
 		Assert.True(GameDataManager.gameData.playerInventory.ContainsItem(LevelScene.GreenPacketReward));
 		Assert.Equal(99999, GameDataManager.gameData.currency);
 
-		printed = Type(Lines(new[] { "ButtonBack", "ButtonHariRaya", "wait 45" }, allPackets));
+		printed = Type("ButtonBack", "ButtonHariRaya", "wait 45", "right 250", "wait 100");
 		Assert.Contains("[view] RewardPanel: " + LevelScene.AlternativeGreenPacketReward + " CR", printed);
 		Assert.Equal(99999 + LevelScene.AlternativeGreenPacketReward, GameDataManager.gameData.currency);
 	}
 
 	static readonly string[] ToArena = { "ButtonUnlock", "ButtonArenaMode", "ButtonNextCharacter", "ButtonEnter", "ButtonStart", "wait 90" };
 
-	static void ClearRound(int round)
+	/// <summary>Kills the round's drones, all in by now.</summary>
+	static void ClearRound()
 	{
-		foreach (var enemy in ((EnemyActivationWave)Object.FindObjectOfType<ArenaLevelManager>().roundWaves[round - 1]).enemies) enemy.Kill();
+		foreach (var drone in Object.FindObjectsOfType<EnemyCodeDrone>()) drone.Kill();
 	}
 
 	[Fact]
@@ -59,8 +61,14 @@ public class ArenaTests : HostTest
 		Assert.Contains("[view] RoundIntroPanel: Round 1", printed);
 		Assert.Equal(99999 - 100, GameDataManager.gameData.currency);
 
-		ClearRound(1);
+		ClearRound();
 		Assert.Contains("[view] RoundIntroPanel: Round 2", Type("wait 60"));
+		Assert.Equal(2, Object.FindObjectsOfType<EnemyCodeDrone>().Length);
+
+		// Round 3 brings round 1's drone in again.
+		ClearRound();
+		Assert.Contains("[view] RoundIntroPanel: Round 3", Type("wait 60"));
+		Assert.Single(Object.FindObjectsOfType<EnemyCodeDrone>(), drone => !drone.isDestroyed);
 	}
 
 	[Fact]
@@ -70,7 +78,7 @@ public class ArenaTests : HostTest
 		var stats = GameDataManager.gameData.playerLevelStats;
 		stats.exp = stats.GetExpToLevel(2) - 5;
 		Type(ToArena.Skip(1).ToArray());
-		ClearRound(1);
+		ClearRound();
 		// Bakar walks off the floor's left edge over its crons, and gives up the revival.
 		string printed = Type("wait 60", "left 120", "ButtonGiveUp", "wait 60");
 		// 3 crons, 1 kill and 1 round: 30 + 100 + 1000.
