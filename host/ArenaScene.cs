@@ -56,10 +56,7 @@ public static partial class LevelScene
 		// Each round's wave, kept inactive with its drones under it, that the rounds copy.
 		levelManager.roundWaves = ArenaRoundDrones.Select((positions, i) => {
 			var wave = Scenes.Inactive("Round" + (i + 1), rounds.transform).AddComponent<EnemyActivationWave>();
-			wave.enemies = positions.Select(p => {
-				var drone = Drone<EnemyCodeDrone>(Scenes.Inactive("CodeDrone", wave.transform), EnemyId.CodeDrone, p, 180f, true);
-				return (Enemy)drone;
-			}).ToArray();
+			wave.enemies = positions.Select(p => (Enemy)Drone<EnemyCodeDrone>(Scenes.Inactive("CodeDrone", wave.transform), EnemyId.CodeDrone, p, 180f, true)).ToArray();
 			wave.spawnEffectPrefab = effectPrefab;
 			return (EnemyWave)wave;
 		}).ToArray();

@@ -99,14 +99,20 @@ public class ArenaTests : HostTest
 	}
 
 	[Fact]
-	public void WithFewerCronsThanTheFeeTheEntranceCannotStart()
+	public void WithJustTheFeeTheRunEndsWithoutARevivalOfferAndThenFewerCronsThanTheFeeRefuseTheEntrance()
 	{
 		Play("ButtonUnlock");
-		GameDataManager.gameData.currency = 99;
-		string printed = Type("ButtonArenaMode", "ButtonEnter", "ButtonStart");
+		GameDataManager.gameData.currency = 100;
+		string printed = Type("ButtonArenaMode", "ButtonEnter", "ButtonStart", "wait 90", "left 120", "wait 30");
+		Assert.DoesNotContain("[view] RevivalView", printed);
+		// The 3 crons picked up are paid, fewer than the fee: no replay.
+		Assert.Matches(@"\[view\] ArenaResultView: Rounds \| 0 \| [^\n]*\[ButtonQuit\]", printed);
+		Assert.Equal(3, GameDataManager.gameData.currency);
+
+		printed = Type("ButtonQuit", "ButtonBack", "ButtonEnter", "ButtonStart");
 		Assert.Contains("[view] ArenaEntranceDialog: EntranceFee | 100 CR [ButtonClose]", printed);
 		Assert.Contains("[host] no active button 'ButtonStart'", printed);
 		Assert.DoesNotContain("[scene] Arena", printed);
-		Assert.Equal(99, GameDataManager.gameData.currency);
+		Assert.Equal(3, GameDataManager.gameData.currency);
 	}
 }
