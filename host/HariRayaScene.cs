@@ -54,10 +54,6 @@ public static partial class LevelScene
 				dialog.textSpeech = Text(view, "TextSpeech", "");
 			});
 		}
-		Scenes.BuildView<RewardPanelController>(canvas, "RewardPanel", (reward, view) => {
-			reward.textReward = Text(view, "TextReward", "");
-			reward.panel = Scenes.Child(view, "Panel").transform;
-		});
 		var endingPanel = Scenes.BuildView<UIViewController>(canvas, "EndingPanel", (panel, view) => Text(view, "TextEnding", "Selamat Hari Raya"));
 
 		Scenes.Inactive("RayaLevelManager").AddComponent<RayaLevelManager>().gameObject.SetActive(true);

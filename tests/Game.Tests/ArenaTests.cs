@@ -22,7 +22,7 @@ public class ArenaTests : HostTest
 		Assert.All(Object.FindObjectsOfType<RayaLED>(), led => Assert.True(led.isOn));
 
 		printed = Type("right 150", "wait 100");
-		Assert.Contains("[view] RewardPanel: " + LevelScene.StandardReward + " CR", printed);
+		Assert.Contains("[view] RewardPanel(Clone): " + LevelScene.StandardReward + " CR", printed);
 		Assert.Contains("[scene] LevelSelection", printed);
 		Assert.Equal(99999 + LevelScene.StandardReward, GameDataManager.gameData.currency);
 	}
@@ -33,12 +33,12 @@ public class ArenaTests : HostTest
 		string printed = Play(Lines(ToHariRaya, new[] { "right 100" }));
 		Assert.Contains("| 3/3 [", printed);
 		printed = Type("right 150", "wait 100");
-		Assert.Contains("[view] RewardPanel: <size=30>Obtained</size> Raya Costume", printed);
+		Assert.Contains("[view] RewardPanel(Clone): <size=30>Obtained</size> Raya Costume", printed);
 		Assert.True(GameDataManager.gameData.playerInventory.ContainsItem(LevelScene.GreenPacketReward));
 		Assert.Equal(99999, GameDataManager.gameData.currency);
 
 		printed = Type("ButtonBack", "ButtonHariRaya", "wait 45", "right 250", "wait 100");
-		Assert.Contains("[view] RewardPanel: " + LevelScene.AlternativeGreenPacketReward + " CR", printed);
+		Assert.Contains("[view] RewardPanel(Clone): " + LevelScene.AlternativeGreenPacketReward + " CR", printed);
 		Assert.Equal(99999 + LevelScene.AlternativeGreenPacketReward, GameDataManager.gameData.currency);
 	}
 
@@ -93,8 +93,8 @@ public class ArenaTests : HostTest
 		Assert.Contains("Rounds | 0 |", printed);
 		Assert.Equal(1130, GameDataManager.gameData.GetArenaRecord(ArenaId.HexZone).score);
 
-		// Back on the Title, the arena view shows the record.
-		printed = Type("ButtonQuit", "ButtonBack");
+		// Back on the Title (past the ad and its no-ads offer), the arena view shows the record.
+		printed = Type("ButtonQuit", "n", "ButtonBack");
 		Assert.Matches(@"\[view\] ArenaInfoPanel: Rounds \| 1 \| Time \| \d\d:\d\d \| Score \| 1130 \| Level \| 2", printed);
 	}
 
@@ -109,7 +109,7 @@ public class ArenaTests : HostTest
 		Assert.Matches(@"\[view\] ArenaResultView: Rounds \| 0 \| [^\n]*\[ButtonQuit\]", printed);
 		Assert.Equal(3, GameDataManager.gameData.currency);
 
-		printed = Type("ButtonQuit", "ButtonBack", "ButtonEnter", "ButtonStart");
+		printed = Type("ButtonQuit", "n", "ButtonBack", "ButtonEnter", "ButtonStart");
 		Assert.Contains("[view] ArenaEntranceDialog: EntranceFee | 100 CR [ButtonClose]", printed);
 		Assert.Contains("[host] no active button 'ButtonStart'", printed);
 		Assert.DoesNotContain("[scene] Arena", printed);

@@ -43,6 +43,7 @@ public abstract class HostTest : IDisposable
 		Application.persistentDataPath = dataFolder;
 		typeof(GameModesPanelController).GetField("selectedGameMode", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		LevelListController.lastSelectedLevel = null;
+		typeof(AdvertisementSceneController).GetField("AdsViewedLastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Scenes.Register();
 		output = new StringWriter();
 		Program.Run(new StringReader("n\n" + string.Join("\n", lines) + "\n"), output, 3000);
