@@ -23,7 +23,7 @@ public abstract class HostTest : IDisposable
 	/// <summary>A level with neither an intro nor level objects: the course, the target and the droid.</summary>
 	protected const int PlainLevel = 17;
 
-	protected static readonly string[] ToLevel1 = { "ButtonStoryMode", "ButtonPlay", "Level 1", "ButtonStart", "wait 45", "ButtonSkip", "ButtonClose" };
+	protected static readonly string[] ToLevel1 = new[] { "ButtonStoryMode", "ButtonPlay", "Level 1", "ButtonStart" }.Concat(SkipIntro).ToArray();
 
 	protected HostTest()
 	{
@@ -54,6 +54,7 @@ public abstract class HostTest : IDisposable
 		Application.persistentDataPath = dataFolder;
 		typeof(GameModesPanelController).GetField("selectedGameMode", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		LevelListController.lastSelectedLevel = null;
+		typeof(AdvertisementSceneController).GetField("AdsViewedLastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Scenes.Register();
 		var achievements = typeof(AchievementManager);
 		achievements.GetMethod("CreateAchievementObjects", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
@@ -75,7 +76,7 @@ public abstract class HostTest : IDisposable
 	/// <summary>The typed lines from a fresh start to the given level under way, with the debug save.</summary>
 	protected static string[] ToLevel(int level)
 	{
-		return new[] { "ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "Level " + level, "ButtonStart", "wait 45", "ButtonSkip", "ButtonClose" };
+		return new[] { "ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "Level " + level, "ButtonStart" }.Concat(SkipIntro).ToArray();
 	}
 
 	static readonly Lazy<string> server = new Lazy<string>(() =>
