@@ -75,7 +75,7 @@ public static class Program
 		for (int frame = 0; frame < maxFrames && quiet < QuietFrames; frame++)
 		{
 			if (!Frame(input)) return false;
-			bool busy = GameSceneManager.IsTransitioning() || PassingScenes.Contains(SceneName()) || viewTransitioning;
+			bool busy = GameSceneManager.IsTransitioning() || PassingScenes.Contains(SceneName()) && !viewWaiting || viewTransitioning;
 			quiet = busy ? 0 : quiet + 1;
 		}
 		string screen = "[screen] " + SceneName() + Describe(null);
@@ -87,8 +87,8 @@ public static class Program
 		return true;
 	}
 
-	/// <summary>Whether a view was in a transition after the last frame.</summary>
-	static bool viewTransitioning;
+	/// <summary>Whether a view was in a transition, or one (not a message box) was shown, after the last frame.</summary>
+	static bool viewTransitioning, viewWaiting;
 
 	/// <summary>One frame, then what became ready is printed; a ready message box waits for its answer.</summary>
 	static bool Frame(TextReader input)
@@ -96,10 +96,11 @@ public static class Program
 		EngineHost.RunFrame();
 		// Downloads run on their own threads in real time.
 		System.Threading.Thread.Sleep(1);
-		viewTransitioning = false;
+		viewTransitioning = viewWaiting = false;
 		foreach (var view in Object.FindObjectsOfType<ViewController>())
 		{
 			viewTransitioning |= view.viewState == ViewController.ViewState.Transitioning;
+			viewWaiting |= view.viewState == ViewController.ViewState.Ready && !(view is MessageBox);
 			if (view.viewState != ViewController.ViewState.Ready) { readyViews.Remove(view); continue; }
 			if (!readyViews.Add(view)) continue;
 			if (view is MessageBox box) { if (!Answer(box, input)) return false; }

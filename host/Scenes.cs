@@ -23,6 +23,7 @@ public static class Scenes
 		{
 			EngineHost.sceneBuilders[ProjectConstants.Scenes.AllScenes[LevelInfoManager.GetLevelSceneIndex(level)]] = LevelScene.Build;
 		}
+		GameUpdateScene.Register();
 	}
 
 	public const int ArenaTargetLevel = 5;
@@ -79,6 +80,7 @@ public static class Scenes
 		var debug = Child(canvas.transform, "DebugPanel").AddComponent<DebugPanelController>();
 		Child(debug.transform, "ButtonReset").AddComponent<Button>().onClick.AddListener(debug.Reset);
 		Child(debug.transform, "ButtonUnlock").AddComponent<Button>().onClick.AddListener(debug.Unlock);
+		GameUpdateScene.BuildTitlePart(canvas.transform);
 	}
 
 	static GameModeViewController BuildGameModeView(Transform parent, GameMode gameMode, Action<Transform> setup)
@@ -137,6 +139,7 @@ public static class Scenes
 
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);
+		BuildAssetBundleDownloadPanel(canvas.transform);
 
 		var infoPanel = BuildView<LevelInfoPanelController>(canvas.transform, "LevelInfoPanel", (panel, view) => {
 			panel.textLevel = Child(view, "TextLevel").AddComponent<Text>();
@@ -273,6 +276,11 @@ public static class Scenes
 			panel.downloadProgressMeter = meter.AddComponent<ProgressMeter>();
 			panel.downloadProgressMeter.textProgress = Child(meter.transform, "TextProgress").AddComponent<Text>();
 			panel.downloadProgressMeter.progressMeter = Child(meter.transform, "Meter").AddComponent<ValueMeter>();
+			ButtonGroup(panel.downloadPromptPanel.transform, "Buttons", ("ButtonAccept", panel.AcceptDownload), ("ButtonDecline", panel.DeclineDownload));
+			ButtonGroup(panel.downloadUnavailablePanel.transform, "Buttons", ("ButtonAccept", panel.AcceptDownload), ("ButtonDecline", panel.DeclineDownload));
+			ButtonGroup(panel.downloadingPanel.transform, "Buttons", ("ButtonCancel", panel.CancelDownload));
+			ButtonGroup(panel.downloadFailedPanel.transform, "Buttons", ("ButtonRetry", panel.RetryDownload), ("ButtonCancel", panel.CancelDownload));
+			ButtonGroup(panel.downloadCompletedPanel.transform, "Buttons", ("ButtonDone", panel.CompleteDownload));
 		});
 	}
 

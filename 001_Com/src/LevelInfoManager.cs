@@ -39,12 +39,12 @@ public static class LevelInfoManager
 	}
 	
 	/// <summary>
-	/// Subtracts the leading scenes plus one more trailing non-level scene; with 12 scenes in build
-	/// settings this gives 7 levels.
+	/// Subtracts the leading scenes plus one more from all the scenes, those that come in bundles
+	/// (not in the build settings) too; with 12 scenes this gives 7 levels.
 	/// </summary>
 	public static int GetLevelTotal ()
 	{
-		return SceneManager.sceneCountInBuildSettings - LevelInfoManager.LevelSceneIndexOffset - 1;
+		return ProjectConstants.Scenes.AllScenes.Length - LevelInfoManager.LevelSceneIndexOffset - 1;
 	}
 	
 	/// <summary>
@@ -62,8 +62,9 @@ public static class LevelInfoManager
 
 	public static int GetCurrentLevel ()
 	{
-		// Returns zero or negative when the active scene is not a level scene.
-		return SceneManager.GetActiveScene().buildIndex - LevelInfoManager.LevelSceneIndexOffset;
+		// Returns zero or negative when the active scene is not a level scene. A scene from a bundle
+		// has no build index, so its place in AllScenes is taken.
+		return System.Array.IndexOf(ProjectConstants.Scenes.AllScenes, SceneManager.GetActiveScene().name) - LevelInfoManager.LevelSceneIndexOffset;
 	}
 	
 	/// <summary>

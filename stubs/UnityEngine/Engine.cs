@@ -109,6 +109,8 @@ namespace UnityEngine
         public static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
         public static readonly List<string> buildScenes = new List<string>();
         public static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+        /// <summary>Builds a scene that a loaded asset bundle holds.</summary>
+        public static Action bundleSceneBuilder;
         public static event Action<string> SceneChanged;
         public static float frameTime = 1f / 30f;
 
@@ -155,7 +157,7 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Engine.levelLoadTime = 0f;
             ContactTracker.Reset();
-            sceneBuilders.Clear(); buildScenes.Clear(); prefabs.Clear();
+            sceneBuilders.Clear(); buildScenes.Clear(); prefabs.Clear(); AssetBundle.loaded.Clear();
             SceneChanged = null;
             Engine.ResetSceneLoadedEvent();
             PlayerPrefs.Reload();
@@ -376,7 +378,8 @@ namespace UnityEngine
 
         internal static void LoadSceneNow(string name)
         {
-            if (!EngineHost.sceneBuilders.ContainsKey(name) && !EngineHost.buildScenes.Contains(name))
+            if (!EngineHost.sceneBuilders.TryGetValue(name, out var build) && AssetBundle.HoldsScene(name)) build = EngineHost.bundleSceneBuilder;
+            if (build == null && !EngineHost.buildScenes.Contains(name))
             {
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
                 return;
@@ -386,7 +389,7 @@ namespace UnityEngine
             ActiveSceneData = new SceneData(name, EngineHost.buildScenes.IndexOf(name));
             levelLoadTime = Time.time;
             EngineHost.RaiseSceneChanged(name);
-            if (EngineHost.sceneBuilders.TryGetValue(name, out var build)) build();
+            if (build != null) build();
             SceneManager.RaiseSceneLoaded(new Scene(ActiveSceneData));
         }
         internal static void ResetSceneLoadedEvent() { SceneManager.ClearSceneLoaded(); }

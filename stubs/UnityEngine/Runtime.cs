@@ -215,10 +215,24 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
+    /// <summary>
+    /// A bundle is a JSON file, {"name": …, "scenes": [scene names]}; the scenes of the loaded bundles
+    /// can be loaded (the host builds them).
+    /// </summary>
     public sealed class AssetBundle : Object
     {
-        public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
-        public string[] GetAllScenePaths() { return new string[0]; }
+        internal static readonly List<AssetBundle> loaded = new List<AssetBundle>();
+        string[] scenes = new string[0];
+        internal static AssetBundle Load(byte[] data)
+        {
+            JsonElement json = JsonDocument.Parse(data).RootElement;
+            var bundle = new AssetBundle { name = json.GetProperty("name").GetString(), scenes = json.GetProperty("scenes").EnumerateArray().Select(e => e.GetString()).ToArray() };
+            loaded.Add(bundle);
+            return bundle;
+        }
+        internal static bool HoldsScene(string scene) { return loaded.Any(b => b.scenes.Contains(scene)); }
+        public void Unload(bool unloadAllLoadedObjects) { destroyed = true; loaded.Remove(this); }
+        public string[] GetAllScenePaths() { return scenes; }
     }
 
     /// <summary>
@@ -240,14 +254,22 @@ namespace UnityEngine
 
         public WWW(string url) : this(url, null, false) { }
         public WWW(string url, WWWForm form) : this(url, form, false) { }
-        WWW(string url, WWWForm form, bool wantBundle)
+        /// <summary>A bundle from the server takes this many frames (2 s) to come, its progress rising evenly.</summary>
+        const int BundleDownloadFrames = 60;
+        readonly int startFrame = Time.frameCount, frames;
+        readonly bool wantBundle;
+        AssetBundle bundle;
+
+        WWW(string url, WWWForm form, bool wantBundle, int version = 0)
         {
             this.url = url;
+            this.wantBundle = wantBundle;
+            if (wantBundle && !url.StartsWith("file://")) frames = BundleDownloadFrames;
             string target = url.StartsWith(GameServerHost) ? GameServerUrl + url.Substring(GameServerHost.Length) : url;
-            task = Task.Run(() => Fetch(target, form, wantBundle));
+            task = Task.Run(() => Fetch(target, form, wantBundle, version));
         }
 
-        async Task Fetch(string target, WWWForm form, bool wantBundle)
+        async Task Fetch(string target, WWWForm form, bool wantBundle, int version)
         {
             try
             {
@@ -266,7 +288,12 @@ namespace UnityEngine
                     responseHeaders = response.Headers.Concat(response.Content.Headers).ToDictionary(h => h.Key.ToUpperInvariant(), h => string.Join(",", h.Value));
                     if (!response.IsSuccessStatusCode) _error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
-                if (wantBundle && _error == null) assetBundle = new AssetBundle { name = Path.GetFileName(target) };
+                if (wantBundle && _error == null && frames > 0)
+                {
+                    // Kept in the cache under the URL's file name (the bundle's id) and version.
+                    Directory.CreateDirectory(Caching.folder);
+                    File.WriteAllBytes(Path.Combine(Caching.folder, Path.GetFileName(new Uri(target).AbsolutePath) + "_" + version), data);
+                }
             }
             catch (Exception e)
             {
@@ -277,19 +304,20 @@ namespace UnityEngine
         public static WWW LoadFromCacheOrDownload(string url, int version)
         {
             if (!url.Contains("://")) return new WWW("file://" + Path.Combine(Caching.folder, url + "_" + version), null, true);
-            return new WWW(url, null, true);
+            return new WWW(url, null, true, version);
         }
 
         public string url { get; }
-        public bool isDone { get { return task.IsCompleted; } }
+        public bool isDone { get { return task.IsCompleted && Time.frameCount - startFrame >= frames; } }
         public override bool keepWaiting { get { return !isDone; } }
-        public float progress { get { return isDone ? 1f : 0.5f; } }
+        public float progress { get { return isDone ? 1f : frames > 0 ? Math.Min(0.99f, (Time.frameCount - startFrame) / (float)frames) : 0.5f; } }
         public float uploadProgress { get { return isDone ? 1f : 0f; } }
         public string error { get { return isDone ? _error : null; } }
         public byte[] bytes { get { return isDone && data != null ? data : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
-        public AssetBundle assetBundle { get; private set; }
+        /// <summary>The bundle, loaded on the first read of a bundle request that succeeded.</summary>
+        public AssetBundle assetBundle { get { if (bundle == null && wantBundle && isDone && _error == null) bundle = AssetBundle.Load(data); return bundle; } }
         public Texture2D texture { get { return new Texture2D(8, 8); } }
         public Texture2D textureNonReadable { get { return texture; } }
         public void Dispose() { }

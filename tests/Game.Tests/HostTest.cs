@@ -43,6 +43,10 @@ public abstract class HostTest : IDisposable
 		Application.persistentDataPath = dataFolder;
 		typeof(GameModesPanelController).GetField("selectedGameMode", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		LevelListController.lastSelectedLevel = null;
+		var bundles = typeof(GameBundleManager);
+		bundles.GetProperty("downloadedGameBundleDataset").SetValue(null, null);
+		((System.Collections.IDictionary)bundles.GetField("bundleLookup", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		((System.Collections.IList)bundles.GetField("cachedBundleInfoList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		Scenes.Register();
 		output = new StringWriter();
 		Program.Run(new StringReader("n\n" + string.Join("\n", lines) + "\n"), output, 3000);

@@ -1,0 +1,70 @@
+using Xunit;
+
+/// <summary>
+/// The online services through the host with the game server's stand-in up: the game bundles that
+/// Preloading and the GameUpdate scene download, and the levels they hold.
+/// </summary>
+[Collection("Engine")]
+public class OnlineTests : HostTest
+{
+	[Fact]
+	public void TheSecondStartPromptsForTheBundlesAndDownloadsThemWithProgress()
+	{
+		ServerUp();
+		Assert.DoesNotContain("New content is available", Play());
+
+		string printed = Play("ButtonAccept");
+		Assert.Contains("[view] AssetBundleDownloadPanel: New content is available (8.0 MB,", printed);
+		Assert.Contains("[screen] Preloading: Extra levels | 50% [ButtonCancel]", printed);
+		printed = Type("wait 15", "wait 60", "ButtonDone");
+		Assert.Contains("[screen] Preloading: New characters |", printed);
+		Assert.Contains("[scene] Title", printed);
+
+		// A start after that loads both from the cache and prompts no more.
+		printed = Play();
+		Assert.DoesNotContain("[view] AssetBundleDownloadPanel", printed);
+		Assert.True(GameBundleManager.IsSceneBundleLoaded("Level_31"));
+	}
+
+	[Fact]
+	public void TheUpdateScreenListsBothBundlesAndOneDownloadedHoldsALevelThatThenLoads()
+	{
+		ServerUp();
+		string printed = Play("ButtonDownload");
+		Assert.Contains("[scene] GameUpdate", printed);
+		Assert.Contains("[screen] GameUpdate: Extra levels | Ten new levels to play. | First release of the extra levels. | Extra levels | 5.0 MB | download | New characters | 3.0 MB | download [ButtonDownload, ButtonDownloadAll, ButtonBack, Bundle Extra levels, Bundle New characters]", printed);
+
+		printed = Type("ButtonDownload", "ButtonAccept");
+		Assert.Contains("Download Extra levels (5.0 MB)? [ButtonAccept, ButtonDecline]", printed);
+		Assert.Contains("[screen] GameUpdate: Extra levels | 50% |", printed);
+		printed = Type("wait 30", "ButtonDone");
+		Assert.Contains("| Extra levels | installed | New characters | 3.0 MB | download [ButtonDownloadAll, ButtonBack,", printed);
+
+		// The level's download prompt does not show: its scene is built from the loaded bundle.
+		printed = Type(Lines(new[] { "ButtonBack" }, ToLevel(41)));
+		Assert.DoesNotContain("This level needs a download", printed);
+		Assert.Contains("[scene] GadgetLevel_DashGear", printed);
+	}
+
+	[Fact]
+	public void ALevelInABundleAsksForItsDownloadFirstAndThenLoads()
+	{
+		ServerUp();
+		string printed = Play(Lines(ToLevel(41), new[] { "ButtonDecline", "ButtonStart", "ButtonAccept", "wait 30", "ButtonDone" }));
+
+		Assert.Contains("[view] AssetBundleDownloadPanel: This level needs a download (5.0 MB). Download now? [ButtonAccept, ButtonDecline]", printed);
+		Assert.Equal(1, printed.Split("[scene] GadgetLevel_DashGear").Length - 1);
+		Assert.True(printed.IndexOf("Extra levels | 50%") < printed.IndexOf("[scene] GadgetLevel_DashGear"));
+	}
+
+	[Fact]
+	public void WithTheServerDownTheUpdateScreenFailsAndALevelInABundleCannotLoad()
+	{
+		string printed = Play(Lines(new[] { "ButtonDownload" }));
+		Assert.Contains("[screen] GameUpdate: Unable to load the updates. [ButtonReload, ButtonBack]", printed);
+
+		printed = Type(Lines(new[] { "ButtonBack" }, ToLevel(41), new[] { "ButtonAccept" }));
+		Assert.DoesNotContain("[scene] GadgetLevel_DashGear", printed);
+		Assert.Contains("[scene] GameUpdate", printed);
+	}
+}
