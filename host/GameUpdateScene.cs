@@ -34,7 +34,7 @@ public static class GameUpdateScene
 		button.AddComponent<Button>().onClick.AddListener(() => GameSceneManager.GoToScene("GameUpdate"));
 		button.SetActive(true);
 		Scenes.BuildView<UIViewController>(canvas, "ProceedGameUpdatePanel", (panel, view) => {
-			Scenes.Child(view, "ButtonClose").AddComponent<Button>().onClick.AddListener(panel.Close);
+			Scenes.Child(view, "ButtonLater").AddComponent<Button>().onClick.AddListener(panel.Close);
 		});
 	}
 

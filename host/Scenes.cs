@@ -44,7 +44,7 @@ public static class Scenes
 		var storyView = BuildGameModeView(canvas.transform, GameMode.StoryMode, view => {
 			var play = Child(view, "ButtonPlay").AddComponent<LoadLevelOnClick>();
 			LocalizedText(play.transform, "TITLE_PLAY");
-			play.gameObject.AddComponent<Button>().onClick.AddListener(() => play.LoadLevel(ProjectConstants.Scenes.AllScenes.ToList().IndexOf("LevelSelection")));
+			play.gameObject.AddComponent<Button>().onClick.AddListener(() => CloudSync.Play(play));
 		});
 		var arenaView = BuildGameModeView(canvas.transform, GameMode.ArenaMode, view => { });
 
@@ -81,6 +81,7 @@ public static class Scenes
 		Child(debug.transform, "ButtonReset").AddComponent<Button>().onClick.AddListener(debug.Reset);
 		Child(debug.transform, "ButtonUnlock").AddComponent<Button>().onClick.AddListener(debug.Unlock);
 		GameUpdateScene.BuildTitlePart(canvas.transform);
+		CloudSync.BuildTitlePart(canvas.transform);
 	}
 
 	static GameModeViewController BuildGameModeView(Transform parent, GameMode gameMode, Action<Transform> setup)
@@ -205,6 +206,7 @@ public static class Scenes
 	{
 		new GameObject("GameBundleManager").AddComponent<GameBundleManager>();
 		new GameObject("GameDataManager").AddComponent<GameDataManager>();
+		CloudSync.BuildManager();
 		new GameObject("LocalizationSettings").AddComponent<LocalizationSettingsInitializer>();
 
 		var canvas = new GameObject("Canvas");

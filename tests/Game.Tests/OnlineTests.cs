@@ -68,3 +68,24 @@ public class OnlineTests : HostTest
 		Assert.Contains("[scene] GameUpdate", printed);
 	}
 }
+
+/// <summary>Cloud save through Google Play Games' saved game, and what the game schedules and sends.</summary>
+[Collection("Engine")]
+public class CloudSaveTests : HostTest
+{
+	[Fact]
+	public void WithCloudSaveOnASaveIsPushedAndLoadedBackAfterTheLocalSaveIsDeleted()
+	{
+		Play("ButtonUnlock", "ButtonSettings", "ButtonCloudSync");
+		// The quit before the next start saves, and the save goes to the saved game.
+		Play();
+		string savedGame = System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "GooglePlayGames", "Local Player", "SavedGames", "GameData.bin");
+		Assert.True(System.IO.File.Exists(savedGame));
+
+		System.IO.File.Delete(System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "GameData.dat"));
+		string printed = Play("ButtonStoryMode", "ButtonPlay");
+		Assert.Contains("[view] LoadingView: 0% | Loading the saved game... []", printed);
+		Assert.Contains("[screen] LevelSelection:", printed);
+		Assert.Contains("page 1 levels: 1 3*, 2 3*", printed);
+	}
+}
