@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -69,9 +70,9 @@ public class OnlineTests : HostTest
 	}
 }
 
-/// <summary>Cloud save through Google Play Games' saved game, and what the game schedules and sends.</summary>
+/// <summary>Cloud save through Google Play Games' saved game, and the local notifications the game schedules.</summary>
 [Collection("Engine")]
-public class CloudSaveTests : HostTest
+public class CloudSaveAndNotificationTests : HostTest
 {
 	[Fact]
 	public void WithCloudSaveOnASaveIsPushedAndLoadedBackAfterTheLocalSaveIsDeleted()
@@ -87,5 +88,34 @@ public class CloudSaveTests : HostTest
 		Assert.Contains("[view] LoadingView: 0% | Loading the saved game... []", printed);
 		Assert.Contains("[screen] LevelSelection:", printed);
 		Assert.Contains("page 1 levels: 1 3*, 2 3*", printed);
+	}
+
+	/// <summary>Mission manager's start, as a scene holds it, with the save given (a mission's object ready for each kind).</summary>
+	static void StartMissionManager(int missionToken, System.DateTime refillEndTime)
+	{
+		GameDataManager.gameData.missionToken = missionToken;
+		GameDataManager.gameData.missionTokenRefillEndTime = refillEndTime;
+		EngineHost.prefabs["Mission/MissionObjects/Mission_DestroyEnemy"] = Scenes.Prefab(go => { go.name = "Mission_DestroyEnemy"; go.AddComponent<Mission_DestroyEnemy>(); });
+		var manager = Scenes.Inactive("MissionManager");
+		manager.AddComponent<MissionManager>().shouldNotifyNewMission = true;
+		manager.SetActive(true);
+		EngineHost.RunFrame();
+	}
+
+	[Fact]
+	public void WithAFreeMissionSlotTheNewMissionNotificationIsScheduledForTheTokenRefillOnlyWhileItIsAhead()
+	{
+		var scheduled = Assets.SimpleAndroidNotifications.NotificationManager.scheduled;
+		scheduled.Clear();
+		Play();
+		StartMissionManager(0, System.DateTime.Now.AddHours(-1));
+		Assert.Empty(scheduled);
+
+		Play();
+		StartMissionManager(0, System.DateTime.Now.AddHours(2));
+		var notification = Assert.Single(scheduled);
+		Assert.Equal((int)NotificationId.NewMission, notification.Id);
+		Assert.Equal("New mission", notification.Title);
+		Assert.InRange(notification.Delay.TotalMinutes, 119, 120);
 	}
 }
