@@ -278,6 +278,8 @@ public static class Scenes
 			panel.downloadProgressMeter = meter.AddComponent<ProgressMeter>();
 			panel.downloadProgressMeter.textProgress = Child(meter.transform, "TextProgress").AddComponent<Text>();
 			panel.downloadProgressMeter.progressMeter = Child(meter.transform, "Meter").AddComponent<ValueMeter>();
+			Child(panel.downloadUnavailablePanel.transform, "Text").AddComponent<Text>().text = "The download is not available now. Go to the game update?";
+			Child(panel.downloadFailedPanel.transform, "Text").AddComponent<Text>().text = "The download failed.";
 			ButtonGroup(panel.downloadPromptPanel.transform, "Buttons", ("ButtonAccept", panel.AcceptDownload), ("ButtonDecline", panel.DeclineDownload));
 			ButtonGroup(panel.downloadUnavailablePanel.transform, "Buttons", ("ButtonAccept", panel.AcceptDownload), ("ButtonDecline", panel.DeclineDownload));
 			ButtonGroup(panel.downloadingPanel.transform, "Buttons", ("ButtonCancel", panel.CancelDownload));

@@ -48,6 +48,22 @@ public class OnlineTests : HostTest
 	}
 
 	[Fact]
+	public void ADownloadThatFailsOffersARetryThatThenCompletesAll()
+	{
+		ServerUp();
+		Play("ButtonDownload");
+		System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
+		string printed = Type("ButtonDownloadAll", "ButtonAccept", "wait 60");
+		Assert.Contains("Download all updates (8.0 MB)? [ButtonAccept, ButtonDecline]", printed);
+		Assert.Contains("[screen] GameUpdate: The download failed. | ", printed);
+		Assert.Contains("[ButtonRetry, ButtonCancel, ", printed);
+
+		ServerUp();
+		printed = Type("ButtonRetry", "wait 120", "ButtonDone");
+		Assert.Contains("| Extra levels | installed | New characters | installed [ButtonBack,", printed);
+	}
+
+	[Fact]
 	public void ALevelInABundleAsksForItsDownloadFirstAndThenLoads()
 	{
 		ServerUp();
@@ -65,6 +81,7 @@ public class OnlineTests : HostTest
 		Assert.Contains("[screen] GameUpdate: Unable to load the updates. [ButtonReload, ButtonBack]", printed);
 
 		printed = Type(Lines(new[] { "ButtonBack" }, ToLevel(41), new[] { "ButtonAccept" }));
+		Assert.Contains("[view] AssetBundleDownloadPanel: The download is not available now. Go to the game update? [ButtonAccept, ButtonDecline]", printed);
 		Assert.DoesNotContain("[scene] GadgetLevel_DashGear", printed);
 		Assert.Contains("[scene] GameUpdate", printed);
 	}
