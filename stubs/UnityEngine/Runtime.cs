@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine's runtime services: Debug (to the console), Application, PlayerPrefs (a
 // file under persistentDataPath), Resources (files under the output's Resources folder; prefabs that
 // the host registers), TextAsset, placeholder art assets, JsonUtility (System.Text.Json), WWW and
-// WWWForm (HttpClient; the game server's host is pointed at GAME_SERVER_URL), Caching, Screen, Input,
+// WWWForm (HttpClient; the game server's host is pointed at GAME_SERVER_URL; a bundle from the server
+// takes 60 frames), AssetBundle (a JSON file: a name and scene names), Caching (downloaded bundles kept
+// under the data folder), Screen, Input,
 // Handheld (a full-screen movie plays nothing and returns at once), GUILayout (its buttons are never
 // drawn, so never pressed).
 using System;
