@@ -19,6 +19,7 @@ public static class Scenes
 		EngineHost.sceneBuilders["LevelSelection"] = BuildLevelSelection;
 		EngineHost.sceneBuilders["OpeningMovie"] = () => new GameObject("OpeningMovie").AddComponent<OpeningMovieSceneController>();
 		LevelScene.RegisterPrefabs();
+		Economy.Register();
 		for (int level = 1; level <= LevelInfoManager.GetLevelTotal(); level++)
 		{
 			EngineHost.sceneBuilders[ProjectConstants.Scenes.AllScenes[LevelInfoManager.GetLevelSceneIndex(level)]] = LevelScene.Build;
@@ -40,6 +41,7 @@ public static class Scenes
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);
 		var cronPanel = BuildPlayerCronPanel(canvas.transform);
+		Economy.BuildDailyRewardPanel(canvas.transform);
 
 		var storyView = BuildGameModeView(canvas.transform, GameMode.StoryMode, view => {
 			var play = Child(view, "ButtonPlay").AddComponent<LoadLevelOnClick>();
@@ -208,6 +210,7 @@ public static class Scenes
 		new GameObject("GameDataManager").AddComponent<GameDataManager>();
 		CloudSync.BuildManager();
 		new GameObject("LocalizationSettings").AddComponent<LocalizationSettingsInitializer>();
+		Economy.BuildServices();
 
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);
