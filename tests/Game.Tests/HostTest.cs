@@ -47,6 +47,7 @@ public abstract class HostTest : IDisposable
 		bundles.GetProperty("downloadedGameBundleDataset").SetValue(null, null);
 		((System.Collections.IDictionary)bundles.GetField("bundleLookup", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		((System.Collections.IList)bundles.GetField("cachedBundleInfoList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		typeof(AdvertisementSceneController).GetField("AdsViewedLastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Scenes.Register();
 		output = new StringWriter();
 		Program.Run(new StringReader("n\n" + string.Join("\n", lines) + "\n"), output, 3000);

@@ -1,0 +1,118 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The arena mode and the Hari Raya special through the host: their locks on the Title, the arena's
+/// entrance fee, rounds and result, the Hari Raya level's green packets, LEDs and ending rewards.
+/// </summary>
+[Collection("Engine")]
+public class ArenaTests : HostTest
+{
+	static readonly string[] ToHariRaya = { "ButtonUnlock", "ButtonHariRaya", "wait 45" };
+
+	[Fact]
+	public void TheHariRayaModeIsLockedBeforeItsLevelAndWithoutAllThePacketsItsEndingPaysCronsAndGoesToLevelSelection()
+	{
+		// Bakar walks his row, past the LEDs, beside the packets in Ali's.
+		string printed = Play(Lines(new[] { "ButtonHariRaya", "" }, ToHariRaya, new[] { "switch", "right 100" }));
+		Assert.Contains("[message] Clear level " + LevelScene.HariRayaTargetLevel + " to unlock the Hari Raya special.", printed);
+		Assert.Contains("[scene] HariRayaLevel", printed);
+		Assert.Contains("| 0/3 [", printed);
+		Assert.All(Object.FindObjectsOfType<RayaLED>(), led => Assert.True(led.isOn));
+
+		printed = Type("right 150", "wait 100");
+		Assert.Contains("[view] RewardPanel(Clone): " + LevelScene.StandardReward + " CR", printed);
+		Assert.Contains("[scene] LevelSelection", printed);
+		Assert.Equal(99999 + LevelScene.StandardReward, GameDataManager.gameData.currency);
+	}
+
+	[Fact]
+	public void CollectingThePacketsCountsThemAndAllOfThemGiveTheRayaCostumeOnceThenTheAlternativeReward()
+	{
+		string printed = Play(Lines(ToHariRaya, new[] { "right 100" }));
+		Assert.Contains("| 3/3 [", printed);
+		printed = Type("right 150", "wait 100");
+		Assert.Contains("[view] RewardPanel(Clone): <size=30>Obtained</size> Raya Costume", printed);
+		Assert.True(GameDataManager.gameData.playerInventory.ContainsItem(LevelScene.GreenPacketReward));
+		Assert.Equal(99999, GameDataManager.gameData.currency);
+
+		printed = Type("ButtonBack", "ButtonHariRaya", "wait 45", "right 250", "wait 100");
+		Assert.Contains("[view] RewardPanel(Clone): " + LevelScene.AlternativeGreenPacketReward + " CR", printed);
+		Assert.Equal(99999 + LevelScene.AlternativeGreenPacketReward, GameDataManager.gameData.currency);
+	}
+
+	static readonly string[] ToArena = { "ButtonUnlock", "ButtonArenaMode", "ButtonNextCharacter", "ButtonEnter", "ButtonStart", "wait 90" };
+
+	/// <summary>Kills the round's drones, all in by now.</summary>
+	static void ClearRound()
+	{
+		foreach (var drone in Object.FindObjectsOfType<EnemyCodeDrone>()) drone.Kill();
+	}
+
+	[Fact]
+	public void TheArenaIsLockedBeforeItsLevelThenEnteringPaysTheFeeAndItsRoundsFollowOneAnother()
+	{
+		string printed = Play(Lines(new[] { "ButtonArenaMode", "" }, ToArena));
+		Assert.Contains("[message] Clear level 5 to unlock the arena.", printed);
+		Assert.Contains("[view] ArenaEntranceDialog: EntranceFee | 100 CR [ButtonStart, ButtonClose]", printed);
+		Assert.Contains("[scene] Arena", printed);
+		Assert.Contains("PlayerStats Bakar", printed);
+		Assert.Contains("[view] RoundIntroPanel: Round 1", printed);
+		Assert.Equal(99999 - 100, GameDataManager.gameData.currency);
+
+		ClearRound();
+		Assert.Contains("[view] RoundIntroPanel: Round 2", Type("wait 60"));
+		Assert.Equal(2, Object.FindObjectsOfType<EnemyCodeDrone>().Length);
+
+		// Round 3 brings round 1's drone in again.
+		ClearRound();
+		Assert.Contains("[view] RoundIntroPanel: Round 3", Type("wait 60"));
+		Assert.Single(Object.FindObjectsOfType<EnemyCodeDrone>(), drone => !drone.isDestroyed);
+	}
+
+	[Fact]
+	public void TheResultShowsTheRunKeepsOnlyABetterRecordPaysTheCronsRaisesTheLevelAtItsThresholdAndTheTitleShowsTheRecord()
+	{
+		Play("ButtonUnlock");
+		var stats = GameDataManager.gameData.playerLevelStats;
+		stats.exp = stats.GetExpToLevel(2) - 5;
+		Type(ToArena.Skip(1).ToArray());
+		ClearRound();
+		// Bakar walks off the floor's left edge over its crons, and gives up the revival.
+		string printed = Type("wait 60", "left 120", "ButtonGiveUp", "wait 60");
+		// 3 crons, 1 kill and 1 round: 30 + 100 + 1000.
+		Assert.Matches(@"\[view\] ArenaResultView: Rounds \| 1 \| Time \| \d\d:\d\d \| Score \| 1130 \| Level \| 1", printed);
+		Assert.Contains("[view] LevelUpPanel: Level up!", printed);
+		Assert.Equal(2, stats.level);
+		Assert.Equal(99999 - 100 + 3, GameDataManager.gameData.currency);
+		var record = GameDataManager.gameData.GetArenaRecord(ArenaId.HexZone);
+		Assert.Equal((1, 1130, CharacterId.Bakar), (record.clearedRound, record.score, record.characterId));
+
+		printed = Type("ButtonReplay", "ButtonStart", "wait 90", "left 120", "ButtonGiveUp", "wait 60");
+		Assert.Contains("Rounds | 0 |", printed);
+		Assert.Equal(1130, GameDataManager.gameData.GetArenaRecord(ArenaId.HexZone).score);
+
+		// Back on the Title (past the ad and its no-ads offer), the arena view shows the record.
+		printed = Type("ButtonQuit", "n", "ButtonBack");
+		Assert.Matches(@"\[view\] ArenaInfoPanel: Rounds \| 1 \| Time \| \d\d:\d\d \| Score \| 1130 \| Level \| 2", printed);
+	}
+
+	[Fact]
+	public void WithJustTheFeeTheRunEndsWithoutARevivalOfferAndThenFewerCronsThanTheFeeRefuseTheEntrance()
+	{
+		Play("ButtonUnlock");
+		GameDataManager.gameData.currency = 100;
+		string printed = Type("ButtonArenaMode", "ButtonEnter", "ButtonStart", "wait 90", "left 120", "wait 30");
+		Assert.DoesNotContain("[view] RevivalView", printed);
+		// The 3 crons picked up are paid, fewer than the fee: no replay.
+		Assert.Matches(@"\[view\] ArenaResultView: Rounds \| 0 \| [^\n]*\[ButtonQuit\]", printed);
+		Assert.Equal(3, GameDataManager.gameData.currency);
+
+		printed = Type("ButtonQuit", "n", "ButtonBack", "ButtonEnter", "ButtonStart");
+		Assert.Contains("[view] ArenaEntranceDialog: EntranceFee | 100 CR [ButtonClose]", printed);
+		Assert.Contains("[host] no active button 'ButtonStart'", printed);
+		Assert.DoesNotContain("[scene] Arena", printed);
+		Assert.Equal(3, GameDataManager.gameData.currency);
+	}
+}
