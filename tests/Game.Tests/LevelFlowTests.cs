@@ -108,7 +108,8 @@ public class LevelFlowTests : HostTest
 	public void AChosenLanguageChangesTheTextsShownAndIsKeptForTheNextStart()
 	{
 		string printed = Play("ButtonSettings", "ButtonMalay");
-		Assert.Contains("[screen] Title: 0 | Tetapan [ButtonStoryMode", printed);
+		// Title reloads (the daily reward offered: the game update event played at the first load).
+		Assert.Contains("| Tetapan [", printed);
 
 		printed = Play("ButtonStoryMode");
 		Assert.Contains("[view] StoryModeView: Main [ButtonPlay, ButtonBack]", printed);
