@@ -75,7 +75,7 @@ public static class Program
 		for (int frame = 0; frame < maxFrames && quiet < QuietFrames; frame++)
 		{
 			if (!Frame(input)) return false;
-			bool busy = GameSceneManager.IsTransitioning() || PassingScenes.Contains(SceneName()) || viewTransitioning;
+			bool busy = GameSceneManager.IsTransitioning() || PassingScenes.Contains(SceneName()) || viewTransitioning || EngineHost.downloading;
 			quiet = busy ? 0 : quiet + 1;
 		}
 		string screen = "[screen] " + SceneName() + Describe(null);

@@ -19,6 +19,7 @@ public static class Scenes
 		EngineHost.sceneBuilders["LevelSelection"] = BuildLevelSelection;
 		EngineHost.sceneBuilders["OpeningMovie"] = () => new GameObject("OpeningMovie").AddComponent<OpeningMovieSceneController>();
 		LevelScene.RegisterPrefabs();
+		OnlineScenes.Register();
 		for (int level = 1; level <= LevelInfoManager.GetLevelTotal(); level++)
 		{
 			EngineHost.sceneBuilders[ProjectConstants.Scenes.AllScenes[LevelInfoManager.GetLevelSceneIndex(level)]] = LevelScene.Build;
@@ -79,6 +80,7 @@ public static class Scenes
 		var debug = Child(canvas.transform, "DebugPanel").AddComponent<DebugPanelController>();
 		Child(debug.transform, "ButtonReset").AddComponent<Button>().onClick.AddListener(debug.Reset);
 		Child(debug.transform, "ButtonUnlock").AddComponent<Button>().onClick.AddListener(debug.Unlock);
+		OnlineScenes.BuildTitle(canvas.transform, cronPanel);
 	}
 
 	static GameModeViewController BuildGameModeView(Transform parent, GameMode gameMode, Action<Transform> setup)
@@ -203,6 +205,7 @@ public static class Scenes
 		new GameObject("GameBundleManager").AddComponent<GameBundleManager>();
 		new GameObject("GameDataManager").AddComponent<GameDataManager>();
 		new GameObject("LocalizationSettings").AddComponent<LocalizationSettingsInitializer>();
+		OnlineScenes.BuildServices();
 
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);

@@ -162,6 +162,9 @@ namespace UnityEngine
             Input.Clear();
         }
 
+        /// <summary>Whether a WWW download is under way.</summary>
+        public static bool downloading { get { return Engine.downloads > 0; } }
+
         internal static void RaiseSceneChanged(string name) { SceneChanged?.Invoke(name); }
     }
 
@@ -183,6 +186,7 @@ namespace UnityEngine
         internal static string pendingScene;
         internal static AsyncOperation pendingSceneOperation;
         internal static float levelLoadTime;
+        internal static int downloads;
 
         internal static void Register(GameObject go) { gameObjects.Add(go); }
         internal static IEnumerable<GameObject> AllGameObjects() { return gameObjects.Where(g => !g.destroyed).ToList(); }

@@ -244,6 +244,7 @@ namespace UnityEngine
         {
             this.url = url;
             string target = url.StartsWith(GameServerHost) ? GameServerUrl + url.Substring(GameServerHost.Length) : url;
+            System.Threading.Interlocked.Increment(ref Engine.downloads);
             task = Task.Run(() => Fetch(target, form, wantBundle));
         }
 
@@ -272,6 +273,7 @@ namespace UnityEngine
             {
                 _error = e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
             }
+            finally { System.Threading.Interlocked.Decrement(ref Engine.downloads); }
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version)

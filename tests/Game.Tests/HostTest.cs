@@ -43,6 +43,8 @@ public abstract class HostTest : IDisposable
 		Application.persistentDataPath = dataFolder;
 		typeof(GameModesPanelController).GetField("selectedGameMode", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		LevelListController.lastSelectedLevel = null;
+		foreach (var field in typeof(PopUpMessageLoader).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) if (!field.IsLiteral) field.SetValue(null, null);
+		typeof(Facebook.Unity.AccessToken).GetProperty("CurrentAccessToken").SetValue(null, null);
 		Scenes.Register();
 		output = new StringWriter();
 		Program.Run(new StringReader("n\n" + string.Join("\n", lines) + "\n"), output, 3000);

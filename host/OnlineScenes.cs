@@ -1,0 +1,134 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The online services as the scenes hold them: the app's Facebook, ads and purchase managers in
+/// Preloading (kept across scenes), Title's ranking screen (Facebook log-in, the friends' scores,
+/// the player's details and share) and the server's pop-up message, the Advertisement scene, and
+/// the Resources prefabs the game loads (the pop-up message event, the rewarded-ad and rate-app
+/// panels). The Store scene has no classes in this code: it loads empty.
+/// </summary>
+public static class OnlineScenes
+{
+	public static void Register()
+	{
+		EngineHost.sceneBuilders["Advertisement"] = BuildAdvertisement;
+		EngineHost.prefabs["GameEvents/PopUpMessageEvent"] = Scenes.Prefab(go => {
+			go.name = "PopUpMessageEvent";
+			go.AddComponent<PopUpMessageEvent>();
+		});
+		EngineHost.prefabs["UI/RewardedAdPanel"] = Scenes.Prefab(go => {
+			go.name = "RewardedAdPanel";
+			Scenes.BuildView<RewardedAdPanelController>(go.transform, "Panel", (panel, view) => Label(view, "TextLoading", "Loading the video..."));
+		});
+		EngineHost.prefabs["UI/RateAppPanel"] = Scenes.Prefab(go => {
+			go.name = "RateAppPanel";
+			Scenes.BuildView<RateAppPanelController>(go.transform, "Panel", (panel, view) => {
+				Label(view, "TextRate", "Enjoying the game? Rate it!");
+				panel.messageRequestFeedback = "Would you tell us how to make it better?";
+				panel.stars = new Toggle[5];
+				for (int i = 0; i < panel.stars.Length; i++)
+				{
+					panel.stars[i] = Scenes.Child(view, "Star" + (i + 1)).AddComponent<Toggle>();
+				}
+				Scenes.Child(view, "ButtonRate").AddComponent<Button>().onClick.AddListener(panel.Rate);
+				Scenes.Child(view, "ButtonSkip").AddComponent<Button>().onClick.AddListener(panel.Skip);
+			});
+		});
+	}
+
+	/// <summary>The app's managers, in the first scene.</summary>
+	public static void BuildServices()
+	{
+		new GameObject("MainApplication").AddComponent<MainApplicationController>();
+		new GameObject("FacebookGameServicesManager").AddComponent<FacebookGameServicesManager>();
+		new GameObject("IAPManager").AddComponent<IAPManager>();
+		var ads = Scenes.Inactive("MobileAdsManager");
+		var manager = ads.AddComponent<MobileAdsManager>();
+		manager.interstitialAdsProvider = MobileAdsProvider.Unity;
+		manager.rewardedVideoProvider = MobileAdsProvider.Chartboost;
+		ads.SetActive(true);
+	}
+
+	/// <summary>
+	/// Title's ranking screen (opened by ButtonRanking) and the pop-up message view that the pop-up
+	/// message event shows.
+	/// </summary>
+	public static void BuildTitle(Transform canvas, PlayerCronPanelController cronPanel)
+	{
+		var ranking = Scenes.Inactive("RankingPanel", canvas);
+		Scenes.Child(canvas, "ButtonRanking").AddComponent<Button>().onClick.AddListener(() => ranking.SetActive(true));
+		Scenes.Child(ranking.transform, "ButtonClose").AddComponent<Button>().onClick.AddListener(() => ranking.SetActive(false));
+		var controller = ranking.AddComponent<RankingPanelController>();
+		controller.facebookLoginPanelController = Scenes.BuildView<FacebookLoginPanelController>(ranking.transform, "FacebookLoginPanel", (login, view) => {
+			Label(view, "TextLogin", "Log in to Facebook to see your friends' scores.");
+			login.loginButton = Scenes.Child(view, "ButtonLogin").AddComponent<Button>();
+		});
+		controller.loadingViewController = Scenes.BuildView<LoadingViewController>(ranking.transform, "LoadingView", (loading, view) => {
+			loading.textProgress = Scenes.Child(view, "TextProgress").AddComponent<Text>();
+			loading.progressMeter = Scenes.Child(view, "ProgressMeter").AddComponent<ValueMeter>();
+			loading.loadingPanel = Label(view, "TextLoading", "Loading...").gameObject;
+			loading.failedPanel = Label(view, "TextFailed", "The ranking could not be loaded.").gameObject;
+		});
+		controller.rankingDetailsPanelController = Scenes.BuildView<RankingDetailsPanelController>(ranking.transform, "RankingDetailsPanel", (details, view) => {
+			details.textRank = Scenes.Child(view, "TextRank").AddComponent<Text>();
+			details.textName = Scenes.Child(view, "TextName").AddComponent<Text>();
+			details.textScore = Scenes.Child(view, "TextScore").AddComponent<Text>();
+			var share = Scenes.Inactive("ButtonShare", view);
+			details.buttonShare = share.AddComponent<Button>();
+			var shareScore = share.AddComponent<ShareScoreButton>();
+			shareScore.messageFormat = "I scored {0}. Can you beat it?";
+			shareScore.title = "Beat my score";
+			shareScore.rankingDetailsPanelController = details;
+			share.SetActive(true);
+		});
+
+		var list = controller.rankingItemListController = Scenes.Child(ranking.transform, "RankingList").AddComponent<RankingItemListController>();
+		list.scroller = list.gameObject.AddComponent<ScrollRect>();
+		list.itemContainer = Scenes.Child(list.transform, "Items").transform;
+		list.listItemPrefab = Scenes.Prefab(go => {
+			go.name = "RankingItem";
+			var item = go.AddComponent<RankingListItem>();
+			item.textRank = Scenes.Child(go.transform, "TextRank").AddComponent<Text>();
+			item.textName = Scenes.Child(go.transform, "TextName").AddComponent<Text>();
+			item.textScore = Scenes.Child(go.transform, "TextScore").AddComponent<Text>();
+			item.imagePicture = Scenes.Child(go.transform, "Picture").AddComponent<RawImage>();
+			item.topRankGradient = Scenes.Child(go.transform, "TopRankGradient").AddComponent<Image>();
+			item.currentUserScoreOutline = Scenes.Child(go.transform, "CurrentUserOutline").AddComponent<Image>();
+			item.selectionHighlight = Scenes.Child(go.transform, "SelectionHighlight").AddComponent<Image>();
+			item.canvasGroup = go.AddComponent<CanvasGroup>();
+			item.template_rank1 = item.template_rank2 = item.template_rank3 = new RankingListItem.ItemTemplate_Rank { showTopRankGradient = true };
+			item.template_rankDefault = new RankingListItem.ItemTemplate_Rank();
+			item.template_currentUser = new RankingListItem.ItemTemplate_User { showCurrentUserScoreOutline = true };
+			item.template_userDefault = new RankingListItem.ItemTemplate_User();
+		}).GetComponent<RankingListItem>();
+
+		Scenes.BuildView<PopUpMessageViewController>(canvas, "PopUpMessageView", (popUp, view) => {
+			popUp.cronPanelController = cronPanel;
+			popUp.messageImage = Scenes.Child(view, "Image").AddComponent<RawImage>();
+			popUp.messageImageAspectRatioFitter = popUp.messageImage.gameObject.AddComponent<AspectRatioFitter>();
+			var button = Scenes.Child(view, "ButtonPopUp");
+			popUp.textButton = Scenes.Child(button.transform, "Text").AddComponent<Text>();
+			button.AddComponent<Button>().onClick.AddListener(popUp.OnButtinClick);
+		});
+	}
+
+	/// <summary>The scene between two scenes that shows an interstitial, then offers the no-ads product.</summary>
+	static void BuildAdvertisement()
+	{
+		Scenes.BuildMessageBox(new GameObject("Canvas").transform);
+		var scene = Scenes.Inactive("Advertisement");
+		var controller = scene.AddComponent<AdvertisementSceneController>();
+		controller.messageProcessingPurchase = "Processing the purchase...";
+		controller.messagePurchaseSucceeded = "Thank you! The ads are removed.";
+		controller.messagePurchaseFailed = "The purchase did not go through.";
+		scene.SetActive(true);
+	}
+
+	static Text Label(Transform parent, string name, string text)
+	{
+		var label = Scenes.Child(parent, name).AddComponent<Text>();
+		label.text = text;
+		return label;
+	}
+}

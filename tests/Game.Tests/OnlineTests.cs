@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+/// <summary>
+/// The online services through the host with the game server's stand-in up: Title's Facebook
+/// ranking, the Advertisement scene with its no-ads offer, and the server's pop-up message.
+/// </summary>
+[Collection("Engine")]
+public class OnlineTests : HostTest
+{
+	[Fact]
+	public void TheRankingAsksToLogInThenPostsTheClearedLevelsScoreAndListsTheServersScoresInOrder()
+	{
+		ServerUp();
+		PostScore("test-ana", "Ana", 700);
+		PostScore("test-bo", "Bo", 9000);
+
+		string printed = Play("ButtonRanking");
+		Assert.Contains("[view] FacebookLoginPanel: Log in to Facebook to see your friends' scores. [ButtonLogin]", printed);
+
+		printed = Type(Lines(new[] { "ButtonLogin", "ButtonClose" }, ToLevel1, new[] { "right 200", "wait 60", "ButtonQuit", "ButtonBack", "ButtonRanking" }));
+
+		Assert.Contains("No. 3 | Local Player | 0 | 1 | Bo | 9000 | 2 | Ana | 700 | 3 | Local Player | 0 [", printed);
+		Assert.Contains("No. 2 | Local Player | 6200 | 1 | Bo | 9000 | 2 | Local Player | 6200 | 3 | Ana | 700 [", printed);
+	}
+
+	[Fact]
+	public void TheAdvertisementSceneShowsItsAdOffersNoAdsAndGoesOnAndIsSkippedOnceNoAdsIsBought()
+	{
+		Play();
+		AdvertisementSceneController.GoToAdvertisementScene("LevelSelection");
+		string printed = Type("n");
+		Assert.Contains("[scene] Advertisement\n[message] Remove the ads with No Ads for 0.99 USD? (y/n)\n[answer] n\n[scene] LevelSelection", printed);
+
+		try
+		{
+			Billing.paid = true;
+			AdvertisementSceneController.GoToAdvertisementScene("Title");
+			printed = Type("y", "ButtonConfirm");
+			Assert.Contains("[screen] Advertisement: Thank you! The ads are removed. [ButtonConfirm]", printed);
+			Assert.Contains("[scene] Title", printed);
+			Assert.True(GameDataManager.gameData.noAds);
+		}
+		finally { Billing.paid = false; }
+
+		AdvertisementSceneController.GoToAdvertisementScene("LevelSelection");
+		printed = Type("wait 1");
+		Assert.DoesNotContain("[message]", printed);
+		Assert.Contains("[scene] LevelSelection", printed);
+	}
+
+	[Fact]
+	public void TheServersPopUpMessageShowsItsButtonPaysItsCronsAndGoesToTheStore()
+	{
+		ServerUp();
+		Play();
+		// The events before it in Title's order: the game update's (played) and today's daily reward (claimed).
+		PlayerPrefs.SetInt("ProceedGameUpdateEvent", 1);
+		GameDataManager.gameData.lastDailyRewardClaimTime = DateTime.Now;
+
+		string printed = Type("ButtonStoryMode", "ButtonPlay", "ButtonBack", "ButtonPlay", "ButtonBack");
+
+		Assert.Contains("[view] PopUpMessageView: Visit the store [ButtonPopUp]", printed);
+		Assert.Equal(50, GameDataManager.gameData.currency);
+		Assert.Contains("[scene] Store", Type("ButtonPopUp"));
+	}
+
+	static void PostScore(string userId, string userName, int score)
+	{
+		using (var client = new HttpClient())
+		{
+			var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "user_id", userId }, { "user_name", userName }, { "scores", score.ToString() }, { "leaderboard_id", "1" } });
+			client.PostAsync(Environment.GetEnvironmentVariable("GAME_SERVER_URL") + "/api/1.0/leaderboard/postScores", form).Result.EnsureSuccessStatusCode();
+		}
+	}
+}
