@@ -42,6 +42,7 @@ public static partial class LevelScene
 
 		BuildHud(camera);
 		BuildCourse();
+		OnlineScenes.BuildPosters();
 		BuildTarget();
 		foreach (var character in Characters) BuildCharacter(character);
 		BuildEnemies();

@@ -1,10 +1,12 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// The online services as the scenes hold them: the app's Facebook, ads and purchase managers in
 /// Preloading (kept across scenes), Title's ranking screen (Facebook log-in, the friends' scores,
-/// the player's details and share) and the server's pop-up message, the Advertisement scene, and
+/// the player's details and share) and the server's pop-up message, the levels' posters, the
+/// Advertisement scene, and
 /// the Resources prefabs the game loads (the pop-up message event, the rewarded-ad and rate-app
 /// panels). The Store scene has no classes in this code: it loads empty.
 /// </summary>
@@ -111,6 +113,22 @@ public static class OnlineScenes
 			popUp.textButton = Scenes.Child(button.transform, "Text").AddComponent<Text>();
 			button.AddComponent<Button>().onClick.AddListener(popUp.OnButtinClick);
 		});
+	}
+
+	/// <summary>
+	/// A level's posters over the course (x 6 and 16), which show the server's poster for the level.
+	/// </summary>
+	public static void BuildPosters()
+	{
+		var manager = Scenes.Inactive("Posters");
+		var posters = manager.AddComponent<PosterObjectManager>();
+		posters.posterObjects = new[] { 6f, 16f }.Select(x => {
+			var poster = Scenes.Child(manager.transform, "Poster");
+			poster.transform.position = new Vector3(x, 3f, 4f);
+			poster.AddComponent<MeshRenderer>();
+			return poster.AddComponent<PosterObject>();
+		}).ToArray();
+		manager.SetActive(true);
 	}
 
 	/// <summary>The scene between two scenes that shows an interstitial, then offers the no-ads product.</summary>

@@ -292,7 +292,16 @@ namespace UnityEngine
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
         public AssetBundle assetBundle { get; private set; }
-        public Texture2D texture { get { return new Texture2D(8, 8); } }
+        /// <summary>A PNG's size from its header; anything else gives Unity's 8x8 error texture.</summary>
+        public Texture2D texture
+        {
+            get
+            {
+                byte[] b = bytes;
+                bool png = b.Length >= 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G';
+                return png ? new Texture2D(b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23]) : new Texture2D(8, 8);
+            }
+        }
         public Texture2D textureNonReadable { get { return texture; } }
         public void Dispose() { }
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }

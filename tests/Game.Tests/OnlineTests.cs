@@ -4,6 +4,7 @@ using System.Net.Http;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// The online services through the host with the game server's stand-in up: Title's Facebook
@@ -67,6 +68,19 @@ public class OnlineTests : HostTest
 		Assert.Contains("[view] PopUpMessageView: Visit the store [ButtonPopUp]", printed);
 		Assert.Equal(50, GameDataManager.gameData.currency);
 		Assert.Contains("[scene] Store", Type("ButtonPopUp"));
+	}
+
+	[Fact]
+	public void ALevelsPostersShowTheServersPosterForTheLevel()
+	{
+		ServerUp();
+		Play(Lines(ToLevel1, new[] { "wait 45" }));
+
+		foreach (var poster in Object.FindObjectsOfType<PosterObject>())
+		{
+			Assert.Equal((32, 16), (poster.contentRenderer.material.mainTexture.width, poster.contentRenderer.material.mainTexture.height));
+		}
+		Assert.Equal(2, Object.FindObjectsOfType<PosterObject>().Length);
 	}
 
 	static void PostScore(string userId, string userName, int score)
