@@ -87,6 +87,7 @@ public static partial class LevelScene
 			view.scoreCountAudio = root.gameObject.AddComponent<AudioSource>();
 			Scenes.ButtonGroup(root, "Buttons", ("ButtonReplay", view.Replay), ("ButtonContinue", view.Continue), ("ButtonQuit", view.Quit));
 		});
+		OnlineScenes.BuildShareScore(result);
 		ui.gameWinView = Scenes.BuildView<GameWinViewController>(canvas, "GameWinView", (win, view) => {
 			win.levelResultViewController = result;
 			win.music = new AudioClip { name = "WinJingle", length = 2 };

@@ -5,7 +5,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The online services as the scenes hold them: the app's Facebook, ads and purchase managers in
 /// Preloading (kept across scenes), Title's ranking screen (Facebook log-in, the friends' scores,
-/// the player's details and share) and the server's pop-up message, the levels' posters, the
+/// the player's details and share) and the server's pop-up message, the levels' posters and
+/// result's share button, the
 /// Advertisement scene, and
 /// the Resources prefabs the game loads (the pop-up message event, the rewarded-ad and rate-app
 /// panels). The Store scene has no classes in this code: it loads empty.
@@ -129,6 +130,20 @@ public static class OnlineScenes
 			return poster.AddComponent<PosterObject>();
 		}).ToArray();
 		manager.SetActive(true);
+	}
+
+	/// <summary>The level result's share button, which shares the score through the Facebook SDK's feed.</summary>
+	public static void BuildShareScore(LevelResultViewController result)
+	{
+		var button = Scenes.Inactive("ButtonShare", result.view);
+		var share = result.facebookShareScore = button.AddComponent<FacebookShareScore>();
+		share.useFacebookSdkFeedShare = true;
+		share.Link = share.Picture = "http://game-server.example/";
+		share.Name = "A new score";
+		share.Caption = "Scored {0} on level {1}";
+		share.Description = "Can you beat it?";
+		button.AddComponent<Button>().onClick.AddListener(result.Share);
+		button.SetActive(true);
 	}
 
 	/// <summary>The scene between two scenes that shows an interstitial, then offers the no-ads product.</summary>

@@ -14,7 +14,7 @@ using Object = UnityEngine.Object;
 public class OnlineTests : HostTest
 {
 	[Fact]
-	public void TheRankingAsksToLogInThenPostsTheClearedLevelsScoreAndListsTheServersScoresInOrder()
+	public void TheRankingAsksToLogInThenPostsTheClearedLevelsScoreAndListsTheServersScoresInOrderAndTheResultSharesIt()
 	{
 		ServerUp();
 		PostScore("test-ana", "Ana", 700);
@@ -23,10 +23,24 @@ public class OnlineTests : HostTest
 		string printed = Play("ButtonRanking");
 		Assert.Contains("[view] FacebookLoginPanel: Log in to Facebook to see your friends' scores. [ButtonLogin]", printed);
 
-		printed = Type(Lines(new[] { "ButtonLogin", "ButtonClose" }, ToLevel1, new[] { "right 200", "wait 60", "ButtonQuit", "ButtonBack", "ButtonRanking" }));
+		var shared = new List<string>();
+		Action<LogType, string> log = (type, line) => { if (line.StartsWith("[facebook] feed share")) shared.Add(line); };
+		Debug.LogMessageReceived += log;
+		try { printed = Type(Lines(new[] { "ButtonLogin", "ButtonClose" }, ToLevel1, new[] { "right 200", "wait 60", "ButtonShare", "ButtonQuit", "ButtonBack", "ButtonRanking" })); }
+		finally { Debug.LogMessageReceived -= log; }
+
+		Assert.Equal(new[] { "[facebook] feed share: A new score Scored 6200 on level 1" }, shared);
 
 		Assert.Contains("No. 3 | Local Player | 0 | 1 | Bo | 9000 | 2 | Ana | 700 | 3 | Local Player | 0 [", printed);
 		Assert.Contains("No. 2 | Local Player | 6200 | 1 | Bo | 9000 | 2 | Local Player | 6200 | 3 | Ana | 700 [", printed);
+	}
+
+	[Fact]
+	public void WithTheServerDownTheRankingSaysItCouldNotLoad()
+	{
+		string printed = Play("ButtonRanking", "ButtonLogin");
+
+		Assert.Contains("[screen] Title: 0 | Settings | 0% | The ranking could not be loaded. [", printed);
 	}
 
 	[Fact]
