@@ -22,22 +22,30 @@ public static class OnlineScenes
 		});
 		EngineHost.prefabs["UI/RewardedAdPanel"] = Scenes.Prefab(go => {
 			go.name = "RewardedAdPanel";
-			Scenes.BuildView<RewardedAdPanelController>(go.transform, "Panel", (panel, view) => Label(view, "TextLoading", "Loading the video..."));
+			Label(PanelView(go.AddComponent<RewardedAdPanelController>()), "TextLoading", "Loading the video...");
 		});
 		EngineHost.prefabs["UI/RateAppPanel"] = Scenes.Prefab(go => {
 			go.name = "RateAppPanel";
-			Scenes.BuildView<RateAppPanelController>(go.transform, "Panel", (panel, view) => {
-				Label(view, "TextRate", "Enjoying the game? Rate it!");
-				panel.messageRequestFeedback = "Would you tell us how to make it better?";
-				panel.stars = new Toggle[5];
-				for (int i = 0; i < panel.stars.Length; i++)
-				{
-					panel.stars[i] = Scenes.Child(view, "Star" + (i + 1)).AddComponent<Toggle>();
-				}
-				Scenes.Child(view, "ButtonRate").AddComponent<Button>().onClick.AddListener(panel.Rate);
-				Scenes.Child(view, "ButtonSkip").AddComponent<Button>().onClick.AddListener(panel.Skip);
-			});
+			var panel = go.AddComponent<RateAppPanelController>();
+			var view = PanelView(panel);
+			Label(view, "TextRate", "Enjoying the game? Rate it!");
+			panel.messageRequestFeedback = "Would you tell us how to make it better?";
+			panel.stars = new Toggle[5];
+			for (int i = 0; i < panel.stars.Length; i++)
+			{
+				panel.stars[i] = Scenes.Child(view, "Star" + (i + 1)).AddComponent<Toggle>();
+			}
+			Scenes.Child(view, "ButtonRate").AddComponent<Button>().onClick.AddListener(panel.Rate);
+			Scenes.Child(view, "ButtonSkip").AddComponent<Button>().onClick.AddListener(panel.Skip);
 		});
+	}
+
+	/// <summary>A prefab's panel: the controller on its root, its hidden view.</summary>
+	static Transform PanelView(ViewController panel)
+	{
+		var view = Scenes.Inactive("View", panel.transform);
+		panel.view = view.transform;
+		return view.transform;
 	}
 
 	/// <summary>The app's managers, in the first scene.</summary>
