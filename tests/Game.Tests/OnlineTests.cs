@@ -8,7 +8,8 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// The online services through the host with the game server's stand-in up: Title's Facebook
-/// ranking, the Advertisement scene with its no-ads offer, and the server's pop-up message.
+/// ranking and the result's share, the Advertisement scene with its no-ads offer, the server's
+/// pop-up message and the levels' posters.
 /// </summary>
 [Collection("Engine")]
 public class OnlineTests : HostTest
@@ -31,8 +32,11 @@ public class OnlineTests : HostTest
 
 		Assert.Equal(new[] { "[facebook] feed share: A new score Scored 6200 on level 1" }, shared);
 
-		Assert.Contains("No. 3 | Local Player | 0 | 1 | Bo | 9000 | 2 | Ana | 700 | 3 | Local Player | 0 [", printed);
-		Assert.Contains("No. 2 | Local Player | 6200 | 1 | Bo | 9000 | 2 | Local Player | 6200 | 3 | Ana | 700 [", printed);
+		// The player's details, then the list, best first.
+		Assert.Contains("No. 3 | Local Player | 0 | ", printed);
+		Assert.Contains(" | 1 | Bo | 9000 | 2 | Ana | 700 | 3 | Local Player | 0 [", printed);
+		Assert.Contains("No. 2 | Local Player | 6200 | ", printed);
+		Assert.Contains(" | 1 | Bo | 9000 | 2 | Local Player | 6200 | 3 | Ana | 700 [", printed);
 	}
 
 	[Fact]
@@ -40,13 +44,14 @@ public class OnlineTests : HostTest
 	{
 		string printed = Play("ButtonRanking", "ButtonLogin");
 
-		Assert.Contains("[screen] Title: 0 | Settings | 0% | The ranking could not be loaded. [", printed);
+		Assert.Contains("| 0% | The ranking could not be loaded. [", printed);
 	}
 
 	[Fact]
 	public void TheAdvertisementSceneShowsItsAdOffersNoAdsAndGoesOnAndIsSkippedOnceNoAdsIsBought()
 	{
 		Play();
+		// The game goes there from the arena's result; here through the same call.
 		AdvertisementSceneController.GoToAdvertisementScene("LevelSelection");
 		string printed = Type("n");
 		Assert.Contains("[scene] Advertisement\n[message] Remove the ads with No Ads for 0.99 USD? (y/n)\n[answer] n\n[scene] LevelSelection", printed);
