@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 /// pop-up message and the levels' posters.
 /// </summary>
 [Collection("Engine")]
-public class OnlineTests : HostTest
+public class SocialTests : HostTest
 {
 	[Fact]
 	public void TheRankingAsksToLogInThenPostsTheClearedLevelsScoreAndListsTheServersScoresInOrderAndTheResultSharesIt()
