@@ -3,19 +3,16 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The online services as the scenes hold them: the app's Facebook, ads and purchase managers in
-/// Preloading (kept across scenes), Title's ranking screen (Facebook log-in, the friends' scores,
-/// the player's details and share) and the server's pop-up message, the levels' posters and
-/// result's share button, the
-/// Advertisement scene, and
-/// the Resources prefabs the game loads (the pop-up message event, the rewarded-ad and rate-app
-/// panels). The Store scene has no classes in this code: it loads empty.
+/// The online services as the scenes hold them: the app's Facebook manager in Preloading (kept
+/// across scenes), Title's ranking screen (Facebook log-in, the friends' scores, the player's
+/// details and share) and the server's pop-up message, the levels' posters and result's share
+/// button, and the Resources prefabs the game loads (the pop-up message event, the rewarded-ad and
+/// rate-app panels). The Store scene has no classes in this code: it loads empty.
 /// </summary>
 public static class OnlineScenes
 {
 	public static void Register()
 	{
-		EngineHost.sceneBuilders["Advertisement"] = BuildAdvertisement;
 		EngineHost.prefabs["GameEvents/PopUpMessageEvent"] = Scenes.Prefab(go => {
 			go.name = "PopUpMessageEvent";
 			go.AddComponent<PopUpMessageEvent>();
@@ -48,17 +45,11 @@ public static class OnlineScenes
 		return view.transform;
 	}
 
-	/// <summary>The app's managers, in the first scene.</summary>
+	/// <summary>The app's Facebook SDK start and manager, in the first scene.</summary>
 	public static void BuildServices()
 	{
 		new GameObject("MainApplication").AddComponent<MainApplicationController>();
 		new GameObject("FacebookGameServicesManager").AddComponent<FacebookGameServicesManager>();
-		new GameObject("IAPManager").AddComponent<IAPManager>();
-		var ads = Scenes.Inactive("MobileAdsManager");
-		var manager = ads.AddComponent<MobileAdsManager>();
-		manager.interstitialAdsProvider = MobileAdsProvider.Unity;
-		manager.rewardedVideoProvider = MobileAdsProvider.Chartboost;
-		ads.SetActive(true);
 	}
 
 	/// <summary>
@@ -152,18 +143,6 @@ public static class OnlineScenes
 		share.Description = "Can you beat it?";
 		button.AddComponent<Button>().onClick.AddListener(result.Share);
 		button.SetActive(true);
-	}
-
-	/// <summary>The scene between two scenes that shows an interstitial, then offers the no-ads product.</summary>
-	static void BuildAdvertisement()
-	{
-		Scenes.BuildMessageBox(new GameObject("Canvas").transform);
-		var scene = Scenes.Inactive("Advertisement");
-		var controller = scene.AddComponent<AdvertisementSceneController>();
-		controller.messageProcessingPurchase = "Processing the purchase...";
-		controller.messagePurchaseSucceeded = "Thank you! The ads are removed.";
-		controller.messagePurchaseFailed = "The purchase did not go through.";
-		scene.SetActive(true);
 	}
 
 	static Text Label(Transform parent, string name, string text)

@@ -19,6 +19,8 @@ public static class Scenes
 		EngineHost.sceneBuilders["LevelSelection"] = BuildLevelSelection;
 		EngineHost.sceneBuilders["OpeningMovie"] = () => new GameObject("OpeningMovie").AddComponent<OpeningMovieSceneController>();
 		LevelScene.RegisterPrefabs();
+		Economy.Register();
+		LevelScene.RegisterModeScenes();
 		OnlineScenes.Register();
 		for (int level = 1; level <= LevelInfoManager.GetLevelTotal(); level++)
 		{
@@ -40,13 +42,14 @@ public static class Scenes
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);
 		var cronPanel = BuildPlayerCronPanel(canvas.transform);
+		Economy.BuildDailyRewardPanel(canvas.transform);
 
 		var storyView = BuildGameModeView(canvas.transform, GameMode.StoryMode, view => {
 			var play = Child(view, "ButtonPlay").AddComponent<LoadLevelOnClick>();
 			LocalizedText(play.transform, "TITLE_PLAY");
 			play.gameObject.AddComponent<Button>().onClick.AddListener(() => play.LoadLevel(ProjectConstants.Scenes.AllScenes.ToList().IndexOf("LevelSelection")));
 		});
-		var arenaView = BuildGameModeView(canvas.transform, GameMode.ArenaMode, view => { });
+		var arenaView = LevelScene.BuildArenaModeView(canvas.transform, cronPanel);
 
 		BuildView<GameModesPanelController>(canvas.transform, "GameModesPanel", (panel, view) => {
 			panel.isViewReadyInitially = true;
@@ -54,12 +57,13 @@ public static class Scenes
 			panel.cronPanelController = cronPanel;
 			panel.gameModeViews = new[] { storyView, arenaView };
 			var story = ScriptableObject.CreateInstance<GameModeData>();
-			GameModeButton(view, "ButtonStoryMode", story);
+			GameModeButton<GameModeButton>(view, "ButtonStoryMode", story);
 			var arena = ScriptableObject.CreateInstance<GameModeData_ArenaMode>();
 			arena.gameMode = GameMode.ArenaMode;
 			arena.targetLevelToUnlock = ArenaTargetLevel;
 			arena.lockMessage = "Clear level " + ArenaTargetLevel + " to unlock the arena.";
-			GameModeButton(view, "ButtonArenaMode", arena);
+			GameModeButton<GameModeButton>(view, "ButtonArenaMode", arena);
+			LevelScene.BuildHariRayaModeButton(view);
 		});
 
 		BuildView<UIViewController>(canvas.transform, "SettingsPanel", (settings, view) => {
@@ -92,11 +96,11 @@ public static class Scenes
 		});
 	}
 
-	static void GameModeButton(Transform parent, string name, GameModeData data)
+	public static void GameModeButton<T>(Transform parent, string name, GameModeData data) where T : GameModeButton
 	{
 		var go = Child(parent, name);
 		go.SetActive(false);
-		var button = go.AddComponent<GameModeButton>();
+		var button = go.AddComponent<T>();
 		button.gameModeData = data;
 		button.labelLock = Child(go.transform, "LabelLock");
 		button.onClick.AddListener(button.OnClick);
@@ -205,6 +209,7 @@ public static class Scenes
 		new GameObject("GameBundleManager").AddComponent<GameBundleManager>();
 		new GameObject("GameDataManager").AddComponent<GameDataManager>();
 		new GameObject("LocalizationSettings").AddComponent<LocalizationSettingsInitializer>();
+		Economy.BuildServices();
 		OnlineScenes.BuildServices();
 
 		var canvas = new GameObject("Canvas");

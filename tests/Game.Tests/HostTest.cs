@@ -43,6 +43,7 @@ public abstract class HostTest : IDisposable
 		Application.persistentDataPath = dataFolder;
 		typeof(GameModesPanelController).GetField("selectedGameMode", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		LevelListController.lastSelectedLevel = null;
+		typeof(AdvertisementSceneController).GetField("AdsViewedLastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		foreach (var field in typeof(PopUpMessageLoader).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) if (!field.IsLiteral) field.SetValue(null, null);
 		typeof(Facebook.Unity.AccessToken).GetProperty("CurrentAccessToken").SetValue(null, null);
 		Scenes.Register();

@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
 /// The online services through the host with the game server's stand-in up: Title's Facebook
-/// ranking and the result's share, the Advertisement scene with its no-ads offer, the server's
-/// pop-up message and the levels' posters.
+/// ranking and the result's share, the server's pop-up message and the levels' posters.
 /// </summary>
 [Collection("Engine")]
 public class SocialTests : HostTest
@@ -45,32 +43,6 @@ public class SocialTests : HostTest
 		string printed = Play("ButtonRanking", "ButtonLogin");
 
 		Assert.Contains("| 0% | The ranking could not be loaded. [", printed);
-	}
-
-	[Fact]
-	public void TheAdvertisementSceneShowsItsAdOffersNoAdsAndGoesOnAndIsSkippedOnceNoAdsIsBought()
-	{
-		Play();
-		// The game goes there from the arena's result; here through the same call.
-		AdvertisementSceneController.GoToAdvertisementScene("LevelSelection");
-		string printed = Type("n");
-		Assert.Contains("[scene] Advertisement\n[message] Remove the ads with No Ads for 0.99 USD? (y/n)\n[answer] n\n[scene] LevelSelection", printed);
-
-		try
-		{
-			Billing.paid = true;
-			AdvertisementSceneController.GoToAdvertisementScene("Title");
-			printed = Type("y", "ButtonConfirm");
-			Assert.Contains("[screen] Advertisement: Thank you! The ads are removed. [ButtonConfirm]", printed);
-			Assert.Contains("[scene] Title", printed);
-			Assert.True(GameDataManager.gameData.noAds);
-		}
-		finally { Billing.paid = false; }
-
-		AdvertisementSceneController.GoToAdvertisementScene("LevelSelection");
-		printed = Type("wait 1");
-		Assert.DoesNotContain("[message]", printed);
-		Assert.Contains("[scene] LevelSelection", printed);
 	}
 
 	[Fact]
