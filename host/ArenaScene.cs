@@ -208,6 +208,7 @@ public static partial class LevelScene
 				item.topRankGradient = Scenes.Child(prefab.transform, "TopRankGradient").AddComponent<Image>();
 				item.currentUserScoreOutline = Scenes.Child(prefab.transform, "CurrentUserScoreOutline").AddComponent<Image>();
 				item.selectionHighlight = Scenes.Child(prefab.transform, "SelectionHighlight").AddComponent<Image>();
+				OnlineScenes.RankingItemLooks(item);
 			}).GetComponent<RankingListItem>();
 			ranking.rankingItemListController = list;
 		});

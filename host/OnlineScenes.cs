@@ -98,11 +98,7 @@ public static class OnlineScenes
 			item.topRankGradient = Scenes.Child(go.transform, "TopRankGradient").AddComponent<Image>();
 			item.currentUserScoreOutline = Scenes.Child(go.transform, "CurrentUserOutline").AddComponent<Image>();
 			item.selectionHighlight = Scenes.Child(go.transform, "SelectionHighlight").AddComponent<Image>();
-			item.canvasGroup = go.AddComponent<CanvasGroup>();
-			item.template_rank1 = item.template_rank2 = item.template_rank3 = new RankingListItem.ItemTemplate_Rank { showTopRankGradient = true };
-			item.template_rankDefault = new RankingListItem.ItemTemplate_Rank();
-			item.template_currentUser = new RankingListItem.ItemTemplate_User { showCurrentUserScoreOutline = true };
-			item.template_userDefault = new RankingListItem.ItemTemplate_User();
+			RankingItemLooks(item);
 		}).GetComponent<RankingListItem>();
 
 		Scenes.BuildView<PopUpMessageViewController>(canvas, "PopUpMessageView", (popUp, view) => {
@@ -143,6 +139,16 @@ public static class OnlineScenes
 		share.Description = "Can you beat it?";
 		button.AddComponent<Button>().onClick.AddListener(result.Share);
 		button.SetActive(true);
+	}
+
+	/// <summary>A ranking row's fade-in group and its templates: the top three ranks and the player's own row stand out.</summary>
+	public static void RankingItemLooks(RankingListItem item)
+	{
+		item.canvasGroup = item.gameObject.AddComponent<CanvasGroup>();
+		item.template_rank1 = item.template_rank2 = item.template_rank3 = new RankingListItem.ItemTemplate_Rank { showTopRankGradient = true };
+		item.template_rankDefault = new RankingListItem.ItemTemplate_Rank();
+		item.template_currentUser = new RankingListItem.ItemTemplate_User { showCurrentUserScoreOutline = true };
+		item.template_userDefault = new RankingListItem.ItemTemplate_User();
 	}
 
 	static Text Label(Transform parent, string name, string text)

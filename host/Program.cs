@@ -193,6 +193,14 @@ public static class Program
 		item.OnEndDrag(pointer);
 	}
 
+	/// <summary>A tap on an active toggle (a tab), by its name, which turns it on.</summary>
+	static void Toggle(string name)
+	{
+		var toggle = Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.name == name && t.gameObject.activeInHierarchy);
+		if (toggle == null) output.WriteLine("[host] no active toggle '" + name + "'");
+		else toggle.isOn = true;
+	}
+
 	static void Execute(string line, TextReader input)
 	{
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -202,6 +210,7 @@ public static class Program
 		if (words[0] == "wait") { for (int i = 0; i < count; i++) if (!Frame(input)) return; return; }
 		if (words[0] == "screen") { output.WriteLine("[screen] " + SceneName() + Describe(null)); return; }
 		if (words[0] == "drag" && words.Length == 3) { Drag(words[1], words[2]); return; }
+		if (words[0] == "toggle" && words.Length == 2) { Toggle(words[1]); return; }
 		if (LevelScene.Command(words[0], count, () => Frame(input))) return;
 
 		var match = ActiveButtons(null).FirstOrDefault(b => string.Equals(b.label, line, StringComparison.OrdinalIgnoreCase));

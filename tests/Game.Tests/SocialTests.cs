@@ -7,7 +7,8 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// The online services through the host with the game server's stand-in up: Title's Facebook
-/// ranking and the result's share, the server's pop-up message and the levels' posters.
+/// ranking and the result's share, the arena ranking, the server's pop-up message and the levels'
+/// posters.
 /// </summary>
 [Collection("Engine")]
 public class SocialTests : HostTest
@@ -43,6 +44,25 @@ public class SocialTests : HostTest
 		string printed = Play("ButtonRanking", "ButtonLogin");
 
 		Assert.Contains("| 0% | The ranking could not be loaded. [", printed);
+	}
+
+	[Fact]
+	public void TheArenaRankingAsksToLogInThenListsTheServersArenaScoresWithTheRunsScoreOnceItIsOver()
+	{
+		ServerUp();
+		using (var client = new HttpClient())
+		{
+			client.PostAsync(Environment.GetEnvironmentVariable("GAME_SERVER_URL") + "/api/1.0/arena/postScores?user_id=test-cy&user_name=Cy&character_id=Ali&arena_id=HexZone&player_level=3&score=5000", new StringContent("")).Result.EnsureSuccessStatusCode();
+		}
+
+		string printed = Play("ButtonUnlock", "ButtonArenaMode", "toggle ToggleRanking");
+		Assert.Contains("[view] ArenaRankingPanel:  [ButtonLogin]", printed);
+		printed = Type("ButtonLogin");
+		Assert.Contains(" | 1 | Cy | 5000 [", printed);
+
+		// Bakar walks off the floor with 3 crons; back on the Title the ranking has the run.
+		printed = Type("ButtonNextCharacter", "ButtonEnter", "ButtonStart", "wait 90", "left 120", "ButtonGiveUp", "wait 60", "ButtonQuit", "n", "ButtonBack", "toggle ToggleRanking");
+		Assert.Contains(" | 1 | Cy | 5000 | 2 | Local Player | 30 [", printed);
 	}
 
 	[Fact]
