@@ -21,6 +21,7 @@ public static class Scenes
 		LevelScene.RegisterPrefabs();
 		Economy.Register();
 		LevelScene.RegisterModeScenes();
+		OnlineScenes.Register();
 		for (int level = 1; level <= LevelInfoManager.GetLevelTotal(); level++)
 		{
 			EngineHost.sceneBuilders[ProjectConstants.Scenes.AllScenes[LevelInfoManager.GetLevelSceneIndex(level)]] = LevelScene.Build;
@@ -86,6 +87,7 @@ public static class Scenes
 		Child(debug.transform, "ButtonUnlock").AddComponent<Button>().onClick.AddListener(debug.Unlock);
 		GameUpdateScene.BuildTitlePart(canvas.transform);
 		CloudSync.BuildTitlePart(canvas.transform);
+		OnlineScenes.BuildTitle(canvas.transform, cronPanel);
 	}
 
 	static GameModeViewController BuildGameModeView(Transform parent, GameMode gameMode, Action<Transform> setup)
@@ -213,6 +215,7 @@ public static class Scenes
 		CloudSync.BuildManager();
 		new GameObject("LocalizationSettings").AddComponent<LocalizationSettingsInitializer>();
 		Economy.BuildServices();
+		OnlineScenes.BuildServices();
 
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);

@@ -268,6 +268,7 @@ namespace UnityEngine
             this.wantBundle = wantBundle;
             if (wantBundle && !url.StartsWith("file://")) frames = BundleDownloadFrames;
             string target = url.StartsWith(GameServerHost) ? GameServerUrl + url.Substring(GameServerHost.Length) : url;
+            System.Threading.Interlocked.Increment(ref Engine.downloads);
             task = Task.Run(() => Fetch(target, form, wantBundle, version));
         }
 
@@ -301,6 +302,7 @@ namespace UnityEngine
             {
                 _error = e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
             }
+            finally { System.Threading.Interlocked.Decrement(ref Engine.downloads); }
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version)
@@ -320,7 +322,16 @@ namespace UnityEngine
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
         /// <summary>The bundle, loaded on the first read of a bundle request that succeeded.</summary>
         public AssetBundle assetBundle { get { if (bundle == null && wantBundle && isDone && _error == null) bundle = AssetBundle.Load(data); return bundle; } }
-        public Texture2D texture { get { return new Texture2D(8, 8); } }
+        /// <summary>A PNG's size from its header; anything else gives Unity's 8x8 error texture.</summary>
+        public Texture2D texture
+        {
+            get
+            {
+                byte[] b = bytes;
+                bool png = b.Length >= 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G';
+                return png ? new Texture2D(b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23]) : new Texture2D(8, 8);
+            }
+        }
         public Texture2D textureNonReadable { get { return texture; } }
         public void Dispose() { }
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }

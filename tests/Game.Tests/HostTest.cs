@@ -48,6 +48,8 @@ public abstract class HostTest : IDisposable
 		((System.Collections.IDictionary)bundles.GetField("bundleLookup", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		((System.Collections.IList)bundles.GetField("cachedBundleInfoList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		typeof(AdvertisementSceneController).GetField("AdsViewedLastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		foreach (var field in typeof(PopUpMessageLoader).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) if (!field.IsLiteral) field.SetValue(null, null);
+		typeof(Facebook.Unity.AccessToken).GetProperty("CurrentAccessToken").SetValue(null, null);
 		Scenes.Register();
 		output = new StringWriter();
 		Program.Run(new StringReader("n\n" + string.Join("\n", lines) + "\n"), output, 3000);

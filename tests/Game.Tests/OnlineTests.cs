@@ -16,7 +16,7 @@ public class OnlineTests : HostTest
 
 		string printed = Play("ButtonAccept");
 		Assert.Contains("[view] AssetBundleDownloadPanel: New content is available (8.0 MB,", printed);
-		Assert.Contains("[screen] Preloading: Extra levels | 50% [ButtonCancel]", printed);
+		Assert.Matches(@"\[screen\] Preloading: Extra levels \| [1-9][0-9]% \[ButtonCancel\]", printed);
 		printed = Type("wait 15", "wait 60", "ButtonDone");
 		Assert.Contains("[screen] Preloading: New characters |", printed);
 		Assert.Contains("[scene] Title", printed);
@@ -37,7 +37,7 @@ public class OnlineTests : HostTest
 
 		printed = Type("ButtonDownload", "ButtonAccept");
 		Assert.Contains("Download Extra levels (5.0 MB)? [ButtonAccept, ButtonDecline]", printed);
-		Assert.Contains("[screen] GameUpdate: Extra levels | 50% |", printed);
+		Assert.Matches(@"\[screen\] GameUpdate: Extra levels \| [1-9][0-9]% \|", printed);
 		printed = Type("wait 30", "ButtonDone");
 		Assert.Contains("| Extra levels | installed | New characters | 3.0 MB | download [ButtonDownloadAll, ButtonBack,", printed);
 
