@@ -26,6 +26,7 @@ public static partial class LevelScene
 		gameManager.revivalCostUpgradeInfo = new UpgradeInfo { baseCost = 100, levelCoefficient = 50, levelExponent = 1, nearestRoundNumber = 50 };
 		BuildHud(BuildCamera());
 		BuildCourse();
+		OnlineScenes.BuildPosters();
 		BuildTarget();
 		foreach (var character in Characters) BuildCharacter(character);
 		BuildEnemies();
@@ -97,6 +98,7 @@ public static partial class LevelScene
 			view.scoreCountAudio = root.gameObject.AddComponent<AudioSource>();
 			Scenes.ButtonGroup(root, "Buttons", ("ButtonReplay", view.Replay), ("ButtonContinue", view.Continue), ("ButtonQuit", view.Quit));
 		});
+		OnlineScenes.BuildShareScore(result);
 		ui.gameWinView = Scenes.BuildView<GameWinViewController>(canvas, "GameWinView", (win, view) => {
 			win.levelResultViewController = result;
 			win.music = new AudioClip { name = "WinJingle", length = 2 };

@@ -157,8 +157,8 @@ public static partial class LevelScene
 
 	/// <summary>
 	/// The title's part: the missions' manager, kept from the title on, and the title's mark that a
-	/// mission is completed and its reward waits; the Facebook services' manager, unless one is kept
-	/// already, and ButtonAchievements, which opens the achievements screen (AchievementsPanel).
+	/// mission is completed and its reward waits; ButtonAchievements, which opens the achievements
+	/// screen (AchievementsPanel).
 	/// </summary>
 	public static void BuildTitleStory(Transform canvas)
 	{
@@ -172,7 +172,6 @@ public static partial class LevelScene
 		notification.AddComponent<IconNotificationMission>().icon = Text(notification.transform, "IconMissionCompleted", "Mission completed!").gameObject;
 		notification.SetActive(true);
 
-		if (Singleton<FacebookGameServicesManager>.instance == null) new GameObject("FacebookGameServicesManager").AddComponent<FacebookGameServicesManager>();
 		Scenes.Child(canvas, "ButtonAchievements").AddComponent<Button>().onClick.AddListener(() => BuildAchievementsPanel(canvas));
 	}
 

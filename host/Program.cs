@@ -76,7 +76,7 @@ public static class Program
 		for (int frame = 0; frame < maxFrames && quiet < QuietFrames; frame++)
 		{
 			if (!Frame(input)) return false;
-			bool busy = GameSceneManager.IsTransitioning() || PassingScenes.Contains(SceneName()) || viewTransitioning;
+			bool busy = GameSceneManager.IsTransitioning() || PassingScenes.Contains(SceneName()) && !viewWaiting || viewTransitioning || EngineHost.downloading;
 			quiet = busy ? 0 : quiet + 1;
 		}
 		string screen = "[screen] " + SceneName() + Describe(null);
@@ -88,8 +88,8 @@ public static class Program
 		return true;
 	}
 
-	/// <summary>Whether a view was in a transition after the last frame.</summary>
-	static bool viewTransitioning;
+	/// <summary>Whether a view was in a transition, or one (not a message box) was shown, after the last frame.</summary>
+	static bool viewTransitioning, viewWaiting;
 
 	/// <summary>One frame, then what became ready is printed; a ready message box waits for its answer.</summary>
 	static bool Frame(TextReader input)
@@ -97,10 +97,11 @@ public static class Program
 		EngineHost.RunFrame();
 		// Downloads run on their own threads in real time.
 		System.Threading.Thread.Sleep(1);
-		viewTransitioning = false;
+		viewTransitioning = viewWaiting = false;
 		foreach (var view in Object.FindObjectsOfType<ViewController>())
 		{
 			viewTransitioning |= view.viewState == ViewController.ViewState.Transitioning;
+			viewWaiting |= view.viewState == ViewController.ViewState.Ready && !(view is MessageBox);
 			if (view.viewState != ViewController.ViewState.Ready) { readyViews.Remove(view); continue; }
 			// An open message box whose message the game changed asks again.
 			if (!readyViews.Add(view) && !(view is MessageBox changed && changed.textMessage.text != answeredMessages[changed])) continue;
@@ -193,6 +194,14 @@ public static class Program
 		item.OnEndDrag(pointer);
 	}
 
+	/// <summary>A tap on an active toggle (a tab), by its name, which turns it on.</summary>
+	static void Toggle(string name)
+	{
+		var toggle = Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.name == name && t.gameObject.activeInHierarchy);
+		if (toggle == null) output.WriteLine("[host] no active toggle '" + name + "'");
+		else toggle.isOn = true;
+	}
+
 	static void Execute(string line, TextReader input)
 	{
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -202,6 +211,7 @@ public static class Program
 		if (words[0] == "wait") { for (int i = 0; i < count; i++) if (!Frame(input)) return; return; }
 		if (words[0] == "screen") { output.WriteLine("[screen] " + SceneName() + Describe(null)); return; }
 		if (words[0] == "drag" && words.Length == 3) { Drag(words[1], words[2]); return; }
+		if (words[0] == "toggle" && words.Length == 2) { Toggle(words[1]); return; }
 		if (LevelScene.Command(words[0], count, () => Frame(input))) return;
 
 		var match = ActiveButtons(null).FirstOrDefault(b => string.Equals(b.label, line, StringComparison.OrdinalIgnoreCase));

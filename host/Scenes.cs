@@ -21,10 +21,12 @@ public static class Scenes
 		LevelScene.RegisterPrefabs();
 		Economy.Register();
 		LevelScene.RegisterModeScenes();
+		OnlineScenes.Register();
 		for (int level = 1; level <= LevelInfoManager.GetLevelTotal(); level++)
 		{
 			EngineHost.sceneBuilders[ProjectConstants.Scenes.AllScenes[LevelInfoManager.GetLevelSceneIndex(level)]] = LevelScene.Build;
 		}
+		GameUpdateScene.Register();
 	}
 
 	public const int ArenaTargetLevel = 5;
@@ -46,7 +48,7 @@ public static class Scenes
 		var storyView = BuildGameModeView(canvas.transform, GameMode.StoryMode, view => {
 			var play = Child(view, "ButtonPlay").AddComponent<LoadLevelOnClick>();
 			LocalizedText(play.transform, "TITLE_PLAY");
-			play.gameObject.AddComponent<Button>().onClick.AddListener(() => play.LoadLevel(ProjectConstants.Scenes.AllScenes.ToList().IndexOf("LevelSelection")));
+			play.gameObject.AddComponent<Button>().onClick.AddListener(() => CloudSync.Play(play));
 		});
 		var arenaView = LevelScene.BuildArenaModeView(canvas.transform, cronPanel);
 
@@ -83,6 +85,9 @@ public static class Scenes
 		var debug = Child(canvas.transform, "DebugPanel").AddComponent<DebugPanelController>();
 		Child(debug.transform, "ButtonReset").AddComponent<Button>().onClick.AddListener(debug.Reset);
 		Child(debug.transform, "ButtonUnlock").AddComponent<Button>().onClick.AddListener(debug.Unlock);
+		GameUpdateScene.BuildTitlePart(canvas.transform);
+		CloudSync.BuildTitlePart(canvas.transform);
+		OnlineScenes.BuildTitle(canvas.transform, cronPanel);
 		LevelScene.BuildTitleStory(canvas.transform);
 	}
 
@@ -142,6 +147,7 @@ public static class Scenes
 
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);
+		BuildAssetBundleDownloadPanel(canvas.transform);
 
 		var infoPanel = BuildView<LevelInfoPanelController>(canvas.transform, "LevelInfoPanel", (panel, view) => {
 			panel.textLevel = Child(view, "TextLevel").AddComponent<Text>();
@@ -207,8 +213,10 @@ public static class Scenes
 	{
 		new GameObject("GameBundleManager").AddComponent<GameBundleManager>();
 		new GameObject("GameDataManager").AddComponent<GameDataManager>();
+		CloudSync.BuildManager();
 		new GameObject("LocalizationSettings").AddComponent<LocalizationSettingsInitializer>();
 		Economy.BuildServices();
+		OnlineScenes.BuildServices();
 
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);
@@ -279,6 +287,13 @@ public static class Scenes
 			panel.downloadProgressMeter = meter.AddComponent<ProgressMeter>();
 			panel.downloadProgressMeter.textProgress = Child(meter.transform, "TextProgress").AddComponent<Text>();
 			panel.downloadProgressMeter.progressMeter = Child(meter.transform, "Meter").AddComponent<ValueMeter>();
+			Child(panel.downloadUnavailablePanel.transform, "Text").AddComponent<Text>().text = "The download is not available now. Go to the game update?";
+			Child(panel.downloadFailedPanel.transform, "Text").AddComponent<Text>().text = "The download failed.";
+			ButtonGroup(panel.downloadPromptPanel.transform, "Buttons", ("ButtonAccept", panel.AcceptDownload), ("ButtonDecline", panel.DeclineDownload));
+			ButtonGroup(panel.downloadUnavailablePanel.transform, "Buttons", ("ButtonAccept", panel.AcceptDownload), ("ButtonDecline", panel.DeclineDownload));
+			ButtonGroup(panel.downloadingPanel.transform, "Buttons", ("ButtonCancel", panel.CancelDownload));
+			ButtonGroup(panel.downloadFailedPanel.transform, "Buttons", ("ButtonRetry", panel.RetryDownload), ("ButtonCancel", panel.CancelDownload));
+			ButtonGroup(panel.downloadCompletedPanel.transform, "Buttons", ("ButtonDone", panel.CompleteDownload));
 		});
 	}
 

@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine's runtime services: Debug (to the console), Application, PlayerPrefs (a
 // file under persistentDataPath), Resources (files under the output's Resources folder; prefabs that
 // the host registers), TextAsset, placeholder art assets, JsonUtility (System.Text.Json), WWW and
-// WWWForm (HttpClient; the game server's host is pointed at GAME_SERVER_URL), Caching, Screen, Input,
+// WWWForm (HttpClient; the game server's host is pointed at GAME_SERVER_URL; a bundle from the server
+// takes 60 frames), AssetBundle (a JSON file: a name and scene names), Caching (downloaded bundles kept
+// under the data folder), Screen, Input,
 // Handheld (a full-screen movie plays nothing and returns at once), GUILayout (its buttons are never
 // drawn, so never pressed).
 using System;
@@ -215,10 +217,24 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
+    /// <summary>
+    /// A bundle is a JSON file, {"name": …, "scenes": [scene names]}; the scenes of the loaded bundles
+    /// can be loaded (the host builds them).
+    /// </summary>
     public sealed class AssetBundle : Object
     {
-        public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
-        public string[] GetAllScenePaths() { return new string[0]; }
+        internal static readonly List<AssetBundle> loaded = new List<AssetBundle>();
+        string[] scenes = new string[0];
+        internal static AssetBundle Load(byte[] data)
+        {
+            JsonElement json = JsonDocument.Parse(data).RootElement;
+            var bundle = new AssetBundle { name = json.GetProperty("name").GetString(), scenes = json.GetProperty("scenes").EnumerateArray().Select(e => e.GetString()).ToArray() };
+            loaded.Add(bundle);
+            return bundle;
+        }
+        internal static bool HoldsScene(string scene) { return loaded.Any(b => b.scenes.Contains(scene)); }
+        public void Unload(bool unloadAllLoadedObjects) { destroyed = true; loaded.Remove(this); }
+        public string[] GetAllScenePaths() { return scenes; }
     }
 
     /// <summary>
@@ -240,14 +256,23 @@ namespace UnityEngine
 
         public WWW(string url) : this(url, null, false) { }
         public WWW(string url, WWWForm form) : this(url, form, false) { }
-        WWW(string url, WWWForm form, bool wantBundle)
+        /// <summary>A bundle from the server takes this many frames (2 s) to come, its progress rising evenly.</summary>
+        const int BundleDownloadFrames = 60;
+        readonly int startFrame = Time.frameCount, frames;
+        readonly bool wantBundle;
+        AssetBundle bundle;
+
+        WWW(string url, WWWForm form, bool wantBundle, int version = 0)
         {
             this.url = url;
+            this.wantBundle = wantBundle;
+            if (wantBundle && !url.StartsWith("file://")) frames = BundleDownloadFrames;
             string target = url.StartsWith(GameServerHost) ? GameServerUrl + url.Substring(GameServerHost.Length) : url;
-            task = Task.Run(() => Fetch(target, form, wantBundle));
+            System.Threading.Interlocked.Increment(ref Engine.downloads);
+            task = Task.Run(() => Fetch(target, form, wantBundle, version));
         }
 
-        async Task Fetch(string target, WWWForm form, bool wantBundle)
+        async Task Fetch(string target, WWWForm form, bool wantBundle, int version)
         {
             try
             {
@@ -266,31 +291,47 @@ namespace UnityEngine
                     responseHeaders = response.Headers.Concat(response.Content.Headers).ToDictionary(h => h.Key.ToUpperInvariant(), h => string.Join(",", h.Value));
                     if (!response.IsSuccessStatusCode) _error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
-                if (wantBundle && _error == null) assetBundle = new AssetBundle { name = Path.GetFileName(target) };
+                if (wantBundle && _error == null && frames > 0)
+                {
+                    // Kept in the cache under the URL's file name (the bundle's id) and version.
+                    Directory.CreateDirectory(Caching.folder);
+                    File.WriteAllBytes(Path.Combine(Caching.folder, Path.GetFileName(new Uri(target).AbsolutePath) + "_" + version), data);
+                }
             }
             catch (Exception e)
             {
                 _error = e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
             }
+            finally { System.Threading.Interlocked.Decrement(ref Engine.downloads); }
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version)
         {
             if (!url.Contains("://")) return new WWW("file://" + Path.Combine(Caching.folder, url + "_" + version), null, true);
-            return new WWW(url, null, true);
+            return new WWW(url, null, true, version);
         }
 
         public string url { get; }
-        public bool isDone { get { return task.IsCompleted; } }
+        public bool isDone { get { return task.IsCompleted && Time.frameCount - startFrame >= frames; } }
         public override bool keepWaiting { get { return !isDone; } }
-        public float progress { get { return isDone ? 1f : 0.5f; } }
+        public float progress { get { return isDone ? 1f : frames > 0 ? Math.Min(0.99f, (Time.frameCount - startFrame) / (float)frames) : 0.5f; } }
         public float uploadProgress { get { return isDone ? 1f : 0f; } }
         public string error { get { return isDone ? _error : null; } }
         public byte[] bytes { get { return isDone && data != null ? data : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
-        public AssetBundle assetBundle { get; private set; }
-        public Texture2D texture { get { return new Texture2D(8, 8); } }
+        /// <summary>The bundle, loaded on the first read of a bundle request that succeeded.</summary>
+        public AssetBundle assetBundle { get { if (bundle == null && wantBundle && isDone && _error == null) bundle = AssetBundle.Load(data); return bundle; } }
+        /// <summary>A PNG's size from its header; anything else gives Unity's 8x8 error texture.</summary>
+        public Texture2D texture
+        {
+            get
+            {
+                byte[] b = bytes;
+                bool png = b.Length >= 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G';
+                return png ? new Texture2D(b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23]) : new Texture2D(8, 8);
+            }
+        }
         public Texture2D textureNonReadable { get { return texture; } }
         public void Dispose() { }
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }

@@ -18,7 +18,7 @@ public class EnemyTests : HostTest
 	[Fact]
 	public void TheDroidPatrolsShootsAPlayerItSeesAndWhenKilledDropsCronsAndCountsForTheScore()
 	{
-		Play(ToLevel(1));
+		Play(Lines(ToLevel(1), SkipIntro));
 		var droid = Find<EnemyCodeDroid>();
 		float startX = droid.transform.position.x;
 		Type("wait 60");
@@ -40,7 +40,7 @@ public class EnemyTests : HostTest
 	[Fact]
 	public void AnActivationTriggerBringsItsDronesInAndTheyShootThePlayer()
 	{
-		Play(ToLevel(LevelScene.WalkingDroneLevel));
+		Play(Lines(ToLevel(LevelScene.WalkingDroneLevel), SkipIntro));
 		var drones = Find<EnemyActivationTrigger>().enemies;
 		Assert.Equal(2, drones.Length);
 		Assert.All(drones, d => Assert.False(d.activeInHierarchy));
@@ -54,7 +54,7 @@ public class EnemyTests : HostTest
 	[Fact]
 	public void TheSecondWaveComesWhenTheFirstIsClearedAndClearingItShowsItsReward()
 	{
-		Play(ToLevel(LevelScene.FlyingDroneLevel));
+		Play(Lines(ToLevel(LevelScene.FlyingDroneLevel), SkipIntro));
 		var spawner = Find<EnemyWavesSpawner>();
 		var waves = spawner.waves.Cast<EnemyActivationWave>().ToArray();
 		Type("right 45", "wait 30");
@@ -83,7 +83,7 @@ public class EnemyTests : HostTest
 	[Fact]
 	public void TheDropZoneDropsKillerDronesThatExplodeNextToThePlayer()
 	{
-		Play(ToLevel(LevelScene.KillerDroneLevel));
+		Play(Lines(ToLevel(LevelScene.KillerDroneLevel), SkipIntro));
 		PlayerEntity ali = Player(CharacterId.Ali);
 		Type("right 45", "wait 200");
 		Assert.True(ali.hp < ali.hpMax || !ali.gameObject.activeSelf);

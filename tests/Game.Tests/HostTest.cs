@@ -17,13 +17,13 @@ public abstract class HostTest : IDisposable
 	readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 	StringWriter output;
 
-	/// <summary>The level's intro, where it has one: its dialog skipped and its tutorial closed.</summary>
-	protected static readonly string[] SkipIntro = { "wait 45", "ButtonSkip", "ButtonClose" };
+	/// <summary>The level's intro, once under way: its dialog skipped and its tutorial closed.</summary>
+	protected static readonly string[] SkipIntro = { "ButtonSkip", "ButtonClose" };
 
 	/// <summary>A level with neither an intro nor level objects: the course, the target and the droid.</summary>
 	protected const int PlainLevel = 17;
 
-	protected static readonly string[] ToLevel1 = new[] { "ButtonStoryMode", "ButtonPlay", "Level 1", "ButtonStart" }.Concat(SkipIntro).ToArray();
+	protected static readonly string[] ToLevel1 = new[] { "ButtonStoryMode", "ButtonPlay", "Level 1", "ButtonStart", "wait 45" }.Concat(SkipIntro).ToArray();
 
 	protected HostTest()
 	{
@@ -54,7 +54,13 @@ public abstract class HostTest : IDisposable
 		Application.persistentDataPath = dataFolder;
 		typeof(GameModesPanelController).GetField("selectedGameMode", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		LevelListController.lastSelectedLevel = null;
+		var bundles = typeof(GameBundleManager);
+		bundles.GetProperty("downloadedGameBundleDataset").SetValue(null, null);
+		((System.Collections.IDictionary)bundles.GetField("bundleLookup", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		((System.Collections.IList)bundles.GetField("cachedBundleInfoList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		typeof(AdvertisementSceneController).GetField("AdsViewedLastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		foreach (var field in typeof(PopUpMessageLoader).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) if (!field.IsLiteral) field.SetValue(null, null);
+		typeof(Facebook.Unity.AccessToken).GetProperty("CurrentAccessToken").SetValue(null, null);
 		Scenes.Register();
 		var achievements = typeof(AchievementManager);
 		achievements.GetMethod("CreateAchievementObjects", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
@@ -76,7 +82,7 @@ public abstract class HostTest : IDisposable
 	/// <summary>The typed lines from a fresh start to the given level under way, with the debug save.</summary>
 	protected static string[] ToLevel(int level)
 	{
-		return new[] { "ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "Level " + level, "ButtonStart" }.Concat(SkipIntro).ToArray();
+		return new[] { "ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "Level " + level, "ButtonStart", "wait 45" };
 	}
 
 	static readonly Lazy<string> server = new Lazy<string>(() =>

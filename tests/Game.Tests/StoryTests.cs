@@ -40,7 +40,7 @@ public class StoryTests : HostTest
 		Assert.NotNull(record);
 		for (int kill = 0; kill < 3; kill++)
 		{
-			if (kill > 0) Type(Lines(new[] { "ButtonPause", "ButtonRetry" }, SkipIntro));
+			if (kill > 0) Type("ButtonPause", "ButtonRetry", "wait 45");
 			var droid = Object.FindObjectOfType<EnemyCodeDroid>();
 			droid.ApplyDamage(droid.hp, droid.transform.position, Player(CharacterId.Bakar), true, 0f);
 			Type("wait 10");
@@ -98,7 +98,9 @@ public class StoryTests : HostTest
 	[Fact]
 	public void TheLastLevelsFinalEscapeRunsItsStagesAndTheEndingToItsView()
 	{
-		string printed = Play(Lines(ToLevel(LastLevel), new[] { "right 10" }));
+		// The last levels come in a game bundle, downloaded from the server first.
+		ServerUp();
+		string printed = Play(Lines(ToLevel(LastLevel), new[] { "ButtonAccept", "wait 60", "ButtonDone", "wait 45", "right 10" }));
 		Assert.Contains("[view] DialogPanel: I'm in. The doors are open, run!", printed);
 
 		printed = Type("ButtonSkip", "right 50");
@@ -115,7 +117,7 @@ public class StoryTests : HostTest
 		Assert.Equal(GameState.Completed, Singleton<GameManager>.instance.gameState);
 
 		printed = Type("ButtonSkip", "wait 60", "ButtonContinue");
-		Assert.Contains("[view] LevelResultView: 50 [ButtonReplay, ButtonContinue, ButtonQuit]", printed);
+		Assert.Contains("[view] LevelResultView: 50 [ButtonReplay, ButtonContinue, ButtonQuit", printed);
 		Assert.Contains("The end | Thanks for playing! [", printed);
 		Assert.Contains("The end | Splash [", Type("wait 100"));
 	}
