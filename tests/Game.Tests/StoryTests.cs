@@ -3,13 +3,30 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The story played through the host: a level's intro with its dialog pages and tutorial, a
-/// mission from its slot to its reward, a gadget's achievement and its banner.
+/// The story played through the host: the events at the start, a level's intro with its dialog
+/// pages and tutorial, a mission from its slot to its reward, a gadget's achievement with its banner
+/// and its reward, the final escape and the ending.
 /// </summary>
 [Collection("Engine")]
 public class StoryTests : HostTest
 {
 	const int Level_1 = 13, LastLevel = 50;
+
+	[Fact]
+	public void TheFirstStartPlaysTheOnceOnlyGameUpdateEventAndLaterStartsPlayTheNextInitialEventOnly()
+	{
+		string printed = Play("ButtonLater");
+		Assert.Contains("[view] ProceedGameUpdatePanel", printed);
+		Assert.DoesNotContain("DailyRewardPanel", printed);
+
+		printed = Play("ButtonReward1");
+		Assert.DoesNotContain("ProceedGameUpdatePanel", printed);
+		Assert.Contains("[view] DailyRewardPanel", printed);
+
+		printed = Play();
+		Assert.DoesNotContain("ProceedGameUpdatePanel", printed);
+		Assert.DoesNotContain("[view] DailyRewardPanel", printed);
+	}
 
 	[Fact]
 	public void Level_1sIntroPausesShowsItsDialogPagesThenHidesItsControlsAndResumes()
