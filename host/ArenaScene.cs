@@ -185,32 +185,9 @@ public static partial class LevelScene
 	static ArenaRankingPanelController BuildArenaRankingPanel(Transform parent)
 	{
 		return Scenes.BuildView<ArenaRankingPanelController>(parent, "ArenaRankingPanel", (ranking, view) => {
-			ranking.facebookLoginPanelController = Scenes.BuildView<FacebookLoginPanelController>(view, "FacebookLoginPanel", (login, root) => {
-				login.loginButton = Scenes.Child(root, "ButtonLogin").AddComponent<Button>();
-			});
-			ranking.loadingViewController = Scenes.BuildView<LoadingViewController>(view, "LoadingView", (loading, root) => {
-				loading.loadingPanel = Scenes.Child(root, "Loading");
-				loading.completedPanel = Scenes.Child(root, "Completed");
-				loading.failedPanel = Scenes.Child(root, "Failed");
-				loading.textProgress = Text(loading.loadingPanel.transform, "TextProgress", "");
-				loading.progressMeter = Scenes.Child(loading.loadingPanel.transform, "ProgressMeter").AddComponent<ValueMeter>();
-			});
-			var list = Scenes.Child(view, "RankingList").AddComponent<RankingItemListController>();
-			list.scroller = list.gameObject.AddComponent<ScrollRect>();
-			list.itemContainer = Scenes.Child(list.transform, "Items").transform;
-			list.listItemPrefab = Scenes.Prefab(prefab => {
-				prefab.name = "RankingListItem";
-				var item = prefab.AddComponent<RankingListItem>();
-				item.textRank = Text(prefab.transform, "TextRank", "");
-				item.textName = Text(prefab.transform, "TextName", "");
-				item.textScore = Text(prefab.transform, "TextScore", "");
-				item.imagePicture = Scenes.Child(prefab.transform, "Picture").AddComponent<RawImage>();
-				item.topRankGradient = Scenes.Child(prefab.transform, "TopRankGradient").AddComponent<Image>();
-				item.currentUserScoreOutline = Scenes.Child(prefab.transform, "CurrentUserScoreOutline").AddComponent<Image>();
-				item.selectionHighlight = Scenes.Child(prefab.transform, "SelectionHighlight").AddComponent<Image>();
-				OnlineScenes.RankingItemLooks(item);
-			}).GetComponent<RankingListItem>();
-			ranking.rankingItemListController = list;
+			ranking.facebookLoginPanelController = Scenes.BuildLoginPanel(view, "Log in to Facebook to see the arena's ranking.");
+			ranking.loadingViewController = Scenes.BuildLoadingView(view, "Loading...", "The ranking could not be loaded.");
+			ranking.rankingItemListController = OnlineScenes.BuildRankingList(view);
 		});
 	}
 }

@@ -31,16 +31,8 @@ public static class CloudSync
 
 		panel = Scenes.Inactive("CloudSyncPanel", canvas);
 		var controller = panel.AddComponent<CloudSyncPanelController>();
-		controller.loadingViewController = Scenes.BuildView<LoadingViewController>(panel.transform, "LoadingView", (loading, view) => {
-			loading.textProgress = Scenes.Child(view, "TextProgress").AddComponent<Text>();
-			loading.progressMeter = Scenes.Child(view, "Meter").AddComponent<ValueMeter>();
-			loading.loadingPanel = Scenes.Child(view, "Loading");
-			Scenes.Child(loading.loadingPanel.transform, "Text").AddComponent<Text>().text = "Loading the saved game...";
-			loading.completedPanel = Scenes.Child(view, "Completed");
-			loading.failedPanel = Scenes.Child(view, "Failed");
-			Scenes.Child(loading.failedPanel.transform, "Text").AddComponent<Text>().text = "Unable to load the saved game.";
-			Scenes.ButtonGroup(loading.failedPanel.transform, "Buttons", ("ButtonRetry", controller.LoadGameData), ("ButtonCancel", controller.CancelAndProceed));
-		});
+		controller.loadingViewController = Scenes.BuildLoadingView(panel.transform, "Loading the saved game...", "Unable to load the saved game.");
+		Scenes.ButtonGroup(controller.loadingViewController.failedPanel.transform, "Buttons", ("ButtonRetry", controller.LoadGameData), ("ButtonCancel", controller.CancelAndProceed));
 	}
 
 	/// <summary>Story mode's Play: the cloud-sync panel while cloud save is on, else level selection.</summary>

@@ -185,17 +185,8 @@ public static partial class LevelScene
 	{
 		var root = Scenes.Inactive("AchievementsPanel", canvas);
 		var panel = root.AddComponent<AchievementPanelController>();
-		panel.facebookLoginPanelController = Scenes.BuildView<FacebookLoginPanelController>(root.transform, "FacebookLoginPanel", (login, view) => {
-			Text(view, "TextLogin", "Log in with Facebook to see your achievements.");
-			login.loginButton = Scenes.Child(view, "ButtonLogin").AddComponent<Button>();
-		});
-		panel.loadingViewController = Scenes.BuildView<LoadingViewController>(root.transform, "LoadingView", (loading, view) => {
-			loading.textProgress = Text(view, "TextProgress", "");
-			loading.progressMeter = Scenes.Child(view, "Meter").AddComponent<ValueMeter>();
-			loading.loadingPanel = Text(view, "Loading", "Loading...").gameObject;
-			loading.completedPanel = Text(view, "Completed", "Done").gameObject;
-			loading.failedPanel = Text(view, "Failed", "Could not load the achievements.").gameObject;
-		});
+		panel.facebookLoginPanelController = Scenes.BuildLoginPanel(root.transform, "Log in with Facebook to see your achievements.");
+		panel.loadingViewController = Scenes.BuildLoadingView(root.transform, "Loading...", "Could not load the achievements.");
 		var list = Scenes.Child(root.transform, "AchievementList").AddComponent<AchievementItemListController>();
 		list.scroller = list.gameObject.AddComponent<ScrollRect>();
 		list.itemContainer = Scenes.Child(list.transform, "Items").transform;

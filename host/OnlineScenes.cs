@@ -62,16 +62,8 @@ public static class OnlineScenes
 		Scenes.Child(canvas, "ButtonRanking").AddComponent<Button>().onClick.AddListener(() => ranking.SetActive(true));
 		Scenes.Child(ranking.transform, "ButtonClose").AddComponent<Button>().onClick.AddListener(() => ranking.SetActive(false));
 		var controller = ranking.AddComponent<RankingPanelController>();
-		controller.facebookLoginPanelController = Scenes.BuildView<FacebookLoginPanelController>(ranking.transform, "FacebookLoginPanel", (login, view) => {
-			Label(view, "TextLogin", "Log in to Facebook to see your friends' scores.");
-			login.loginButton = Scenes.Child(view, "ButtonLogin").AddComponent<Button>();
-		});
-		controller.loadingViewController = Scenes.BuildView<LoadingViewController>(ranking.transform, "LoadingView", (loading, view) => {
-			loading.textProgress = Scenes.Child(view, "TextProgress").AddComponent<Text>();
-			loading.progressMeter = Scenes.Child(view, "ProgressMeter").AddComponent<ValueMeter>();
-			loading.loadingPanel = Label(view, "TextLoading", "Loading...").gameObject;
-			loading.failedPanel = Label(view, "TextFailed", "The ranking could not be loaded.").gameObject;
-		});
+		controller.facebookLoginPanelController = Scenes.BuildLoginPanel(ranking.transform, "Log in to Facebook to see your friends' scores.");
+		controller.loadingViewController = Scenes.BuildLoadingView(ranking.transform, "Loading...", "The ranking could not be loaded.");
 		controller.rankingDetailsPanelController = Scenes.BuildView<RankingDetailsPanelController>(ranking.transform, "RankingDetailsPanel", (details, view) => {
 			details.textRank = Scenes.Child(view, "TextRank").AddComponent<Text>();
 			details.textName = Scenes.Child(view, "TextName").AddComponent<Text>();
@@ -85,21 +77,7 @@ public static class OnlineScenes
 			share.SetActive(true);
 		});
 
-		var list = controller.rankingItemListController = Scenes.Child(ranking.transform, "RankingList").AddComponent<RankingItemListController>();
-		list.scroller = list.gameObject.AddComponent<ScrollRect>();
-		list.itemContainer = Scenes.Child(list.transform, "Items").transform;
-		list.listItemPrefab = Scenes.Prefab(go => {
-			go.name = "RankingItem";
-			var item = go.AddComponent<RankingListItem>();
-			item.textRank = Scenes.Child(go.transform, "TextRank").AddComponent<Text>();
-			item.textName = Scenes.Child(go.transform, "TextName").AddComponent<Text>();
-			item.textScore = Scenes.Child(go.transform, "TextScore").AddComponent<Text>();
-			item.imagePicture = Scenes.Child(go.transform, "Picture").AddComponent<RawImage>();
-			item.topRankGradient = Scenes.Child(go.transform, "TopRankGradient").AddComponent<Image>();
-			item.currentUserScoreOutline = Scenes.Child(go.transform, "CurrentUserOutline").AddComponent<Image>();
-			item.selectionHighlight = Scenes.Child(go.transform, "SelectionHighlight").AddComponent<Image>();
-			RankingItemLooks(item);
-		}).GetComponent<RankingListItem>();
+		controller.rankingItemListController = BuildRankingList(ranking.transform);
 
 		Scenes.BuildView<PopUpMessageViewController>(canvas, "PopUpMessageView", (popUp, view) => {
 			popUp.cronPanelController = cronPanel;
@@ -141,14 +119,29 @@ public static class OnlineScenes
 		button.SetActive(true);
 	}
 
-	/// <summary>A ranking row's fade-in group and its templates: the top three ranks and the player's own row stand out.</summary>
-	public static void RankingItemLooks(RankingListItem item)
+	/// <summary>A ranking list: a row a score, with its rank, name, score and picture, the top three and the player's own marked.</summary>
+	public static RankingItemListController BuildRankingList(Transform parent)
 	{
-		item.canvasGroup = item.gameObject.AddComponent<CanvasGroup>();
-		item.template_rank1 = item.template_rank2 = item.template_rank3 = new RankingListItem.ItemTemplate_Rank { showTopRankGradient = true };
-		item.template_rankDefault = new RankingListItem.ItemTemplate_Rank();
-		item.template_currentUser = new RankingListItem.ItemTemplate_User { showCurrentUserScoreOutline = true };
-		item.template_userDefault = new RankingListItem.ItemTemplate_User();
+		var list = Scenes.Child(parent, "RankingList").AddComponent<RankingItemListController>();
+		list.scroller = list.gameObject.AddComponent<ScrollRect>();
+		list.itemContainer = Scenes.Child(list.transform, "Items").transform;
+		list.listItemPrefab = Scenes.Prefab(go => {
+			go.name = "RankingItem";
+			var item = go.AddComponent<RankingListItem>();
+			item.textRank = Scenes.Child(go.transform, "TextRank").AddComponent<Text>();
+			item.textName = Scenes.Child(go.transform, "TextName").AddComponent<Text>();
+			item.textScore = Scenes.Child(go.transform, "TextScore").AddComponent<Text>();
+			item.imagePicture = Scenes.Child(go.transform, "Picture").AddComponent<RawImage>();
+			item.topRankGradient = Scenes.Child(go.transform, "TopRankGradient").AddComponent<Image>();
+			item.currentUserScoreOutline = Scenes.Child(go.transform, "CurrentUserOutline").AddComponent<Image>();
+			item.selectionHighlight = Scenes.Child(go.transform, "SelectionHighlight").AddComponent<Image>();
+			item.canvasGroup = go.AddComponent<CanvasGroup>();
+			item.template_rank1 = item.template_rank2 = item.template_rank3 = new RankingListItem.ItemTemplate_Rank { showTopRankGradient = true };
+			item.template_rankDefault = new RankingListItem.ItemTemplate_Rank();
+			item.template_currentUser = new RankingListItem.ItemTemplate_User { showCurrentUserScoreOutline = true };
+			item.template_userDefault = new RankingListItem.ItemTemplate_User();
+		}).GetComponent<RankingListItem>();
+		return list;
 	}
 
 	static Text Label(Transform parent, string name, string text)

@@ -262,6 +262,29 @@ public static class Scenes
 		return controller;
 	}
 
+	/// <summary>The Facebook log-in panel that a screen waits for: its text and ButtonLogin.</summary>
+	public static FacebookLoginPanelController BuildLoginPanel(Transform parent, string text)
+	{
+		return BuildView<FacebookLoginPanelController>(parent, "FacebookLoginPanel", (login, view) => {
+			Child(view, "TextLogin").AddComponent<Text>().text = text;
+			login.loginButton = Child(view, "ButtonLogin").AddComponent<Button>();
+		});
+	}
+
+	/// <summary>A loading view: its progress, and its loading, completed and failed panels (with their texts).</summary>
+	public static LoadingViewController BuildLoadingView(Transform parent, string loadingText, string failedText)
+	{
+		return BuildView<LoadingViewController>(parent, "LoadingView", (loading, view) => {
+			loading.textProgress = Child(view, "TextProgress").AddComponent<Text>();
+			loading.progressMeter = Child(view, "Meter").AddComponent<ValueMeter>();
+			loading.loadingPanel = Child(view, "Loading");
+			Child(loading.loadingPanel.transform, "Text").AddComponent<Text>().text = loadingText;
+			loading.completedPanel = Child(view, "Completed");
+			loading.failedPanel = Child(view, "Failed");
+			Child(loading.failedPanel.transform, "Text").AddComponent<Text>().text = failedText;
+		});
+	}
+
 	public static MessageBox BuildMessageBox(Transform parent)
 	{
 		return BuildView<MessageBox>(parent, "MessageBox", (box, view) => {

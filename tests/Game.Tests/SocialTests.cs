@@ -56,7 +56,7 @@ public class SocialTests : HostTest
 		}
 
 		string printed = Play("ButtonUnlock", "ButtonArenaMode", "toggle ToggleRanking");
-		Assert.Contains("[view] ArenaRankingPanel:  [ButtonLogin]", printed);
+		Assert.Contains("[view] ArenaRankingPanel: Log in to Facebook to see the arena's ranking. [ButtonLogin]", printed);
 		printed = Type("ButtonLogin");
 		Assert.Contains(" | 1 | Cy | 5000 [", printed);
 
