@@ -71,7 +71,7 @@ public static partial class LevelScene
 	static void BuildArenaViews(Transform canvas)
 	{
 		Scenes.BuildView<ArenaRoundIntroPanelController>(canvas, "RoundIntroPanel", (intro, view) => {
-			intro.textRound = Text(view, "TextRound", "");
+			intro.textRound = Scenes.Text(view, "TextRound", "");
 			intro.autoClose = true;
 			intro.autoCloseDelay = 1.5f;
 		});
@@ -81,7 +81,7 @@ public static partial class LevelScene
 		var entrance = BuildArenaEntranceDialog(canvas, ui.playerCronPanel);
 		var levelUp = Scenes.BuildView<UIViewController>(canvas, "LevelUpPanel", (panel, view) => {
 			panel.autoClose = true;
-			Text(view, "TextLevelUp", "Level up!");
+			Scenes.Text(view, "TextLevelUp", "Level up!");
 		});
 		var result = Scenes.BuildView<ArenaResultViewController>(canvas, "ArenaResultView", (view, root) => {
 			view.arenaEntranceDialogController = entrance;
@@ -102,7 +102,7 @@ public static partial class LevelScene
 		ui.gameLoseView = Scenes.BuildView<ArenaGameOverViewController>(canvas, "ArenaGameOverView", (over, view) => {
 			over.revivalViewController = Object.FindObjectOfType<RevivalViewController>();
 			over.music = new AudioClip { name = "GameOverMusic", length = 3 };
-			Text(view, "TextGameOver", "Game over");
+			Scenes.Text(view, "TextGameOver", "Game over");
 			over.buttons = Scenes.Child(view, "Buttons");
 			over.resultViewController = result;
 		});
@@ -122,7 +122,7 @@ public static partial class LevelScene
 			mode.gameMode = GameMode.ArenaMode;
 			mode.arenaEntranceDialogController = entrance;
 			mode.arenaSelectionPanelController = Scenes.Child(view, "ArenaSelection").AddComponent<ArenaSelectionPanelController>();
-			mode.arenaSelectionPanelController.textArenaName = Text(mode.arenaSelectionPanelController.transform, "TextArenaName", "");
+			mode.arenaSelectionPanelController.textArenaName = Scenes.Text(mode.arenaSelectionPanelController.transform, "TextArenaName", "");
 			mode.arenaSelectionPanelController.imageArenaPreview = Scenes.Child(mode.arenaSelectionPanelController.transform, "Preview").AddComponent<Image>();
 
 			var characters = Scenes.Child(view, "CharacterSelection").AddComponent<ArenaCharacterSelectionPanelController>();
@@ -177,8 +177,8 @@ public static partial class LevelScene
 	/// <summary>A label and the text beside it that the code fills.</summary>
 	static Text Labelled(Transform parent, string label)
 	{
-		Text(parent, "Label" + label, label);
-		return Text(parent, "Text" + label, "");
+		Scenes.Text(parent, "Label" + label, label);
+		return Scenes.Text(parent, "Text" + label, "");
 	}
 
 	/// <summary>The arena's ranking tab: the Facebook login it waits for, its loading view and the ranking list.</summary>

@@ -41,20 +41,11 @@ public static partial class LevelScene
 		var canvas = BuildHud(camera);
 
 		var counter = Scenes.Inactive("RayaGreenPacketPanel", canvas).AddComponent<RayaGreenPacketPanelController>();
-		counter.textGreenPacketCount = Text(counter.transform, "TextGreenPacketCount", "");
+		counter.textGreenPacketCount = Scenes.Text(counter.transform, "TextGreenPacketCount", "");
 		counter.gameObject.SetActive(true);
 		var ui = canvas.GetComponent<GameUIManager>();
 		((PauseMenuController)ui.pauseMenu).textLevelObjective.text = "Collect the green packets.";
-		// The ending's dialog panel, unless the level HUD holds one.
-		if (ui.dialogPanelController == null)
-		{
-			ui.dialogPanelController = Scenes.BuildView<DialogPanelController>(canvas, "DialogPanel", (dialog, view) => {
-				dialog.iconCharacter = Scenes.Child(view, "IconCharacter").AddComponent<Image>();
-				dialog.dialogImage = Scenes.Child(view, "Image").AddComponent<Image>();
-				dialog.textSpeech = Text(view, "TextSpeech", "");
-			});
-		}
-		var endingPanel = Scenes.BuildView<UIViewController>(canvas, "EndingPanel", (panel, view) => Text(view, "TextEnding", "Selamat Hari Raya"));
+		var endingPanel = Scenes.BuildView<UIViewController>(canvas, "EndingPanel", (panel, view) => Scenes.Text(view, "TextEnding", "Selamat Hari Raya"));
 
 		Scenes.Inactive("RayaLevelManager").AddComponent<RayaLevelManager>().gameObject.SetActive(true);
 

@@ -78,23 +78,23 @@ public static partial class LevelScene
 		var pause = Scenes.Child(canvas, "ButtonPause").AddComponent<ButtonPauseMenu>();
 		pause.gameObject.AddComponent<Button>().onClick.AddListener(pause.ShowMenu);
 		ui.pauseMenu = Scenes.BuildView<PauseMenuController>(canvas, "PauseMenu", (menu, view) => {
-			menu.textLevelObjective = Text(view, "TextLevelObjective", "Reach the goal.");
+			menu.textLevelObjective = Scenes.Text(view, "TextLevelObjective", "Reach the goal.");
 			Scenes.ButtonGroup(view, "Buttons", ("ButtonContinue", menu.Continue), ("ButtonRetry", menu.Retry), ("ButtonQuit", menu.Quit));
 		});
 		ui.gameReadyView = Scenes.BuildView<UIViewController>(canvas, "GameReadyView", (ready, view) => {
 			ready.autoClose = true;
-			Text(view, "TextReady", "Ready?");
+			Scenes.Text(view, "TextReady", "Ready?");
 		});
 
 		var result = Scenes.BuildView<LevelResultViewController>(canvas, "LevelResultView", (view, root) => {
-			view.textLevel = Text(root, "TextLevel", "");
-			view.stars = new[] { 1, 2, 3 }.Select(i => Text(Scenes.Child(root, "Star" + i).transform, "Text", "*").transform.parent.gameObject.AddComponent<Image>()).ToArray();
+			view.textLevel = Scenes.Text(root, "TextLevel", "");
+			view.stars = new[] { 1, 2, 3 }.Select(i => Scenes.Text(Scenes.Child(root, "Star" + i).transform, "Text", "*").transform.parent.gameObject.AddComponent<Image>()).ToArray();
 			view.starTweenCurve = AnimationCurve.Linear(0, 0, 1, 1);
 			view.scorePanel = Scenes.Child(root, "ScorePanel").transform;
-			view.textScore = Text(view.scorePanel, "TextScore", "");
-			view.labelNewHighscore = Text(view.scorePanel, "LabelNewHighscore", "New highscore!").transform;
+			view.textScore = Scenes.Text(view.scorePanel, "TextScore", "");
+			view.labelNewHighscore = Scenes.Text(view.scorePanel, "LabelNewHighscore", "New highscore!").transform;
 			view.cronPanel = Scenes.Child(root, "CronPanel").transform;
-			view.textCollectedCronCount = Text(view.cronPanel, "TextCollectedCronCount", "");
+			view.textCollectedCronCount = Scenes.Text(view.cronPanel, "TextCollectedCronCount", "");
 			view.scoreCountAudio = root.gameObject.AddComponent<AudioSource>();
 			Scenes.ButtonGroup(root, "Buttons", ("ButtonReplay", view.Replay), ("ButtonContinue", view.Continue), ("ButtonQuit", view.Quit));
 		});
@@ -103,19 +103,19 @@ public static partial class LevelScene
 			win.levelResultViewController = result;
 			win.music = new AudioClip { name = "WinJingle", length = 2 };
 			win.backgroundMusic = new AudioClip { name = "ResultMusic", length = 60 };
-			Text(view, "TextWin", "Mission completed!");
+			Scenes.Text(view, "TextWin", "Mission completed!");
 		});
 
 		var revival = Scenes.BuildView<RevivalViewController>(canvas, "RevivalView", (view, root) => {
 			view.decisionTimerDuration = 5f;
-			view.textRevivalCost = Text(root, "TextRevivalCost", "");
+			view.textRevivalCost = Scenes.Text(root, "TextRevivalCost", "");
 			view.timer = Scenes.Child(root, "Timer").AddComponent<Slider>();
 			Scenes.ButtonGroup(root, "Buttons", ("ButtonRevive", () => view.MakeDecision(true)), ("ButtonGiveUp", () => view.MakeDecision(false)));
 		});
 		ui.gameLoseView = Scenes.BuildView<GameOverViewController>(canvas, "GameOverView", (over, view) => {
 			over.revivalViewController = revival;
 			over.music = new AudioClip { name = "GameOverMusic", length = 3 };
-			Text(view, "TextGameOver", "Game over");
+			Scenes.Text(view, "TextGameOver", "Game over");
 			over.buttons = Scenes.ButtonGroup(view, "Buttons", ("ButtonRetry", over.Retry), ("ButtonQuit", over.Quit));
 		});
 
@@ -208,8 +208,8 @@ public static partial class LevelScene
 			list.listItemPrefab = Scenes.Prefab(prefab => {
 				prefab.name = "Item";
 				var item = prefab.AddComponent<InGameItemMenuListItem>();
-				item.textName = Text(prefab.transform, "TextName", "");
-				item.textInventoryQuantity = Text(prefab.transform, "TextQuantity", "");
+				item.textName = Scenes.Text(prefab.transform, "TextName", "");
+				item.textInventoryQuantity = Scenes.Text(prefab.transform, "TextQuantity", "");
 				item.icon = Scenes.Child(prefab.transform, "Icon").AddComponent<Image>();
 				item.glow = Scenes.Child(prefab.transform, "Glow").AddComponent<Image>();
 			}).GetComponent<InGameItemMenuListItem>();
@@ -320,12 +320,5 @@ public static partial class LevelScene
 		go.transform.position = position;
 		Box(go, Vector3.zero, size, true);
 		return go;
-	}
-
-	static Text Text(Transform parent, string name, string text)
-	{
-		var label = Scenes.Child(parent, name).AddComponent<Text>();
-		label.text = text;
-		return label;
 	}
 }

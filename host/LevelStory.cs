@@ -65,17 +65,17 @@ public static partial class LevelScene
 			dialog.iconCharacter = Scenes.Child(view, "IconCharacter").AddComponent<Image>();
 			dialog.dialogImage = Scenes.Child(view, "DialogImage").AddComponent<Image>();
 			dialog.dialogImage.gameObject.SetActive(false);
-			dialog.textSpeech = Text(view, "TextSpeech", "");
+			dialog.textSpeech = Scenes.Text(view, "TextSpeech", "");
 			Scenes.ButtonGroup(view, "Buttons", ("ButtonNext", dialog.ProceedNextDialogSpeech), ("ButtonSkip", dialog.Skip));
 		});
 		ui.tutorialPanelController = Scenes.BuildView<TutorialPanelController>(canvas, "TutorialPanel", (tutorial, view) => {
 			tutorial.imageTutorial = Scenes.Child(view, "ImageTutorial").AddComponent<Image>();
-			Text(view, "TextTutorial", "Tutorial");
+			Scenes.Text(view, "TextTutorial", "Tutorial");
 			Scenes.Child(view, "ButtonClose").AddComponent<Button>().onClick.AddListener(tutorial.Close);
 		});
 		ui.countdownTimer = Scenes.BuildView<CountdownTimer>(canvas, "CountdownTimer", (timer, view) => {
 			timer.background = Scenes.Child(view, "Background").AddComponent<Image>();
-			timer.textTimer = Text(view, "TextTimer", "");
+			timer.textTimer = Scenes.Text(view, "TextTimer", "");
 		});
 		var banners = Scenes.Inactive("AchievementUI", canvas);
 		banners.AddComponent<AchievementUIManager>().achievementBannerController = Scenes.BuildView<AchievementBannerController>(banners.transform, "AchievementBanner", (banner, view) => {
@@ -83,13 +83,13 @@ public static partial class LevelScene
 			banner.autoCloseDelay = 3f;
 			banner.autoCloseDelayInRealtime = true;
 			banner.imageIcon = Scenes.Child(view, "Icon").AddComponent<Image>();
-			Text(view, "TextTitle", "Achievement unlocked");
-			banner.textName = Text(view, "TextName", "");
+			Scenes.Text(view, "TextTitle", "Achievement unlocked");
+			banner.textName = Scenes.Text(view, "TextName", "");
 		});
 		banners.SetActive(true);
 		ui.warningViewController = Scenes.BuildView<WarningViewController>(canvas, "WarningView", (warning, view) => {
 			warning.background = Scenes.Child(view, "Background").AddComponent<Image>();
-			Text(view, "TextWarning", "Hurry!");
+			Scenes.Text(view, "TextWarning", "Hurry!");
 		});
 	}
 
@@ -113,12 +113,12 @@ public static partial class LevelScene
 		var ending = Scenes.Inactive("EndingEvent").AddComponent<EndingEvent>();
 		ending.endingMusic = new AudioClip { name = "EndingMusic", length = 60 };
 		ending.endingViewController = Scenes.BuildView<EndingViewController>(canvas, "EndingView", (view, root) => {
-			Text(root, "TextEnding", "The end");
+			Scenes.Text(root, "TextEnding", "The end");
 			view.thanksPanel = Scenes.Inactive("ThanksPanel", root).AddComponent<CanvasGroup>();
-			Text(view.thanksPanel.transform, "TextThanks", "Thanks for playing!");
+			Scenes.Text(view.thanksPanel.transform, "TextThanks", "Thanks for playing!");
 			view.splashImagePanel = Scenes.Inactive("SplashImagePanel", root).AddComponent<CanvasGroup>();
 			view.splashImagePanel.gameObject.AddComponent<Image>().sprite = Scenes.BlankSprite("Splash");
-			Text(view.splashImagePanel.transform, "TextSplash", "Splash");
+			Scenes.Text(view.splashImagePanel.transform, "TextSplash", "Splash");
 		});
 		ending.gameObject.SetActive(true);
 
@@ -169,7 +169,7 @@ public static partial class LevelScene
 		manager.SetActive(true);
 
 		var notification = Scenes.Inactive("IconNotificationMission", canvas);
-		notification.AddComponent<IconNotificationMission>().icon = Text(notification.transform, "IconMissionCompleted", "Mission completed!").gameObject;
+		notification.AddComponent<IconNotificationMission>().icon = Scenes.Text(notification.transform, "IconMissionCompleted", "Mission completed!").gameObject;
 		notification.SetActive(true);
 
 		Scenes.Child(canvas, "ButtonAchievements").AddComponent<Button>().onClick.AddListener(() => BuildAchievementsPanel(canvas));
@@ -196,16 +196,16 @@ public static partial class LevelScene
 			listItem.canvasGroup = item.AddComponent<CanvasGroup>();
 			listItem.selectionHighlight = Scenes.Child(item.transform, "Selection").AddComponent<Image>();
 			listItem.normalContent = Scenes.Child(item.transform, "Normal");
-			listItem.textName = Text(listItem.normalContent.transform, "TextName", "");
-			listItem.textDescription = Text(listItem.normalContent.transform, "TextDescription", "");
-			listItem.textProgress = Text(listItem.normalContent.transform, "TextProgress", "");
-			listItem.iconCompleted = Text(listItem.normalContent.transform, "IconCompleted", "Completed").gameObject;
-			listItem.iconClaimed = Text(listItem.normalContent.transform, "IconClaimed", "Claimed").gameObject;
-			listItem.hiddenContent = Text(item.transform, "Hidden", "?").gameObject;
+			listItem.textName = Scenes.Text(listItem.normalContent.transform, "TextName", "");
+			listItem.textDescription = Scenes.Text(listItem.normalContent.transform, "TextDescription", "");
+			listItem.textProgress = Scenes.Text(listItem.normalContent.transform, "TextProgress", "");
+			listItem.iconCompleted = Scenes.Text(listItem.normalContent.transform, "IconCompleted", "Completed").gameObject;
+			listItem.iconClaimed = Scenes.Text(listItem.normalContent.transform, "IconClaimed", "Claimed").gameObject;
+			listItem.hiddenContent = Scenes.Text(item.transform, "Hidden", "?").gameObject;
 		}).GetComponent<AchievementListItem>();
 		panel.achievementItemListController = list;
 		var details = Scenes.Inactive("AchievementDetails", root.transform).AddComponent<AchievementDetailsPanelController>();
-		details.textName = Text(details.transform, "TextName", "");
+		details.textName = Scenes.Text(details.transform, "TextName", "");
 		details.iconBadge = Scenes.Child(details.transform, "Badge").AddComponent<Image>();
 		details.iconBadgeGlow = Scenes.Child(details.transform, "BadgeGlow").AddComponent<Image>();
 		details.iconBadgeSpriteNormal = Scenes.BlankSprite("Badge");

@@ -19,13 +19,13 @@ public static class OnlineScenes
 		});
 		EngineHost.prefabs["UI/RewardedAdPanel"] = Scenes.Prefab(go => {
 			go.name = "RewardedAdPanel";
-			Label(PanelView(go.AddComponent<RewardedAdPanelController>()), "TextLoading", "Loading the video...");
+			Scenes.Text(PanelView(go.AddComponent<RewardedAdPanelController>()), "TextLoading", "Loading the video...");
 		});
 		EngineHost.prefabs["UI/RateAppPanel"] = Scenes.Prefab(go => {
 			go.name = "RateAppPanel";
 			var panel = go.AddComponent<RateAppPanelController>();
 			var view = PanelView(panel);
-			Label(view, "TextRate", "Enjoying the game? Rate it!");
+			Scenes.Text(view, "TextRate", "Enjoying the game? Rate it!");
 			panel.messageRequestFeedback = "Would you tell us how to make it better?";
 			panel.stars = new Toggle[5];
 			for (int i = 0; i < panel.stars.Length; i++)
@@ -142,12 +142,5 @@ public static class OnlineScenes
 			item.template_userDefault = new RankingListItem.ItemTemplate_User();
 		}).GetComponent<RankingListItem>();
 		return list;
-	}
-
-	static Text Label(Transform parent, string name, string text)
-	{
-		var label = Scenes.Child(parent, name).AddComponent<Text>();
-		label.text = text;
-		return label;
 	}
 }

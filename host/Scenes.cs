@@ -266,7 +266,7 @@ public static class Scenes
 	public static FacebookLoginPanelController BuildLoginPanel(Transform parent, string text)
 	{
 		return BuildView<FacebookLoginPanelController>(parent, "FacebookLoginPanel", (login, view) => {
-			Child(view, "TextLogin").AddComponent<Text>().text = text;
+			Text(view, "TextLogin", text);
 			login.loginButton = Child(view, "ButtonLogin").AddComponent<Button>();
 		});
 	}
@@ -278,10 +278,10 @@ public static class Scenes
 			loading.textProgress = Child(view, "TextProgress").AddComponent<Text>();
 			loading.progressMeter = Child(view, "Meter").AddComponent<ValueMeter>();
 			loading.loadingPanel = Child(view, "Loading");
-			Child(loading.loadingPanel.transform, "Text").AddComponent<Text>().text = loadingText;
+			Text(loading.loadingPanel.transform, "Text", loadingText);
 			loading.completedPanel = Child(view, "Completed");
 			loading.failedPanel = Child(view, "Failed");
-			Child(loading.failedPanel.transform, "Text").AddComponent<Text>().text = failedText;
+			Text(loading.failedPanel.transform, "Text", failedText);
 		});
 	}
 
@@ -310,8 +310,8 @@ public static class Scenes
 			panel.downloadProgressMeter = meter.AddComponent<ProgressMeter>();
 			panel.downloadProgressMeter.textProgress = Child(meter.transform, "TextProgress").AddComponent<Text>();
 			panel.downloadProgressMeter.progressMeter = Child(meter.transform, "Meter").AddComponent<ValueMeter>();
-			Child(panel.downloadUnavailablePanel.transform, "Text").AddComponent<Text>().text = "The download is not available now. Go to the game update?";
-			Child(panel.downloadFailedPanel.transform, "Text").AddComponent<Text>().text = "The download failed.";
+			Text(panel.downloadUnavailablePanel.transform, "Text", "The download is not available now. Go to the game update?");
+			Text(panel.downloadFailedPanel.transform, "Text", "The download failed.");
 			ButtonGroup(panel.downloadPromptPanel.transform, "Buttons", ("ButtonAccept", panel.AcceptDownload), ("ButtonDecline", panel.DeclineDownload));
 			ButtonGroup(panel.downloadUnavailablePanel.transform, "Buttons", ("ButtonAccept", panel.AcceptDownload), ("ButtonDecline", panel.DeclineDownload));
 			ButtonGroup(panel.downloadingPanel.transform, "Buttons", ("ButtonCancel", panel.CancelDownload));
@@ -336,6 +336,14 @@ public static class Scenes
 		var sprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
 		sprite.name = name;
 		return sprite;
+	}
+
+	/// <summary>A child with a text that shows the given words.</summary>
+	public static Text Text(Transform parent, string name, string text)
+	{
+		var label = Child(parent, name).AddComponent<Text>();
+		label.text = text;
+		return label;
 	}
 
 	public static GameObject Child(Transform parent, string name)

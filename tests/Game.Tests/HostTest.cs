@@ -44,7 +44,8 @@ public abstract class HostTest : IDisposable
 	protected string Play(params string[] lines)
 	{
 		EngineHost.Quit();
-		// The missions' and achievements' objects, kept in statics, are made again by a new process.
+		// The missions' and achievements' objects, kept in statics, are made again by a new process,
+		// which starts logged out of Facebook.
 		MissionManager.ClearMissionObjects();
 		RuntimeHelpers.RunClassConstructor(typeof(AchievementManager).TypeHandle);
 		Facebook.Unity.FB.LogOut();
@@ -60,7 +61,6 @@ public abstract class HostTest : IDisposable
 		((System.Collections.IList)bundles.GetField("cachedBundleInfoList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		typeof(AdvertisementSceneController).GetField("AdsViewedLastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		foreach (var field in typeof(PopUpMessageLoader).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) if (!field.IsLiteral) field.SetValue(null, null);
-		typeof(Facebook.Unity.AccessToken).GetProperty("CurrentAccessToken").SetValue(null, null);
 		Scenes.Register();
 		var achievements = typeof(AchievementManager);
 		achievements.GetMethod("CreateAchievementObjects", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
