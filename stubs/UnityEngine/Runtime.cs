@@ -312,7 +312,8 @@ namespace UnityEngine
         }
 
         public string url { get; }
-        public bool isDone { get { return task.IsCompleted && Time.frameCount - startFrame >= frames; } }
+        /// <summary>Done no earlier than the frame after the one it was started in, as in Unity.</summary>
+        public bool isDone { get { return task.IsCompleted && Time.frameCount - startFrame >= Math.Max(1, frames); } }
         public override bool keepWaiting { get { return !isDone; } }
         public float progress { get { return isDone ? 1f : frames > 0 ? Math.Min(0.99f, (Time.frameCount - startFrame) / (float)frames) : 0.5f; } }
         public float uploadProgress { get { return isDone ? 1f : 0f; } }

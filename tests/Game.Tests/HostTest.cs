@@ -35,6 +35,7 @@ public abstract class HostTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 		EngineHost.Reset();
 		LocalizationManager.Initialize();
+		if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
 	}
 
 	/// <summary>
@@ -61,6 +62,7 @@ public abstract class HostTest : IDisposable
 		((System.Collections.IList)bundles.GetField("cachedBundleInfoList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		typeof(AdvertisementSceneController).GetField("AdsViewedLastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		foreach (var field in typeof(PopUpMessageLoader).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) if (!field.IsLiteral) field.SetValue(null, null);
+		typeof(PosterObjectManager).GetField("posterAdInfoTable", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Scenes.Register();
 		var achievements = typeof(AchievementManager);
 		achievements.GetMethod("CreateAchievementObjects", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);

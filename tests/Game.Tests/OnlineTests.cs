@@ -101,7 +101,8 @@ public class CloudSaveAndNotificationTests : HostTest
 		Assert.True(System.IO.File.Exists(savedGame));
 
 		System.IO.File.Delete(System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "GameData.dat"));
-		string printed = Play("ButtonStoryMode", "ButtonPlay");
+		// The cloud-sync panel waits 1 s before it loads.
+		string printed = Play("ButtonStoryMode", "ButtonPlay", "wait 45");
 		Assert.Contains("[view] LoadingView: 0% | Loading the saved game... []", printed);
 		Assert.Contains("[screen] LevelSelection:", printed);
 		Assert.Contains("page 1 levels: 1 3*, 2 3*", printed);
