@@ -69,6 +69,16 @@ public class EconomyTests : HostTest
 	}
 
 	[Fact]
+	public void InMalayTheDailyRewardAndTheItemMenuShowTheItemsMalayNames()
+	{
+		// Title reloads in Malay, where the daily reward is offered (the game update event played at the first load).
+		string printed = Play(Lines(new[] { "ButtonSettings", "ButtonMalay", "wait 30", "ButtonReward2", "wait 30", "ButtonOk" }, ToLevel1, new[] { "ButtonItemMenu" }));
+		Assert.Contains("[view] DailyRewardPanel: 100 CR | Pemulihan HP x 1 | 200 CR [ButtonReward1, ButtonReward2, ButtonReward3]", printed);
+		Assert.Contains("[view] RewardPanel(Clone): Pemulihan HP x 1 [ButtonOk]", printed);
+		Assert.Contains("[view] ItemMenu: Pemulihan HP | 4 | Penggalak Kuasa | 3", printed);
+	}
+
+	[Fact]
 	public void EquippingACostumeReplacesTheCharactersCostumeInTheSaveAndKeepsOneCopyFromSale()
 	{
 		Play();
