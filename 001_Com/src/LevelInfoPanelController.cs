@@ -47,6 +47,14 @@ public class LevelInfoPanelController : UIViewController {
 		}
 	}
 
+	private void OnDestroy() {
+		// A start whose level did not load (its download declined or failed) leaves its handler on
+		// the controller kept across scenes.
+		if(Singleton<LevelSceneLoadController>.instance != null) {
+			Singleton<LevelSceneLoadController>.instance.LevelSceneReadyToLoadEvent -= OnLevelSceneReadyToLoad;
+		}
+	}
+
 	private void OnLevelSceneReadyToLoad() {
 		Singleton<LevelSceneLoadController>.instance.LevelSceneReadyToLoadEvent -= OnLevelSceneReadyToLoad;
 		var sceneIndex = LevelInfoManager.GetLevelSceneIndex(selectedLevel);

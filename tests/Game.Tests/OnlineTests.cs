@@ -75,6 +75,16 @@ public class OnlineTests : HostTest
 	}
 
 	[Fact]
+	public void ALevelStartedAfterADeclinedDownloadOnAnEarlierVisitStarts()
+	{
+		ServerUp();
+		string printed = Play(Lines(ToLevel(45), new[] { "ButtonDecline", "ButtonClose", "ButtonBack", "ButtonPlay", "Level " + PlainLevel, "ButtonStart", "wait 45" }));
+		Assert.Contains("This level needs a download (5.0 MB).", printed);
+		// Level 17's scene, not the declined level's.
+		Assert.Contains("[scene] Level_4\n", printed);
+	}
+
+	[Fact]
 	public void WithTheServerDownTheUpdateScreenFailsAndALevelInABundleCannotLoad()
 	{
 		string printed = Play(Lines(new[] { "ButtonDownload" }));
