@@ -6,8 +6,9 @@ using UnityEngine.UI;
 /// The economy's screens as the game shows them: Title's daily reward panel (its three rewards, a
 /// button each), the Advertisement scene with its no-ads offer, the in-app purchases' and the ads'
 /// managers that Preloading keeps, and the prefabs the game loads by path: the reward panel
-/// (UI/RewardPanel), which any scene opens when a reward is granted, and the daily reward event
-/// (GameEvents/DailyRewardEvent).
+/// (UI/RewardPanel), which any scene opens when a reward is granted, the daily reward event
+/// (GameEvents/DailyRewardEvent) and the store event (GameEvents/ProceedStoreEvent, played once),
+/// whose panel Title and LevelSelection hold.
 /// </summary>
 public static class Economy
 {
@@ -17,6 +18,10 @@ public static class Economy
 		EngineHost.prefabs["GameEvents/DailyRewardEvent"] = Scenes.Prefab(go => {
 			go.name = "DailyRewardEvent";
 			go.AddComponent<DailyRewardEvent>();
+		});
+		EngineHost.prefabs["GameEvents/ProceedStoreEvent"] = Scenes.Prefab(go => {
+			go.name = "ProceedStoreEvent";
+			go.AddComponent<ProceedStoreEvent>().playOneTimeOnly = true;
 		});
 		EngineHost.prefabs["UI/RewardPanel"] = Scenes.Prefab(go => {
 			go.name = "RewardPanel";
@@ -55,6 +60,16 @@ public static class Economy
 				button.onClick.AddListener(() => panel.OnRewardButtonClicked(i));
 				return Scenes.Child(button.transform, "Text").AddComponent<Text>();
 			}).ToArray();
+		});
+	}
+
+	/// <summary>The panel that the store event shows: its text, the button to the Store scene and ButtonLater.</summary>
+	public static void BuildProceedStorePanel(Transform canvas)
+	{
+		Scenes.BuildView<UIViewController>(canvas, "ProceedStorePanel", (panel, view) => {
+			Scenes.Text(view, "Text", "New items and costumes are in the store.");
+			Scenes.Child(view, "ButtonStore").AddComponent<Button>().onClick.AddListener(() => GameSceneManager.GoToScene("Store", sync: false));
+			Scenes.Child(view, "ButtonLater").AddComponent<Button>().onClick.AddListener(panel.Close);
 		});
 	}
 

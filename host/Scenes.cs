@@ -44,6 +44,7 @@ public static class Scenes
 		BuildMessageBox(canvas.transform);
 		var cronPanel = BuildPlayerCronPanel(canvas.transform);
 		Economy.BuildDailyRewardPanel(canvas.transform);
+		Economy.BuildProceedStorePanel(canvas.transform);
 
 		var storyView = BuildGameModeView(canvas.transform, GameMode.StoryMode, view => {
 			var play = Child(view, "ButtonPlay").AddComponent<LoadLevelOnClick>();
@@ -129,7 +130,7 @@ public static class Scenes
 
 	/// <summary>
 	/// Level selection: the level list in pages with its items' locks and stars, the level info panel
-	/// that starts a level, and the controller that loads level scenes.
+	/// that starts a level, the controller that loads level scenes and the store event's panel.
 	/// </summary>
 	static void BuildLevelSelection()
 	{
@@ -148,6 +149,7 @@ public static class Scenes
 		var canvas = new GameObject("Canvas");
 		BuildMessageBox(canvas.transform);
 		BuildAssetBundleDownloadPanel(canvas.transform);
+		Economy.BuildProceedStorePanel(canvas.transform);
 
 		var infoPanel = BuildView<LevelInfoPanelController>(canvas.transform, "LevelInfoPanel", (panel, view) => {
 			panel.textLevel = Child(view, "TextLevel").AddComponent<Text>();

@@ -61,8 +61,8 @@ public class EconomyTests : HostTest
 		Assert.DoesNotContain("DailyRewardPanel", printed);
 		Assert.Contains("[view] ItemMenu: HP Recovery | 4 | Power Boost | 3", printed);
 
-		// A player past level 5 (the debug save) is offered the later set (at start the store's
-		// event, which this code does not have, comes first once a level is cleared).
+		// A player past level 5 (the debug save) is offered the later set (at start the game update's
+		// and the store's events come first).
 		Play("ButtonUnlock");
 		Object.FindObjectOfType<DailyRewardPanelController>().Show();
 		Assert.Contains("[view] DailyRewardPanel: 300 CR | Power Boost x 1 | 500 CR", Type("wait 30"));

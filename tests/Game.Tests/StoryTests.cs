@@ -29,6 +29,19 @@ public class StoryTests : HostTest
 	}
 
 	[Fact]
+	public void OnceALevelIsClearedTheStoreEventPointsAtTheStoreOnceThenStartsOfferTheDailyRewardAndLevel1GoesOn()
+	{
+		string printed = Play(Lines(new[] { "ButtonLater" }, ToLevel1, new[] { "right 200", "wait 60", "ButtonContinue" }));
+		Assert.Contains("[scene] LevelSelection\n[view] ProceedStorePanel: New items and costumes are in the store. [ButtonStore, ButtonLater]", printed);
+		Assert.Contains("[scene] Store", Type("ButtonStore", "wait 30"));
+
+		printed = Play(Lines(ToLevel1, new[] { "right 200", "wait 60", "ButtonContinue", "wait 30" }));
+		Assert.Contains("[view] DailyRewardPanel", printed);
+		Assert.DoesNotContain("ProceedStorePanel", printed);
+		Assert.Contains("[scene] NavTut2", printed);
+	}
+
+	[Fact]
 	public void Level_1sIntroPausesShowsItsDialogPagesThenHidesItsControlsAndResumes()
 	{
 		string printed = Play("ButtonUnlock", "ButtonStoryMode", "ButtonPlay", "Level " + Level_1, "ButtonStart", "wait 45");
