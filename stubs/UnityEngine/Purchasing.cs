@@ -1,9 +1,18 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): plain, no store is reached. Every product asked
-// for is on sale at one price, and billing declines every purchase unless a test sets Billing.paid.
-using System;
+// Stand-in for Unity IAP (UnityEngine.Purchasing): plain, no store is reached. UnityPurchasing.Initialize
+// initializes at once with the products the configuration asks for, each on sale at one price (0.99
+// USD); the store declines every purchase unless a test's own code sets Billing.paid.
+using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
+    public enum ProductType { NonConsumable }
+
+    public enum InitializationFailureReason { PurchasingUnavailable }
+
+    public enum PurchaseFailureReason { PaymentDeclined }
+
+    public enum PurchaseProcessingResult { Complete }
+
     public class ProductDefinition
     {
         public string id { get; set; }
@@ -27,35 +36,107 @@ namespace UnityEngine.Purchasing
         public Product purchasedProduct { get; set; }
     }
 
-    public enum PurchaseFailureReason { PaymentDeclined }
+    public interface IPurchasingModule { }
 
-    public static class Billing
+    public interface IExtensionProvider { }
+
+    public class StandardPurchasingModule : IPurchasingModule
     {
-        /// <summary>The billing answer: false (the default) declines every purchase.</summary>
-        public static bool paid;
-        public static decimal price = 0.99m;
-        public static string isoCurrencyCode = "USD";
-
-        public static Product GetProduct(string productId)
+        public static StandardPurchasingModule Instance()
         {
-            return new Product
-            {
-                definition = new ProductDefinition { id = productId },
-                metadata = new ProductMetadata { localizedPrice = price, localizedPriceString = price + " " + isoCurrencyCode, isoCurrencyCode = isoCurrencyCode }
-            };
+            return new StandardPurchasingModule();
+        }
+    }
+
+    public class ConfigurationBuilder
+    {
+        internal readonly List<string> productIds = new List<string>();
+
+        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        {
+            return new ConfigurationBuilder();
         }
 
-        /// <summary>Answers at once: purchased when paid, otherwise failed.</summary>
-        public static void InitiatePurchase(Product product, Action<PurchaseEventArgs> purchased, Action<Product, PurchaseFailureReason> failed)
+        public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            Debug.Log("[billing] " + product.definition.id + (paid ? " paid" : " declined"));
-            if (paid)
+            productIds.Add(id);
+            return this;
+        }
+    }
+
+    public interface IStoreListener
+    {
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+        void OnInitializeFailed(InitializationFailureReason error);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+        void OnPurchaseFailed(Product i, PurchaseFailureReason p);
+    }
+
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+        void InitiatePurchase(Product product);
+    }
+
+    public class ProductCollection
+    {
+        readonly List<Product> all;
+
+        internal ProductCollection(List<Product> all)
+        {
+            this.all = all;
+        }
+
+        public Product WithID(string id)
+        {
+            return all.Find(p => p.definition.id == id);
+        }
+    }
+
+    /// <summary>The stand-in's billing answer, which only a test's own code sets: false declines every purchase.</summary>
+    public static class Billing
+    {
+        public static bool paid;
+    }
+
+    public static class UnityPurchasing
+    {
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            var products = builder.productIds.ConvertAll(id => new Product
             {
-                purchased(new PurchaseEventArgs { purchasedProduct = product });
+                definition = new ProductDefinition { id = id },
+                metadata = new ProductMetadata { localizedPrice = 0.99m, localizedPriceString = "0.99 USD", isoCurrencyCode = "USD" }
+            });
+            listener.OnInitialized(new StoreController(listener, new ProductCollection(products)), new ExtensionProvider());
+        }
+
+        class ExtensionProvider : IExtensionProvider { }
+
+        class StoreController : IStoreController
+        {
+            readonly IStoreListener listener;
+
+            public StoreController(IStoreListener listener, ProductCollection products)
+            {
+                this.listener = listener;
+                this.products = products;
             }
-            else
+
+            public ProductCollection products { get; }
+
+            /// <summary>Answers at once: processed when paid, otherwise failed.</summary>
+            public void InitiatePurchase(Product product)
             {
-                failed(product, PurchaseFailureReason.PaymentDeclined);
+                Debug.Log("[billing] " + product.definition.id + (Billing.paid ? " paid" : " declined"));
+                if (Billing.paid)
+                {
+                    listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
+                }
+                else
+                {
+                    listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+                }
             }
         }
     }
