@@ -61,11 +61,21 @@ public class EconomyTests : HostTest
 		Assert.DoesNotContain("DailyRewardPanel", printed);
 		Assert.Contains("[view] ItemMenu: HP Recovery | 4 | Power Boost | 3", printed);
 
-		// A player past level 5 (the debug save) is offered the later set (at start the store's
-		// event, which this code does not have, comes first once a level is cleared).
+		// A player past level 5 (the debug save) is offered the later set (at start the game update's
+		// and the store's events come first).
 		Play("ButtonUnlock");
 		Object.FindObjectOfType<DailyRewardPanelController>().Show();
 		Assert.Contains("[view] DailyRewardPanel: 300 CR | Power Boost x 1 | 500 CR", Type("wait 30"));
+	}
+
+	[Fact]
+	public void InMalayTheDailyRewardAndTheItemMenuShowTheItemsMalayNames()
+	{
+		// Title reloads in Malay, where the daily reward is offered (the game update event played at the first load).
+		string printed = Play(Lines(new[] { "ButtonSettings", "ButtonMalay", "wait 30", "ButtonReward2", "wait 30", "ButtonOk" }, ToLevel1, new[] { "ButtonItemMenu" }));
+		Assert.Contains("[view] DailyRewardPanel: 100 CR | Pemulihan HP x 1 | 200 CR [ButtonReward1, ButtonReward2, ButtonReward3]", printed);
+		Assert.Contains("[view] RewardPanel(Clone): Pemulihan HP x 1 [ButtonOk]", printed);
+		Assert.Contains("[view] ItemMenu: Pemulihan HP | 4 | Penggalak Kuasa | 3", printed);
 	}
 
 	[Fact]
