@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using UnityEngine;
 using UnityEngine.Serialization;
 
@@ -11,6 +12,13 @@ public class GameData {
 
     public const int MaxCurrency = 999999;
     public const int MaxPremiumCurrency = 999999;
+
+    /// <summary>
+    /// The most mission tokens held (a new game's three), and the hours a consumed token takes to
+    /// come back.
+    /// </summary>
+    public const int MaxMissionToken = 3;
+    public const int MissionTokenRefillHours = 24;
 
     public List<CharacterId> debutCharacters = new List<CharacterId>();
 
@@ -292,8 +300,22 @@ public class GameData {
         MissionRecords.Remove(record);
     }
 
+    /// <summary>
+    /// Each token consumed starts its refill, so the refill ends a period after the last one.
+    /// </summary>
     public void ConsumeMissionToken() {
         missionToken--;
+        missionTokenRefillEndTime = DateTime.Now.AddHours(MissionTokenRefillHours);
+    }
+
+    /// <summary>
+    /// A save loaded after the refill time (at a start) has every consumed token back.
+    /// </summary>
+    [OnDeserialized]
+    private void RefillMissionTokens(StreamingContext context) {
+        if (DateTime.Now >= missionTokenRefillEndTime) {
+            missionToken = MaxMissionToken;
+        }
     }
 
     public bool HasCompletedMission() {

@@ -85,6 +85,34 @@ public class StoryTests : HostTest
 	}
 
 	[Fact]
+	public void ConsumedMissionTokensComeBackAtTheFirstStartAfterTheirRefillTimeWhichTheNewMissionReminderAwaits()
+	{
+		// The debug save's cleared levels make both missions available at the next start.
+		Play("ButtonUnlock");
+		Play();
+		var gameData = GameDataManager.gameData;
+		// Its two missions took two tokens, which started their refill.
+		Assert.Equal(GameData.MaxMissionToken - 2, gameData.missionToken);
+		Assert.InRange((gameData.missionTokenRefillEndTime - System.DateTime.Now).TotalHours, GameData.MissionTokenRefillHours - 0.1, GameData.MissionTokenRefillHours);
+
+		// Both claimed: a start before the refill time fills one slot with the token left, and a
+		// free slot waits for the refill.
+		foreach (var mission in MissionManager.missionObjects.ToList()) MissionManager.ClaimAndRemoveMission(mission);
+		var scheduled = Assets.SimpleAndroidNotifications.NotificationManager.scheduled;
+		scheduled.Clear();
+		Play();
+		Assert.Single(GameDataManager.gameData.MissionRecords);
+		Assert.Equal(0, GameDataManager.gameData.missionToken);
+		Assert.InRange(Assert.Single(scheduled).Delay.TotalHours, GameData.MissionTokenRefillHours - 0.1, GameData.MissionTokenRefillHours);
+
+		// A start after the refill time has the tokens back, and the other mission takes one.
+		GameDataManager.gameData.missionTokenRefillEndTime = System.DateTime.Now.AddMinutes(-1);
+		Play();
+		Assert.Equal(2, GameDataManager.gameData.MissionRecords.Count);
+		Assert.Equal(GameData.MaxMissionToken - 1, GameDataManager.gameData.missionToken);
+	}
+
+	[Fact]
 	public void UsingAGadgetAsOftenAsItsAchievementsTargetCompletesItWithABannerAndItsRewardIsClaimedOnce()
 	{
 		Play(Lines(ToLevel(PlainLevel), new[] { "ButtonGadgetMenu", "drag DashBoots GadgetSlot1", "ButtonClose" }));
