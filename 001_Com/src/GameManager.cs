@@ -231,8 +231,9 @@ public class GameManager : Singleton<GameManager>
             return;
         }
 
-        gameState = GameState.Completed;
+        // The end time first: the state's change handlers read the clear time.
         levelCompletedTime = Time.unscaledTime;
+        gameState = GameState.Completed;
         Messenger.Broadcast(GameMessages.LevelCompleted);
 
         if (showGameWinView)

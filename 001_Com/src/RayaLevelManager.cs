@@ -54,7 +54,7 @@ public class RayaLevelManager : Singleton<RayaLevelManager>
         }
         else if (gameState == GameState.GameOver)
         {
-            SendLevelFailedEvent(GameManager.instance.levelClearTime, GameManager.instance.revivalCount);
+            SendLevelFailedEvent(GameManager.instance.levelPlayTime, GameManager.instance.revivalCount);
         }
     }
 

@@ -21,7 +21,8 @@ public class ArenaTests : HostTest
 		Assert.Contains("| 0/3 [", printed);
 		Assert.All(Object.FindObjectsOfType<RayaLED>(), led => Assert.True(led.isOn));
 
-		printed = Type("right 150", "wait 100");
+		printed = Type("right 150", "ButtonNext", "wait 100");
+		Assert.Contains("[view] DialogPanel: We missed some green packets. Selamat Hari Raya all the same! [ButtonNext, ButtonSkip]", printed);
 		Assert.Contains("[view] RewardPanel(Clone): " + LevelScene.StandardReward + " CR", printed);
 		Assert.Contains("[scene] LevelSelection", printed);
 		Assert.Equal(99999 + LevelScene.StandardReward, GameDataManager.gameData.currency);
@@ -32,14 +33,40 @@ public class ArenaTests : HostTest
 	{
 		string printed = Play(Lines(ToHariRaya, new[] { "right 100" }));
 		Assert.Contains("| 3/3 [", printed);
-		printed = Type("right 150", "wait 100");
+		printed = Type("right 150", "ButtonNext", "wait 100");
 		Assert.Contains("[view] RewardPanel(Clone): <size=30>Obtained</size> Raya Costume", printed);
 		Assert.True(GameDataManager.gameData.playerInventory.ContainsItem(LevelScene.GreenPacketReward));
 		Assert.Equal(99999, GameDataManager.gameData.currency);
 
-		printed = Type("ButtonBack", "ButtonHariRaya", "wait 45", "right 250", "wait 100");
+		printed = Type("ButtonBack", "ButtonHariRaya", "wait 45", "right 250", "ButtonNext", "wait 100");
 		Assert.Contains("[view] RewardPanel(Clone): " + LevelScene.AlternativeGreenPacketReward + " CR", printed);
 		Assert.Equal(99999 + LevelScene.AlternativeGreenPacketReward, GameDataManager.gameData.currency);
+	}
+
+	[Fact]
+	public void TheHariRayaLevelsAnalyticsReportThePlayTimeToAFailureAndToTheClearAndItsEndingShowsItsDialog()
+	{
+		var playTimes = new System.Collections.Generic.List<double>();
+		System.Action<LogType, string> log = (type, line) => {
+			var match = System.Text.RegularExpressions.Regex.Match(line, @"\[analytics\] Level (Failed|Completed) - HariRayaSpecial \(playTime=([^,]+),");
+			if (match.Success) playTimes.Add(double.Parse(match.Groups[2].Value));
+		};
+		Debug.LogMessageReceived += log;
+		string printed;
+		try
+		{
+			Play(Lines(ToHariRaya, new[] { "wait 60" }));
+			var ali = Player(CharacterId.Ali);
+			ali.ApplyDamage(ali.hp, ali.transform.position, null, true, 0f);
+			printed = Type("ButtonRevive", "wait 30", "right 250");
+		}
+		finally { Debug.LogMessageReceived -= log; }
+
+		Assert.Contains("[view] DialogPanel: We found every green packet. Selamat Hari Raya! [ButtonNext, ButtonSkip]", printed);
+		Assert.Equal(2, playTimes.Count);
+		// From the start (the 60 frames waited at least) to the failure, then on to the clear.
+		Assert.True(playTimes[0] > 2);
+		Assert.True(playTimes[1] > playTimes[0] + 1);
 	}
 
 	static readonly string[] ToArena = { "ButtonUnlock", "ButtonArenaMode", "ButtonNextCharacter", "ButtonEnter", "ButtonStart", "wait 90" };
