@@ -178,12 +178,24 @@ public static partial class LevelScene
 		Gadget<IrisGadget>(GadgetId.IRIS, g => g.statsList = Rates(r => new IrisGadgetLevelStats { energyConsumptionRate = r }));
 		Gadget<InvisibleGadget>(GadgetId.InvisibleFur, g => g.statsList = Rates(r => new InvisibleGadgetLevelStats { energyConsumptionRate = r }));
 		Gadget<YoyoShieldGadget>(GadgetId.YoyoShield, g => {
-			g.yoyoShield = Scenes.Child(g.transform, "YoyoShield").transform;
+			// The shield, off until held up: a thin trigger as high as the player, on a kinematic body
+			// so that it meets the shots.
+			var shield = Scenes.Child(g.transform, "YoyoShield");
+			var box = shield.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.center = new Vector3(0f, 1f, 0f);
+			box.size = new Vector3(1.2f, 2f, 0.3f);
+			shield.AddComponent<Rigidbody>().isKinematic = true;
+			shield.AddComponent<Shield>();
+			shield.SetActive(false);
+			g.yoyoShield = shield.transform;
 			g.statsList = Rates(r => new YoyoShieldGadgetLevelStats { energyConsumptionRate = r });
 		});
 		Gadget<ForceBarrierGadget>(GadgetId.ForceBarrier, g => {
 			g.barrier = Scenes.Child(g.transform, "Barrier").AddComponent<Barrier>();
 			g.barrier.mainRenderer = g.barrier.gameObject.AddComponent<MeshRenderer>();
+			// The enemies' hits and shots (which hit as their owner) are kept off.
+			g.invulnerableObjectLayers = 1 << LayerMask.NameToLayer("Enemy");
 			g.statsList = Rates(r => new ForceBarrierGadgetLevelStats { energyConsumptionRate = r });
 		});
 		Gadget<HoverGadget>(GadgetId.HoverSuit, g => { });

@@ -119,10 +119,12 @@ public class Entity : MonoBehaviour
             // including a null one.
             if (invulnerableObjectLayers.value == -1)
             {
+                OnHitBlocked();
                 return;
             }
             else if (attacker != null && LayerHelper.ContainsLayer(invulnerableObjectLayers, attacker.gameObject.layer))
             {
+                OnHitBlocked();
                 return;
             }
         }
@@ -265,6 +267,13 @@ public class Entity : MonoBehaviour
         {
             statusEffectController.RemoveEffectsOnHurt();
         }
+    }
+
+    /// <summary>
+    /// Called when invulnerability turns a hit away.
+    /// </summary>
+    protected virtual void OnHitBlocked()
+    {
     }
 
     protected virtual void OnStatusEffectAdded(StatusEffect effect)

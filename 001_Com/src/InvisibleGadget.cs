@@ -24,6 +24,7 @@ public class InvisibleGadget : Gadget {
         if (isActivated) {
             InvisibleGadgetLevelStats stats = LevelStatsUtility.GetCurrentStats<InvisibleGadgetLevelStats>(statsList, level);
             playerEntity.energy -= stats.energyConsumptionRate * Time.unscaledDeltaTime;
+            GameDataManager.gameData.gameStatistics.usageTime_Camofur += Time.unscaledDeltaTime;
             if (playerEntity.energy <= 0) {
                 Cancel();
             }

@@ -28,6 +28,7 @@ public class IrisGadget : Gadget {
         if (isActivated) {
             IrisGadgetLevelStats stats = LevelStatsUtility.GetCurrentStats<IrisGadgetLevelStats>(statsList, level);
             playerEntity.energy -= stats.energyConsumptionRate * Time.unscaledDeltaTime;
+            GameDataManager.gameData.gameStatistics.usageTime_IRIS += Time.unscaledDeltaTime;
             if (playerEntity.energy <= 0) {
                 Cancel();
             }

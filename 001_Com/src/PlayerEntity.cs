@@ -221,6 +221,14 @@ public class PlayerEntity : Entity
     }
 
 
+    // Only the force barrier gadget, the plasma shield, makes a player invulnerable.
+    protected override void OnHitBlocked()
+    {
+        GameDataManager.gameData.gameStatistics.blockCount_PlasmaShield += 1;
+        Messenger.Broadcast(GameMessages.BlockWithPlasmaShield);
+    }
+
+
     IEnumerator ProcessHurt()
     {
         isProcessingHurt = true;

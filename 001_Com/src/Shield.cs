@@ -7,6 +7,11 @@ public class Shield : MonoBehaviour {
     protected virtual void OnTriggerEnter(Collider otherCollider) {
         Entity otherEntity = otherCollider.GetComponent<Entity>();
         if (otherEntity != null) {
+            // The game's only shield is the yoyo shield gadget's.
+            if (otherEntity is Projectile || otherEntity is Grenade) {
+                GameDataManager.gameData.gameStatistics.blockCount_YoyoShield += 1;
+                Messenger.Broadcast(GameMessages.BlockWithYoyoShield);
+            }
             if (otherEntity is Projectile) {
                 otherEntity.Kill(true);
             }

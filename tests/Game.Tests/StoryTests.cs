@@ -141,6 +141,40 @@ public class StoryTests : HostTest
 	}
 
 	[Fact]
+	public void IrisAndCamofurCountTheTimeTheyAreOnAndBothShieldsTheShotsTheyBlockTowardsTheirAchievements()
+	{
+		Play(Lines(ToLevel(PlainLevel), new[] { "ButtonGadgetMenu", "drag IRIS GadgetSlot1", "drag YoyoShield GadgetSlot2", "ButtonClose" }));
+		// Each a second or a block short of its achievement's target before.
+		var stats = GameDataManager.gameData.gameStatistics;
+		stats.usageTime_IRIS = stats.usageTime_Camofur = 299f;
+		stats.blockCount_YoyoShield = stats.blockCount_PlasmaShield = 49;
+		Type("gadget 1", "wait 30", "gadget 1");
+
+		// The droid's gun, brought near, shoots into Ali's yoyo shield held up (no holding from typed
+		// lines yet), then at Bakar behind his barrier.
+		var gun = Object.FindObjectOfType<EnemyCodeDroid>().projectileWeapon;
+		PlayerEntity ali = Player(CharacterId.Ali), bakar = Player(CharacterId.Bakar);
+		var yoyoShield = (YoyoShieldGadget)ali.playerActionController.GetEquippedGadget(1);
+		yoyoShield.ToggleActive(true);
+		Vector3 outwards = (yoyoShield.yoyoShield.position - ali.transform.position).normalized;
+		gun.firingPoint.position = ali.transform.position + outwards * 1.5f + Vector3.up;
+		gun.FireAt(ali.transform.position + Vector3.up);
+		Type("wait 10");
+		yoyoShield.ToggleActive(false);
+		Assert.Equal(ali.hpMax, ali.hp);
+
+		Type("switch", "ButtonGadgetMenu", "drag ForceBarrier GadgetSlot1", "ButtonClose", "gadget 1");
+		gun.firingPoint.position = bakar.transform.position + new Vector3(3f, 1f, 0f);
+		gun.FireAt(bakar.transform.position + Vector3.up);
+		Type("wait 10", "gadget 1");
+		Assert.Equal(bakar.hpMax, bakar.hp);
+
+		Type("switch", "ButtonGadgetMenu", "drag InvisibleFur GadgetSlot1", "ButtonClose", "gadget 1", "wait 30", "gadget 1");
+		foreach (var id in new[] { AchievementId.MasterIRIS, AchievementId.MasterYoyoShield, AchievementId.MasterPlasmaShield, AchievementId.MasterCamofur })
+			Assert.True(AchievementManager.GetAchievementObject(id).isCompleted, id + " not completed");
+	}
+
+	[Fact]
 	public void TheLastLevelsFinalEscapeRunsItsStagesAndTheEndingToItsView()
 	{
 		// The last levels come in a game bundle, downloaded from the server first.
