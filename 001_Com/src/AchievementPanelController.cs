@@ -28,10 +28,11 @@ public class AchievementPanelController : MonoBehaviour
 
     void Start()
     {
-        // When login is skipped, the list is built from local data with no fetch or post.
+        // When login is skipped (already logged in), the flow goes on from the fetch, so that the
+        // achievements completed since are posted too.
         if (facebookLoginPanelController.skipLogin)
         {
-            OnPostUnpublishedUserAchievementsCompleted();
+            GetUserAchievements();
         }
     }
 

@@ -141,6 +141,19 @@ public class StoryTests : HostTest
 	}
 
 	[Fact]
+	public void AnAchievementCompletedAfterTheFacebookLogInIsClaimableWhenTheScreenOpensAgain()
+	{
+		Play(Lines(new[] { "ButtonAchievements", "ButtonLogin", "ButtonClose" }, ToLevel(PlainLevel)));
+		PlayerEntity ali = Player(CharacterId.Ali);
+		ali.ApplyDamage(ali.hp, ali.transform.position, null, true, 0f);
+
+		// Still logged in, the screen skips the log-in.
+		string printed = Type("ButtonRevive", "wait 30", "ButtonPause", "ButtonQuit", "ButtonBack", "ButtonAchievements", "AchievementListItem Second Chance");
+		Assert.Contains("Second Chance | Revive for the first time. | Completed |", printed);
+		Assert.Contains("[view] RewardPanel", Type("ButtonClaim"));
+	}
+
+	[Fact]
 	public void IrisAndCamofurCountTheTimeTheyAreOnAndBothShieldsTheShotsTheyBlockTowardsTheirAchievements()
 	{
 		Play(Lines(ToLevel(PlainLevel), new[] { "ButtonGadgetMenu", "drag IRIS GadgetSlot1", "drag YoyoShield GadgetSlot2", "ButtonClose" }));
