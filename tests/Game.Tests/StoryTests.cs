@@ -98,6 +98,34 @@ public class StoryTests : HostTest
 	}
 
 	[Fact]
+	public void ConsumedMissionTokensComeBackAtTheFirstStartAfterTheirRefillTimeWhichTheNewMissionReminderAwaits()
+	{
+		// The debug save's cleared levels make both missions available at the next start.
+		Play("ButtonUnlock");
+		Play();
+		var gameData = GameDataManager.gameData;
+		// Its two missions took two tokens, which started their refill.
+		Assert.Equal(GameData.MaxMissionToken - 2, gameData.missionToken);
+		Assert.InRange((gameData.missionTokenRefillEndTime - System.DateTime.Now).TotalHours, GameData.MissionTokenRefillHours - 0.1, GameData.MissionTokenRefillHours);
+
+		// Both claimed: a start before the refill time fills one slot with the token left, and a
+		// free slot waits for the refill.
+		foreach (var mission in MissionManager.missionObjects.ToList()) MissionManager.ClaimAndRemoveMission(mission);
+		var scheduled = Assets.SimpleAndroidNotifications.NotificationManager.scheduled;
+		scheduled.Clear();
+		Play();
+		Assert.Single(GameDataManager.gameData.MissionRecords);
+		Assert.Equal(0, GameDataManager.gameData.missionToken);
+		Assert.InRange(Assert.Single(scheduled).Delay.TotalHours, GameData.MissionTokenRefillHours - 0.1, GameData.MissionTokenRefillHours);
+
+		// A start after the refill time has the tokens back, and the other mission takes one.
+		GameDataManager.gameData.missionTokenRefillEndTime = System.DateTime.Now.AddMinutes(-1);
+		Play();
+		Assert.Equal(2, GameDataManager.gameData.MissionRecords.Count);
+		Assert.Equal(GameData.MaxMissionToken - 1, GameDataManager.gameData.missionToken);
+	}
+
+	[Fact]
 	public void UsingAGadgetAsOftenAsItsAchievementsTargetCompletesItWithABannerAndItsRewardIsClaimedOnce()
 	{
 		Play(Lines(ToLevel(PlainLevel), new[] { "ButtonGadgetMenu", "drag DashBoots GadgetSlot1", "ButtonClose" }));
@@ -123,6 +151,53 @@ public class StoryTests : HostTest
 		Assert.Equal(currency + 100, GameDataManager.gameData.currency);
 		Assert.Contains("[host] no active button 'ButtonClaim'", Type("ButtonClaim"));
 		Assert.Equal(currency + 100, GameDataManager.gameData.currency);
+	}
+
+	[Fact]
+	public void AnAchievementCompletedAfterTheFacebookLogInIsClaimableWhenTheScreenOpensAgain()
+	{
+		Play(Lines(new[] { "ButtonAchievements", "ButtonLogin", "ButtonClose" }, ToLevel(PlainLevel)));
+		PlayerEntity ali = Player(CharacterId.Ali);
+		ali.ApplyDamage(ali.hp, ali.transform.position, null, true, 0f);
+
+		// Still logged in, the screen skips the log-in.
+		string printed = Type("ButtonRevive", "wait 30", "ButtonPause", "ButtonQuit", "ButtonBack", "ButtonAchievements", "AchievementListItem Second Chance");
+		Assert.Contains("Second Chance | Revive for the first time. | Completed |", printed);
+		Assert.Contains("[view] RewardPanel", Type("ButtonClaim"));
+	}
+
+	[Fact]
+	public void IrisAndCamofurCountTheTimeTheyAreOnAndBothShieldsTheShotsTheyBlockTowardsTheirAchievements()
+	{
+		Play(Lines(ToLevel(PlainLevel), new[] { "ButtonGadgetMenu", "drag IRIS GadgetSlot1", "drag YoyoShield GadgetSlot2", "ButtonClose" }));
+		// Each a second or a block short of its achievement's target before.
+		var stats = GameDataManager.gameData.gameStatistics;
+		stats.usageTime_IRIS = stats.usageTime_Camofur = 299f;
+		stats.blockCount_YoyoShield = stats.blockCount_PlasmaShield = 49;
+		Type("gadget 1", "wait 30", "gadget 1");
+
+		// The droid's gun, brought near, shoots into Ali's yoyo shield held up (no holding from typed
+		// lines yet), then at Bakar behind his barrier.
+		var gun = Object.FindObjectOfType<EnemyCodeDroid>().projectileWeapon;
+		PlayerEntity ali = Player(CharacterId.Ali), bakar = Player(CharacterId.Bakar);
+		var yoyoShield = (YoyoShieldGadget)ali.playerActionController.GetEquippedGadget(1);
+		yoyoShield.ToggleActive(true);
+		Vector3 outwards = (yoyoShield.yoyoShield.position - ali.transform.position).normalized;
+		gun.firingPoint.position = ali.transform.position + outwards * 1.5f + Vector3.up;
+		gun.FireAt(ali.transform.position + Vector3.up);
+		Type("wait 10");
+		yoyoShield.ToggleActive(false);
+		Assert.Equal(ali.hpMax, ali.hp);
+
+		Type("switch", "ButtonGadgetMenu", "drag ForceBarrier GadgetSlot1", "ButtonClose", "gadget 1");
+		gun.firingPoint.position = bakar.transform.position + new Vector3(3f, 1f, 0f);
+		gun.FireAt(bakar.transform.position + Vector3.up);
+		Type("wait 10", "gadget 1");
+		Assert.Equal(bakar.hpMax, bakar.hp);
+
+		Type("switch", "ButtonGadgetMenu", "drag InvisibleFur GadgetSlot1", "ButtonClose", "gadget 1", "wait 30", "gadget 1");
+		foreach (var id in new[] { AchievementId.MasterIRIS, AchievementId.MasterYoyoShield, AchievementId.MasterPlasmaShield, AchievementId.MasterCamofur })
+			Assert.True(AchievementManager.GetAchievementObject(id).isCompleted, id + " not completed");
 	}
 
 	[Fact]
