@@ -260,9 +260,9 @@ public static partial class LevelScene
 	}
 
 	/// <summary>
-	/// The virtual pad's commands, in a level: "left N" or "right N" drag the joystick for N frames
-	/// "attack" taps the action button, "gadget N" the Nth gadget button, "switch" the next
-	/// character's stats panel. False for any other line.
+	/// The virtual pad's commands, in a level: "left N", "right N", "up N" or "down N" drag the
+	/// joystick for N frames, "attack" taps the action button, "gadget N" the Nth gadget button,
+	/// "switch" the next character's stats panel. False for any other line.
 	/// </summary>
 	public static bool Command(string command, int count, Func<bool> frame)
 	{
@@ -272,8 +272,11 @@ public static partial class LevelScene
 		{
 			case "left":
 			case "right":
+			case "up":
+			case "down":
 				var start = new Vector2(Screen.width * 0.25f, Screen.height * 0.5f);
-				var held = start + new Vector2((command == "left" ? -3f : 3f) * UnitConverter.ScreenPixelsPerCm, 0f);
+				var way = command == "left" ? Vector2.left : command == "right" ? Vector2.right : command == "up" ? Vector2.up : Vector2.down;
+				var held = start + way * 3f * UnitConverter.ScreenPixelsPerCm;
 				Input.SetTouches(new Touch { fingerId = 1, position = start, phase = TouchPhase.Began });
 				bool running = frame();
 				for (int i = 0; i < count && running; i++)

@@ -99,6 +99,24 @@ public class ArenaTests : HostTest
 	}
 
 	[Fact]
+	public void AliWalksInDepthToRoundOnesDroneAndItsKillClearsTheRoundShownInTheResultWithTheLevelUp()
+	{
+		Play("ButtonUnlock");
+		var stats = GameDataManager.gameData.playerLevelStats;
+		stats.exp = stats.GetExpToLevel(2) - 5;
+		string printed = Type("ButtonArenaMode", "ButtonEnter", "ButtonStart", "wait 90", "up 20");
+		Assert.InRange(Player(CharacterId.Ali).transform.position.z, 3f, LevelScene.ArenaRoundDrones[0][0].z);
+		// Facing the drone, three shots.
+		printed = Type("right 10", "attack", "attack", "attack");
+		Assert.Contains("[view] RoundIntroPanel: Round 2", printed);
+
+		printed = Type("left 120", "ButtonGiveUp", "wait 60");
+		Assert.Matches(@"\[view\] ArenaResultView: Rounds \| 1 \|", printed);
+		Assert.Contains("[view] LevelUpPanel: Level up!", printed);
+		Assert.Equal(2, stats.level);
+	}
+
+	[Fact]
 	public void WithJustTheFeeTheRunEndsWithoutARevivalOfferAndThenFewerCronsThanTheFeeRefuseTheEntrance()
 	{
 		Play("ButtonUnlock");
