@@ -179,6 +179,7 @@ public static partial class LevelScene
 		Gadget<InvisibleGadget>(GadgetId.InvisibleFur, g => g.statsList = Rates(r => new InvisibleGadgetLevelStats { energyConsumptionRate = r }));
 		Gadget<YoyoShieldGadget>(GadgetId.YoyoShield, g => {
 			g.yoyoShield = Scenes.Child(g.transform, "YoyoShield").transform;
+			g.yoyoShield.gameObject.SetActive(false);
 			g.statsList = Rates(r => new YoyoShieldGadgetLevelStats { energyConsumptionRate = r });
 		});
 		Gadget<ForceBarrierGadget>(GadgetId.ForceBarrier, g => {

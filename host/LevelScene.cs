@@ -262,12 +262,17 @@ public static partial class LevelScene
 	/// <summary>
 	/// The virtual pad's commands, in a level: "left N", "right N", "up N" or "down N" drag the
 	/// joystick for N frames, "attack" taps the action button, "gadget N" the Nth gadget button,
-	/// "switch" the next character's stats panel. False for any other line.
+	/// "press" and "release" hold the action button down and let it go ("press gadget N" and
+	/// "release gadget N" the Nth gadget button), "switch" taps the next character's stats panel.
+	/// False for any other line.
 	/// </summary>
-	public static bool Command(string command, int count, Func<bool> frame)
+	public static bool Command(string[] words, int count, Func<bool> frame)
 	{
 		var pad = Singleton<VirtualPadController>.instance;
 		if (pad == null) return false;
+		string command = words[0];
+		var gadget = pad.gadgetButtons[Mathf.Clamp(count, 1, pad.gadgetButtons.Length) - 1];
+		VirtualButton button = words.Length > 1 && words[1] == "gadget" ? gadget : pad.primaryActionButton;
 		switch (command)
 		{
 			case "left":
@@ -291,15 +296,15 @@ public static partial class LevelScene
 			case "attack":
 				return Tap(pad.primaryActionButton, frame);
 			case "press":
-				pad.primaryActionButton.OnPointerDown();
+				button.OnPointerDown();
 				frame();
 				return true;
 			case "release":
-				pad.primaryActionButton.OnPointerUp();
+				button.OnPointerUp();
 				frame();
 				return true;
 			case "gadget":
-				return Tap(pad.gadgetButtons[Mathf.Clamp(count, 1, pad.gadgetButtons.Length) - 1], frame);
+				return Tap(gadget, frame);
 			case "switch":
 				var manager = Singleton<PlayerCharactersManager>.instance;
 				var next = manager.players[(manager.players.IndexOf(manager.selectedPlayer) + 1) % manager.players.Count];

@@ -212,7 +212,7 @@ public static class Program
 		if (words[0] == "screen") { output.WriteLine("[screen] " + SceneName() + Describe(null)); return; }
 		if (words[0] == "drag" && words.Length == 3) { Drag(words[1], words[2]); return; }
 		if (words[0] == "toggle" && words.Length == 2) { Toggle(words[1]); return; }
-		if (LevelScene.Command(words[0], count, () => Frame(input))) return;
+		if (LevelScene.Command(words, count, () => Frame(input))) return;
 
 		var match = ActiveButtons(null).FirstOrDefault(b => string.Equals(b.label, line, StringComparison.OrdinalIgnoreCase));
 		if (match.button == null)

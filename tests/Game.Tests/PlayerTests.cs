@@ -91,6 +91,28 @@ public class PlayerTests : HostTest
 	}
 
 	[Fact]
+	public void AGadgetButtonHeldKeepsTheYoyoShieldUpTillItIsLetGoAndADashHeldRunsItsWholeDuration()
+	{
+		Play(Lines(ToLevel(PlainLevel), new[] { "ButtonGadgetMenu", "drag YoyoShield GadgetSlot1", "drag DashBoots GadgetSlot2", "ButtonClose", "right 5" }));
+		PlayerEntity ali = Player(CharacterId.Ali);
+		var shield = ((YoyoShieldGadget)ali.playerActionController.GetEquippedGadget(0)).yoyoShield.gameObject;
+		float energy = ali.energy;
+		Type("press gadget 1");
+		Assert.True(shield.activeSelf);
+		Assert.True(ali.energy < energy);
+		Type("release gadget 1");
+		Assert.False(shield.activeSelf);
+
+		// A tap lets the dash go after a frame; held, it runs on farther.
+		float x = ali.transform.position.x;
+		Type("gadget 2");
+		float tapped = ali.transform.position.x - x;
+		x = ali.transform.position.x;
+		Type("press gadget 2", "release gadget 2");
+		Assert.True(ali.transform.position.x - x > 1.5f * tapped);
+	}
+
+	[Fact]
 	public void AnHpRecoveryHealsUpToTheMaximumAndAPowerBoostWearsOffAfterItsDuration()
 	{
 		Play(Lines(ToLevel1, new[] { "wait 45" }));
