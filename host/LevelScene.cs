@@ -261,10 +261,10 @@ public static partial class LevelScene
 
 	/// <summary>
 	/// The virtual pad's commands, in a level: "left N", "right N", "up N" or "down N" drag the
-	/// joystick for N frames, "attack" taps the action button, "gadget N" the Nth gadget button,
-	/// "press" and "release" hold the action button down and let it go ("press gadget N" and
-	/// "release gadget N" the Nth gadget button), "switch" taps the next character's stats panel.
-	/// False for any other line.
+	/// joystick for N frames, "attack N" taps the action button N times (TapFrames apart), "gadget
+	/// N" the Nth gadget button, "press" and "release" hold the action button down and let it go
+	/// ("press gadget N" and "release gadget N" the Nth gadget button), "switch" taps the next
+	/// character's stats panel. False for any other line.
 	/// </summary>
 	public static bool Command(string[] words, int count, Func<bool> frame)
 	{
@@ -294,7 +294,9 @@ public static partial class LevelScene
 				Input.SetTouches();
 				return true;
 			case "attack":
-				return Tap(pad.primaryActionButton, frame);
+				for (int i = 0; i < count && Tap(pad.primaryActionButton, frame); i++)
+					for (int f = 1; f < TapFrames && i < count - 1; f++) frame();
+				return true;
 			case "press":
 				button.OnPointerDown();
 				frame();
@@ -304,7 +306,8 @@ public static partial class LevelScene
 				frame();
 				return true;
 			case "gadget":
-				return Tap(gadget, frame);
+				Tap(gadget, frame);
+				return true;
 			case "switch":
 				var manager = Singleton<PlayerCharactersManager>.instance;
 				var next = manager.players[(manager.players.IndexOf(manager.selectedPlayer) + 1) % manager.players.Count];
@@ -315,11 +318,15 @@ public static partial class LevelScene
 		return false;
 	}
 
+	/// <summary>Frames from one tap of "attack N" to the next, quick enough for Bakar's combo.</summary>
+	public const int TapFrames = 10;
+
 	static bool Tap(VirtualButton button, Func<bool> frame)
 	{
 		button.OnPointerDown();
-		if (frame()) button.OnPointerUp();
-		return true;
+		bool running = frame();
+		if (running) button.OnPointerUp();
+		return running;
 	}
 
 	static GameObject Trigger(string name, Vector3 position, Vector3 size)

@@ -249,6 +249,7 @@ namespace UnityEngine
         {
             foreach (var c in go.components.ToArray())
             {
+                if (!active && c is Collider collider) ContactTracker.Leave(collider);
                 if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
                 if (active)
                 {

@@ -32,7 +32,13 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
+        bool _enabled = true;
+        /// <summary>A collider switched off leaves the pairs it is in (see ContactTracker).</summary>
+        public bool enabled
+        {
+            get { return _enabled; }
+            set { if (!value) ContactTracker.Leave(this); _enabled = value; }
+        }
         public bool isTrigger { get; set; }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
@@ -413,7 +419,8 @@ namespace UnityEngine
     /// A pair new since the last frame gets OnTriggerEnter / OnCollisionEnter, a kept one
     /// OnTriggerStay / OnCollisionStay, one that no longer overlaps or touches OnTriggerExit /
     /// OnCollisionExit; a pair that ends because a collider was disabled, deactivated or destroyed
-    /// gets no message. Each message goes by name to the MonoBehaviours (enabled or not) of the
+    /// gets no message, as in Unity, and a collider switched off and on again (even within a frame)
+    /// enters its pairs anew. Each message goes by name to the MonoBehaviours (enabled or not) of the
     /// collider's object and of its Rigidbody's object: a trigger message with the other collider,
     /// a collision message with a Collision (the other collider, and one contact point: the middle
     /// of where the bounds meet, its normal along the axis on which they overlap least). Colliders
@@ -431,6 +438,13 @@ namespace UnityEngine
             previousTriggers = new HashSet<(Collider, Collider)>();
             previousCollisions = new HashSet<(Collider, Collider)>();
             Physics.ResetIgnored();
+        }
+
+        /// <summary>The collider, switched off, leaves its pairs.</summary>
+        internal static void Leave(Collider c)
+        {
+            previousTriggers.RemoveWhere(p => p.Item1 == c || p.Item2 == c);
+            previousCollisions.RemoveWhere(p => p.Item1 == c || p.Item2 == c);
         }
 
         internal static void Step()

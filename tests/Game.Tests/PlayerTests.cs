@@ -45,6 +45,14 @@ public class PlayerTests : HostTest
 	}
 
 	[Fact]
+	public void BakarsThreeQuickPunchesAreHisComboAndEachOneHits()
+	{
+		Play(Lines(ToLevel(PlainLevel), new[] { "switch", "attack 3" }));
+		Assert.Equal(3, ((PlayerAnimatorController_Bakar)Player(CharacterId.Bakar).playerAnimatorController).currentHitCount);
+		Assert.Equal(10 - 3 * LevelScene.WeaponDamage[0], Target().hp);
+	}
+
+	[Fact]
 	public void ACharacterAtZeroHpDiesAndIsRevivedAtTheCheckpointItTouched()
 	{
 		Play(Lines(new[] { "ButtonUnlock" }, ToLevel1, new[] { "wait 45", "right 75" }));
