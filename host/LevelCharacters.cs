@@ -185,6 +185,8 @@ public static partial class LevelScene
 		Gadget<ForceBarrierGadget>(GadgetId.ForceBarrier, g => {
 			g.barrier = Scenes.Child(g.transform, "Barrier").AddComponent<Barrier>();
 			g.barrier.mainRenderer = g.barrier.gameObject.AddComponent<MeshRenderer>();
+			// It blocks the enemies' attacks.
+			g.invulnerableObjectLayers = 1 << LayerMask.NameToLayer("Enemy");
 			g.statsList = Rates(r => new ForceBarrierGadgetLevelStats { energyConsumptionRate = r });
 		});
 		Gadget<HoverGadget>(GadgetId.HoverSuit, g => { });

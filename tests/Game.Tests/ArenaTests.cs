@@ -4,7 +4,8 @@ using Xunit;
 
 /// <summary>
 /// The arena mode and the Hari Raya special through the host: their locks on the Title, the arena's
-/// entrance fee, rounds and result, the Hari Raya level's green packets, LEDs and ending rewards.
+/// entrance fee, rounds and result, Bakar's Force Barrier against a round's drone, the Hari Raya
+/// level's green packets, LEDs and ending rewards.
 /// </summary>
 [Collection("Engine")]
 public class ArenaTests : HostTest
@@ -114,6 +115,15 @@ public class ArenaTests : HostTest
 		Assert.Matches(@"\[view\] ArenaResultView: Rounds \| 1 \|", printed);
 		Assert.Contains("[view] LevelUpPanel: Level up!", printed);
 		Assert.Equal(2, stats.level);
+	}
+
+	[Fact]
+	public void BakarsForceBarrierKeepsTheDronesShotsOffWhileItIsOn()
+	{
+		Play(Lines(ToArena, new[] { "ButtonGadgetMenu", "drag ForceBarrier GadgetSlot1", "ButtonClose", "up 20", "gadget 1", "right 10", "wait 30" }));
+		PlayerEntity bakar = Player(CharacterId.Bakar);
+		Assert.True(bakar.invulnerable);
+		Assert.Equal(bakar.hpMax, bakar.hp);
 	}
 
 	[Fact]
