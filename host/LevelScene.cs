@@ -264,7 +264,8 @@ public static partial class LevelScene
 	/// joystick for N frames, "attack N" taps the action button N times (TapFrames apart), "gadget
 	/// N" the Nth gadget button, "press" and "release" hold the action button down and let it go
 	/// ("press gadget N" and "release gadget N" the Nth gadget button), "switch" taps the next
-	/// character's stats panel. False for any other line.
+	/// character's stats panel. A button that is not active or not interactable is not tapped: the
+	/// host says so. False for any other line.
 	/// </summary>
 	public static bool Command(string[] words, int count, Func<bool> frame)
 	{
@@ -298,8 +299,7 @@ public static partial class LevelScene
 					for (int f = 1; f < TapFrames && i < count - 1; f++) frame();
 				return true;
 			case "press":
-				button.OnPointerDown();
-				frame();
+				if (Usable(button.button)) { button.OnPointerDown(); frame(); }
 				return true;
 			case "release":
 				button.OnPointerUp();
@@ -312,7 +312,7 @@ public static partial class LevelScene
 				var manager = Singleton<PlayerCharactersManager>.instance;
 				var next = manager.players[(manager.players.IndexOf(manager.selectedPlayer) + 1) % manager.players.Count];
 				var panel = Object.FindObjectsOfType<PlayerStatsPanelController>().FirstOrDefault(p => p.playerEntity == next);
-				if (panel != null) panel.button.OnPointerClick(null);
+				if (panel != null && Usable(panel.button)) panel.button.OnPointerClick(null);
 				return true;
 		}
 		return false;
@@ -321,12 +321,22 @@ public static partial class LevelScene
 	/// <summary>Frames from one tap of "attack N" to the next, quick enough for Bakar's combo.</summary>
 	public const int TapFrames = 10;
 
+	/// <summary>A tap, if the button is usable; false when it was not or the input ended.</summary>
 	static bool Tap(VirtualButton button, Func<bool> frame)
 	{
+		if (!Usable(button.button)) return false;
 		button.OnPointerDown();
 		bool running = frame();
 		if (running) button.OnPointerUp();
 		return running;
+	}
+
+	/// <summary>Whether the button is active and interactable; the host says so when it is not.</summary>
+	static bool Usable(Button button)
+	{
+		if (button.gameObject.activeInHierarchy && button.IsInteractable()) return true;
+		Program.NoButton(button.name.Replace("(Clone)", ""));
+		return false;
 	}
 
 	static GameObject Trigger(string name, Vector3 position, Vector3 size)

@@ -217,9 +217,15 @@ public static class Program
 		var match = ActiveButtons(null).FirstOrDefault(b => string.Equals(b.label, line, StringComparison.OrdinalIgnoreCase));
 		if (match.button == null)
 		{
-			output.WriteLine("[host] no active button '" + line + "'; type 'screen' to list them");
+			NoButton(line);
 			return;
 		}
 		match.button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
+	}
+
+	/// <summary>Says that no active button goes by the name.</summary>
+	internal static void NoButton(string name)
+	{
+		output.WriteLine("[host] no active button '" + name + "'; type 'screen' to list them");
 	}
 }

@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// The story played through the host: the events at the start, a level's intro with its dialog
-/// pages and tutorial, a mission from its slot to its reward, a gadget's achievement with its banner
+/// pages and tutorial and the controls it hides, a mission from its slot to its reward, a gadget's achievement with its banner
 /// and its reward, the final escape and the ending.
 /// </summary>
 [Collection("Engine")]
@@ -46,6 +46,14 @@ public class StoryTests : HostTest
 		printed = Type("ButtonClose", "screen");
 		Assert.False(Singleton<GameManager>.instance.isPaused);
 		Assert.Contains("[screen] Level_1: 0 [ButtonPause, PlayerStats Ali, PlayerStats Bakar, PlayerStats Comot]", printed);
+	}
+
+	[Fact]
+	public void ATapOnTheActionButtonThatLevel2sIntroHidDoesNothingAndTheHostSaysSo()
+	{
+		Play(Lines(ToLevel(2), SkipIntro, new[] { "switch", "left 3" }));
+		Assert.Contains("[host] no active button 'ButtonAction'", Type("attack"));
+		Assert.Equal(10, GameObject.Find("Target").GetComponent<Entity>().hp);
 	}
 
 	[Fact]
