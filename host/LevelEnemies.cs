@@ -9,9 +9,9 @@ using UnityEngine;
 /// walking drones (2, brought in by an activation trigger), the killer drones (3, dropped by a drop
 /// zone), the flying drones (4, in two waves), the turret (5), the code boss (7) and the spinner (8).
 /// A loot manager drops crons from each killed enemy. Every enemy stands on the floor at its Start,
-/// its body kinematic (it moves itself; the engine's physics would drop a flying one and let a pushed
-/// one slide on without friction), a square sight trigger around it on the "Ignore Raycast" layer, as
-/// are the spawners' triggers, so that lasers pass through them. The characters weigh 1 here, so the
+/// its body kinematic (it moves itself; the engine's physics would drop a flying one), a square
+/// sight trigger around it on the "Ignore Raycast" layer, as are the spawners' triggers, so that
+/// lasers pass through them. The characters weigh 1 here, so the
 /// enemies' pushes are small: a push of 10 moves one about a unit.
 /// </summary>
 public static partial class LevelScene

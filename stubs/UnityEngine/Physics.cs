@@ -4,8 +4,8 @@
 // Like Unity's, a query skips the colliders it starts inside of, and QueryTriggerInteraction.Ignore
 // skips triggers. A non-kinematic Rigidbody falls and flies by its velocity, stopping at solid
 // colliders (see Rigidbody.Simulate; AddForce changes its velocity as on a body of mass 1), unless a
-// ConfigurableJoint holds it, which moves it along its slide (Joints.cs); nothing else is simulated
-// (no rotation, friction or bounce). Physics.IgnoreCollision keeps two colliders from meeting.
+// ConfigurableJoint holds it, which moves it along its slide (Joints.cs); one resting on a collider
+// slows by Unity's default friction; nothing else is simulated (no rotation or bounce). Physics.IgnoreCollision keeps two colliders from meeting.
 // A CharacterController moves its transform by Move and stops at the other solid colliders (see
 // Move). Trigger and collision messages (a Collision holds the other collider and one contact
 // point): once per frame (EngineHost's frame, after FixedUpdate) the overlapping or touching pairs
@@ -211,6 +211,9 @@ namespace UnityEngine
     /// at each FixedUpdate step (see Simulate), or along its joint's slide (Joints.cs).</summary>
     public class Rigidbody : Component
     {
+        /// <summary>Unity's default physic material's dynamic friction.</summary>
+        const float Friction = 0.6f;
+
         public bool isKinematic { get; set; }
         public Vector3 velocity { get; set; }
         /// <summary>Axes on which a joint's motion does not move the body.</summary>
@@ -221,8 +224,9 @@ namespace UnityEngine
         /// velocity gains Physics.gravity over the step, then the body's object moves by it, axis by axis
         /// (y, then x, then z, as CharacterController.Sweep does with the bounds of the body's live,
         /// non-trigger colliders), each cut short where it meets another live non-trigger collider, whose
-        /// velocity on that axis is then cleared (the body rests against it). A body without such
-        /// colliders moves freely. A body a joint holds is left to the joint.
+        /// velocity on that axis is then cleared (the body rests against it). A body resting on one
+        /// then slows along the ground by Unity's default friction (0.6 × gravity), till it stops. A
+        /// body without such colliders moves freely. A body a joint holds is left to the joint.
         /// </summary>
         internal static void Simulate(float step)
         {
@@ -240,8 +244,18 @@ namespace UnityEngine
                 foreach (var c in own) start.Encapsulate(c.bounds);
                 Bounds b = start;
                 List<Bounds> others = solids.Where(c => c.Body != body).Select(c => c.bounds).ToList();
+                bool resting = false;
                 foreach (int axis in new[] { 1, 0, 2 })
-                    if (CharacterController.Sweep(ref b, others, axis, motion[axis]) != CollisionFlags.None) velocity[axis] = 0f;
+                {
+                    var flags = CharacterController.Sweep(ref b, others, axis, motion[axis]);
+                    if (flags != CollisionFlags.None) velocity[axis] = 0f;
+                    resting |= flags == CollisionFlags.Below;
+                }
+                if (resting)
+                {
+                    var slide = Vector3.MoveTowards(new Vector3(velocity.x, 0f, velocity.z), Vector3.zero, Friction * -Physics.gravity.y * step);
+                    velocity = new Vector3(slide.x, velocity.y, slide.z);
+                }
                 body.transform.position += b.center - start.center;
                 body.velocity = velocity;
             }

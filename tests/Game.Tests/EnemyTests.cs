@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// The enemies in the host's level scenes: the droid patrolling, seeing and shooting a player, its
-/// kill dropping crons and counting for the score; enemies brought in by an activation trigger and
+/// kill dropping crons, which come to rest, and counting for the score; enemies brought in by an activation trigger and
 /// by waves; the turret's laser; the killer drones of a drop zone.
 /// </summary>
 [Collection("Engine")]
@@ -35,6 +35,20 @@ public class EnemyTests : HostTest
 		Assert.True(droid.isDestroyed);
 		Assert.Equal(score + 100, Singleton<GameManager>.instance.CalculateScore());
 		Assert.Contains(Object.FindObjectsOfType<Cron>(), cron => Vector3.Distance(cron.transform.position, droid.transform.position) < 5f);
+	}
+
+	[Fact]
+	public void TheCronsAKilledEnemyDropsComeToRestBesideIt()
+	{
+		Play(ToLevel(PlainLevel));
+		var droid = Find<EnemyCodeDroid>();
+		Vector3 position = droid.transform.position;
+		droid.Kill();
+		Type("wait 30");
+		var crons = Object.FindObjectsOfType<Cron>().Where(cron => cron.GetComponent<Rigidbody>() != null).ToArray();
+		Assert.NotEmpty(crons);
+		Assert.All(crons, cron => Assert.Equal(Vector3.zero, cron.GetComponent<Rigidbody>().velocity));
+		Assert.All(crons, cron => Assert.InRange(Vector3.Distance(cron.transform.position, position), 0f, 2f));
 	}
 
 	[Fact]
