@@ -11,8 +11,8 @@ using UnityEngine;
 /// A loot manager drops crons from each killed enemy. Every enemy stands on the floor at its Start,
 /// its body kinematic (it moves itself; the engine's physics would drop a flying one), a square
 /// sight trigger around it on the "Ignore Raycast" layer, as are the spawners' triggers, so that
-/// lasers pass through them. The characters weigh 1 here, so the
-/// enemies' pushes are small: a push of 10 moves one about a unit.
+/// lasers pass through them. The characters weigh 1 here, so the enemies' pushes are small: a push
+/// of 10 moves one about a unit.
 /// </summary>
 public static partial class LevelScene
 {

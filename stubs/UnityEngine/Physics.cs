@@ -5,7 +5,8 @@
 // skips triggers. A non-kinematic Rigidbody falls and flies by its velocity, stopping at solid
 // colliders (see Rigidbody.Simulate; AddForce changes its velocity as on a body of mass 1), unless a
 // ConfigurableJoint holds it, which moves it along its slide (Joints.cs); one resting on a collider
-// slows by Unity's default friction; nothing else is simulated (no rotation or bounce). Physics.IgnoreCollision keeps two colliders from meeting.
+// slows by Unity's default friction; nothing else is simulated (no rotation or bounce).
+// Physics.IgnoreCollision keeps two colliders from meeting.
 // A CharacterController moves its transform by Move and stops at the other solid colliders (see
 // Move). Trigger and collision messages (a Collision holds the other collider and one contact
 // point): once per frame (EngineHost's frame, after FixedUpdate) the overlapping or touching pairs
