@@ -260,20 +260,29 @@ public static partial class LevelScene
 	}
 
 	/// <summary>
-	/// The virtual pad's commands, in a level: "left N" or "right N" drag the joystick for N frames
-	/// "attack" taps the action button, "gadget N" the Nth gadget button, "switch" the next
-	/// character's stats panel. False for any other line.
+	/// The virtual pad's commands, in a level: "left N", "right N", "up N" or "down N" drag the
+	/// joystick for N frames, "attack N" taps the action button N times (TapFrames apart), "gadget
+	/// N" the Nth gadget button, "press" and "release" hold the action button down and let it go
+	/// ("press gadget N" and "release gadget N" the Nth gadget button), "switch" taps the next
+	/// character's stats panel. A button that is not active or not interactable is not tapped: the
+	/// host says so. False for any other line.
 	/// </summary>
-	public static bool Command(string command, int count, Func<bool> frame)
+	public static bool Command(string[] words, int count, Func<bool> frame)
 	{
 		var pad = Singleton<VirtualPadController>.instance;
 		if (pad == null) return false;
+		string command = words[0];
+		var gadget = pad.gadgetButtons[Mathf.Clamp(count, 1, pad.gadgetButtons.Length) - 1];
+		VirtualButton button = words.Length > 1 && words[1] == "gadget" ? gadget : pad.primaryActionButton;
 		switch (command)
 		{
 			case "left":
 			case "right":
+			case "up":
+			case "down":
 				var start = new Vector2(Screen.width * 0.25f, Screen.height * 0.5f);
-				var held = start + new Vector2((command == "left" ? -3f : 3f) * UnitConverter.ScreenPixelsPerCm, 0f);
+				var way = command == "left" ? Vector2.left : command == "right" ? Vector2.right : command == "up" ? Vector2.up : Vector2.down;
+				var held = start + way * 3f * UnitConverter.ScreenPixelsPerCm;
 				Input.SetTouches(new Touch { fingerId = 1, position = start, phase = TouchPhase.Began });
 				bool running = frame();
 				for (int i = 0; i < count && running; i++)
@@ -286,32 +295,48 @@ public static partial class LevelScene
 				Input.SetTouches();
 				return true;
 			case "attack":
-				return Tap(pad.primaryActionButton, frame);
+				for (int i = 0; i < count && Tap(pad.primaryActionButton, frame); i++)
+					for (int f = 1; f < TapFrames && i < count - 1; f++) frame();
+				return true;
 			case "press":
-				pad.primaryActionButton.OnPointerDown();
-				frame();
+				if (Usable(button.button)) { button.OnPointerDown(); frame(); }
 				return true;
 			case "release":
-				pad.primaryActionButton.OnPointerUp();
+				button.OnPointerUp();
 				frame();
 				return true;
 			case "gadget":
-				return Tap(pad.gadgetButtons[Mathf.Clamp(count, 1, pad.gadgetButtons.Length) - 1], frame);
+				Tap(gadget, frame);
+				return true;
 			case "switch":
 				var manager = Singleton<PlayerCharactersManager>.instance;
 				var next = manager.players[(manager.players.IndexOf(manager.selectedPlayer) + 1) % manager.players.Count];
 				var panel = Object.FindObjectsOfType<PlayerStatsPanelController>().FirstOrDefault(p => p.playerEntity == next);
-				if (panel != null) panel.button.OnPointerClick(null);
+				if (panel != null && Usable(panel.button)) panel.button.OnPointerClick(null);
 				return true;
 		}
 		return false;
 	}
 
+	/// <summary>Frames from one tap of "attack N" to the next, quick enough for Bakar's combo.</summary>
+	public const int TapFrames = 10;
+
+	/// <summary>A tap, if the button is usable; false when it was not or the input ended.</summary>
 	static bool Tap(VirtualButton button, Func<bool> frame)
 	{
+		if (!Usable(button.button)) return false;
 		button.OnPointerDown();
-		if (frame()) button.OnPointerUp();
-		return true;
+		bool running = frame();
+		if (running) button.OnPointerUp();
+		return running;
+	}
+
+	/// <summary>Whether the button is active and interactable; the host says so when it is not.</summary>
+	static bool Usable(Button button)
+	{
+		if (button.gameObject.activeInHierarchy && button.IsInteractable()) return true;
+		Program.NoButton(button.name.Replace("(Clone)", ""));
+		return false;
 	}
 
 	static GameObject Trigger(string name, Vector3 position, Vector3 size)

@@ -212,14 +212,20 @@ public static class Program
 		if (words[0] == "screen") { output.WriteLine("[screen] " + SceneName() + Describe(null)); return; }
 		if (words[0] == "drag" && words.Length == 3) { Drag(words[1], words[2]); return; }
 		if (words[0] == "toggle" && words.Length == 2) { Toggle(words[1]); return; }
-		if (LevelScene.Command(words[0], count, () => Frame(input))) return;
+		if (LevelScene.Command(words, count, () => Frame(input))) return;
 
 		var match = ActiveButtons(null).FirstOrDefault(b => string.Equals(b.label, line, StringComparison.OrdinalIgnoreCase));
 		if (match.button == null)
 		{
-			output.WriteLine("[host] no active button '" + line + "'; type 'screen' to list them");
+			NoButton(line);
 			return;
 		}
 		match.button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
+	}
+
+	/// <summary>Says that no active button goes by the name.</summary>
+	internal static void NoButton(string name)
+	{
+		output.WriteLine("[host] no active button '" + name + "'; type 'screen' to list them");
 	}
 }

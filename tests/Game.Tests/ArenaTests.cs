@@ -4,7 +4,8 @@ using Xunit;
 
 /// <summary>
 /// The arena mode and the Hari Raya special through the host: their locks on the Title, the arena's
-/// entrance fee, rounds and result, the Hari Raya level's green packets, LEDs and ending rewards.
+/// entrance fee, rounds and result, Bakar's Force Barrier against a round's drone, the Hari Raya
+/// level's green packets, LEDs and ending rewards.
 /// </summary>
 [Collection("Engine")]
 public class ArenaTests : HostTest
@@ -123,6 +124,33 @@ public class ArenaTests : HostTest
 		// Back on the Title (past the ad and its no-ads offer), the arena view shows the record.
 		printed = Type("ButtonQuit", "n", "ButtonBack");
 		Assert.Matches(@"\[view\] ArenaInfoPanel: Rounds \| 1 \| Time \| \d\d:\d\d \| Score \| 1130 \| Level \| 2", printed);
+	}
+
+	[Fact]
+	public void AliWalksInDepthToRoundOnesDroneAndItsKillClearsTheRoundShownInTheResultWithTheLevelUp()
+	{
+		Play("ButtonUnlock");
+		var stats = GameDataManager.gameData.playerLevelStats;
+		stats.exp = stats.GetExpToLevel(2) - 5;
+		string printed = Type("ButtonArenaMode", "ButtonEnter", "ButtonStart", "wait 90", "up 20");
+		Assert.InRange(Player(CharacterId.Ali).transform.position.z, 3f, LevelScene.ArenaRoundDrones[0][0].z);
+		// Facing the drone, three shots.
+		printed = Type("right 10", "attack", "attack", "attack");
+		Assert.Contains("[view] RoundIntroPanel: Round 2", printed);
+
+		printed = Type("left 120", "ButtonGiveUp", "wait 60");
+		Assert.Matches(@"\[view\] ArenaResultView: Rounds \| 1 \|", printed);
+		Assert.Contains("[view] LevelUpPanel: Level up!", printed);
+		Assert.Equal(2, stats.level);
+	}
+
+	[Fact]
+	public void BakarsForceBarrierKeepsTheDronesShotsOffWhileItIsOn()
+	{
+		Play(Lines(ToArena, new[] { "ButtonGadgetMenu", "drag ForceBarrier GadgetSlot1", "ButtonClose", "up 20", "gadget 1", "right 10", "wait 30" }));
+		PlayerEntity bakar = Player(CharacterId.Bakar);
+		Assert.True(bakar.invulnerable);
+		Assert.Equal(bakar.hpMax, bakar.hp);
 	}
 
 	[Fact]
