@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// The level objects, one builder per kind, wired as the scenes wire them (art blank), each kind in
@@ -49,6 +51,27 @@ public static partial class LevelScene
 			case ZoneLevel: BuildZoneLevel(); break;
 			case CrateLevel: BuildCrateLevel(); break;
 		}
+	}
+
+	/// <summary>
+	/// What the player sees in a level, for the host's screen: each character where it is, with its
+	/// HP meter (filled slots of all) and energy as its stats panel shows them; each level object that
+	/// moves or opens, with its x and whether it is open (a floating platform whether it is gone).
+	/// Empty outside a level.
+	/// </summary>
+	public static string Shown()
+	{
+		string Number(float value) { return value.ToString("0.0#", CultureInfo.InvariantCulture); }
+		var characters = Object.FindObjectsOfType<PlayerStatsPanelController>().Where(panel => panel.playerEntity != null).Select(panel => {
+			var slots = panel.hpMeter.GetComponentsInChildren<ValueMeterSlot>();
+			return panel.playerEntity.characterId + " " + panel.playerEntity.transform.position + " HP " + slots.Count(s => s.filled) + "/" + slots.Length
+				+ " energy " + Number(panel.sliderEnergy.slider.value);
+		}).ToList();
+		var objects = Object.FindObjectsOfType<Door>().Select(door => (door.transform, door.isOpened ? " open" : " shut"))
+			.Concat(Object.FindObjectsOfType<FloatingPlatform>().Select(floating => (floating.transform, floating.platform.activeSelf ? "" : " gone")))
+			.Concat(new[] { typeof(MovingPlatform), typeof(PushableObject), typeof(GrabbableObject) }.SelectMany(type => Object.FindObjectsOfType(type)).Select(o => (((Component)o).transform, "")))
+			.Select(o => o.Item1.name + " " + Number(o.Item1.position.x) + o.Item2).ToList();
+		return (characters.Any() ? " characters: " + string.Join(", ", characters) : "") + (objects.Any() ? " objects: " + string.Join(", ", objects) : "");
 	}
 
 	// ---- the levels ----

@@ -128,6 +128,13 @@ public static partial class LevelScene
 			stats.button = prefab.AddComponent<Button>();
 			stats.iconPlayer = Scenes.Child(prefab.transform, "Icon").AddComponent<Image>();
 			stats.hpMeter = Scenes.Child(prefab.transform, "HP").AddComponent<ValueMeter>();
+			stats.hpMeter.slotPrefab = Scenes.Prefab(slot => {
+				slot.name = "HPSlot";
+				var hpSlot = slot.AddComponent<ValueMeterSlot>();
+				hpSlot.image = slot.AddComponent<Image>();
+				hpSlot.spriteFilled = Scenes.BlankSprite("HPFilled");
+				hpSlot.spriteEmpty = Scenes.BlankSprite("HPEmpty");
+			}).GetComponent<ValueMeterSlot>();
 			stats.sliderEnergy = Scenes.Child(prefab.transform, "Energy").AddComponent<EnergySlider>();
 			stats.sliderEnergy.slider = stats.sliderEnergy.gameObject.AddComponent<Slider>();
 			stats.sliderEnergy.energyInsufficientIndicator = Scenes.Child(stats.sliderEnergy.transform, "Insufficient").AddComponent<Image>();

@@ -70,7 +70,7 @@ public static partial class LevelScene
 		});
 		ui.tutorialPanelController = Scenes.BuildView<TutorialPanelController>(canvas, "TutorialPanel", (tutorial, view) => {
 			tutorial.imageTutorial = Scenes.Child(view, "ImageTutorial").AddComponent<Image>();
-			Scenes.Text(view, "TextTutorial", "Tutorial");
+			Scenes.Text(view, "TextTutorial", "").gameObject.AddComponent<ImageCaption>().image = tutorial.imageTutorial;
 			Scenes.Child(view, "ButtonClose").AddComponent<Button>().onClick.AddListener(tutorial.Close);
 		});
 		ui.countdownTimer = Scenes.BuildView<CountdownTimer>(canvas, "CountdownTimer", (timer, view) => {
@@ -91,6 +91,13 @@ public static partial class LevelScene
 			warning.background = Scenes.Child(view, "Background").AddComponent<Image>();
 			Scenes.Text(view, "TextWarning", "Hurry!");
 		});
+	}
+
+	/// <summary>A caption that stands for an image: the name of the image shown, set as it shows.</summary>
+	sealed class ImageCaption : MonoBehaviour
+	{
+		public Image image;
+		void OnEnable() { GetComponent<Text>().text = image.sprite != null ? image.sprite.name : ""; }
 	}
 
 	public const float HackTerminalX = 0f, FinalEscapeTriggerX = 1.5f, EscapeCheckpointX = 8f, ComotWaitingX = 11f, RushDoorX = 16f,

@@ -152,7 +152,8 @@ public static class Program
 			.Select(slot => slot.name + " " + Singleton<PlayerCharactersManager>.instance.selectedPlayer.playerActionController.GetEquippedGadget(slot.gadgetIndex)?.gadgetId);
 		return ": " + string.Join(" | ", texts) + " [" + string.Join(", ", buttons) + "]"
 			+ (levels.Any() ? " page " + (scroller.CurrentPage + 1) + " levels: " + string.Join(", ", levels) : "")
-			+ (gadgets.Any() ? " gadgets: " + string.Join(", ", gadgets) + "; " + string.Join(", ", slots) : "");
+			+ (gadgets.Any() ? " gadgets: " + string.Join(", ", gadgets) + "; " + string.Join(", ", slots) : "")
+			+ (root == null ? LevelScene.Shown() : "");
 	}
 
 	/// <summary>

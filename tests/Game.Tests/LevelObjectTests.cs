@@ -4,8 +4,8 @@ using Xunit;
 
 /// <summary>
 /// The level objects in the host's level scenes, played with typed lines: a floor switch opening a
-/// door, a shot switch opening a laser gate, crushing walls, a pushed box, a guarded door and a
-/// breakable crate.
+/// door, a shot switch opening a laser gate, the screen showing the characters and the gates,
+/// crushing walls, a pushed box, a guarded door and a breakable crate.
 /// </summary>
 [Collection("Engine")]
 public class LevelObjectTests : HostTest
@@ -38,6 +38,17 @@ public class LevelObjectTests : HostTest
 		Type("right 3", "attack", "wait 30");
 		Assert.True(gateSwitch.isOn);
 		Assert.True(Object.FindObjectOfType<LaserGate>().isOpened);
+	}
+
+	[Fact]
+	public void TheScreenShowsWhereTheCharactersAreTheirHPAndEnergyAndWhetherTheGatesAreOpen()
+	{
+		string printed = Play(ToLevel(LevelScene.LaserLevel));
+		Assert.Contains("characters: Ali (0.0, 0.0, 0.0) HP 5/5 energy 1.0, Bakar (0.0, 0.0, 1.2) HP 5/5 energy 1.0, Comot (0.0, 0.0, 2.4) HP 5/5 energy 1.0 objects: LaserGate 8.0 shut, ElectricGate 13.5 shut", printed);
+
+		// Ali shoots the gate's switch; Bakar loses an HP slot on the electric floor, which throws him back.
+		printed = Type("right 3", "attack", "switch", "right 35", "screen");
+		Assert.Matches(@"Bakar \(\d\.\d, 0\.0, 1\.2\) HP 4/5 energy 1\.0, Comot \(0\.0, 0\.0, 2\.4\) HP 5/5 energy 1\.0 objects: LaserGate 8\.0 open, ElectricGate 13\.5 shut", printed);
 	}
 
 	[Fact]

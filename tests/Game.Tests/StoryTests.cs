@@ -40,9 +40,9 @@ public class StoryTests : HostTest
 		Assert.Contains("No fighting this time, just get across. [", printed);
 		Assert.True(Singleton<GameManager>.instance.isPaused);
 
-		// The intro's end hides the controls, then its movement tutorial shows until closed.
+		// The intro's end hides the controls, then its movement tutorial (its image named) shows until closed.
 		printed = Type("ButtonNext");
-		Assert.Contains("[view] TutorialPanel: Tutorial [ButtonClose]", printed);
+		Assert.Contains("[view] TutorialPanel: Tutorial_Movement [ButtonClose]", printed);
 		printed = Type("ButtonClose", "screen");
 		Assert.False(Singleton<GameManager>.instance.isPaused);
 		Assert.Contains("[screen] Level_1: 0 [ButtonPause, PlayerStats Ali, PlayerStats Bakar, PlayerStats Comot]", printed);
