@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -27,6 +28,7 @@ using Object = UnityEngine.Object;
 ///      out bonus crons in Ali's row; a recovery zone and spikes (a damage trigger) in Bakar's; a dead
 ///      zone in Comot's.
 ///   16 breakable crates in each row.
+/// Each gadget level also holds its gadget's portal in its owner's row, and the portal's exit door.
 /// The characters carry a handler for each kind of interactable (InteractionHandlers). Pushes are
 /// small here (the characters weigh 1, see LevelEnemies.cs), so the objects' damage forces are 10.
 /// Lasers pass through the "Ignore Raycast" layer, as the enemies' do.
@@ -36,10 +38,15 @@ public static partial class LevelScene
 	public const int DoorLevel = 9, LaserLevel = 10, TerminalLevel = 11, CrusherLevel = 12, PlatformLevel = 13, ZoneLevel = 14, PushCarryLevel = 15, CrateLevel = 16;
 	public const float AliRow = 0f, BakarRow = 1.2f, ComotRow = 2.4f, RowWidth = 1.2f;
 	public const string DoorOpenEventPrefab = "GameEvents/GenericDoorOpenEvent";
+	/// <summary>A gadget level's scene name: the prefix, then its gadget's id.</summary>
+	public const string GadgetLevelPrefix = "GadgetLevel_";
+	public const float GadgetPortalX = 2f, GadgetPortalDoorX = 22f;
 	const float ObjectDamageForce = 10f;
 
 	static void BuildLevelObjects()
 	{
+		string scene = SceneManager.GetActiveScene().name;
+		if (scene.StartsWith(GadgetLevelPrefix)) BuildGadgetPortal((GadgetId)Enum.Parse(typeof(GadgetId), scene.Substring(GadgetLevelPrefix.Length)));
 		switch (LevelInfoManager.GetCurrentLevel())
 		{
 			case DoorLevel: BuildDoorLevel(); break;
@@ -631,6 +638,25 @@ public static partial class LevelScene
 		var grabbable = go.AddComponent<GrabbableObject>();
 		go.SetActive(true);
 		return grabbable;
+	}
+
+	/// <summary>
+	/// The portal of a gadget level's gadget, in the row of the character that owns it: a trigger on
+	/// the floor with its animator and hologram, used with the action button, and its exit door across
+	/// that row further on, which the unlock opens.
+	/// </summary>
+	static void BuildGadgetPortal(GadgetId gadget)
+	{
+		float row = new[] { AliRow, BakarRow, ComotRow }[Array.IndexOf(Characters, GadgetInfoManager.GetGadgetInfo(gadget).characterId)];
+		var go = Trigger("GadgetPortal", new Vector3(GadgetPortalX, 0.5f, row), new Vector3(1f, 1f, RowWidth));
+		var portal = go.AddComponent<GadgetPortal>();
+		portal.gadgetId = gadget;
+		portal.animator = go.AddComponent<Animator>();
+		portal.gadgetHologramRenderer = Scenes.Child(go.transform, "Hologram").AddComponent<MeshRenderer>();
+		portal.unlockEffect = Scenes.Child(go.transform, "UnlockEffect");
+		portal.unlockEffect.SetActive(false);
+		portal.doorExit = BuildDoor("PortalExitDoor", new Vector3(GadgetPortalDoorX, 0f, row), null, false);
+		go.SetActive(true);
 	}
 
 	/// <summary>A zone across one row on the floor, length long: a trigger with the component, its

@@ -36,6 +36,7 @@ public static partial class LevelScene
 		Prefab("GameEvents/DialogEvent", go => go.AddComponent<DialogEvent>());
 		Prefab("GameEvents/TutorialEvent", go => go.AddComponent<TutorialEvent>());
 		Prefab("GameEvents/Tutorial_GadgetMenu", go => go.AddComponent<Tutorial_GadgetMenu>().tutorialName = "Tutorial_GadgetMenu");
+		Prefab("GameEvents/GadgetUnlockEvent", go => go.AddComponent<GadgetUnlockEvent>());
 		Prefab("GameEvents/GameOverEvent", go => go.AddComponent<GameOverEvent>());
 		Prefab("GameEvents/GameWinEvent", go => go.AddComponent<GameWinEvent>());
 		foreach (var scene in IntroScenes)
@@ -56,7 +57,8 @@ public static partial class LevelScene
 
 	/// <summary>
 	/// The dialog panel (its page's text, ButtonNext to turn the page, ButtonSkip), the tutorial
-	/// panel (its image, ButtonClose), the countdown timer and the achievement banner.
+	/// panel (its image, named by its caption, ButtonClose), the gadget unlock view (ButtonOk), the
+	/// countdown timer and the achievement banner.
 	/// </summary>
 	static void BuildStoryViews(GameUIManager ui, Transform canvas)
 	{
@@ -72,6 +74,12 @@ public static partial class LevelScene
 			tutorial.imageTutorial = Scenes.Child(view, "ImageTutorial").AddComponent<Image>();
 			Scenes.Text(view, "TextTutorial", "").gameObject.AddComponent<ImageCaption>().image = tutorial.imageTutorial;
 			Scenes.Child(view, "ButtonClose").AddComponent<Button>().onClick.AddListener(tutorial.Close);
+		});
+		ui.gadgetUnlockViewController = Scenes.BuildView<GadgetUnlockViewController>(canvas, "GadgetUnlockView", (unlock, view) => {
+			Scenes.Text(view, "TextTitle", "Gadget unlocked");
+			unlock.textGadgetName = Scenes.Text(view, "TextGadgetName", "");
+			unlock.imageGadgetIcon = Scenes.Child(view, "IconGadget").AddComponent<Image>();
+			Scenes.Child(view, "ButtonOk").AddComponent<Button>().onClick.AddListener(unlock.Close);
 		});
 		ui.countdownTimer = Scenes.BuildView<CountdownTimer>(canvas, "CountdownTimer", (timer, view) => {
 			timer.background = Scenes.Child(view, "Background").AddComponent<Image>();

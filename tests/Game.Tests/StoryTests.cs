@@ -4,13 +4,13 @@ using Xunit;
 
 /// <summary>
 /// The story played through the host: the events at the start, a level's intro with its dialog
-/// pages and tutorial, a mission from its slot to its reward, a gadget's achievement with its banner
-/// and its reward, the final escape and the ending.
+/// pages and tutorial, a mission from its slot to its reward, a gadget unlocked at its portal, a
+/// gadget's achievement with its banner and its reward, the final escape and the ending.
 /// </summary>
 [Collection("Engine")]
 public class StoryTests : HostTest
 {
-	const int Level_1 = 13, LastLevel = 50;
+	const int Level_1 = 13, LastLevel = 50, DashBootsLevel = 4;
 
 	[Fact]
 	public void TheFirstStartPlaysTheOnceOnlyGameUpdateEventAndLaterStartsPlayTheNextInitialEventOnly()
@@ -82,6 +82,22 @@ public class StoryTests : HostTest
 		Assert.Equal(slotsTaken + 1, GameDataManager.gameData.MissionRecords.Count);
 		Assert.Equal(tokens - 1, GameDataManager.gameData.missionToken);
 		Assert.Equal(0, GameDataManager.gameData.GetMissionRecord("destroy_droids_1").progress);
+	}
+
+	[Fact]
+	public void AGadgetLevelsPortalUsedByItsOwnerUnlocksItsGadgetOpensItsExitDoorAndTheGadgetMenuOffersIt()
+	{
+		Play(ToLevel(DashBootsLevel));
+		// A new player's save holds no gadget.
+		GameDataManager.gameData.gadgetStatsDataList.Clear();
+		string printed = Type("right 8", "attack");
+		Assert.Contains("[view] GadgetUnlockView: Gadget unlocked | Dash Boots [ButtonOk]", printed);
+
+		printed = Type("ButtonOk", "ButtonClose", "ButtonGadgetMenu");
+		Assert.Contains("[view] TutorialPanel: Tutorial_GadgetMenu [ButtonClose]", printed);
+		Assert.Contains("objects: PortalExitDoor 22.0 open", printed);
+		Assert.Contains("gadgets: DashBoots, IRIS locked, BounceBall locked, YoyoShield locked;", printed);
+		Assert.True(GameDataManager.gameData.IsGadgetUnlocked(GadgetId.DashBoots));
 	}
 
 	[Fact]
