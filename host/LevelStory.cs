@@ -36,6 +36,7 @@ public static partial class LevelScene
 		Prefab("GameEvents/DialogEvent", go => go.AddComponent<DialogEvent>());
 		Prefab("GameEvents/TutorialEvent", go => go.AddComponent<TutorialEvent>());
 		Prefab("GameEvents/Tutorial_GadgetMenu", go => go.AddComponent<Tutorial_GadgetMenu>().tutorialName = "Tutorial_GadgetMenu");
+		Prefab("GameEvents/GadgetUnlockEvent", go => go.AddComponent<GadgetUnlockEvent>());
 		Prefab("GameEvents/GameOverEvent", go => go.AddComponent<GameOverEvent>());
 		Prefab("GameEvents/GameWinEvent", go => go.AddComponent<GameWinEvent>());
 		foreach (var scene in IntroScenes)
@@ -56,7 +57,8 @@ public static partial class LevelScene
 
 	/// <summary>
 	/// The dialog panel (its page's text, ButtonNext to turn the page, ButtonSkip), the tutorial
-	/// panel (its image, ButtonClose), the countdown timer and the achievement banner.
+	/// panel (its image, named by its caption, ButtonClose), the gadget unlock view (ButtonOk), the
+	/// countdown timer and the achievement banner.
 	/// </summary>
 	static void BuildStoryViews(GameUIManager ui, Transform canvas)
 	{
@@ -70,8 +72,14 @@ public static partial class LevelScene
 		});
 		ui.tutorialPanelController = Scenes.BuildView<TutorialPanelController>(canvas, "TutorialPanel", (tutorial, view) => {
 			tutorial.imageTutorial = Scenes.Child(view, "ImageTutorial").AddComponent<Image>();
-			Scenes.Text(view, "TextTutorial", "Tutorial");
+			Scenes.Text(view, "TextTutorial", "").gameObject.AddComponent<ImageCaption>().image = tutorial.imageTutorial;
 			Scenes.Child(view, "ButtonClose").AddComponent<Button>().onClick.AddListener(tutorial.Close);
+		});
+		ui.gadgetUnlockViewController = Scenes.BuildView<GadgetUnlockViewController>(canvas, "GadgetUnlockView", (unlock, view) => {
+			Scenes.Text(view, "TextTitle", "Gadget unlocked");
+			unlock.textGadgetName = Scenes.Text(view, "TextGadgetName", "");
+			unlock.imageGadgetIcon = Scenes.Child(view, "IconGadget").AddComponent<Image>();
+			Scenes.Child(view, "ButtonOk").AddComponent<Button>().onClick.AddListener(unlock.Close);
 		});
 		ui.countdownTimer = Scenes.BuildView<CountdownTimer>(canvas, "CountdownTimer", (timer, view) => {
 			timer.background = Scenes.Child(view, "Background").AddComponent<Image>();
@@ -91,6 +99,13 @@ public static partial class LevelScene
 			warning.background = Scenes.Child(view, "Background").AddComponent<Image>();
 			Scenes.Text(view, "TextWarning", "Hurry!");
 		});
+	}
+
+	/// <summary>A caption that stands for an image: the name of the image shown, set as it shows.</summary>
+	sealed class ImageCaption : MonoBehaviour
+	{
+		public Image image;
+		void OnEnable() { GetComponent<Text>().text = image.sprite != null ? image.sprite.name : ""; }
 	}
 
 	public const float HackTerminalX = 0f, FinalEscapeTriggerX = 1.5f, EscapeCheckpointX = 8f, ComotWaitingX = 11f, RushDoorX = 16f,

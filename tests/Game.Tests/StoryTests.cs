@@ -4,13 +4,14 @@ using Xunit;
 
 /// <summary>
 /// The story played through the host: the events at the start, a level's intro with its dialog
-/// pages and tutorial and the controls it hides, a mission from its slot to its reward, a gadget's achievement with its banner
+/// pages and tutorial and the controls it hides, a mission from its slot to its reward, mission
+/// tokens and their refill, a gadget unlocked at its portal, a gadget's achievement with its banner
 /// and its reward, the final escape and the ending.
 /// </summary>
 [Collection("Engine")]
 public class StoryTests : HostTest
 {
-	const int Level_1 = 13, LastLevel = 50;
+	const int Level_1 = 13, LastLevel = 50, DashBootsLevel = 4;
 
 	[Fact]
 	public void TheFirstStartPlaysTheOnceOnlyGameUpdateEventAndLaterStartsPlayTheNextInitialEventOnly()
@@ -53,9 +54,9 @@ public class StoryTests : HostTest
 		Assert.Contains("No fighting this time, just get across. [", printed);
 		Assert.True(Singleton<GameManager>.instance.isPaused);
 
-		// The intro's end hides the controls, then its movement tutorial shows until closed.
+		// The intro's end hides the controls, then its movement tutorial (its image named) shows until closed.
 		printed = Type("ButtonNext");
-		Assert.Contains("[view] TutorialPanel: Tutorial [ButtonClose]", printed);
+		Assert.Contains("[view] TutorialPanel: Tutorial_Movement [ButtonClose]", printed);
 		printed = Type("ButtonClose", "screen");
 		Assert.False(Singleton<GameManager>.instance.isPaused);
 		Assert.Contains("[screen] Level_1: 0 [ButtonPause, PlayerStats Ali, PlayerStats Bakar, PlayerStats Comot]", printed);
@@ -131,6 +132,22 @@ public class StoryTests : HostTest
 		Play();
 		Assert.Equal(2, GameDataManager.gameData.MissionRecords.Count);
 		Assert.Equal(GameData.MaxMissionToken - 1, GameDataManager.gameData.missionToken);
+	}
+
+	[Fact]
+	public void AGadgetLevelsPortalUsedByItsOwnerUnlocksItsGadgetOpensItsExitDoorAndTheGadgetMenuOffersIt()
+	{
+		Play(ToLevel(DashBootsLevel));
+		// A new player's save holds no gadget.
+		GameDataManager.gameData.gadgetStatsDataList.Clear();
+		string printed = Type("right 8", "attack");
+		Assert.Contains("[view] GadgetUnlockView: Gadget unlocked | Dash Boots [ButtonOk]", printed);
+
+		printed = Type("ButtonOk", "ButtonClose", "ButtonGadgetMenu");
+		Assert.Contains("[view] TutorialPanel: Tutorial_GadgetMenu [ButtonClose]", printed);
+		Assert.Contains("objects: PortalExitDoor 22.0 open", printed);
+		Assert.Contains("gadgets: DashBoots, IRIS locked, BounceBall locked, YoyoShield locked;", printed);
+		Assert.True(GameDataManager.gameData.IsGadgetUnlocked(GadgetId.DashBoots));
 	}
 
 	[Fact]
