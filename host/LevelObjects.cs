@@ -647,7 +647,8 @@ public static partial class LevelScene
 	/// </summary>
 	static void BuildGadgetPortal(GadgetId gadget)
 	{
-		float row = new[] { AliRow, BakarRow, ComotRow }[Array.IndexOf(Characters, GadgetInfoManager.GetGadgetInfo(gadget).characterId)];
+		// The owner's row, as BuildCharacter places it.
+		float row = ((int)GadgetInfoManager.GetGadgetInfo(gadget).characterId - 1) * RowWidth;
 		var go = Trigger("GadgetPortal", new Vector3(GadgetPortalX, 0.5f, row), new Vector3(1f, 1f, RowWidth));
 		var portal = go.AddComponent<GadgetPortal>();
 		portal.gadgetId = gadget;
