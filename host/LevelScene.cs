@@ -64,18 +64,20 @@ public static partial class LevelScene
 	{
 		var canvasObject = Scenes.Inactive("Canvas");
 		canvasObject.AddComponent<Canvas>().worldCamera = camera;
-		var hud = canvasObject.AddComponent<CanvasGroup>();
 		var ui = canvasObject.AddComponent<GameUIManager>();
-		ui.hudCanvasGroup = hud;
 		var canvas = canvasObject.transform;
+		// The HUD alone (the pad, the pause button, the stats panels) is what the game locks; the
+		// panels it shows over a locked HUD stay on the canvas.
+		ui.hudCanvasGroup = Scenes.Child(canvas, "HUD").AddComponent<CanvasGroup>();
+		var hud = ui.hudCanvasGroup.transform;
 		Scenes.BuildMessageBox(canvas);
 
 		ui.playerCronPanel = Scenes.BuildPlayerCronPanel(canvas);
-		ui.cronPanelController = Scenes.Child(canvas, "CronPanel").AddComponent<CronPanelController>();
+		ui.cronPanelController = Scenes.Child(hud, "CronPanel").AddComponent<CronPanelController>();
 		ui.cronPanelController.textCronCount = Scenes.Child(ui.cronPanelController.transform, "TextCronCount").AddComponent<Text>();
 		ui.cronPanelController.textCronCountTweenCurve = AnimationCurve.Linear(0, 0, 1, 1);
 
-		var pause = Scenes.Child(canvas, "ButtonPause").AddComponent<ButtonPauseMenu>();
+		var pause = Scenes.Child(hud, "ButtonPause").AddComponent<ButtonPauseMenu>();
 		pause.gameObject.AddComponent<Button>().onClick.AddListener(pause.ShowMenu);
 		ui.pauseMenu = Scenes.BuildView<PauseMenuController>(canvas, "PauseMenu", (menu, view) => {
 			menu.textLevelObjective = Scenes.Text(view, "TextLevelObjective", "Reach the goal.");
@@ -119,7 +121,7 @@ public static partial class LevelScene
 			over.buttons = Scenes.ButtonGroup(view, "Buttons", ("ButtonRetry", over.Retry), ("ButtonQuit", over.Quit));
 		});
 
-		var players = Scenes.Inactive("PlayerPanel", canvas).AddComponent<PlayerPanelController>();
+		var players = Scenes.Inactive("PlayerPanel", hud).AddComponent<PlayerPanelController>();
 		players.content = Scenes.Child(players.transform, "Content");
 		players.playerStatsPanelPositioner = Characters.Select(c => Scenes.Child(players.transform, "Positioner" + c).transform).ToArray();
 		players.playerStatsPanelPrefab = Scenes.Prefab(prefab => {
@@ -141,16 +143,16 @@ public static partial class LevelScene
 		}).GetComponent<PlayerStatsPanelController>();
 		players.gameObject.SetActive(true);
 
-		BuildVirtualPad(canvas);
+		BuildVirtualPad(canvas, hud);
 		BuildStoryViews(ui, canvas);
 		canvasObject.SetActive(true);
 		return canvas;
 	}
 
 	/// <summary>The pad: a joystick on the screen's left half, the action button and three gadget buttons.</summary>
-	static void BuildVirtualPad(Transform canvas)
+	static void BuildVirtualPad(Transform canvas, Transform hud)
 	{
-		var padObject = Scenes.Inactive("VirtualPad", canvas);
+		var padObject = Scenes.Inactive("VirtualPad", hud);
 		var pad = padObject.AddComponent<VirtualPadController>();
 		pad.content = Scenes.Child(padObject.transform, "Content");
 		var joystickObject = new GameObject("Joystick", typeof(RectTransform));

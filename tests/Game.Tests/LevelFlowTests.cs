@@ -66,7 +66,7 @@ public class LevelFlowTests : HostTest
 		Assert.Contains("[scene] NavTut1", printed);
 		Assert.Equal(1f, Time.timeScale);
 
-		printed = Type("wait 45", "ButtonPause", "ButtonQuit");
+		printed = Type(Lines(new[] { "wait 45" }, SkipIntro, new[] { "ButtonPause", "ButtonQuit" }));
 		Assert.Contains("[scene] LevelSelection", printed);
 		Assert.Equal(1f, Time.timeScale);
 	}

@@ -22,6 +22,7 @@ public class SaveDataTests : IDisposable
 	public void Dispose()
 	{
 		EngineHost.Reset();
+		if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
 	}
 
 	/// <summary>A start of the program: its first scene, which holds the data manager.</summary>

@@ -22,6 +22,7 @@ public class SettingsTests : IDisposable
 	{
 		EngineHost.Reset();
 		LocalizationManager.Initialize();
+		if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
 	}
 
 	/// <summary>A new start of the program on the same data folder, the tables read afresh.</summary>

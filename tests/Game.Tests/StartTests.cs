@@ -28,6 +28,7 @@ public class StartTests : IDisposable
 		server?.Stop();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 		EngineHost.Reset();
+		if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
 	}
 
 	/// <summary>A game server that answers every request with the dataset.</summary>

@@ -63,6 +63,18 @@ public class StoryTests : HostTest
 	}
 
 	[Fact]
+	public void WhileLevel1sIntroLocksTheHudItsButtonsAreRefusedAndTheGameStaysPausedButTheDialogTurnsItsPages()
+	{
+		Play(ToLevel1.Take(5).ToArray());
+		Assert.Contains("[host] no active button 'ButtonGadgetMenu'", Type("ButtonGadgetMenu"));
+		Assert.True(Singleton<GameManager>.instance.isPaused);
+		Assert.Contains("Stay close. Let's find the exit. [ButtonNext, ButtonSkip]", Type("ButtonNext"));
+
+		// Once the tutorial is closed the HUD takes taps (the intro hid the gadget menu's button, not the item menu's).
+		Assert.Contains("[view] ItemMenu", Type(Lines(SkipIntro, new[] { "ButtonItemMenu" })));
+	}
+
+	[Fact]
 	public void ATapOnTheActionButtonThatLevel2sIntroHidDoesNothingAndTheHostSaysSo()
 	{
 		Play(Lines(ToLevel(2), SkipIntro, new[] { "switch", "left 3" }));

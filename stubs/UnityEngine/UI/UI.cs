@@ -81,7 +81,14 @@ namespace UnityEngine.UI
     {
         public bool interactable { get; set; } = true;
         public Graphic targetGraphic { get; set; }
-        public virtual bool IsInteractable() { return interactable; }
+        /// <summary>Its own flag, and no CanvasGroup on its object or a parent that is not interactable.</summary>
+        public virtual bool IsInteractable()
+        {
+            if (!interactable) return false;
+            for (var t = transform; t != null; t = t.parent)
+                foreach (var group in t.GetComponents<CanvasGroup>()) if (!group.interactable) return false;
+            return true;
+        }
         public virtual void Select() { }
     }
 
