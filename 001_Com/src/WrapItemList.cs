@@ -337,26 +337,34 @@ public class WrapItemList: SlideItemList
 
         float leftDistance = 0;
         float rightDistance = 0;
-        // When the two edge items do not wrap past each other, distances are measured the long way
-        // round the loop so both ends can be compared.
+        // When the two edge items do not wrap past each other, a target outside them is measured
+        // the long way round the loop to the far one, and a target between them from each edge.
         if (currentItemLeft < currentItemRight)
         {
             if (targetScrollAmount <= currentItemLeft)
             {
                 leftDistance = currentItemLeft - targetScrollAmount;
             }
-            else
+            else if (targetScrollAmount >= currentItemRight)
             {
                 leftDistance = ((listContentSize / 2) - targetScrollAmount) + currentItemLeft + (listContentSize / 2);
+            }
+            else
+            {
+                leftDistance = targetScrollAmount - currentItemLeft;
             }
 
             if (targetScrollAmount >= currentItemRight)
             {
                 rightDistance = targetScrollAmount - currentItemRight;
             }
+            else if (targetScrollAmount <= currentItemLeft)
+            {
+                rightDistance = ((listContentSize / 2) - currentItemRight) + targetScrollAmount + (listContentSize / 2);
+            }
             else
             {
-                rightDistance = ((listContentSize / 2) - currentItemRight) + targetScrollAmount + (-listContentSize / 2);
+                rightDistance = currentItemRight - targetScrollAmount;
             }
         }
         else

@@ -42,7 +42,7 @@ public class CustomLineRenderer : MonoBehaviour
 
     private void UpdateMesh(Camera renderCamera)
     {
-        if (points.Count == 0)
+        if (points.Count < 2)
         {
             return;
         }
@@ -107,6 +107,7 @@ public class CustomLineRenderer : MonoBehaviour
             points.Add(new CustomLineVertex());
         }
 
+        mesh.Clear();
         mesh.vertices = new Vector3[points.Count * 2];
         mesh.normals = new Vector3[points.Count * 2];
         mesh.colors = new Color[points.Count * 2];

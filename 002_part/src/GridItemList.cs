@@ -187,9 +187,8 @@ public class GridItemList : ItemList
             {
                 currentItemBorderThreshold += itemAreaSize/2.0f;
 
-                // Compares the line index with the item count, so this branch only runs when there
-                // is one item per line; otherwise a scroll past every threshold returns 0.
-                if(i == listItems.Count - 1)
+                // A scroll past the last line's threshold snaps to the last line.
+                if(i == rowsOrColumnsCount - 1)
                 {
                     currentItemBorder = currentItemBorderThreshold - itemAreaSize;
                 }

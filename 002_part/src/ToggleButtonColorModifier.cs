@@ -9,10 +9,14 @@ public class ToggleButtonColorModifier : MonoBehaviour
     public Color selectedColor = Color.white;
 
     /// <summary>
-    /// Removing before adding keeps a single subscription if OnEnable runs more than once.
+    /// Removing before adding keeps a single subscription if OnEnable runs more than once. The first
+    /// OnEnable runs before Start, so an unassigned toggleButton is looked up here.
     /// </summary>
     private void OnEnable()
     {
+        if (toggleButton == null)
+            toggleButton = GetComponent<ColliderToggleButton>();
+
         toggleButton.ButtonSelectedStateChangedEvent -= OnSelected;
         toggleButton.ButtonSelectedStateChangedEvent += OnSelected;
     }
@@ -22,10 +26,6 @@ public class ToggleButtonColorModifier : MonoBehaviour
         toggleButton.ButtonSelectedStateChangedEvent -= OnSelected;
     }
 
-    /// <summary>
-    /// Start runs after the first OnEnable, so a toggleButton filled in here is not yet subscribed
-    /// and OnEnable throws if it was left unassigned.
-    /// </summary>
     void Start()
     {
         if (targetRenderer == null)

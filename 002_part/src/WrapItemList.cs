@@ -292,18 +292,22 @@ public class WrapItemList : SlideItemList {
         float scrollAmountDiffToRightEdge = 0f;
 
         // When the left edge comes before the right one, distances that cross the seam add the
-        // wrapped span.
+        // wrapped span; a target between the edges is measured from each edge.
         if (scrollPosLeftEdge < scrollPosRightEdge) {
 
             if (targetScrollAmount <= scrollPosLeftEdge)
                 scrollAmountDiffToLeftEdge = scrollPosLeftEdge - targetScrollAmount;
-            else
+            else if (targetScrollAmount >= scrollPosRightEdge)
                 scrollAmountDiffToLeftEdge = listContentSize / 2f - targetScrollAmount + scrollPosLeftEdge + listContentSize / 2f;
+            else
+                scrollAmountDiffToLeftEdge = targetScrollAmount - scrollPosLeftEdge;
 
             if (targetScrollAmount >= scrollPosRightEdge)
                 scrollAmountDiffToRightEdge = targetScrollAmount - scrollPosRightEdge;
+            else if (targetScrollAmount <= scrollPosLeftEdge)
+                scrollAmountDiffToRightEdge = listContentSize / 2f - scrollPosRightEdge + targetScrollAmount + listContentSize / 2f;
             else
-                scrollAmountDiffToRightEdge = listContentSize / 2f - scrollPosRightEdge + targetScrollAmount - listContentSize / 2f;
+                scrollAmountDiffToRightEdge = scrollPosRightEdge - targetScrollAmount;
 
         } else {
 

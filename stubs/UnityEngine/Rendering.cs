@@ -93,6 +93,8 @@ namespace UnityEngine
         public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 
+    /// <summary>As in Unity, vertices fewer than the triangles reference are refused (an error is
+    /// logged and the old ones kept); Clear empties the mesh.</summary>
     public sealed class Mesh : Object
     {
         Vector3[] _vertices = new Vector3[0], _normals = new Vector3[0];
@@ -100,7 +102,16 @@ namespace UnityEngine
         Vector2[] _uv = new Vector2[0];
         int[] triangles = new int[0];
 
-        public Vector3[] vertices { get { return (Vector3[])_vertices.Clone(); } set { _vertices = (Vector3[])value.Clone(); } }
+        public Vector3[] vertices
+        {
+            get { return (Vector3[])_vertices.Clone(); }
+            set
+            {
+                if (triangles.Length > 0 && value.Length <= System.Linq.Enumerable.Max(triangles)) { Debug.LogError("Mesh.vertices is too small. The supplied vertex array has less vertices than are referenced by the triangles array."); return; }
+                _vertices = (Vector3[])value.Clone();
+            }
+        }
+        public void Clear() { _vertices = new Vector3[0]; _normals = new Vector3[0]; _colors = new Color[0]; _uv = new Vector2[0]; triangles = new int[0]; }
         public Vector3[] normals { get { return (Vector3[])_normals.Clone(); } set { _normals = (Vector3[])value.Clone(); } }
         public Color[] colors { get { return (Color[])_colors.Clone(); } set { _colors = (Color[])value.Clone(); } }
         public Vector2[] uv { get { return (Vector2[])_uv.Clone(); } set { _uv = (Vector2[])value.Clone(); } }

@@ -93,6 +93,11 @@ public class ItemListTests : IDisposable
 		At(l.items[6], -2f, 0f);
 		Tap(-2f, 0f);
 		Assert.True(l.items[6].isSelected);
+
+		l.list.snapSpeed = 60f;
+		l.scrolling.SetScrollAmount(new Vector3(0f, 5.5f, 0f));
+		EngineHost.RunFrame();
+		Assert.Equal(4f, l.list.scrollAmount);
 	}
 
 	[Fact]
@@ -112,6 +117,20 @@ public class ItemListTests : IDisposable
 		At(l.items[3], 2f, 0f);
 		At(l.items[0], -4f, 0f);
 		At(l.items[1], -2f, 0f);
+	}
+
+	[Fact]
+	public void AWrapListWhoseLastItemsCannotSnapSnapsToItsFirstItemFromJustBeforeIt()
+	{
+		var l = BuildList<WrapItemList>(4, Vector2.one, new Vector2(8f, 2f), list => list.snapToNearestItem = true);
+		l.items[2].snappable = l.items[3].snappable = false;
+		EngineHost.RunFrames(5);
+
+		l.scrolling.SetScrollAmount(new Vector3(-1.2f, 0f, 0f));
+		EngineHost.RunFrames(60);
+
+		Assert.Equal(0f, l.list.scrollAmount);
+		Assert.Same(l.items[0], l.list.GetCurrentItem());
 	}
 
 	[Fact]

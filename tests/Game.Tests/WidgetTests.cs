@@ -148,4 +148,43 @@ public class WidgetTests : IDisposable
 		Assert.True(button.isSelected);
 		Assert.Equal(4, events.Count);
 	}
+
+	[Fact]
+	public void AToggleButtonsColourModifierLeftUnassignedUsesTheButtonAndRendererOnItsObject()
+	{
+		var selectedColor = new Color(0f, 1f, 0f, 1f);
+		var button = Build("Toggle", go =>
+		{
+			go.Add<BoxCollider>();
+			go.Add<MeshRenderer>();
+			go.Add<ColliderToggleButton>();
+			go.Add<ToggleButtonColorModifier>(m => m.selectedColor = selectedColor);
+		}).GetComponent<ColliderToggleButton>();
+		EngineHost.RunFrame();
+
+		Tap(0f, 0f);
+		Assert.True(button.isSelected);
+		Assert.Equal(selectedColor, button.GetComponent<MeshRenderer>().material.color);
+	}
+
+	[Fact]
+	public void ALineRendererRebuildsItsMeshForFewerPointsAndDrawsNothingForOne()
+	{
+		var errors = new List<string>();
+		Action<LogType, string> log = (type, text) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+		Debug.LogMessageReceived += log;
+		try
+		{
+			var line = Build("Line", go => { go.Add<MeshFilter>(); go.Add<MeshRenderer>(); go.Add<CustomLineRenderer>(); }).GetComponent<CustomLineRenderer>();
+			var mesh = line.GetComponent<MeshFilter>().sharedMesh;
+			line.SetVertexCount(5);
+			line.SetVertexCount(3);
+			Assert.Equal(6, mesh.vertices.Length);
+
+			line.SetVertexCount(1);
+			EngineHost.RunFrame();
+			Assert.Empty(errors);
+		}
+		finally { Debug.LogMessageReceived -= log; }
+	}
 }
