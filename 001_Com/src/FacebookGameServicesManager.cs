@@ -274,6 +274,10 @@ public class FacebookGameServicesManager : Singleton<FacebookGameServicesManager
     {
         if (!string.IsNullOrEmpty(result.Error) || result.Cancelled)
         {
+            if (completionHandler != null)
+            {
+                completionHandler(null);
+            }
             return;
         }
 
@@ -289,6 +293,13 @@ public class FacebookGameServicesManager : Singleton<FacebookGameServicesManager
             {
                 Destroy(texture);
                 texture = null;
+            }
+            else if (GetCachedUserPicture(userId) != null)
+            {
+                // Another request cached this user's picture first: hand out that one, which its
+                // callers may already show.
+                Destroy(texture);
+                texture = GetCachedUserPicture(userId);
             }
             else
             {
@@ -658,14 +669,12 @@ public class FacebookGameServicesManager : Singleton<FacebookGameServicesManager
     private IEnumerator PostingArenaScore(string userId, string userName, CharacterId characterId, ArenaId arenaId, int playerLevel, int score)
     {
         var url = string.Format(GameServerAPI.PostArenaScoreUrlFormat,
-                                userId,
-                                userName,
+                                Uri.EscapeDataString(userId),
+                                Uri.EscapeDataString(userName),
                                 characterId,
                                 arenaId,
                                 playerLevel,
                                 score);
-
-        url = Uri.EscapeUriString(url);
 
         Debug.Log(url);
 

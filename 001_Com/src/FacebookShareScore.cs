@@ -47,14 +47,15 @@ public class FacebookShareScore : MonoBehaviour
         }
         else
         {
-            // Only spaces are escaped; Link and Picture are inserted as they are.
-            string url = $"https://www.facebook.com/dialog/feed?app_id={AppID}&link={Link}&picture={Picture}&name={ReplaceSpace(Name)}&caption={ReplaceSpace(GetFormattedCaption(score, level))}&description={ReplaceSpace(GetFormattedDescription(score, level))}&redirect_uri=https://facebook.com/";
+            // Every value is escaped for the query.
+            string url = $"https://www.facebook.com/dialog/feed?app_id={AppID}&link={ReplaceSpace(Link)}&picture={ReplaceSpace(Picture)}&name={ReplaceSpace(Name)}&caption={ReplaceSpace(GetFormattedCaption(score, level))}&description={ReplaceSpace(GetFormattedDescription(score, level))}&redirect_uri=https://facebook.com/";
             Application.OpenURL(url);
         }
     }
 
     private string ReplaceSpace(string val)
     {
-        return val.Replace(" ", "%20");
+        // Escaped for the query: a space becomes %20, and & # ? + = their own escapes.
+        return Uri.EscapeDataString(val);
     }
 }

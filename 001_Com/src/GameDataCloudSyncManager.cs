@@ -44,10 +44,7 @@ public class GameDataCloudSyncManager : Singleton<GameDataCloudSyncManager>
 		}
 	}
 
-	/// <summary>
-	/// Unity does not call a method named OnDestroyed, so this unsubscribe never runs.
-	/// </summary>
-	void OnDestroyed()
+	void OnDestroy()
 	{
 		GameDataManager.GameDataSavedEvent -= OnGameDataSaved;
 	}

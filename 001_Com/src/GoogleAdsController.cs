@@ -28,6 +28,8 @@ public class GoogleAdsController : MobileAdsController {
 
         #if UNITY_ANDROID
         interstitialId = InterstitialID_Android;
+        #elif UNITY_IOS
+        interstitialId = InterstitialID_iOS;
         #endif
 
         // Release the existed one.

@@ -173,7 +173,9 @@ public class GooglePlayGameDataCloudSyncController : GameDataCloudSyncController
 		gameDataToSave = gameData;
 
 		if (!IsLoggedIn()) {
-			OnGameDataSaved(false);
+			// Retries SaveGameData after sign-in succeeds, or reports a failed save if it does
+			// not.
+			Login(SaveGameDataOnLoginCompleted);
 			return;
 		}
 			

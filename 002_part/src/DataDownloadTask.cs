@@ -73,6 +73,7 @@ public class DataDownloadTask
         {
             //follow WWW error rule.
             Debug.LogError(downloadUrl + " " + this.error);
+            www.Dispose();
             this.isDone = true;
             yield break;
         }
@@ -89,18 +90,27 @@ public class DataDownloadTask
         }
 
         //Save Cache
-        string directory = PathHelper.Combine(Application.persistentDataPath, relativeDirectoryAtPersistentDataPath);
-        if (!Directory.Exists(directory))
+        try
         {
-            Directory.CreateDirectory(directory);
-            Debug.Log("Create directory at " + directory);
-        }
-        string filePath = PathHelper.Combine(directory, fileName);
+            string directory = PathHelper.Combine(Application.persistentDataPath, relativeDirectoryAtPersistentDataPath);
+            if (!Directory.Exists(directory))
+            {
+                Directory.CreateDirectory(directory);
+                Debug.Log("Create directory at " + directory);
+            }
+            string filePath = PathHelper.Combine(directory, fileName);
 
-        // The raw response bytes are saved for both data types, which is exactly what
-        // LoadSavedData reads back.
-        File.WriteAllBytes(filePath, www.bytes);
-        Debug.Log("Save file at " + filePath);
+            // The raw response bytes are saved for both data types, which is exactly what
+            // LoadSavedData reads back.
+            File.WriteAllBytes(filePath, www.bytes);
+            Debug.Log("Save file at " + filePath);
+        }
+        catch (IOException exception)
+        {
+            // The downloaded data stays usable; only its copy on disk is missing.
+            Debug.LogError(exception);
+        }
+        www.Dispose();
 
         this.isDone = true;
     }
@@ -152,6 +162,7 @@ public class DataDownloadTask
     {
         this.texture = null;
         this.text = null;
+        this.error = null;
     }
 
     #endregion

@@ -13,11 +13,14 @@ public static class DataSerializer
     {
         try
         {
-            using (StreamWriter serializationStream = new StreamWriter(dataFilePath))
+            // Serialized in memory first, so a failure leaves the file as it was.
+            MemoryStream memoryStream = new MemoryStream();
+            using (StreamWriter serializationStream = new StreamWriter(memoryStream))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(T));
                 serializer.Serialize(serializationStream, dataObject);
             }
+            File.WriteAllBytes(dataFilePath, memoryStream.ToArray());
         }
         catch (Exception exception)
         {

@@ -73,8 +73,8 @@ public class TextureDownloader : MonoBehaviour
                 // not on the file name.
                 requestedTexture.name = textureName;
                 this.CacheTexture(requestedTexture);
-                this.runningDownloadTasks.Remove(dataDownloadTask);
             }
+            this.runningDownloadTasks.Remove(dataDownloadTask);
         }
         else
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 public static class WWWExtensions
 {
@@ -24,9 +25,9 @@ public static class WWWExtensions
         }
 
         DateTime lastModifiedAsDate = default(DateTime);
-        // TryParse uses the current culture. A value with a GMT designator is converted to local
-        // time.
-        if (!DateTime.TryParse(lastModifiedAsString, out lastModifiedAsDate))
+        // HTTP dates are in English whatever the device's culture. A value with a GMT designator
+        // is converted to local time.
+        if (!DateTime.TryParse(lastModifiedAsString, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastModifiedAsDate))
         {
             return null;
         }

@@ -58,19 +58,22 @@ public class WebRequestHandler
             yield return null;
         }
 
-        if (!String.IsNullOrEmpty(this.www.error))
+        // This request's own WWW: a handler may Stop it or start the next request.
+        WWW www = this.www;
+        string error = www.error;
+        if (!String.IsNullOrEmpty(error))
         {
             if (requestFailedHandler != null)
             {
-                requestFailedHandler(this.www.error);
+                requestFailedHandler(error);
             }
-            this.OnRequestFailed(this.www.error);
+            this.OnRequestFailed(error);
         }
         else
         {
             // A server-level failure passes response.data, which is the serialized "data" value or
             // "Invalid data".
-            WebResponse response = WebResponse.Parse(this.www.text, this.allowInvalidResponse);
+            WebResponse response = WebResponse.Parse(www.text, this.allowInvalidResponse);
             if (!response.success)
             {
                 if (requestFailedHandler != null)
@@ -89,9 +92,12 @@ public class WebRequestHandler
             }
         }
 
-        this.www.Dispose();
+        www.Dispose();
         // Clearing www makes IsProcessing false and lets the next Start create a new request.
-        this.www = null;
+        if (this.www == www)
+        {
+            this.www = null;
+        }
     }
 
     public void Stop()

@@ -118,6 +118,19 @@ public class CloudSaveAndNotificationTests : HostTest
 		Assert.Contains("page 1 levels: 1 3*, 2 3*", printed);
 	}
 
+	[Fact]
+	public void WithCloudSaveOnASaveWhileSignedOutSignsInAndIsPushed()
+	{
+		Play("ButtonSettings", "ButtonCloudSync");
+		string savedGame = System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "GooglePlayGames", "Local Player", "SavedGames", "GameData.bin");
+		Assert.False(System.IO.File.Exists(savedGame));
+		GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+
+		GameDataManager.Save();
+
+		Assert.True(System.IO.File.Exists(savedGame));
+	}
+
 	/// <summary>A restart with the save given and its mission slots empty: Title's mission manager starts with it.</summary>
 	void StartMissionManager(int missionToken, System.DateTime refillEndTime)
 	{
@@ -142,5 +155,64 @@ public class CloudSaveAndNotificationTests : HostTest
 		Assert.Equal((int)NotificationId.NewMission, notification.Id);
 		Assert.Equal("New mission", notification.Title);
 		Assert.InRange(notification.Delay.TotalMinutes, 119, 120);
+	}
+}
+
+/// <summary>The web request and download helpers, on a request that fails (a file that is not there).</summary>
+[Collection("Engine")]
+public class WebRequestTests : System.IDisposable
+{
+	const string Missing = "file:///no-such-folder/request";
+	readonly string dataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+	readonly MonoBehaviour runner;
+
+	public WebRequestTests()
+	{
+		EngineHost.Reset();
+		Application.persistentDataPath = dataFolder;
+		runner = new GameObject("Runner").AddComponent<TextureDownloader>();
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		if (System.IO.Directory.Exists(dataFolder)) System.IO.Directory.Delete(dataFolder, true);
+	}
+
+	/// <summary>Frames until the condition holds, each once the downloads under way (on their own threads) have ended.</summary>
+	static void Until(System.Func<bool> condition)
+	{
+		SceneKit.FramesUntil(() => { System.Threading.SpinWait.SpinUntil(() => !EngineHost.downloading); System.Threading.Thread.Sleep(1); return condition(); });
+	}
+
+	[Fact]
+	public void AHandlerThatRetriesFromItsFailureGetsTheRetrysResultAndOneThatStopsGetsTheEvent()
+	{
+		var retried = new WebRequestHandler(Missing);
+		int failures = 0;
+		retried.RequestFailedEvent += error => failures++;
+		runner.StartCoroutine(retried.Start(null, null, error => runner.StartCoroutine(retried.Start(null))));
+		Until(() => failures == 2);
+
+		var stopped = new WebRequestHandler(Missing);
+		string failed = null;
+		stopped.RequestFailedEvent += error => failed = error;
+		runner.StartCoroutine(stopped.Start(null, null, error => stopped.Stop()));
+		Until(() => failed != null);
+	}
+
+	[Fact]
+	public void ASavedFileLoadedAfterAFailedDownloadHasNoError()
+	{
+		var task = new DataDownloadTask();
+		runner.StartCoroutine(task.DownloadAndSaveData(Missing, "Downloads", "notes.txt", DataDownloadTask.DataType.Text));
+		Until(() => task.isDone);
+		Assert.NotNull(task.error);
+
+		System.IO.Directory.CreateDirectory(PathHelper.Combine(dataFolder, "Downloads"));
+		System.IO.File.WriteAllText(PathHelper.Combine(dataFolder, "Downloads/notes.txt"), "saved");
+		runner.StartCoroutine(task.LoadSavedData("Downloads", "notes.txt", DataDownloadTask.DataType.Text, 0, 0));
+
+		Assert.Equal(("saved", null), (task.text, task.error));
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -68,6 +69,16 @@ public class SaveDataTests : IDisposable
 		Start();
 		Assert.NotSame(reset, GameDataManager.gameData);
 		Assert.NotNull(GameDataManager.gameData.GetPlayerStatsData(CharacterId.Comot));
+	}
+
+	[Fact]
+	public void AnXmlSaveThatFailsLeavesTheFileAsItWas()
+	{
+		string file = Path.Combine(dataFolder, "BundleInfo.xml");
+		DataSerializer.SerializeXmlToFile(new List<AssetBundleVersionInfo> { new AssetBundleVersionInfo("level_bundle_1", 1) }, file);
+		DataSerializer.SerializeXmlToFile(new List<AssetBundleVersionInfo> { new AssetBundleVersionInfo("level\u0001bundle", 2) }, file);
+
+		Assert.Equal("level_bundle_1", DataSerializer.DeserializeXmlFromFile<List<AssetBundleVersionInfo>>(file)[0].bundleName);
 	}
 
 	[Fact]
