@@ -157,7 +157,7 @@ public class EnemyCodeBoss : GenericEnemy {
             lockLaserChargeTime = (lockLaserChargeTime < lockLaserChargeTimeMin) ? lockLaserChargeTimeMin : lockLaserChargeTime;
             // Triggers after the already-reduced charge time, one step shorter than the lasers'
             // charge.
-            Invoke("LockSpinTrigger", lockLaserChargeTime);
+            Invoke("LockSpinStart", lockLaserChargeTime);
             if (invokeEndLock)
             {
                 // Spin reverses at three quarters of the duration; with a duration of 5 that is
@@ -197,6 +197,12 @@ public class EnemyCodeBoss : GenericEnemy {
     void LockSpinTrigger(bool val = true)
     {
         lockSpin = val;
+    }
+
+    // Invoke calls only a method without parameters.
+    void LockSpinStart()
+    {
+        LockSpinTrigger();
     }
 
 }

@@ -20,8 +20,9 @@ public class EnemyCodeBoss_AtkModeLock : SKState<EnemyCodeBoss>
 
     public override void update(float deltaTime)
     {
-        // Read from the selected player every frame.
-        isInvi = Singleton<PlayerCharactersManager>.instance.selectedPlayer.invisible;
+        // Read from the selected player every frame; none selected counts as invisible, as in Detect.
+        PlayerEntity player = Singleton<PlayerCharactersManager>.instance.selectedPlayer;
+        isInvi = player == null || player.invisible;
 
         if (!_context.isLockAttacking && !isInvi)
         {

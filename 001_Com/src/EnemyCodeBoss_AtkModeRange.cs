@@ -2,7 +2,8 @@ using UnityEngine;
 using Prime31.StateKit;
 
 /// <summary>
-/// Leaving this state requests Detect from inside end.
+/// Leaving this state requests Detect from inside end, for the next frame: this state is still current
+/// there, so an immediate request would end it again.
 /// </summary>
 public class EnemyCodeBoss_AtkModeRange : SKState<EnemyCodeBoss>
 {
@@ -14,7 +15,7 @@ public class EnemyCodeBoss_AtkModeRange : SKState<EnemyCodeBoss>
     public override void end ()
     {
         base.end();
-        _context.ChangeStateDetect();
+        _context.Invoke("ChangeStateDetect", 0f);
     }
 
     public override void update (float deltaTime)

@@ -2,8 +2,7 @@ using UnityEngine;
 using Prime31.StateKit;
 
 /// <summary>
-/// Waits five seconds, or until hurt, before detection; the Invoke still fires even if hurt
-/// triggered Detect first.
+/// Waits five seconds, or until hurt, before detection; leaving the state first cancels the wait.
 /// </summary>
 public class EnemyCodeBoss_Start : SKState<EnemyCodeBoss>
 {
@@ -16,6 +15,7 @@ public class EnemyCodeBoss_Start : SKState<EnemyCodeBoss>
     public override void end ()
     {
         base.end();
+        _context.CancelInvoke("ChangeStateDetect");
     }
 
     public override void update (float deltaTime)

@@ -79,5 +79,16 @@ public class EnemyCodeDroid_Alert : SKState<EnemyCodeDroid>
                 _context.velocity += _context.transform.forward * _context.accel * deltaTime;
             }
         }
+        else
+        {
+            // No path reaches the inspect position: the droid waits where it stands, as at a path end.
+            elapsedIdleTime += deltaTime;
+
+            if (elapsedIdleTime > _context.targetLostIdleDuration)
+            {
+                _context.currentTarget = null;
+                _context.stateMachine.changeState<EnemyCodeDroid_Standby>();
+            }
+        }
     }
 }

@@ -69,9 +69,12 @@ public class EnemyCodeDroid_Idle : SKState<EnemyCodeDroid>
             // Return to start position
             _context.pathfinderMover.UpdateMover();
 
-            // At the path end without being within one unit of home, the droid stops steering here
-            // but keeps the last speed.
-            if (!_context.pathfinderMover.reachedPathEnd)
+            // At the path end without being within one unit of home, the droid stops there.
+            if (_context.pathfinderMover.reachedPathEnd)
+            {
+                _context.movementSpeed = 0;
+            }
+            else
             {
                 var nextWaypoint = _context.pathfinderMover.GetCurrentWaypoint();
 

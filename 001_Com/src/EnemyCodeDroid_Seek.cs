@@ -57,8 +57,9 @@ public class EnemyCodeDroid_Seek : SKState<EnemyCodeDroid>
                     UpdateIdle(deltaTime);
                 }
             }
-            else
+            else if (!_context.pathfinderMover.HasPath())
             {
+                // An old path's end counts the idle time below.
                 UpdateIdle(deltaTime);
             }
         }

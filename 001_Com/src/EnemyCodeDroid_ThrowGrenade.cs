@@ -66,6 +66,7 @@ public class EnemyCodeDroid_ThrowGrenade : SKState<EnemyCodeDroid>
         if (spawnedGrenade != null)
         {
             ObjectPool.Recycle(spawnedGrenade.gameObject);
+            spawnedGrenade = null;
         }
     }
 

@@ -340,6 +340,16 @@ public class EnemyCodeTurret_LockOnTarget : SKState<EnemyCodeTurret>
                 }
             }
 
+            // Out of range or facing away, an active laser still goes off after its activation duration.
+            if (!isShooting && _context.lasers != null && _context.laserCoolDownDuration > 0)
+            {
+                for (int i = 0; i < _context.lasers.Length; i++)
+                {
+                    if (_context.lasers[i].isActivated && Time.time > _context.lasers[i].lastActivationTime + _context.laserActivationDuration)
+                        _context.lasers[i].Deactivate();
+                }
+            }
+
             // change shooting animation
             if (isShooting != lastIsShooting)
             {
@@ -429,6 +439,7 @@ public class EnemyCodeTurret_Scout : SKState<EnemyCodeTurret>
             if (elapsedIdleTime > _context.scoutIdleDuration)
             {
                 idle = false;
+                elapsedIdleTime = 0;
 
                 scoutRotationDirectionSign *= -1;
             }

@@ -51,6 +51,9 @@ public class EnemyWavesSpawner : MonoBehaviour
 
     IEnumerator ActivateWave(int waveIndex)
     {
+        // Empty slots are passed over, as the clear check does.
+        while (waveIndex >= 0 && waveIndex < waves.Length && waves[waveIndex] == null) waveIndex++;
+
         // No wave asssigned...
         if (waveIndex < 0 || waveIndex >= waves.Length)
             yield break;
@@ -62,7 +65,6 @@ public class EnemyWavesSpawner : MonoBehaviour
 
         currentWaveIndex = waveIndex;
 
-        // Null waves are skipped by the clear check but would still be activated here.
         waves[currentWaveIndex].Activate();
     }
 

@@ -41,9 +41,9 @@ public class SimpleEnemy : Enemy
     void Start()
     {
         machine = new SKStateMachine<SimpleEnemy>(this, new SimpleEnemy_Guard());
-        // Without a seeker the chase state is never added, yet trigger and hurt events still
-        // switch to it.
-        if (seeker != null) machine.addState(new SimpleEnemy_Chase());
+        // Without a seeker no path is sought: the chase state only fires at or walks at a target in
+        // sight.
+        machine.addState(new SimpleEnemy_Chase());
     }
 
     void OnEnable()
@@ -96,6 +96,8 @@ public class SimpleEnemy : Enemy
 
     public void SeekPath(Vector3 targetPosition)
     {
+        if (seeker == null) return;
+
         // The target is flattened to the enemy's height so the path stays on its own level.
         targetPosition.y = transform.position.y;
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -5,7 +6,8 @@ using Xunit;
 /// <summary>
 /// The enemies in the host's level scenes: the droid patrolling, seeing and shooting a player, its
 /// kill dropping crons, which come to rest, and counting for the score; enemies brought in by an activation trigger and
-/// by waves; the turret's laser; the killer drones of a drop zone.
+/// by waves; the droid's grenade dropped when hurt; an enemy without a seeker; the turret's scouting
+/// and its laser; the boss's lock and attack states; the killer drones of a drop zone.
 /// </summary>
 [Collection("Engine")]
 public class EnemyTests : HostTest
@@ -71,6 +73,8 @@ public class EnemyTests : HostTest
 		Play(Lines(ToLevel(LevelScene.FlyingDroneLevel), SkipIntro));
 		var spawner = Find<EnemyWavesSpawner>();
 		var waves = spawner.waves.Cast<EnemyActivationWave>().ToArray();
+		// Empty slots before and between the waves are passed over.
+		spawner.waves = new EnemyWave[] { null, waves[0], null, waves[1] };
 		Type("right 45", "wait 30");
 		Assert.True(waves[0].enemies.All(e => e.gameObject.activeInHierarchy));
 		Assert.True(waves[1].enemies.All(e => !e.gameObject.activeInHierarchy));
@@ -82,6 +86,68 @@ public class EnemyTests : HostTest
 		foreach (var enemy in waves[1].enemies) enemy.Kill();
 		Type("wait 120");
 		Assert.All(spawner.objectsToActivateOnCleared, o => Assert.True(o.activeInHierarchy));
+	}
+
+	[Fact]
+	public void AGrenadeTheDroidDropsWhenHurtIsNotThrownAfterwards()
+	{
+		Play(ToLevel(PlainLevel));
+		var droid = Find<EnemyCodeDroid>();
+		PlayerEntity bakar = Player(CharacterId.Bakar);
+		droid.currentTarget = bakar;
+		droid.stateMachine.changeState<EnemyCodeDroid_ThrowGrenade>();
+		var grenade = droid.grenadePositioner.GetComponentInChildren<Grenade>();
+		droid.ApplyDamage(1, droid.transform.position, bakar, true, 1f);
+		Assert.False(grenade.gameObject.activeSelf);
+
+		droid.animationController.RaiseThrowOutGrenadeAnimationEvent();
+		Assert.Same(droid.grenadePositioner, grenade.transform.parent);
+	}
+
+	[Fact]
+	public void AnEnemyWithoutASeekerChasesThePlayerWhoHurtsIt()
+	{
+		Play(ToLevel(PlainLevel));
+		var enemy = SceneKit.Build("SimpleEnemy", go => go.Add<SimpleEnemy>(e => e.hpMax = 10)).GetComponent<SimpleEnemy>();
+		Type("wait 1");
+		enemy.ApplyDamage(1, enemy.transform.position, Player(CharacterId.Ali), true);
+		Assert.IsType<SimpleEnemy_Chase>(enemy.machine.currentState);
+	}
+
+	[Fact]
+	public void TheScoutingTurretPausesAtEachEndOfItsSweep()
+	{
+		Play(ToLevel(LevelScene.TurretLevel));
+		Transform rotator = Find<EnemyCodeTurret>().rotator;
+		var pauses = new List<int>();
+		int still = 0;
+		float yaw = rotator.eulerAngles.y;
+		for (int frame = 0; frame < 300; frame++)
+		{
+			EngineHost.RunFrame();
+			if (rotator.eulerAngles.y == yaw) still++;
+			else if (still > 0) { if (still < frame) pauses.Add(still); still = 0; }
+			yaw = rotator.eulerAngles.y;
+		}
+		Assert.True(pauses.Count >= 2);
+		Assert.All(pauses, p => Assert.InRange(p, 25, 35));
+	}
+
+	[Fact]
+	public void TheBossLockSpinsAfterItsChargeAndItsAttacksHandBackToDetect()
+	{
+		Play(ToLevel(LevelScene.BossLevel));
+		var boss = Find<EnemyCodeBoss>();
+		boss.StartLock();
+		Type("wait 60");
+		Assert.True(boss.lockSpin);
+
+		boss.ChangeStateMelee();
+		boss.ChangeStateDetect();
+		boss.ChangeStateRange();
+		boss.ChangeStateDetect();
+		Type("wait 1");
+		Assert.IsType<EnemyCodeBoss_Normal>(boss.stateMachine.currentState);
 	}
 
 	[Fact]
