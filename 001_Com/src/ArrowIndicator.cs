@@ -20,6 +20,12 @@ public class ArrowIndicator : MonoBehaviour {
     }
   }
 
+  void OnDestroy() {
+    if (Singleton<PlayerCharactersManager>.instance != null) {
+      Singleton<PlayerCharactersManager>.instance.PlayerChangedEvent -= OnPlayerChanged;
+    }
+  }
+
   public void ToggleIndicator(bool active) {
     this.animator.enabled = active;
     this.indicator.gameObject.SetActive(active); // must be called after this.animator.enabled

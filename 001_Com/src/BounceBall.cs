@@ -41,7 +41,7 @@ public class BounceBall : Projectile {
 
             Vector3 refractionDirection = Vector3.Reflect(processDelta, normal);
             // Moves back out by the radius so the next raycast does not start inside the wall.
-            transform.position = hitInfo.point + refractionDirection * radius;
+            transform.position = hitInfo.point + refractionDirection.normalized * radius;
             previousPosition = transform.position;
             SetMovementDirection(refractionDirection);
             bounceCount++;

@@ -35,7 +35,7 @@ public class HookStringController : MonoBehaviour {
 	/// Advances the hook by hookSpeed units per second of GameTime.deltaTime, snapping onto the
 	/// destination once inside hookReachedDestinationDistance.
 	/// </summary>
-	void UpdateHook() {
+	void Update() {
         if(isHookThrownOut) {
             Vector3 direction = hookDestination - hook.position;
 

@@ -44,14 +44,17 @@ public static class ItemDataManager {
     }
 
     /// <summary>
-    /// Parses every known definition; entries that fail to load are added as null.
+    /// Parses every known definition; entries that fail to load are left out.
     /// </summary>
     public static List<ItemDefinition> LoadAllItemDefinitions() {
         List<ItemDefinition> itemDefinitions = new List<ItemDefinition>();
 
         var lookupEntries = itemDefinitionTextsLookup;
         foreach(KeyValuePair<string, TextAsset> pair in lookupEntries) {
-            itemDefinitions.Add(LoadItemDefinition(pair.Key));
+            ItemDefinition itemDefinition = LoadItemDefinition(pair.Key);
+            if(itemDefinition != null) {
+                itemDefinitions.Add(itemDefinition);
+            }
         }
 
         return itemDefinitions;

@@ -49,6 +49,8 @@ public class LaserWeapon : MonoBehaviour
 			StopCoroutine(activationCoroutine);
 			activationCoroutine = null;
 		}
+		if (chargeEffect != null)
+			chargeEffect.Stop(true);
 		laser.gameObject.SetActive(false);
 	}
 }

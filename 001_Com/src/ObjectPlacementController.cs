@@ -151,11 +151,10 @@ public class ObjectPlacementController : MonoBehaviour
 
             case HorizontalAlignment.Stretch:
 
-                // The stretched scale is the screen width times scalePerMeter, less the margins
-                // taken straight from scale. With a 10 m screen, scalePerMeter 1 and margins 1 and
-                // 1, the scale is 8.
+                // The stretched scale is the width between the margins times scalePerMeter. With a
+                // 10 m screen, scalePerMeter 1 and margins 1 and 1, the scale is 8.
                 newHorizontalScale = screenWidth * scalePerMeter;
-                newHorizontalScale -= margin.left + margin.right;
+                newHorizontalScale -= (margin.left + margin.right) * scalePerMeter;
 
                 newPosition.x = (bottomLeftPoint.x + topRightPoint.x) / 2;
                 // Shifting by half of each margin centres the object between the two margins.

@@ -57,9 +57,9 @@ public class ParticleLine : MonoBehaviour {
 
         // The loops stop one step short of each segment's end, so the last point is added here.
         SetParticle(index, points[points.Count - 1]);
-        // Particles past the resolution limit are dropped by SetParticle, yet the count passed
-        // here can be higher than the array.
-        particleSystem.SetParticles(particles, index + 1);
+        // Particles past the resolution limit are dropped by SetParticle, so the count passed is
+        // held to the array.
+        particleSystem.SetParticles(particles, Mathf.Min(index + 1, particles.Length));
     }
 
     void SetParticle(int index, Vector3 position) {

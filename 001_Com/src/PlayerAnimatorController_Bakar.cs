@@ -56,9 +56,9 @@ public class PlayerAnimatorController_Bakar : PlayerAnimatorController
     {
         string[] splitVectorString = forceVectorString.Split(new string[] { "," }, System.StringSplitOptions.RemoveEmptyEntries);
         Vector3 forceVector = new Vector3();
-        forceVector[0] = float.Parse(splitVectorString[0]);
-        forceVector[1] = float.Parse(splitVectorString[1]);
-        forceVector[2] = float.Parse(splitVectorString[2]);
+        forceVector[0] = float.Parse(splitVectorString[0], System.Globalization.CultureInfo.InvariantCulture);
+        forceVector[1] = float.Parse(splitVectorString[1], System.Globalization.CultureInfo.InvariantCulture);
+        forceVector[2] = float.Parse(splitVectorString[2], System.Globalization.CultureInfo.InvariantCulture);
         Vector3 directionalForce = playerCharacterController.transform.rotation * forceVector;
         playerCharacterController.AddForce(directionalForce);
     }

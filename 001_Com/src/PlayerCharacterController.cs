@@ -473,9 +473,7 @@ public class PlayerCharacterController : MonoBehaviour
         if (isFalling == false)
         {
             Vector3 planarVelocity = new Vector3(velocity.x, 0, velocity.z);
-            // This compares squared speed, so the effective running speed threshold is the square
-            // root of minPlanarSpeedForRunning (about 1.73 for 3).
-            isRunning = planarVelocity.sqrMagnitude > minPlanarSpeedForRunning;
+            isRunning = planarVelocity.sqrMagnitude > minPlanarSpeedForRunning * minPlanarSpeedForRunning;
         }
 
         if (isRunning)

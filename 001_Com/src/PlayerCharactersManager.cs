@@ -80,10 +80,15 @@ public class PlayerCharactersManager : Singleton<PlayerCharactersManager>
     public void AddPlayer(PlayerEntity playerEntity, int order)
     {
         // SortedList.Add throws on a duplicate order key, so each player needs a distinct order.
+        PlayerEntity selected = selectedPlayer;
         orderedPlayerList.Add(order, playerEntity);
         
         if (isInitialized)
         {
+            // A player ordered before the selected one shifts it; the index follows it.
+            if (selected != null)
+                selectedPLayerIndex = players.IndexOf(selected);
+
             TogglePlayerControllability(playerEntity, false);
             Singleton<PlayerPanelController>.instance.AddPlayerStatsPanel(playerEntity);
         }

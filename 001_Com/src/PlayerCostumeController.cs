@@ -20,7 +20,7 @@ public class PlayerCostumeController : MonoBehaviour
 		if(selectedPlayerModel == null)
 		{
 			// Set initial player model when it is specified. Destory the default model if it is different than the initial
-			if((!string.IsNullOrEmpty(initialSelectedModelName)) && (initialSelectedModelName != defaultPlayerModel.name))
+			if((!string.IsNullOrEmpty(initialSelectedModelName)) && (defaultPlayerModel == null || initialSelectedModelName != defaultPlayerModel.name))
 			{
 				SetPlayerModel(initialSelectedModelName);
 

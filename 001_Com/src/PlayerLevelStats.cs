@@ -55,10 +55,9 @@ public class PlayerLevelStats
 		int previousLevel = level;
 
 		exp += expGained;
-		// Only checked once, so a large gain can push the level past LevelMax, where the setter
-		// clamps it and the loop keeps running.
+		// Checked on every step too, so a large gain stops at LevelMax, where the setter clamps it.
 		if (level < LevelMax) {
-			while (exp >= GetExpToLevel (level + 1)) {
+			while (level < LevelMax && exp >= GetExpToLevel (level + 1)) {
 				level += 1;
 			}
 		}

@@ -58,6 +58,13 @@ public class RecoveryZone : MonoBehaviour {
 
 	private void OnTriggerExit(Collider otherCollider) {
 		for(int i = 0; i < playerEntities.Count; i++) {
+			// Destroyed players are pruned here too, as in OnTriggerStay.
+			if(playerEntities[i] == null) {
+				playerHPRecoveryAmountLookup.Remove(playerEntities[i]);
+				playerEntities.RemoveAt(i);
+				i--;
+				continue;
+			}
 			if(otherCollider.gameObject == playerEntities[i].gameObject) {
 				playerHPRecoveryAmountLookup.Remove(playerEntities[i]);
 				playerEntities.RemoveAt(i);

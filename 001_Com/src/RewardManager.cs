@@ -48,8 +48,8 @@ public static class RewardManager
     }
 
     /// <summary>
-    /// Consumables and equipment add one item each whatever the amount; only currency uses the
-    /// amount. Saves after every grant.
+    /// Currency and consumables use the amount; equipment adds one item whatever the amount. Saves
+    /// after every grant.
     /// </summary>
     public static void GiveReward(Reward reward)
     {
@@ -59,7 +59,7 @@ public static class RewardManager
         }
         else if (reward.type == RewardType.ConsumableItem)
         {
-            GameDataManager.gameData.playerInventory.AddItem(reward.id, 1);
+            GameDataManager.gameData.playerInventory.AddItem(reward.id, reward.amount);
         }
         else if (reward.type == RewardType.Equipment)
         {

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -169,5 +171,28 @@ public class ArenaTests : HostTest
 		Assert.Contains("[host] no active button 'ButtonStart'", printed);
 		Assert.DoesNotContain("[scene] Arena", printed);
 		Assert.Equal(3, GameDataManager.gameData.currency);
+	}
+
+	[Fact]
+	public void ACharacterAddedAfterTheStartAheadOfTheSelectedOneLeavesTheSelectionOnIt()
+	{
+		Play(ToArena);
+		var manager = Singleton<PlayerCharactersManager>.instance;
+		PlayerEntity bakar = Player(CharacterId.Bakar);
+		typeof(LevelScene).GetMethod("BuildCharacter", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { CharacterId.Ali });
+		Assert.Same(bakar, manager.selectedPlayer);
+
+		Type("switch");
+		Assert.Same(Player(CharacterId.Ali), manager.selectedPlayer);
+	}
+
+	[Fact]
+	public void ExpThatReachesPastTheTopLevelStopsTheLevelThere()
+	{
+		var stats = new PlayerLevelStats();
+		stats.SetLevel(PlayerLevelStats.LevelMax - 1);
+		var gain = Task.Run(() => stats.IncreaseExp(stats.GetExpToLevel(PlayerLevelStats.LevelMax + 1) - stats.exp));
+		Assert.True(gain.Wait(System.TimeSpan.FromSeconds(10)));
+		Assert.Equal(PlayerLevelStats.LevelMax, stats.level);
 	}
 }

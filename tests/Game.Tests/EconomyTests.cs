@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +12,7 @@ using Xunit;
 public class EconomyTests : HostTest
 {
 	static readonly Reward Crons = new Reward { type = RewardType.Currency, amount = 100 };
-	static readonly Reward HpRecovery = new Reward { type = RewardType.ConsumableItem, id = "InGameItem_HPRecovery", amount = 1 };
+	static readonly Reward HpRecovery = new Reward { type = RewardType.ConsumableItem, id = "InGameItem_HPRecovery", amount = 2 };
 	static readonly Reward Ninja = new Reward { type = RewardType.Equipment, id = "costume_ninja", amount = 1 };
 
 	static GameData Save => GameDataManager.gameData;
@@ -31,12 +33,12 @@ public class EconomyTests : HostTest
 		}
 
 		Assert.Contains("[view] RewardPanel(Clone): 100 CR [ButtonOk]", printed);
-		Assert.Contains("[view] RewardPanel(Clone): HP Recovery x 1 [ButtonOk]", printed);
+		Assert.Contains("[view] RewardPanel(Clone): HP Recovery x 2 [ButtonOk]", printed);
 		Assert.Contains("[view] RewardPanel(Clone): <size=30>Obtained</size> Ninja Costume [ButtonOk]", printed);
 
 		Play();
 		Assert.Equal(currency + 100, Save.currency);
-		Assert.Equal(4, Save.playerInventory.GetItem("InGameItem_HPRecovery").quantity);
+		Assert.Equal(5, Save.playerInventory.GetItem("InGameItem_HPRecovery").quantity);
 		Assert.Equal(1, Save.playerInventory.GetItem("costume_ninja").quantity);
 
 		// An item is held up to its limit, and no more is on sale then.
@@ -158,6 +160,29 @@ public class EconomyTests : HostTest
 		{
 			UnityEngine.Purchasing.Billing.paid = false;
 			UnityEngine.Debug.LogMessageReceived -= logged;
+		}
+	}
+
+	[Fact]
+	public void AnItemDefinitionFileThatFailsToLoadIsLeftOutOfTheItemLists()
+	{
+		Play();
+		string root = Resources.root, folder = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+		string definitions = Path.Combine(folder, "Items", "Data", "ItemDefinitions");
+		Directory.CreateDirectory(definitions);
+		File.Copy(Path.Combine(root, "Items", "Data", "ItemDefinitions", "costume_ninja.xml"), Path.Combine(definitions, "costume_ninja.xml"));
+		File.WriteAllText(Path.Combine(definitions, "costume_torn.xml"), "<ItemDefinition");
+		try
+		{
+			Resources.root = folder;
+			ItemDataManager.Initialize();
+			Assert.Equal(new[] { "costume_ninja" }, ItemDataManager.LoadItemDefinitions(ItemType.Equipment).Select(d => d.id));
+		}
+		finally
+		{
+			Resources.root = root;
+			ItemDataManager.Initialize();
+			Directory.Delete(folder, true);
 		}
 	}
 }

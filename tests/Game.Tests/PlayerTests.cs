@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -137,5 +138,68 @@ public class PlayerTests : HostTest
 		Assert.Equal(2f, Player(CharacterId.Comot).attackMultiplier);
 		Type("wait 300");
 		Assert.Equal(1f, ali.attackMultiplier);
+	}
+
+	[Fact]
+	public void BakarsPunchForceFromItsAnimationEventReadsItsDecimalsInALocaleWithADecimalComma()
+	{
+		Play(Lines(ToLevel(PlainLevel), new[] { "switch" }));
+		PlayerEntity bakar = Player(CharacterId.Bakar);
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			((PlayerAnimatorController_Bakar)bakar.playerAnimatorController).AddForce("0,2.5,0");
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		float top = 0f;
+		for (int i = 0; i < 20; i++)
+		{
+			EngineHost.RunFrame();
+			top = Mathf.Max(top, bakar.transform.position.y);
+		}
+		// 2.5 upwards lifts him about 0.16.
+		Assert.InRange(top, 0.05f, 0.3f);
+	}
+
+	[Fact]
+	public void ACostumeModelNamedAtStartIsPutOnEvenWithoutADefaultModel()
+	{
+		Play(ToLevel(PlainLevel));
+		EngineHost.prefabs["Players/Models/AliRaya"] = Scenes.Prefab(go => { go.name = "AliRaya"; go.AddComponent<PlayerModel>().animator = go.AddComponent<Animator>(); });
+		PlayerEntity ali = Player(CharacterId.Ali);
+		var costume = ali.gameObject.AddComponent<PlayerCostumeController>();
+		costume.playerEntity = ali;
+		costume.playerAnimatorController = ali.playerAnimatorController;
+		costume.initialSelectedModelName = "AliRaya";
+		EngineHost.RunFrame();
+
+		Assert.Equal("AliRaya", costume.selectedPlayerModel.name);
+		Assert.Same(costume.selectedPlayerModel.animator, ali.playerAnimatorController.animator);
+	}
+
+	[Fact]
+	public void AHookThrownFromACharacterFliesOutToItsDistanceAndComesBackWhenItCatchesNothing()
+	{
+		Play(ToLevel(PlainLevel));
+		PlayerEntity ali = Player(CharacterId.Ali);
+		var hook = SceneKit.Child(ali.transform, "Hook");
+		var hookString = ali.gameObject.AddComponent<HookStringController>();
+		hookString.owner = ali.gameObject;
+		hookString.origin = ali.transform;
+		hookString.hook = hook.transform;
+		hookString.hookCollisionRelay = hook.AddComponent<CollisionMessageRelay>();
+		EngineHost.RunFrame();
+
+		hookString.ThrowHook(Vector3.right);
+		EngineHost.RunFrames(15);
+		// Half a second at 10 units a second.
+		Assert.InRange(hook.transform.position.x - ali.transform.position.x, 4f, 6f);
+		EngineHost.RunFrames(20);
+		Assert.False(hookString.isHookThrownOut);
+		Assert.False(hook.activeSelf);
 	}
 }

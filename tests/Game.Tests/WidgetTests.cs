@@ -148,4 +148,20 @@ public class WidgetTests : IDisposable
 		Assert.True(button.isSelected);
 		Assert.Equal(4, events.Count);
 	}
+
+	[Fact]
+	public void AnObjectStretchedAcrossTheScreenFitsBetweenItsMarginsAtItsScalePerMeter()
+	{
+		var placed = Build("Banner", go => go.Add<ObjectPlacementController>(p =>
+		{
+			p.renderCamera = Camera.main;
+			p.horizontalAlignment = ObjectPlacementController.HorizontalAlignment.Stretch;
+			p.margin = new ObjectPlacementController.Margin(1f, 0f, 1f, 0f);
+			p.scalePerMeter = 2f;
+		}));
+		float width = ObjectPlacementController.GetScreenTopRightWorldPoint(0f, Camera.main).x - ObjectPlacementController.GetScreenBottomLeftWorldPoint(0f, Camera.main).x;
+
+		// Two units a meter across the screen less its two 1 m margins.
+		Assert.Equal((width - 2f) * 2f, placed.transform.localScale.x, 3);
+	}
 }
