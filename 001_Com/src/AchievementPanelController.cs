@@ -18,9 +18,6 @@ public class AchievementPanelController : MonoBehaviour
 
     void Awake()
     {
-        FacebookGameServicesManager.PostUserAchievementCompletedEvent += OnPostUserAchievementCompleted;
-        FacebookGameServicesManager.GetUserAchievementsCompletedEvent += OnGetUserAchievementsCompleted;
-
         facebookLoginPanelController.LoginCompletedEvent += OnFacebookLoginCompleted;
         achievementItemListController.ListItemSelectedEvent += OnListItemSelected;
 
@@ -34,6 +31,12 @@ public class AchievementPanelController : MonoBehaviour
         {
             GetUserAchievements();
         }
+    }
+
+    void OnEnable()
+    {
+        FacebookGameServicesManager.PostUserAchievementCompletedEvent += OnPostUserAchievementCompleted;
+        FacebookGameServicesManager.GetUserAchievementsCompletedEvent += OnGetUserAchievementsCompleted;
     }
 
     void OnDisable()
@@ -131,6 +134,8 @@ public class AchievementPanelController : MonoBehaviour
 
     void OnPostUnpublishedUserAchievementsCompleted()
     {
+        // The batch is over, so later post callbacks are ignored.
+        unpublishedUserAchievements = null;
         achievementItemListController.Initialize(AchievementManager.achievementDataList);
 
         loadingViewController.ChangeState(LoadingViewController.State.Completed);

@@ -39,7 +39,10 @@ public class ArenaCharacterSelectionPanelController : MonoBehaviour
         }
 
         // Reset selection
-        this.SelectCharacter(0);
+        if (selectableCharacterIds.Count > 0)
+        {
+            this.SelectCharacter(0);
+        }
     }
 
     public void SelectNextCharacter()

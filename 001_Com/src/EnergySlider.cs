@@ -18,7 +18,11 @@ public class EnergySlider : MonoBehaviour {
 	{
 		// Auto-kill is off, so the tween is killed here.
 		if (energyInsufficientIndicatorTween != null)
+		{
 			energyInsufficientIndicatorTween.Kill();
+			// A killed tween cannot restart, so the next display makes a new one.
+			energyInsufficientIndicatorTween = null;
+		}
 	}
 
 	public void SetValue(float value)

@@ -80,7 +80,7 @@ public class FinalEscapeEvent : GameEventObject
 		playerAli.playerActionController.GetInteractionHandler<GrabbableObjectHandler>().canDropOrThrow = false;
 
 		// Turn off rush corridor door if Comot not escape yet
-		if(state == State.AliEscape || state == State.AliAndComotEscape)
+		if(state == State.BakarHacking || state == State.AliEscape || state == State.AliAndComotEscape)
 		{
 			for(int i = 0; i < rushCorridorDoors.Length; i++)
 				rushCorridorDoors[i].isOpened = false;
@@ -89,7 +89,7 @@ public class FinalEscapeEvent : GameEventObject
 		blockDoor.isOpened = false;
 
 		// Each handler added here is removed in OnGameReContinued before the event clones itself,
-		// so the clone does not stack duplicates.
+		// so the clone does not stack duplicates, and in StartEnding before the event is destroyed.
 		Singleton<GameManager>.instance.GameReContinuedEvent += OnGameReContinued;
 		playerAli.playerAnimatorController.PickUpAnimationCompletedEvent += OnAliPickedUpComot;
 
@@ -321,12 +321,18 @@ public class FinalEscapeEvent : GameEventObject
 	}
 
 	/// <summary>
-	/// Freezes the timer so it cannot trigger a game over after the destination is reached.
+	/// Freezes the timer so it cannot trigger a game over after the destination is reached, and
+	/// detaches the handlers so a continue or a re-entry cannot reach the destroyed event.
 	/// </summary>
 	void StartEnding()
 	{
 		Singleton<GameUIManager>.instance.countdownTimer.PauseCountdown();
 		Singleton<GameUIManager>.instance.warningViewController.Close();
+		Singleton<GameManager>.instance.GameReContinuedEvent -= OnGameReContinued;
+		playerAli.playerAnimatorController.PickUpAnimationCompletedEvent -= OnAliPickedUpComot;
+		escapePart2CheckPoint.TriggerEnterEvent -= OnTriggerEnterEscapePart2CheckPoint;
+		bakarCatchUpCheckpoint.TriggerEnterEvent -= OnTriggerEnterBakarCatchUpCheckpoint;
+		destinationCheckpoint.TriggerEnterEvent -= OnTriggerEnterDestination;
 		Singleton<GameEventManager>.instance.StopCurrentEvent();
 		Singleton<GameEventManager>.instance.PlayEvent(endingEvent);
 	}

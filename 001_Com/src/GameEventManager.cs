@@ -184,8 +184,9 @@ public class GameEventManager : Singleton<GameEventManager>
 			GameObject obj = eventObjects[i];
 			PlayerPrefs.DeleteKey(obj.name);
 			eventObjects[i] = null;
-			Resources.UnloadAsset(obj);
 		}
+		// Prefabs cannot go through UnloadAsset; once unreferenced they go with the unused assets.
+		Resources.UnloadUnusedAssets();
 	}
 
 }

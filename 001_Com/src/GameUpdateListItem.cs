@@ -46,11 +46,11 @@ public class GameUpdateListItem : Button {
         textSize.gameObject.SetActive(true);
         textSize.text = gameBundleInfo.formattedSize;
 
-        // iconInstalled is never switched off here, so a bundle that changes from installed to
-        // another state keeps that icon visible.
+        // Every icon is switched off first, so only the current state's icon shows.
         iconDownload.SetActive(false);
         iconDownloadUnavailable.SetActive(false);
         iconIncompatible.SetActive(false);
+        iconInstalled.SetActive(false);
         if (gameBundleInfo.shouldDownload) {
             if (gameBundleInfo.hasCompatibleDownload) {
                 iconDownload.SetActive(true);

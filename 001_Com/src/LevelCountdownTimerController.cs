@@ -27,16 +27,20 @@ public class LevelCountdownTimerController : MonoBehaviour {
       }
       return;
     }
-    // Fires once the UI countdown reaches zero; autoDestroy then removes this object.
+    // Fires once the UI countdown reaches zero; autoDestroy then removes this object, else it
+    // stops watching until the countdown is started again.
     if (Singleton<GameUIManager>.instance.countdownTimer.countdown <= 0) {
       OnCountdownFinished();
       if (autoDestroy) {
         Destroy(gameObject);
+      } else {
+        enabled = false;
       }
     }
   }
 
   public void StartCountdown() {
+    enabled = true;
     Singleton<GameUIManager>.instance.countdownTimer.Show(duration);
   }
 

@@ -113,7 +113,10 @@ public class LevelResultViewController : UIViewController
             stars[i].gameObject.SetActive(false);
         }
         scorePanel.gameObject.SetActive(false);
-        labelNewHighscore.gameObject.SetActive(false);
+        if (labelNewHighscore != null)
+        {
+            labelNewHighscore.gameObject.SetActive(false);
+        }
         cronPanel.gameObject.SetActive(false);
 
         // Saved right away, so the progress is kept even if the animation is skipped by leaving.
@@ -280,7 +283,7 @@ public class LevelResultViewController : UIViewController
             tweenSequence.Append(tween);
 
             // Animate "New Highscore!" label appearing if necessary
-            if (isNewHighscore)
+            if (isNewHighscore && labelNewHighscore != null)
             {
                 tween = labelNewHighscore
                     .DOScale(scorePanelTweenScale, scorePanelTweenDuration).From()

@@ -110,6 +110,8 @@ public static class LocalizationManager {
 				for (int k = 1; k < contentEntry.Length && k < contentHeaders.Length; k++) {
 					string content = contentEntry[k];
 					string column = contentHeaders[k];
+					// A column without a language name has no table (AddLanguage skipped it).
+					if (string.IsNullOrEmpty(column)) continue;
 					// A later row or file with the same key and language overwrites the earlier
 					// text.
 					localizationTable[column][key] = content;

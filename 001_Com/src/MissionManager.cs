@@ -363,6 +363,9 @@ public class MissionManager : Singleton<MissionManager> {
 
         // Find the mission object that handles the mission.
         var missionInfo = GetMissionInfo(record.id);
+        if (missionInfo == null) {
+            return;
+        }
         var prefab = GetMissionObjectPrefab(missionInfo.missionObjectTypeName);
         if (prefab == null) {
             return;

@@ -47,9 +47,12 @@ public static class NotificationManager {
     public static void ScheduleLocalNotification(NotificationInfo info, DateTime fireDate) {
         var actualFireDate = fireDate;
         if (info.hasPreferredTime) {
-            // Keeps the requested day but moves to the preferred clock time, which may be earlier
-            // than the requested time or already past.
+            // Moves to the preferred clock time on the requested day, or on the next day when that
+            // time is earlier than the requested time.
             actualFireDate = new DateTime(fireDate.Year, fireDate.Month, fireDate.Day, info.preferredTime.Hour, info.preferredTime.Minute, info.preferredTime.Second);
+            if (actualFireDate < fireDate) {
+                actualFireDate = actualFireDate.AddDays(1);
+            }
         }
         ScheduleLocalNotification(actualFireDate, (int)info.id, info.title, info.message);
     }

@@ -123,12 +123,9 @@ public class RankingListItem : Button
 
         // Check if score info belonging to current user, and highlight list item if true
         belongsToCurrentUser = FacebookGameServicesManager.IsCurrentUserScore(scoreInfo);
-        // Only the current user's row gets the user template, so it overrides text colours set by
-        // the rank template.
-        if (belongsToCurrentUser)
-        {
-            ApplyTemplate_User(belongsToCurrentUser ? template_currentUser : template_userDefault);
-        }
+        // The user template comes after the rank template, so it overrides its text colours; a
+        // row no longer the current user's gets the default one back.
+        ApplyTemplate_User(belongsToCurrentUser ? template_currentUser : template_userDefault);
     }
 
     void ApplyTemplate_Rank(ItemTemplate_Rank template)

@@ -37,9 +37,6 @@ public class RankingPanelController : MonoBehaviour
 
     void Awake()
     {
-        FacebookGameServicesManager.PostScoreCompletedEvent += OnPostScoreCompleted;
-        FacebookGameServicesManager.GetScoresCompletedEvent += OnGetScoresCompleted;
-
         facebookLoginPanelController.LoginCompletedEvent += OnFacebookLoginCompleted;
     }
 
@@ -52,10 +49,16 @@ public class RankingPanelController : MonoBehaviour
         }
     }
 
+    void OnEnable()
+    {
+        FacebookGameServicesManager.PostScoreCompletedEvent += OnPostScoreCompleted;
+        FacebookGameServicesManager.GetScoresCompletedEvent += OnGetScoresCompleted;
+    }
+
     void OnDisable()
     {
-        // Unsubscribed on disable but subscribed only in Awake, so a re-enabled panel stops
-        // getting results.
+        // Unsubscribed on disable and subscribed again on enable, so a re-enabled panel gets
+        // results.
         FacebookGameServicesManager.PostScoreCompletedEvent -= OnPostScoreCompleted;
         FacebookGameServicesManager.GetScoresCompletedEvent -= OnGetScoresCompleted;
     }

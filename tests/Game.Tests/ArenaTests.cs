@@ -13,6 +13,19 @@ public class ArenaTests : HostTest
 	static readonly string[] ToHariRaya = { "ButtonUnlock", "ButtonHariRaya", "wait 45" };
 
 	[Fact]
+	public void AnArenaWithoutCharactersToChooseHidesTheArrows()
+	{
+		var panel = new GameObject("CharacterSelection").AddComponent<ArenaCharacterSelectionPanelController>();
+		panel.imageSelection = new GameObject("Selection").AddComponent<UnityEngine.UI.Image>();
+		panel.buttonPrevious = new GameObject("ButtonPreviousCharacter").AddComponent<UnityEngine.UI.Button>();
+		panel.buttonNext = new GameObject("ButtonNextCharacter").AddComponent<UnityEngine.UI.Button>();
+
+		panel.Initialize(new ArenaInfo());
+
+		Assert.False(panel.buttonNext.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void TheHariRayaModeIsLockedBeforeItsLevelAndWithoutAllThePacketsItsEndingPaysCronsAndGoesToLevelSelection()
 	{
 		// Bakar walks his row, past the LEDs, beside the packets in Ali's.

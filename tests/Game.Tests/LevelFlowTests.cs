@@ -41,6 +41,17 @@ public class LevelFlowTests : HostTest
 	}
 
 	[Fact]
+	public void WithoutTheOptionalNewHighscoreLabelTheResultStillShowsAndSaves()
+	{
+		Play(ToLevel1);
+		Object.FindObjectOfType<LevelResultViewController>().labelNewHighscore = null;
+
+		Assert.Contains("[view] LevelResultView", Type("right 200", "wait 60"));
+		var saved = (GameData)DataSerializer.DeserializeBinaryData(Application.persistentDataPath + "/GameData.dat");
+		Assert.Equal(3, saved.GetLevelRecord(1).stars);
+	}
+
+	[Fact]
 	public void DamageTakenLowersTheScoreAndTheTimeBonusCountsOnce()
 	{
 		Play(Lines(ToLevel1, new[] { "wait 45" }));

@@ -82,6 +82,10 @@ public class SettingsTests : IDisposable
 		// A row with more cells than the header keeps the cells it has a language for.
 		LocalizationManager.LoadLocalizationData(new TextAsset("Key,English\nEXTRA,One,Two\n"));
 		Assert.Equal("One", LocalizationManager.Localize("EXTRA", "English"));
+
+		// A header cell left empty names no language; the columns after it still load.
+		LocalizationManager.LoadLocalizationData(new TextAsset("Key,English,,Malay\nGAP,One,x,Satu\n"));
+		Assert.Equal("Satu", LocalizationManager.Localize("GAP", "Malay"));
 	}
 
 	[Fact]

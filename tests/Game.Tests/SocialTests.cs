@@ -44,6 +44,10 @@ public class SocialTests : HostTest
 		string printed = Play("ButtonRanking", "ButtonLogin");
 
 		Assert.Contains("| 0% | The ranking could not be loaded. [", printed);
+
+		// Closed and opened again before the log-in, it still gets the answer.
+		printed = Play("ButtonRanking", "ButtonClose", "ButtonRanking", "ButtonLogin");
+		Assert.Contains("| 0% | The ranking could not be loaded. [", printed);
 	}
 
 	[Fact]

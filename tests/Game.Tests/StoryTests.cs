@@ -147,6 +147,29 @@ public class StoryTests : HostTest
 	}
 
 	[Fact]
+	public void ASavedMissionWhoseDataIsGoneIsSkippedAndTheOthersStillGetTheirObjects()
+	{
+		Play("ButtonUnlock");
+		Play();
+		GameDataManager.gameData.MissionRecords.Insert(0, new MissionRecord("removed_mission"));
+		Play();
+		Assert.Equal(2, MissionManager.missionObjects.Count);
+	}
+
+	[Fact]
+	public void ACountdownKeptAfterItEndsReportsItsEndOnce()
+	{
+		Play(ToLevel(PlainLevel));
+		int finished = 0;
+		var timer = new GameObject("Countdown").AddComponent<LevelCountdownTimerController>();
+		timer.autoDestroy = false;
+		timer.duration = 1f;
+		timer.CountdownFinishedEvent += () => finished++;
+		Type("wait 60");
+		Assert.Equal(1, finished);
+	}
+
+	[Fact]
 	public void AGadgetLevelsPortalUsedByItsOwnerUnlocksItsGadgetOpensItsExitDoorAndTheGadgetMenuOffersIt()
 	{
 		Play(ToLevel(DashBootsLevel));
@@ -201,6 +224,16 @@ public class StoryTests : HostTest
 		string printed = Type("ButtonRevive", "wait 30", "ButtonPause", "ButtonQuit", "ButtonBack", "ButtonAchievements", "AchievementListItem Second Chance");
 		Assert.Contains("Second Chance | Revive for the first time. | Completed |", printed);
 		Assert.Contains("[view] RewardPanel", Type("ButtonClaim"));
+	}
+
+	[Fact]
+	public void TheAchievementsScreenHiddenAndShownAgainListsThemAfterTheLogIn()
+	{
+		Play("ButtonAchievements");
+		var panel = GameObject.Find("AchievementsPanel");
+		panel.SetActive(false);
+		panel.SetActive(true);
+		Assert.Contains("AchievementListItem Second Chance", Type("ButtonLogin", "wait 10"));
 	}
 
 	[Fact]
@@ -262,5 +295,24 @@ public class StoryTests : HostTest
 		Assert.Contains("[view] LevelResultView: 50 [ButtonReplay, ButtonContinue, ButtonQuit", printed);
 		Assert.Contains("The end | Thanks for playing! [", printed);
 		Assert.Contains("The end | Splash [", Type("wait 100"));
+	}
+
+	[Fact]
+	public void TheEscapeShutsTheCorridorTillComotIsCarriedAndBakarsReturnToTheDestinationDoesNotCutTheEndingShort()
+	{
+		ServerUp();
+		Play(Lines(ToLevel(LastLevel), new[] { "ButtonAccept", "wait 60", "ButtonDone", "wait 45" }));
+		var corridorDoor = GameObject.Find("RushCorridorDoor").GetComponent<Door>();
+		corridorDoor.isOpened = true;
+		Type("right 10");
+		Assert.False(corridorDoor.isOpened);
+
+		Type("ButtonSkip", "right 50", "ButtonSkip", "right 15", "attack", "wait 30", "right 70", "ButtonSkip", "right 50");
+		Assert.Equal(GameState.Completed, Singleton<GameManager>.instance.gameState);
+		PlayerEntity bakar = Player(CharacterId.Bakar);
+		bakar.transform.position = new Vector3(19f, 0f, 1.2f);
+		Type("wait 2");
+		bakar.transform.position = new Vector3(22f, 0f, 1.2f);
+		Assert.DoesNotContain("[view] GameWinView", Type("wait 2"));
 	}
 }

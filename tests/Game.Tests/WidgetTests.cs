@@ -115,6 +115,26 @@ public class WidgetTests : IDisposable
 	}
 
 	[Fact]
+	public void TheEnergyIndicatorShowsAgainAfterTheSliderIsHiddenAndShown()
+	{
+		Image indicator = null;
+		var energy = Build("Energy", go =>
+		{
+			indicator = Child(go.transform, "Indicator").Add<Image>();
+			go.Add<EnergySlider>(e => { e.slider = go.Add<Slider>(); e.energyInsufficientIndicator = indicator; });
+		}).GetComponent<EnergySlider>();
+		energy.DisplayEnergyInsufficientIndicator();
+		EngineHost.RunFrames(60);
+		Assert.False(indicator.gameObject.activeSelf);
+
+		energy.gameObject.SetActive(false);
+		energy.gameObject.SetActive(true);
+		energy.DisplayEnergyInsufficientIndicator();
+		EngineHost.RunFrame();
+		Assert.True(indicator.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void AToggleButtonTogglesOnAPressOnItAndShowsItsLooks()
 	{
 		var selectedColor = new Color(0f, 1f, 0f, 1f);
