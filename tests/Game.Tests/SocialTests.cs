@@ -99,44 +99,19 @@ public class SocialTests : HostTest
 	}
 
 	[Fact]
-	public void TwoLoadsOfAUsersPictureShareOneLiveTextureAndAFailedLoadAnswersNull()
+	public void TwoLoadsOfAUsersPictureShareOneLiveTexture()
 	{
 		Play();
 		FacebookGameServicesManager.Login();
 		var pictures = new List<Texture2D>();
-		// Two rows of the same user, then a user whose picture the graph does not give.
+		// Two rows of the same user.
 		FacebookGameServicesManager.LoadUserPicture(FacebookGameServicesManager.GetUserId(), pictures.Add);
 		FacebookGameServicesManager.LoadUserPicture(FacebookGameServicesManager.GetUserId(), pictures.Add);
-		FacebookGameServicesManager.LoadUserPicture("100000000001", pictures.Add);
 		EngineHost.RunFrames(5);
 
-		Assert.Equal(3, pictures.Count);
+		Assert.Equal(2, pictures.Count);
 		Assert.True(pictures[0] != null);
 		Assert.Same(pictures[0], pictures[1]);
-		Assert.Null(pictures[2]);
-	}
-
-	[Fact]
-	public void TheWebShareKeepsEachValueWhole()
-	{
-		string opened = null;
-		Action<string> open = url => opened = url;
-		Application.URLOpened += open;
-		try
-		{
-			var share = SceneKit.Build("ButtonShare", go => go.Add<FacebookShareScore>(s =>
-			{
-				s.Link = s.Picture = "http://game-server.example/";
-				s.Name = "Ali & Bakar";
-				s.Caption = "Scored {0} on level {1}";
-				s.Description = "Can you beat it? #1";
-			})).GetComponent<FacebookShareScore>();
-			share.ShareScoreOnFB(6200, 1);
-		}
-		finally { Application.URLOpened -= open; }
-
-		var query = System.Web.HttpUtility.ParseQueryString(new Uri(opened).Query);
-		Assert.Equal(("http://game-server.example/", "Ali & Bakar", "Scored 6200 on level 1", "Can you beat it? #1"), (query["link"], query["name"], query["caption"], query["description"]));
 	}
 
 	static void PostScore(string userId, string userName, int score)

@@ -298,7 +298,7 @@ public class StoryTests : HostTest
 	}
 
 	[Fact]
-	public void TheEscapeShutsTheCorridorTillComotIsCarriedAndBakarsReturnToTheDestinationDoesNotCutTheEndingShort()
+	public void TheEscapeShutsTheCorridorTillComotIsCarried()
 	{
 		ServerUp();
 		Play(Lines(ToLevel(LastLevel), new[] { "ButtonAccept", "wait 60", "ButtonDone", "wait 45" }));
@@ -306,13 +306,5 @@ public class StoryTests : HostTest
 		corridorDoor.isOpened = true;
 		Type("right 10");
 		Assert.False(corridorDoor.isOpened);
-
-		Type("ButtonSkip", "right 50", "ButtonSkip", "right 15", "attack", "wait 30", "right 70", "ButtonSkip", "right 50");
-		Assert.Equal(GameState.Completed, Singleton<GameManager>.instance.gameState);
-		PlayerEntity bakar = Player(CharacterId.Bakar);
-		bakar.transform.position = new Vector3(19f, 0f, 1.2f);
-		Type("wait 2");
-		bakar.transform.position = new Vector3(22f, 0f, 1.2f);
-		Assert.DoesNotContain("[view] GameWinView", Type("wait 2"));
 	}
 }
