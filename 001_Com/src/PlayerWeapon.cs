@@ -66,12 +66,11 @@ public abstract class PlayerWeapon : MonoBehaviour {
                 continue;
 
             Vector3 toTarget = target.position - ownerEntity.transform.position;
-            // Vector3.Angle is measured from the forward axis, so the 120 default allows 120
-            // degrees on either side, not a 120 degree cone.
+            // Vector3.Angle is measured from the forward axis, so half the cone lies on either side.
             float targetAngle = Vector3.Angle(toTarget, ownerEntity.transform.forward);
 
             //Stop here if the target is not in front player
-            if(targetAngle > targetRangeAngle)
+            if(targetAngle > targetRangeAngle / 2)
                 continue;
 
             if(!IsInLineOfSight(target))

@@ -37,7 +37,11 @@ public class PlayerTests : HostTest
 		Type("ButtonPause", "ButtonRetry", "wait 45", "attack", "wait 30");
 		Assert.Equal(10 - LevelScene.WeaponDamage[1], Target().hp);
 
-		Type("switch", "attack", "wait 5", "attack", "wait 5", "attack", "wait 30");
+		// Beside Bakar (72 degrees off his facing, outside his glove's 120 degree cone) it is not
+		// locked on until he turns to it.
+		Type("switch", "attack", "wait 30");
+		Assert.Equal(10 - LevelScene.WeaponDamage[1], Target().hp);
+		Type("left 1", "attack", "wait 5", "attack", "wait 5", "attack", "wait 30");
 		Assert.Same(Player(CharacterId.Bakar).transform, Singleton<MainCameraController>.instance.target);
 		Assert.Equal(10 - LevelScene.WeaponDamage[1] - 3 * LevelScene.WeaponDamage[0], Target().hp);
 
@@ -48,7 +52,7 @@ public class PlayerTests : HostTest
 	[Fact]
 	public void BakarsThreeQuickPunchesAreHisComboAndEachOneHits()
 	{
-		Play(Lines(ToLevel(PlainLevel), new[] { "switch", "attack 3" }));
+		Play(Lines(ToLevel(PlainLevel), new[] { "switch", "left 1", "attack 3" }));
 		Assert.Equal(3, ((PlayerAnimatorController_Bakar)Player(CharacterId.Bakar).playerAnimatorController).currentHitCount);
 		Assert.Equal(10 - 3 * LevelScene.WeaponDamage[0], Target().hp);
 	}
