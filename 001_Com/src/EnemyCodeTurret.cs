@@ -340,16 +340,6 @@ public class EnemyCodeTurret_LockOnTarget : SKState<EnemyCodeTurret>
                 }
             }
 
-            // Out of range or facing away, an active laser still goes off after its activation duration.
-            if (!isShooting && _context.lasers != null && _context.laserCoolDownDuration > 0)
-            {
-                for (int i = 0; i < _context.lasers.Length; i++)
-                {
-                    if (_context.lasers[i].isActivated && Time.time > _context.lasers[i].lastActivationTime + _context.laserActivationDuration)
-                        _context.lasers[i].Deactivate();
-                }
-            }
-
             // change shooting animation
             if (isShooting != lastIsShooting)
             {

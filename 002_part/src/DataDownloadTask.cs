@@ -90,26 +90,18 @@ public class DataDownloadTask
         }
 
         //Save Cache
-        try
+        string directory = PathHelper.Combine(Application.persistentDataPath, relativeDirectoryAtPersistentDataPath);
+        if (!Directory.Exists(directory))
         {
-            string directory = PathHelper.Combine(Application.persistentDataPath, relativeDirectoryAtPersistentDataPath);
-            if (!Directory.Exists(directory))
-            {
-                Directory.CreateDirectory(directory);
-                Debug.Log("Create directory at " + directory);
-            }
-            string filePath = PathHelper.Combine(directory, fileName);
+            Directory.CreateDirectory(directory);
+            Debug.Log("Create directory at " + directory);
+        }
+        string filePath = PathHelper.Combine(directory, fileName);
 
-            // The raw response bytes are saved for both data types, which is exactly what
-            // LoadSavedData reads back.
-            File.WriteAllBytes(filePath, www.bytes);
-            Debug.Log("Save file at " + filePath);
-        }
-        catch (IOException exception)
-        {
-            // The downloaded data stays usable; only its copy on disk is missing.
-            Debug.LogError(exception);
-        }
+        // The raw response bytes are saved for both data types, which is exactly what
+        // LoadSavedData reads back.
+        File.WriteAllBytes(filePath, www.bytes);
+        Debug.Log("Save file at " + filePath);
         www.Dispose();
 
         this.isDone = true;
