@@ -25,7 +25,8 @@ public class StartTests : IDisposable
 
 	public void Dispose()
 	{
-		server?.Stop();
+		// The server is left running on its port: stopping it while a connection comes in can crash
+		// the test process (in HttpListener's accept).
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 		EngineHost.Reset();
 		if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
