@@ -44,8 +44,7 @@ public class Cron : Entity
                     // Rate runs from 1 to 0 over the last shrinkDuration; with life 1 and shrink
                     // 0.5, at 0.75 s the scale is half.
                     float rate = ((life - elapsedTime) / shrinkDuration);
-                    Vector3 localScale = Vector3.Lerp(Vector3.zero, originalScale, rate);
-                    transform.localScale = localScale;
+                    transform.localScale = Vector3.Lerp(Vector3.zero, originalScale, rate);
                 }
             }
         }
