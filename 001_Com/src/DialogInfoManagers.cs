@@ -22,15 +22,13 @@ public static class DialogInfoManager {
 	public static Sprite LoadIcon(string name)
 	{
 		string path = string.Format("{0}/{1}", IconDirectoryInResources, name);
-		var iconSprite = Resources.Load<Sprite>(path);
-		return iconSprite;
+		return Resources.Load<Sprite>(path);
 	}
 
 	public static Sprite LoadImage(string name)
 	{
 		string path = string.Format("{0}/{1}", ImageDirectoryInResources, name);
-		var imageSprite = Resources.Load<Sprite>(path);
-		return imageSprite;
+		return Resources.Load<Sprite>(path);
 	}
 
 	public static DialogInfo LoadDialogInfo(string name)
