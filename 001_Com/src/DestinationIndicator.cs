@@ -16,8 +16,8 @@ public class DestinationIndicator : MonoBehaviour
         // Flattened so the indicator turns only around the vertical axis.
         targetDirection.y = 0.0f;
 
-        Quaternion quaternion = Quaternion.LookRotation(targetDirection);
+        Quaternion targetRotation = Quaternion.LookRotation(targetDirection);
         // Uses unscaled time so it keeps turning while game time is slowed or paused.
-        transform.rotation = Quaternion.Lerp(transform.rotation, quaternion, lookAtSpeed * GameTime.unscaledDeltaTime);
+        transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, lookAtSpeed * GameTime.unscaledDeltaTime);
     }
 }
