@@ -108,7 +108,7 @@ public class ArenaResultViewController : UIViewController {
         GameUIManager.instance.playerCronPanel.Show();
         // Collected cron is truncated to an int before being added, so a fractional remainder is
         // dropped.
-        int cronIncrement = (int)GameManager.instance.collectedCronCount;
+        int cronIncrement = GameManager.instance.collectedCronCount;
         GameDataManager.gameData.AddCurrency(cronIncrement);
         // Only the on-screen counter animates; the currency was already added in full on the line
         // above.
