@@ -522,8 +522,7 @@ public class GameBundleManager : Singleton<GameBundleManager>
 
     public static bool IsSceneBundleLoaded(string sceneName)
     {
-        var bundle = GetSceneBundle(sceneName);
-        return bundle != null;
+        return GetSceneBundle(sceneName) != null;
     }
 
     public static bool IsBundleCompatibleWithCurrentApp(GameBundleInfo bundleInfo)
@@ -622,8 +621,7 @@ public class GameBundleManager : Singleton<GameBundleManager>
 
     static string GetLocalAssetBundleUrl(string assetBundleName)
     {
-        string url = string.Format("{0}/{1}/{2}", GetStreamingAssetsUrl(), LocalAssetBundleDirectory, assetBundleName);
-        return url;
+        return string.Format("{0}/{1}/{2}", GetStreamingAssetsUrl(), LocalAssetBundleDirectory, assetBundleName);
     }
     #endregion
 }
