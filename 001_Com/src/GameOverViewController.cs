@@ -60,8 +60,7 @@ public class GameOverViewController : UIViewController
 
     protected virtual void OnRevivalViewClosed()
     {
-        var decision = revivalViewController.decision;
-        if (decision)
+        if (revivalViewController.decision)
         {
             // Revive player, continue game
             Singleton<GameManager>.instance.RevivePlayersAndContinueGame();
