@@ -48,12 +48,12 @@ public class FacebookShareScore : MonoBehaviour
         else
         {
             // Every value is escaped for the query.
-            string url = $"https://www.facebook.com/dialog/feed?app_id={AppID}&link={ReplaceSpace(Link)}&picture={ReplaceSpace(Picture)}&name={ReplaceSpace(Name)}&caption={ReplaceSpace(GetFormattedCaption(score, level))}&description={ReplaceSpace(GetFormattedDescription(score, level))}&redirect_uri=https://facebook.com/";
+            string url = $"https://www.facebook.com/dialog/feed?app_id={AppID}&link={EscapeQueryValue(Link)}&picture={EscapeQueryValue(Picture)}&name={EscapeQueryValue(Name)}&caption={EscapeQueryValue(GetFormattedCaption(score, level))}&description={EscapeQueryValue(GetFormattedDescription(score, level))}&redirect_uri=https://facebook.com/";
             Application.OpenURL(url);
         }
     }
 
-    private string ReplaceSpace(string val)
+    private string EscapeQueryValue(string val)
     {
         // Escaped for the query: a space becomes %20, and & # ? + = their own escapes.
         return Uri.EscapeDataString(val);
