@@ -49,8 +49,7 @@ public static class ItemDataManager {
     public static List<ItemDefinition> LoadAllItemDefinitions() {
         List<ItemDefinition> itemDefinitions = new List<ItemDefinition>();
 
-        var lookupEntries = itemDefinitionTextsLookup;
-        foreach(KeyValuePair<string, TextAsset> pair in lookupEntries) {
+        foreach(KeyValuePair<string, TextAsset> pair in itemDefinitionTextsLookup) {
             ItemDefinition itemDefinition = LoadItemDefinition(pair.Key);
             if(itemDefinition != null) {
                 itemDefinitions.Add(itemDefinition);
@@ -144,8 +143,7 @@ public static class ItemDataManager {
     }
 
     public static DefaultInventoryInfo LoadDefaultInventoryInfo() {
-        DefaultInventoryInfo defaultInventoryInfo = DataSerializer.DeserializeXmlInResources<DefaultInventoryInfo>(DefaultInventoryInfoInResources);
-        return defaultInventoryInfo;
+        return DataSerializer.DeserializeXmlInResources<DefaultInventoryInfo>(DefaultInventoryInfoInResources);
     }
 
     public static Sprite LoadItemIcon(ItemDefinition itemDefinition) {
