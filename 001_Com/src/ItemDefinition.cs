@@ -75,7 +75,6 @@ public class ItemDefinition : ICloneable {
     /// Shallow copy: reference fields are shared with the original.
     /// </summary>
     public object Clone() {
-        ItemDefinition clone = (ItemDefinition)this.MemberwiseClone();
-        return clone;
+        return this.MemberwiseClone();
     }
 }
