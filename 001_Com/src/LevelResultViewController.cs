@@ -248,7 +248,7 @@ public class LevelResultViewController : UIViewController
     {
         // From() scales down from starTweenScale to the current scale, so the star lands at its
         // normal size.
-        var tween = star.transform
+        return star.transform
             .DOScale(starTweenScale, starTweenDuration).SetEase(starTweenCurve)
             .From()
             .OnStart(() =>
@@ -256,8 +256,6 @@ public class LevelResultViewController : UIViewController
                 star.gameObject.SetActive(true);
                 AudioManager.PlaySoundOneShot(starSound);
             });
-
-        return tween;
     }
 
     private Tween TweenScore(int targetScore, bool isNewHighscore)
