@@ -372,7 +372,7 @@ public class MissionManager : Singleton<MissionManager> {
         }
 
         // Instantiate the mission object.
-        var missionObject = (MissionObject)Instantiate(prefab);
+        var missionObject = Instantiate(prefab);
         // Set before Initialize so the id is present even if a subclass reads it early.
         missionObject.id = record.id;
         missionObject.Initialize(record);
