@@ -60,9 +60,9 @@ public class InvisibleGadget : Gadget {
         playerEntity.invisible = isActivated;
         if (isActivated == false) {
             //if it is no longer invisible, remove it from any platform connection
-            MovingPlatformPassenger platform = playerEntity.GetComponent<MovingPlatformPassenger>();
-            if (platform != null) {
-                platform.RemoveFromPlatform();
+            MovingPlatformPassenger passenger = playerEntity.GetComponent<MovingPlatformPassenger>();
+            if (passenger != null) {
+                passenger.RemoveFromPlatform();
             }
             playerCollider.enabled = false;
             playerCollider.enabled = true;
