@@ -117,7 +117,7 @@ public class SimpleEnemy : Enemy
         Vector3 direction = currentTarget.transform.position - transform.position;
 
         RaycastHit hit;
-        if (Physics.Raycast(transform.position, direction, out hit, direction.magnitude, (int)obstacleLayers, QueryTriggerInteraction.Ignore))
+        if (Physics.Raycast(transform.position, direction, out hit, direction.magnitude, obstacleLayers, QueryTriggerInteraction.Ignore))
         {
             if (hit.transform.gameObject != currentTarget.gameObject)
             {

@@ -77,7 +77,7 @@ public class Turret : Enemy
         Vector3 direction = currentTarget.transform.position - transform.position;
 
         RaycastHit hit;
-        if (Physics.Raycast(transform.position, direction, out hit, direction.magnitude, (int)obstacleLayers, QueryTriggerInteraction.Ignore))
+        if (Physics.Raycast(transform.position, direction, out hit, direction.magnitude, obstacleLayers, QueryTriggerInteraction.Ignore))
         {
             if (hit.transform.gameObject != currentTarget.gameObject)
             {
