@@ -46,8 +46,7 @@ public class PlayerLevelStats
 		int expToNextLevel = GetExpToLevel (level + 1);
 		int expToCurrentLevel = GetExpToLevel (level);
 		// With level 2 and exp 65, progress is (65 − 40) / (90 − 40) = 0.5.
-		float expProgress = (float)(exp - expToCurrentLevel) / (float)(expToNextLevel - expToCurrentLevel);
-		return expProgress;
+		return (float)(exp - expToCurrentLevel) / (float)(expToNextLevel - expToCurrentLevel);
 	}
 
 	public bool IncreaseExp(int expGained)
@@ -63,8 +62,7 @@ public class PlayerLevelStats
 		}
 
 		// Returns true when level increased.
-		bool levelUp = level > previousLevel;
-		return levelUp;
+		return level > previousLevel;
 	}
 
 	public void SetLevel(int level)

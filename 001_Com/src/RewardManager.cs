@@ -108,7 +108,6 @@ public static class RewardManager
             return null;
         }
 
-        var reward = set.rewards[rewardIndex];
-        return reward;
+        return set.rewards[rewardIndex];
     }
 }
