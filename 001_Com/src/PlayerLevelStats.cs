@@ -11,13 +11,13 @@ public class PlayerLevelStats
 
 	public const float LevelCurveExponent = 2;
 
-	private int _level = 1;
+	private int _level = BaseLevel;
 	public int level {
 		get {
 			return _level;
 		}
 		set {
-			_level = Mathf.Clamp(value, 1, LevelMax);
+			_level = Mathf.Clamp(value, BaseLevel, LevelMax);
 		}
 	}
 
