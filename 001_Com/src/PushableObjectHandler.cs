@@ -185,9 +185,9 @@ public class PushableObjectHandler : InteractableObjectHandler
 
                     // Horizontal offset from handle to object centre, so the object is placed that
                     // far ahead of the player's front edge.
-                    Vector3 mp = target.transform.position - nearestHandle.position;
-                    mp.y = 0.0f;
-                    float length = mp.magnitude;
+                    Vector3 handleToCenter = target.transform.position - nearestHandle.position;
+                    handleToCenter.y = 0.0f;
+                    float length = handleToCenter.magnitude;
 
                     Vector3 desiredPosition = playerEntity.transform.position + playerEntity.transform.forward * (playerEntity.playerCharacterController.radius + snapPositionOffset + length);
                     desiredPosition.y = target.transform.position.y;
