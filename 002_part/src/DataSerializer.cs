@@ -138,8 +138,7 @@ public static class DataSerializer
             {
                 BinaryFormatter binaryFormatter = new BinaryFormatter();
                 binaryFormatter.Binder = new VersionDeserializationBinder();
-                object deserializedObject = binaryFormatter.Deserialize(fileStream);
-                return deserializedObject;
+                return binaryFormatter.Deserialize(fileStream);
             }
         }
         catch (Exception exception)
@@ -159,8 +158,7 @@ public static class DataSerializer
             {
                 BinaryFormatter binaryFormatter = new BinaryFormatter();
                 binaryFormatter.Binder = new VersionDeserializationBinder();
-                object deserializedObject = binaryFormatter.Deserialize(memoryStream);
-                return deserializedObject;
+                return binaryFormatter.Deserialize(memoryStream);
             }
         }
         catch (Exception exception)
