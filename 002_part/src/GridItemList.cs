@@ -111,8 +111,7 @@ public class GridItemList : ItemList
                 // - 1 = 5.
                 int rowsCount = Mathf.CeilToInt((float)listItems.Count / (float)columnsOrRowsCount);
 
-                Vector2 listItemSize = GetStandardListItemSize();
-                contentSize = (listItemSize.x + itemsGapHorizonatal)*rowsCount - itemsGapHorizonatal;
+                contentSize = (GetStandardListItemSize().x + itemsGapHorizonatal)*rowsCount - itemsGapHorizonatal;
 
             }else if(orientation == ListItemsOrientation.Vertical)
             {
@@ -153,8 +152,7 @@ public class GridItemList : ItemList
 
         if(orientation == ListItemsOrientation.Horizontal)
         {
-            Vector2 standardListItemSize = GetStandardListItemSize();
-            listItemSize = standardListItemSize.x;
+            listItemSize = GetStandardListItemSize().x;
             listItemGap = itemsGapHorizonatal;
         }
         else if(orientation == ListItemsOrientation.Vertical)
