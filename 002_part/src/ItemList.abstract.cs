@@ -460,8 +460,7 @@ public abstract class ItemList : MonoBehaviour
 
             if(orientation == ListItemsOrientation.Horizontal)
             {
-                Vector3 scrollVelocity = scrollingController.scrollVelocity;
-                scrollVelocityMagnitude = Mathf.Abs(scrollVelocity.x);
+                scrollVelocityMagnitude = Mathf.Abs(scrollingController.scrollVelocity.x);
 
                 // don't snap while the list is still gaining much velocity.
                 if(scrollVelocityMagnitude > scrollVelocityToStartSnapping)
