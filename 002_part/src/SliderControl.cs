@@ -140,9 +140,7 @@ public class SliderControl : MonoBehaviour
 
                     // Not clamped here; the progressRatio setter clamps it. A cursor at the bar's
                     // midpoint gives 0.5.
-                    float clampedProgressRatio = (cursorPositionInWorldSpace.x - sliderBarLeftEdge) / sliderBarWidth;
-
-                    progressRatio = clampedProgressRatio;
+                    progressRatio = (cursorPositionInWorldSpace.x - sliderBarLeftEdge) / sliderBarWidth;
 
                     if (SliderDraggingEvent != null)
                         SliderDraggingEvent(this);
