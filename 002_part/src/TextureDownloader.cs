@@ -194,7 +194,6 @@ public class TextureDownloader : MonoBehaviour
     private bool IsInternetConnectionAvailable()
     {
         // Reachability only tells whether a network route exists, not whether a server answers.
-        bool isConnected = (Application.internetReachability == NetworkReachability.NotReachable) ? false : true;
-        return isConnected;
+        return (Application.internetReachability == NetworkReachability.NotReachable) ? false : true;
     }
 }
