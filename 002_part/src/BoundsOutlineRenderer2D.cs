@@ -16,14 +16,14 @@ public class BoundsOutlineRenderer2D : MonoBehaviour
 
     public void Update()
     {
-        Transform thisTransform = targetCollider.transform;
-        Matrix4x4 localToWorld = thisTransform.localToWorldMatrix;
-        Quaternion origRotation = thisTransform.rotation;
-        Vector3 origLocalScale = thisTransform.localScale;
-        Vector3 origPosition = thisTransform.position;
-        thisTransform.rotation = Quaternion.identity;
-        thisTransform.localScale = Vector3.one;
-        thisTransform.position = Vector3.zero;
+        Transform targetTransform = targetCollider.transform;
+        Matrix4x4 localToWorld = targetTransform.localToWorldMatrix;
+        Quaternion origRotation = targetTransform.rotation;
+        Vector3 origLocalScale = targetTransform.localScale;
+        Vector3 origPosition = targetTransform.position;
+        targetTransform.rotation = Quaternion.identity;
+        targetTransform.localScale = Vector3.one;
+        targetTransform.position = Vector3.zero;
         Vector3 extents = targetCollider.bounds.extents;
         vertices[0] = localToWorld.MultiplyPoint3x4(new Vector3(-extents.x, -extents.y, -extents.z + offsetZ));
         vertices[1] = localToWorld.MultiplyPoint3x4(new Vector3(extents.x, -extents.y, -extents.z + offsetZ));
@@ -35,8 +35,8 @@ public class BoundsOutlineRenderer2D : MonoBehaviour
             lineRenderer.SetPosition(i, vertices[i]);
         }
         lineRenderer.SetPosition(4, vertices[0]);
-        thisTransform.rotation = origRotation;
-        thisTransform.localScale = origLocalScale;
-        thisTransform.position = origPosition;
+        targetTransform.rotation = origRotation;
+        targetTransform.localScale = origLocalScale;
+        targetTransform.position = origPosition;
     }
 }
