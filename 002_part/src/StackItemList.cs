@@ -53,12 +53,12 @@ public class StackItemList : ItemList {
                 else if (orientation == ListItemsOrientation.Vertical)
                     newItemPos.y = scrollAmountPos * posDirection;
 
-                Vector3 localItemPosition = itemsContainer.TransformPoint(newItemPos);
+                Vector3 targetPosition = itemsContainer.TransformPoint(newItemPos);
 
                 if (updateItemsPositionImmediately)
-                    item.center = localItemPosition;
+                    item.center = targetPosition;
                 else
-                    item.center = Vector3.Lerp(item.center, localItemPosition, itemPositioningDampingSpeed);
+                    item.center = Vector3.Lerp(item.center, targetPosition, itemPositioningDampingSpeed);
 
                 scrollAmountPos += (GetListItemSize(item) + itemsGap) / 2f;
             }
@@ -83,18 +83,18 @@ public class StackItemList : ItemList {
 
     protected override float GetAvailableScrollAmount()
     {
-        float scrollAmount = 0f;
+        float availableScrollAmount = 0f;
 
         if (listItems.Count > 0) {
 
             // Only content longer than the area can scroll; shorter lists give 0.
-            scrollAmount = CalculateListContentSize() - contentAreaSize;
+            availableScrollAmount = CalculateListContentSize() - contentAreaSize;
 
-            if (scrollAmount < 0f)
-                scrollAmount = 0f;
+            if (availableScrollAmount < 0f)
+                availableScrollAmount = 0f;
         }
 
-        return scrollAmount;
+        return availableScrollAmount;
     }
 
     /// <summary>
