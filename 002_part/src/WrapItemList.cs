@@ -74,12 +74,12 @@ public class WrapItemList : SlideItemList {
                     newItemPos.y = MathHelper.Wrap(newItemPos.y, -listContentSize / 2f, listContentSize / 2f);
                 }
 
-                Vector3 localItemPosition = itemsContainer.TransformPoint(newItemPos);
+                Vector3 targetPosition = itemsContainer.TransformPoint(newItemPos);
 
                 if (updateItemsPositionImmediately)
-                    item.center = localItemPosition;
+                    item.center = targetPosition;
                 else
-                    item.center = Vector3.Lerp(item.center, localItemPosition, itemPositioningDampingSpeed);
+                    item.center = Vector3.Lerp(item.center, targetPosition, itemPositioningDampingSpeed);
 
                 scrollAmountPos += (GetListItemSize(item) + itemsGap) / 2f;
             }
@@ -360,7 +360,7 @@ public class WrapItemList : SlideItemList {
         int snapItemIndex = startItemIndex;
         for (int i = 0; i < listItems.Count; i++) {
 
-            snapItemIndex = (int)MathHelper.Wrap(snapItemIndex, 0, listItems.Count);
+            snapItemIndex = MathHelper.Wrap(snapItemIndex, 0, listItems.Count);
 
             if (listItems[snapItemIndex].canSnap) {
 
