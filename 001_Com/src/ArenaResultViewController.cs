@@ -106,8 +106,6 @@ public class ArenaResultViewController : UIViewController {
         GameDataManager.gameData.SetArenaRecord(ArenaLevelDataManager.instance.arenaId, clearedRound, timeUsed, score);
 
         GameUIManager.instance.playerCronPanel.Show();
-        // Collected cron is truncated to an int before being added, so a fractional remainder is
-        // dropped.
         int cronIncrement = GameManager.instance.collectedCronCount;
         GameDataManager.gameData.AddCurrency(cronIncrement);
         // Only the on-screen counter animates; the currency was already added in full on the line
