@@ -30,11 +30,10 @@ public class LevelIntroEvent : GameEventObject
 				yield return StartCoroutine(Singleton<GameUIManager>.instance.dialogPanelController.WaitForClosed());
 		}
 
-		// A null result means no follow-up step; otherwise a new instance of the subclass
-		// coroutine runs.
+		// A null result means no follow-up step.
 		IEnumerator coroutineOnDialogFinished = PlayOnDialogFinished();
 		if(coroutineOnDialogFinished != null)
-			yield return StartCoroutine(PlayOnDialogFinished());
+			yield return StartCoroutine(coroutineOnDialogFinished);
 		
 		Singleton<GameUIManager>.instance.ToggleHUDInteractability(true);
 		Singleton<GameManager>.instance.ResumeGame();
