@@ -287,6 +287,7 @@ public class FacebookGameServicesManager : Singleton<FacebookGameServicesManager
         }
 
         var texture = result.Texture;
+        var cachedTexture = GetCachedUserPicture(userId);
         if (texture != null)
         {
             if (TextureUtility.IsInvalidWWWTexture(texture))
@@ -294,12 +295,12 @@ public class FacebookGameServicesManager : Singleton<FacebookGameServicesManager
                 Destroy(texture);
                 texture = null;
             }
-            else if (GetCachedUserPicture(userId) != null)
+            else if (cachedTexture != null)
             {
                 // Another request cached this user's picture first: hand out that one, which its
                 // callers may already show.
                 Destroy(texture);
-                texture = GetCachedUserPicture(userId);
+                texture = cachedTexture;
             }
             else
             {
